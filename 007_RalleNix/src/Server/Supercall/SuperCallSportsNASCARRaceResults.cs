@@ -1,0 +1,105 @@
+using System;
+using System.Text;
+using RalleNix.Data;
+using RalleNix.Miscellaneous;
+using RalleNix.Interfaces;
+using RalleNix.Server;
+
+namespace RalleNix.Server.Supercall
+{
+	/// <summary>
+	/// Summary description for SuperCallSportsNASCARRaceResults.
+	/// </summary>
+	public class SuperCallSportsNASCARRaceResults : ISupportSupercall
+	{
+        /// <summary>
+        /// Responses are split on this delimiter; it must match what the server sends.
+        /// </summary>
+        private string Delimiter = "~"; //when using the mobile protocol
+        private string ProductID = "SPO";
+        private string FeedID = "bs_nascar";
+
+        private string _RaceName = string.Empty;
+        private string _RaceCode = string.Empty;
+
+        /// <summary>standard supercall constructor</summary>
+        public SuperCallSportsNASCARRaceResults(string raceName, string raceCode)
+		{
+            // The code is not sent; it is used only to build the cached result object.
+            _RaceCode = raceCode;
+            _RaceName = raceName;
+        }
+
+
+        /// <summary>builders for the supercall URL parameters</summary>
+        /// <param name="sbURL"></param>
+        protected void ConstructP1(StringBuilder sbURL)
+        {
+            sbURL.Append("results");
+        }
+
+        protected void ConstructP2(StringBuilder sbURL)
+        {
+            // The race name is sent as given, so it must already be safe to place in the URL.
+            sbURL.Append(_RaceName);
+        }
+
+        /// <summary>
+        /// Left empty, but its element is still written so all three slots are present.
+        /// </summary>
+        protected void ConstructP3(StringBuilder sbURL)
+        {
+        }
+
+        public string GetDesc()
+        {
+            return "Sports NASCAR Race Results";
+        }
+
+        public string GetCommand()
+        {
+            return String.Format("{0}_{1}", ProductID, FeedID);
+        }
+
+
+        /// <summary>
+        /// Each marker is written before its value, in order 1, 2, 3.
+        /// </summary>
+        public void ConstructURL(int id, StringBuilder sbURL)
+        {
+            SupercallProxyServer.SupercallURLElement(this.ProductID, id, 1, sbURL);
+            ConstructP1(sbURL);
+
+            SupercallProxyServer.SupercallURLElement(this.ProductID, id, 2, sbURL);
+            ConstructP2(sbURL);
+
+            SupercallProxyServer.SupercallURLElement(this.ProductID, id, 3, sbURL);
+            ConstructP3(sbURL);
+        }
+
+        public bool ProcessResponse(string data, ProxyServerBase psBase)
+        {
+            psBase.delimiter = Delimiter;
+
+            psBase.delimiter = this.Delimiter;
+            string[] split = psBase.SplitOnDelimiter(data);
+
+            //check for error message
+            if (split[0].IndexOf("error") >= 0)
+            {
+                Utility.HandleInvalidLogin(split[0], psBase);
+                return (false);
+            }
+
+            int p = 0;
+            // p is the read position, moved forward by LoadResults.
+            NASCARRaceResult raceResult = new NASCARRaceResult(_RaceName, _RaceCode);
+            raceResult.LoadResults(split, ref p);
+            SportsCache.CacheRaceResult(raceResult);
+
+            // Set only after a successful load.
+            SportsSettings.DateLastUpdated = DateTime.Now;
+            return (true);
+        }
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+using RalleNix.Communications;
+using RalleNix.Data;
+using RalleNix.Debugger;
+using RalleNix.Interfaces;
+using RalleNix.Miscellaneous;
+
+namespace RalleNix.Server.Supercall
+{
+	/// <summary>
+	/// Summary description for SupercallSportsNcaawTeamList.
+	/// </summary>
+	public class SupercallSportsNcaawTeamList : SupercallSportsTeamListBase
+	{
+		public SupercallSportsNcaawTeamList() : base("bs_ncaaw")
+		{
+		}
+
+		/// <summary>
+		/// The reply is expected as [header, "teams-N", team fields...]. The list is cleared before
+		/// refilling, so a count of zero leaves it empty and still marks it dirty.
+		/// </summary>
+		public override void ProcessData(string[] items)
+		{
+			string item1 = items[1];
+			if (item1.IndexOf("teams-") == 0)
+			{
+				int nTeamIndex = item1.IndexOf("-");
+				short numItems = Convert.ToInt16(item1.Substring(nTeamIndex+1));
+
+				SportsCache.NCAAWTeamList.Clear();
+				for (short ndx = 0; ndx < numItems; ndx++)
+				{
+					// Team ndx starts at ndx * Team.NumberDataFields + 2. Only the first N records
+					// are read.
+					Team team = new Team(SportsConstants.Sport.NCAAW, items, ndx * Team.NumberDataFields + 2);
+					SportsCache.NCAAWTeamList.Add(team);
+				}
+
+				SportsCache.Instance.SetDirty("NCAAW");
+			}
+		}
+	}
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Text;
+using RalleNix.Interfaces;
+using RalleNix.Data;
+using RalleNix.Miscellaneous;
+using RalleNix.Debug;
+
+namespace RalleNix.Server.Supercall
+{
+    public class SupercallValidatePurchase : ISupportSupercall
+    {
+        protected bool bLog;
+        protected string Delimiter = "!@~";
+        protected string ProductID = "PUR";
+        protected string FeedID = "validate";
+        protected string CCData = string.Empty;
+        protected string IDPurchase = string.Empty;
+
+        public string SubTotal = string.Empty;
+        public string Discount = string.Empty;
+        public string Shipping = string.Empty;
+        public string Tax = string.Empty;
+        public string Total = string.Empty;
+        public string ErrorMsg = string.Empty;
+        public string WarningMsg = string.Empty;
+
+        public SupercallValidatePurchase(string ccData, string idPurchase, bool bBillCarrier)
+        {
+            // if being billed via carrier, must use corresponding api feed
+            if (bBillCarrier)
+            {
+                FeedID = "validate_carrierbill";
+            }
+            else
+            {
+                FeedID = "validate";
+            }
+
+            bLog = Configuration.GetProperty("logpurchasing").Equals("1");
+            CCData = ccData;
+            IDPurchase = idPurchase;
+        }
+
+        #region ISupportSupercall Members
+
+        public string GetDesc()
+        {
+            return "Validate Purchase";
+        }
+
+        public string GetCommand()
+        {
+            return string.Format("{0}_{1}", ProductID, FeedID);
+        }
+
+        public void ConstructURL(int id, StringBuilder sbURL)
+        {
+            SupercallProxyServer.AccountMgmtURLElement(id, GetCommand(), 1, sbURL);
+            sbURL.Append(IDPurchase);
+            SupercallProxyServer.AccountMgmtURLElement(id, GetCommand(), 2, sbURL);
+            sbURL.Append(CCData);
+
+            // add special parameter if this is a qa-only referrer, this causes CC feedback to validate only
+            // instead of doing a full purchase
+            if (Miscellaneous.Constants.Ref_Id.Equals("ex_qaonly", StringComparison.OrdinalIgnoreCase))
+            {
+                sbURL.Append("&test=y");
+            }
+        }
+
+        public bool ProcessResponse(string data, ProxyServerBase psBase)
+        {
+            ErrorMsg = string.Empty;
+
+            psBase.delimiter = Delimiter;
+            string[] fields = psBase.SplitOnDelimiter(data);
+            string val = string.Empty;
+            int index = 0;
+            bool error = true;
+            string[] tagValue;
+
+            tagValue = Regex.Split(fields[index++], ":=");
+            if (tagValue[1] == "success")
+            {
+                error = false;
+            }
+
+            tagValue = Regex.Split(fields[index++], ":=");
+            int count = Utility.ParseInteger(tagValue[1]);
+
+            if (count != 1)
+            {
+                if (bLog)
+                {
+                    Logging.Log("\tcount!=1, returning false");
+                }
+                return false;
+            }
+
+            for (int n = 0; n < count; n++)
+            {
+                index++;   // skip nodestart
+
+                Dictionary<string, string> itemDictionary = new Dictionary<string, string>();
+                while (fields[index].ToLower() != "nodestart")
+                {
+                    if (index >= fields.Length - 1)
+                        break;
+                    tagValue = Regex.Split(fields[index++], ":=");
+                    itemDictionary.Add(tagValue[0].ToLower(), tagValue[1]);
+                }
+
+                if (error)
+                {
+                    if (itemDictionary.Values.Count > 0)
+                    {
+                        foreach (string error_msg in itemDictionary.Values)
+                        {
+                            ErrorMsg = error_msg; break;
+                        }
+                    }
+                    else
+                    {
+                        ErrorMsg = "Unspecified Error";
+                    }
+
+                    if (bLog)
+                    {
+                        Logging.Log(string.Format("\tErrorMsg = {0}", ErrorMsg));
+                    }
+                }
+                else
+                {
+                    if (itemDictionary.ContainsKey("subtotal"))
+                    {
+                        val = itemDictionary["subtotal"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\tsubtotal = {0}", val));
+                        }
+
+                        SubTotal = itemDictionary["subtotal"];
+                    }
+
+                    if (itemDictionary.ContainsKey("discount"))
+                    {
+                        val = itemDictionary["discount"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\tdiscount = {0}", val));
+                        }
+
+                        Discount = val;
+                    }
+
+                    if (itemDictionary.ContainsKey("shipping"))
+                    {
+                        val = itemDictionary["shipping"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\tshipping = {0}", val));
+                        }
+
+                        Shipping = val;
+                    }
+
+                    if (itemDictionary.ContainsKey("tax"))
+                    {
+                        val = itemDictionary["tax"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\ttax = {0}", val));
+                        }
+
+                        Tax = val;
+                    }
+
+                    if (itemDictionary.ContainsKey("total"))
+                    {
+                        val = itemDictionary["total"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\ttotal = {0}", val));
+                        }
+
+                        Total = val;
+                    }
+
+                    if (itemDictionary.ContainsKey("warning"))
+                    {
+                        val = itemDictionary["warning"];
+
+                        if (bLog)
+                        {
+                            Logging.Log(string.Format("\twarning = {0}", val));
+                        }
+
+                        WarningMsg = val;
+                    }
+                }
+            }
+
+            return !error;
+        }
+
+        #endregion
+    }
+}
