@@ -6,11 +6,9 @@ using RalleNix.Interfaces;
 using RalleNix.Controls;
 using RalleNix.Controls.DataEntry;
 using RalleNix.Data;
-using RalleNix.Others;
 using RalleNix.Handler_Support;
 using RalleNix.Forms;
 using RalleNix.Miscellaneous;
-using RalleNix.Graphics;
 
 namespace News.Forms
 {

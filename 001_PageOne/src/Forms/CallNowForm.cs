@@ -12,7 +12,6 @@ using RalleNix.Data;
 using RalleNix.Forms;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Rendering;
 using RalleNix.Server;
 
 using PageOne.Controls;

@@ -1,22 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.WindowsCE.Forms;
 using OpenNETCF.Windows.Forms;
-using PageOne.Forms.Dictionary;
-using PageOne.Forms.Money;
-using PageOne.Forms.News;
-using PageOne.Forms.Sports;
-using PageOne.Forms.TVGuide;
-using PageOne.Forms.Weather;
-using PageOne.Forms.Maps;
-using PageOne.Forms.Hollywood;
-using PageOne.Forms.SignIn;
-using PageOne.Forms.SignIn.FoodAndWine;
-using PageOne.Forms.Gifts;
-using PageOne.Forms.DearAbby;
-using PageOne.Forms.StarSigns;
-using PageOne.Forms.WeirdNews;
-using PageOne.Forms.History;
-using PageOne.Forms.WhitePages;
 
 namespace PageOne.Forms
 {

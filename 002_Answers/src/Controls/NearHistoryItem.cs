@@ -6,6 +6,7 @@ using RalleNix.Data;
 using RalleNix.Controls;
 using RalleNix.Handler_Support;
 using RalleNix.Miscellaneous;
+using RalleNix.Interfaces;
 
 namespace Answers.Controls
 {

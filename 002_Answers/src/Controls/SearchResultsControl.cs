@@ -2,19 +2,16 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using RalleNix.Handler_Support;
-using RalleNix.XmlSettings;
 using RalleNix.Data;
 using RalleNix.Interfaces;
 using Answers.Data;
 using RalleNix.Controls;
 using RalleNix.Miscellaneous;
-using RalleNix.Drawing;
 using Answers.Forms;
 using Answers.Handler_Support;
 
 namespace Answers.Controls
 {
-    public delegate void SearchResultsCloseForm(object sender);
 
     /// <summary>
     /// Summary description for SearchResultsControl.

@@ -5,7 +5,6 @@ using RalleNix.Data;
 using RalleNix.Handler_Support;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Miscellaneous.Utility;
 
 namespace Extras.Handler_Support
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 using RalleNix.Controls;
 using RalleNix.Interfaces;
-using RalleNix.Transport;
 using RalleNix.Data;
 using RalleNix.Forms;
 using RalleNix.Miscellaneous;

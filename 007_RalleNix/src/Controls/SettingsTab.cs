@@ -6,18 +6,9 @@ using System.Windows.Forms;
 using RalleNix.Handler_Support;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Miscellaneous_Database;
-using RalleNix.Miscellaneous_ReportAndFormPreview;
-using RalleNix.Session;
-using RalleNix.XMLNodes;
-using RalleNix.SetupDialogs;
-using RalleNix.Miscellaneous_EmailHelper;
-using RalleNix.Miscellaneous_Security;
 
 namespace RalleNix.Controls 
 {
-	public delegate void SettingsTabClicked(object sender, SettingsTabEventArgs e);
-	public delegate void SettingsTabChanged(object sender, SettingsTabEventArgs e);
 	public class SettingsTab : System.Windows.Forms.UserControl, RalleNix.Interfaces.ISupportTabbing
 	{
 		public event SettingsTabClicked SettingsTabClicked;

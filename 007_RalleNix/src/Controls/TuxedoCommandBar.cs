@@ -10,7 +10,6 @@ using Microsoft.WindowsCE.Forms;
 
 namespace RalleNix.Controls
 {
-    public delegate void CommandBarItemClicked(object sender, TuxedoCommandBarEventArgs e);
 
     public class TuxedoCommandBar : System.Windows.Forms.Control, ISupportTabbing
     {

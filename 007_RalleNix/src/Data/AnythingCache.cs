@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
+using RalleNix.Interfaces;
 
 namespace RalleNix.Data
 {

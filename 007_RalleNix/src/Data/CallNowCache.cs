@@ -6,7 +6,6 @@ using System.Drawing;
 using Microsoft.WindowsMobile.PocketOutlook;
 
 using RalleNix.Miscellaneous;
-using RalleNix.Exceptions;
 using RalleNix.Server;
 using RalleNix.Interfaces;
 

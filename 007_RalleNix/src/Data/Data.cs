@@ -1,3 +1,4 @@
+using RalleNix.Interfaces;
 namespace RalleNix.Data
 {
     /// <summary>

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
-using RalleNix.MLB;
-using RalleNix.NBA;
-using RalleNix.NHL;
-using RalleNix.NFL;
-using RalleNix.NCAAF;
-using RalleNix.GLU;
 
 namespace RalleNix.Data
 {

@@ -1,4 +1,5 @@
 using RalleNix.Controls;
+using RalleNix.Data;
 
 namespace RalleNix.Data
 {
@@ -17,6 +18,10 @@ namespace RalleNix.Data
         Game CreateGame(string[] data, ref int offset);
     }
 
+}
+
+namespace RalleNix.Interfaces
+{
     public interface ISupportTeamLookup
      {
      	Team GetTeam(string TeamID);

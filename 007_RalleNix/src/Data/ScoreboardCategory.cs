@@ -1,9 +1,8 @@
 using System;
 using System.Drawing;
 
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 using RalleNix.Miscellaneous;
-using RalleNix.Services;
 
 namespace RalleNix.Data
 {

@@ -3,9 +3,8 @@ using System.IO;
 
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Services;
 
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 
 
 namespace RalleNix.Data

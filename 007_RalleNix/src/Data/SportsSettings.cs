@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using RalleNix.Global;
 using RalleNix.Interfaces;
 using RalleNix.Server;
 using RalleNix.Data;
 using RalleNix.Server.Supercall;
 using RalleNix.Miscellaneous;
 using System.IO;
-using RalleNix.Accounts;
 
 namespace RalleNix.Data
 {

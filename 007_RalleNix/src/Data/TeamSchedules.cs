@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 using RalleNix.Miscellaneous;
 
 namespace RalleNix.Data

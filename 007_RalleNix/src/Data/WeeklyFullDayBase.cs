@@ -3,6 +3,7 @@ using System;
 using RalleNix.Miscellaneous;
 using RalleNix;
 using RalleNix.Controls.DataEntry;
+using RalleNix.Interfaces;
 
 namespace RalleNix.Data
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using RalleNix.Miscellaneous;
 using RalleNix;
 using RalleNix.Controls.DataEntry;
+using RalleNix.Interfaces;
 
 namespace RalleNix.Data
 {

@@ -1,4 +1,4 @@
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

@@ -1,6 +1,6 @@
 using System.IO;
 
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

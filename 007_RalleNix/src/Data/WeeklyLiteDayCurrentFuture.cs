@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using SportsConstants;
+using static RalleNix.Data.SportsConstants;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

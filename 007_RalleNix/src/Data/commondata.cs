@@ -1,8 +1,6 @@
+using RalleNix.Interfaces;
 namespace RalleNix.Data
 {
-    using RalleNix.Context;
-    using RalleNix.Helpers;
-    using RalleNix.FenbenixNet;
 
     /// <summary>
     /// Shared enum definitions for sports and standings views. Enum values take their integer value

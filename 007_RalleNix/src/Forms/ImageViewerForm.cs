@@ -4,11 +4,8 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 using RalleNix.Handler_Support;
-using RalleNix.RTF;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
-using RalleNix.UI_Support;
-using RalleNix.Miscellaneous.Settings;
 
 
 namespace RalleNix.Forms

@@ -8,11 +8,8 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.IO;
 
-using RalleNix.Transaction;
-using RalleNix.FeedLibrary;
 using RalleNix.Debug;
 using RalleNix.Data;
-using RalleNix.FeedLibrary.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Controls;
 using RalleNix.Server;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using RalleNix.Debugger;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

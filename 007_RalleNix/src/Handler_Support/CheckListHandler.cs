@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using RalleNix.Interfaces;
 using System.Drawing;
 using RalleNix.Miscellaneous;
-using RalleNix.Miscellaneous.Settings;
 using System.Text.RegularExpressions;
 
 namespace RalleNix.Handler_Support

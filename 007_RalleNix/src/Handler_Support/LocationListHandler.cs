@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RalleNix.Data;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Server.HTTP;
 using RalleNix.Server.Supercall;
 
 namespace RalleNix.Handler_Support

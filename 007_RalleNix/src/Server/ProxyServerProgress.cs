@@ -6,7 +6,6 @@ using RalleNix.Miscellaneous;
 
 namespace RalleNix.Server
 {
-    public delegate void ProxyRequestCompleted(ProxyServerProgressControl pspc);
 
     public class ProxyServerProgressControl : System.Windows.Forms.UserControl
     {

@@ -5,7 +5,6 @@ using System.Drawing;
 
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
-using RalleNix.Connections;
 using RalleNix.Interfaces;
 
 namespace Sports.Handler_Support

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RalleNix.Data;
-using RalleNix.Enums;
 using RalleNix.Miscellaneous;
 
 namespace Sports.UserControls {

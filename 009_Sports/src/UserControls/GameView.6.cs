@@ -8,7 +8,6 @@ using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
 using Sports.Data;
-using RalleNix.WindowsControls;
 
 namespace Sports.UserControls
 {

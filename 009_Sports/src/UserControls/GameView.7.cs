@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Sports.Data;
-using RalleNix.DataSources;
 
 namespace Sports.UserControls
 {

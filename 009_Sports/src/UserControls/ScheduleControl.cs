@@ -8,8 +8,6 @@ using RalleNix.Data;
 using RalleNix.Controls;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Transforms;
-using RalleNix.UserFeedback;
 
 namespace Sports.UserControls
 {

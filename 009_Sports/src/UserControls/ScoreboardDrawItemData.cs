@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
-using RalleNix.Connections;
 using Sports.Data;
 
 namespace Sports.UserControls

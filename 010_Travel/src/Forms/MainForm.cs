@@ -10,12 +10,7 @@ using RalleNix.Handler_Support;
 using RalleNix.Forms;
 
 
-using RalleNix.Xml;
-using RalleNix.XmlBuilder;
-using RalleNix.XmlObjects.Enums;
 using RalleNix.Controls.DataEntry;
-using RalleNix.XmlObjects.Data;
-using RalleNix.XmlObjects;
 
 namespace Travel.Forms
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using RalleNix.Session;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

@@ -5,7 +5,6 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
-using SubSystems.Rendering;
 
 namespace RalleNix.Controls.DataEntry {
     /// <summary>

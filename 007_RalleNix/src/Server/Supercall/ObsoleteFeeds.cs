@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using RalleNix.Debug;
-using RalleNix.HTML;
 using RalleNix.Miscellaneous;
 using RalleNix.Data;
 

@@ -5,7 +5,6 @@ using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
 using RalleNix.Server;
-using RalleNix.Miscellaneous.Delegates;
 using RalleNix.Controls;
 
 

@@ -6,7 +6,6 @@ using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
 using RalleNix.Server;
-using RalleNix.Miscellaneous.Delegates;
 
 namespace RalleNix.Server.Supercall
 {

@@ -2,7 +2,6 @@ using System.Text;
 using RalleNix.Data;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Properties;
 
 
 namespace RalleNix.Server.Supercall

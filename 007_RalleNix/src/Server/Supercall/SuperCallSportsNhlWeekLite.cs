@@ -1,7 +1,6 @@
 using RalleNix.Data;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using RalleNix.Properties;
 
 
 namespace RalleNix.Server.Supercall

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using RalleNix.Data;
-using RalleNix.Debugger;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

@@ -1,7 +1,5 @@
 using System;
-using RalleNix.Communications;
 using RalleNix.Data;
-using RalleNix.Debugger;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 

@@ -5,8 +5,6 @@ using System.Text.RegularExpressions;
 using RalleNix.Data;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using SubSystems.Log;
-using SubSystems.Localization;
 
 namespace RalleNix.Server.Supercall {
     /// <summary>

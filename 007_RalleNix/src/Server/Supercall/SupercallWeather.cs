@@ -2,11 +2,8 @@ using System;
 using System.Windows.Forms;
 
 using RalleNix.Interfaces;
-using RalleNix.Ipc;
 using RalleNix.Data;
-using RalleNix.Iter;
 using RalleNix.Miscellaneous;
-using RalleNix.Storage;
 using RalleNix.Handler_Support;
 
 namespace RalleNix.Server.Supercall

@@ -1,6 +1,6 @@
 using System;
 
-namespace Sports.Handler_Support
+namespace RalleNix.Handler_Support
 {
 	public class MenuEventArgs 
 	{
