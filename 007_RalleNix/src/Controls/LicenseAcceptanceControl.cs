@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RalleNix.Controls.DataEntry;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
-using OpenNETCF.Phone;
 
 namespace RalleNix.Controls
 {

@@ -1,0 +1,43 @@
+// Stand-in for Microsoft.WindowsMobile.Status.SystemState: the device state the Express code reads.
+// This machine is a connected device with no phone radio, not in a cradle, with no owner number.
+// ConnectionsCount (default 1) can be set by a test, or for a run through the environment variable
+// EXPRESS_CONNECTIONS (e.g. EXPRESS_CONNECTIONS=0 to try the no-network branch).
+using System;
+
+namespace Microsoft.WindowsMobile.Status
+{
+    public static class SystemState
+    {
+        private static int connectionsCount = ReadConnectionsCount();
+
+        private static int ReadConnectionsCount()
+        {
+            int count;
+            return int.TryParse(Environment.GetEnvironmentVariable("EXPRESS_CONNECTIONS"), out count) ? count : 1;
+        }
+
+        /// <summary>
+        /// The number of active network connections.
+        /// </summary>
+        public static int ConnectionsCount
+        {
+            get { return connectionsCount; }
+            set { connectionsCount = value; }
+        }
+
+        public static bool CradlePresent
+        {
+            get { return false; }
+        }
+
+        public static bool PhoneRadioPresent
+        {
+            get { return false; }
+        }
+
+        public static string OwnerPhoneNumber
+        {
+            get { return string.Empty; }
+        }
+    }
+}
