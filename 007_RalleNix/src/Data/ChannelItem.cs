@@ -371,11 +371,11 @@ namespace RalleNix.Data
                 form.ShowDialog();
                 // The dialog result overrides bReturn: Continue allows launch, purchase actions
                 // depend on Purchase succeeding, and any other action blocks.
-                if (form.Action == TrialForm.ActionType.Continue)
+                if (form.Action == TrialForm.CMDBAR_CONTINUE)
                     bReturn = true;
-                else if (form.Action == TrialForm.ActionType.Purchase || form.Action == TrialForm.ActionType.PurchaseCurrentChannel)
+                else if (form.Action == TrialForm.CMDBAR_PURCHASE || form.Action == TrialForm.CMDBAR_RENEW)
                     bReturn = this.Purchase();
-                else if (form.Action == TrialForm.ActionType.FAQ)
+                else if (form.Action == TrialForm.CMDBAR_OPTIONS)
                 {
                     // Reset the tab
                     IProvideCommonService common = Utility.CommonService;

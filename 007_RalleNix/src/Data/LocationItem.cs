@@ -17,7 +17,13 @@ namespace RalleNix.Data {
             TwoDayDetailed =1,
             MarineForecast=2,
             SkiReport=3,
-            WeatherForecast=4
+            WeatherForecast=4,
+            // Older names that callers still use for a weather forecast location (LocationListHandler
+            // turns every older kind into WeatherForecast on load). Satellite has a value of its own.
+            City = WeatherForecast,
+            WeatherStation = WeatherForecast,
+            Current = WeatherForecast,
+            Satellite=5
         };
 
         /// <summary>
@@ -206,6 +212,16 @@ namespace RalleNix.Data {
         }
         public LocationItem(LocationItem item) {
             Copy(item);
+        }
+        /// <summary>
+        /// A place given by its fields. LocationItem keeps no coordinates, so latitude and
+        /// longitude are not stored.
+        /// </summary>
+        public LocationItem(LocationTypeEnum type, string city, string country, string latitude, string longitude, string postalCode) {
+            locType = type;
+            locCity = city;
+            locCountry = country;
+            locPostalCode = postalCode;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
@@ -49,7 +50,7 @@ namespace RalleNix.Data
                 }
 
                 //make the data cache dirty so it will be reloaded as the database sends new polls
-                RalleNix.Miscellaneous.SportsCache.Instance.SetDirty("NCAAF");
+                SportsCache.Instance.SetDirty("NCAAF");
             }
         }
         #endregion methods
@@ -235,7 +236,7 @@ namespace RalleNix.Data
             this.Rank = tmp[1];
             // The team is resolved through the shared football team lookup, so teams must be
             // loaded before polls are parsed.
-            this._Team = RalleNix.Miscellaneous.SportsCache.NCAAFTeamLookup_.GetTeam((string)data[offset++]);
+            this._Team = SportsCache.NCAAFTeamLookup_.GetTeam((string)data[offset++]);
             this.Record = (string)data[offset++];
             this.Points = (string)data[offset++];
             this.PrevRank = (string)data[offset++];
@@ -268,14 +269,14 @@ namespace RalleNix.Data
             float vers = float.Parse(version);
             if (vers < 2.0)
             {
-                this._Team = RalleNix.Miscellaneous.SportsCache.NCAAFTeamLookup_.GetTeam(reader.ReadString());
+                this._Team = SportsCache.NCAAFTeamLookup_.GetTeam(reader.ReadString());
                 this.Record = reader.ReadString();
                 this.Points = reader.ReadString();
                 this.PrevRank = reader.ReadString();
             }
             else
             {
-                this._Team = RalleNix.Miscellaneous.SportsCache.NCAAFTeamLookup_.GetTeam(reader.ReadString());
+                this._Team = SportsCache.NCAAFTeamLookup_.GetTeam(reader.ReadString());
                 this.Record = reader.ReadString();
                 this.Points = reader.ReadString();
                 this.PrevRank = reader.ReadString();

@@ -13,7 +13,9 @@ namespace RalleNix.Data {
         public static NewsProxyServer proxy = new NewsProxyServer();
 
         public enum NewsTypes {
-            General, Stock, Sports, Weather
+            General, Stock, Sports, Weather,
+            // The News channel and the PageOne ticker read the general categories under these names.
+            TOP = General, CatalogNews = General
         };
 
         public static NewsTypes NewsType = NewsTypes.General;

@@ -833,6 +833,7 @@ namespace RalleNix.Data
 		/// </summary>
 		public static string EMailVerifyStatic1 { get { return Instance.GetString("S674"); } }
 		public static string Message7t { get { return Instance.GetString("S676"); } }
+		public static string CountryNotAvailableMsg { get { return Instance.GetString("S677"); } }
 
 		#endregion
 	}

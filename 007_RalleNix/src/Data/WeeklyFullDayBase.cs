@@ -24,7 +24,7 @@ namespace RalleNix.Data
             string daycount = data[offset++];
 
             // The count is the text after the last '-'. For example, "count-3" reads three games.
-            short teamlinesx = Utility.ConvertToShortSafe(daycount.Substring(daycount.LastIndexOf("-") + 1));
+            short teamlinesx = Utility.ParseShort(daycount.Substring(daycount.LastIndexOf("-") + 1));
             for (short k = 0; k < teamlinesx; k++)
             {
                 Game newGame = iGameCreation.CreateGame(data, ref offset);

@@ -31,11 +31,28 @@ namespace RalleNix.Data
             PGA,
             LPGA,
             SOCCER,
+            Indycar,
+            SportsSettings,
             /// <summary>
             /// UNINITIALIZED marks a sport not yet set; it stays last so the values before it keep
             /// their numbers.
             /// </summary>
-            UNINITIALIZED
+            UNINITIALIZED,
+
+            // Other names the code uses: each is the same value as the member it is set to.
+            NCAAFB = NCAAF,
+            CFB = NCAAF,
+            NCAABKB = NCAAB,
+            NCAAMB = NCAAB,
+            CBKB = NCAAB,
+            NCAAWBKB = NCAAW,
+            NCAAWB = NCAAW,
+            CWBB = NCAAW,
+            AUTO = RACING,
+            Stockcar = NASCAR,
+            Formula1 = FORMULA1,
+            None = UNINITIALIZED,
+            MAX = UNINITIALIZED
         }
     }
 

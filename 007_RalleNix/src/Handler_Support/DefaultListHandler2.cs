@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using RalleNix.Miscellaneous;
 using RalleNix.Data;
@@ -8,16 +9,28 @@ using RalleNix.Interfaces;
 
 namespace RalleNix.Handler_Support
 {
-    // Given a collection of strings on the left, and a collection of
+    // Given a collection of items on the left, and a collection of
     // strings on the right, create a list wtih a string on the left
-    // and a string on the right at each position
-    public class DefaultListHandler2 : ISupportRenderedList, ISupportTabbing
+    // and a string on the right at each position. Items are drawn with
+    // ToString; "!@~" splits an item's text into lines.
+    public class DefaultListHandler : ISupportRenderedList, ISupportTabbing
     {
+        protected const int ItemHeightDefault = 20;
+
         public int Index = 0;
 
-        public int ItemHeight = 20;
+        public int ItemHeight = ItemHeightDefault;
 
-        public List<string> Items = new List<string>()
+        public bool UseBoldFont = false;
+
+        // Placement of the left text; vertically centred and left aligned unless a caller
+        // changes it.
+        public StringFormat stringFormat = new StringFormat();
+
+        // Separates the lines of one item's text.
+        protected const string Delimiter = "!@~";
+
+        public List<object> Items = new List<object>()
         {
 
         };
@@ -27,6 +40,12 @@ namespace RalleNix.Handler_Support
         {
 
         };
+
+        public DefaultListHandler()
+        {
+            stringFormat.Alignment = StringAlignment.Near;
+            stringFormat.LineAlignment = StringAlignment.Center;
+        }
 
         #region IDefaultListContextMenuHandler Members
 
@@ -63,7 +82,31 @@ namespace RalleNix.Handler_Support
             return NMaxWidth;
         }
 
-        public string SelectedItem
+        /// <summary>
+        /// Sizes every row from the line count of the first item, so all entries are expected to
+        /// have the same number of lines: 3 lines with FontBoldHeight 12 give 12 * 3 + 8 = 44. A
+        /// single-line list gets the default height of 20.
+        /// </summary>
+        public int CalcItemHeight()
+        {
+            int retval = ItemHeightDefault;
+            if (Items.Count > 0)
+            {
+                int numlines = SplitLines(Items[0]).Length;
+                if (numlines > 1)
+                    retval = Constants.FontBoldHeight * numlines + 8;
+            }
+
+            ItemHeight = retval;
+            return retval;
+        }
+
+        protected string[] SplitLines(object item)
+        {
+            return Regex.Split(item.ToString(), Delimiter);
+        }
+
+        public object SelectedItem
         {
             get
             {
@@ -82,13 +125,9 @@ namespace RalleNix.Handler_Support
             return Index;
         }
 
-        /// <summary>
-        /// Returns the index boxed as an object, not the string; callers wanting the text use
-        /// SelectedItem.
-        /// </summary>
         public object GetSelectedItem()
         {
-            return Index;
+            return SelectedItem;
         }
 
         public int GetNumItems()
@@ -106,21 +145,21 @@ namespace RalleNix.Handler_Support
         public void DrawItem(Graphics g, Rectangle rc, int ndx,
             bool controlHasFocus)
         {
-            // Items and ItemsRight must have the same count, since ndx indexes both.
-            string szBuffer = Items[ndx];
-            if (szBuffer == null)
+            object item = Items[ndx];
+            if (item == null)
             {
                 return;
             }
 
-            string szBufferRight = ItemsRight[ndx];
-            if (szBufferRight == null)
+            // A row has a right string only where ItemsRight reaches it.
+            string szBufferRight = null;
+            if (ndx < ItemsRight.Count)
             {
-                return;
+                szBufferRight = ItemsRight[ndx];
             }
 
             Font font = null;
-            font = Constants.FontNormal;
+            font = UseBoldFont ? Constants.FontBold : Constants.FontNormal;
 
             if (ndx == Index)
             {
@@ -137,24 +176,42 @@ namespace RalleNix.Handler_Support
             StringFormat sf = new StringFormat();
             Rectangle rectBuffer = rc;
 
-            // Draw the "Right" string
-            sf.Alignment = StringAlignment.Far;
-            sf.LineAlignment = StringAlignment.Center;
-
             // Right string is drawn in the full row less 5 pixels of right padding.
             rectBuffer.Width -= 5;
-            g.DrawString(szBufferRight, font, Constants.BlackBrush, rectBuffer, sf);
+            if (szBufferRight != null)
+            {
+                // Draw the "Right" string
+                sf.Alignment = StringAlignment.Far;
+                sf.LineAlignment = StringAlignment.Center;
+
+                g.DrawString(szBufferRight, font, Constants.BlackBrush, rectBuffer, sf);
+            }
 
             // Draw the Left string
-            sf.Alignment = StringAlignment.Near;
-            sf.LineAlignment = StringAlignment.Center;
-
             rectBuffer.X += 5;
             // Left string area is shifted 5 right and narrowed by both paddings plus the widest
             // right string; with a 240 wide row and a 60 pixel right maximum, the left text gets
             // 240 - 10 - 60 = 170 pixels.
             rectBuffer.Width -= 10 + CalcMaxWidthRight(g, font);
-            g.DrawString(szBuffer, font, Constants.BlackBrush, rectBuffer, sf);
+
+            string[] lines = SplitLines(item);
+            if (lines.Length == 1)
+            {
+                g.DrawString(lines[0], font, Constants.BlackBrush, rectBuffer, stringFormat);
+            }
+            else
+            {
+                // Several lines stack from the top of the row, each FontNormalHeight tall; the
+                // first one is bold.
+                Rectangle rcLine = new Rectangle(rectBuffer.X, rectBuffer.Y, rectBuffer.Width, 0);
+                Font curFont = Constants.FontBold;
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    rcLine = new Rectangle(rcLine.Left, rcLine.Bottom, rcLine.Width, Constants.FontNormalHeight);
+                    g.DrawString(lines[i], curFont, Constants.BlackBrush, rcLine, stringFormat);
+                    curFont = Constants.FontNormal;
+                }
+            }
 
             // Draw a line under the item
             g.DrawLine(Constants.SeparatorLinePen,

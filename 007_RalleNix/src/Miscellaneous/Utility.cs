@@ -1971,6 +1971,11 @@ namespace RalleNix.Miscellaneous
             sfFormatLeftTop.Alignment = StringAlignment.Near;
             sfFormatLeftTop.LineAlignment = StringAlignment.Center;            
 
+            // GDI+ leaves a trailing space out of a measurement unless asked, which would run the
+            // words together.
+            StringFormat sfMeasure = new StringFormat();
+            sfMeasure.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
+
             int space = 5;
             int right = rc.Right - space;
             int left = rc.Left + space;
@@ -1982,7 +1987,7 @@ namespace RalleNix.Miscellaneous
                 foreach (string word in words)
                 {
                     string phrase = word + " ";
-                    int size = g.MeasureString(phrase, font).ToSize().Width;
+                    int size = g.MeasureString(phrase, font, PointF.Empty, sfMeasure).ToSize().Width;
 
                     // A word wider than the whole line still wraps once and then overflows to the
                     // right.

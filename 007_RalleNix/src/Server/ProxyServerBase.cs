@@ -47,7 +47,17 @@ namespace RalleNix.Server
         public MemoryStream dataStream;
         public ProxyServerProgressControl form = null;
         public static string LastError { get { return _error_message; } set { _error_message = value; } }
-        public string Protocol { get { return UseSecureConnection ? ProtocolSecure : ProtocolNormal; } }
+        public string Protocol
+        {
+            get
+            {
+                // serverhost in properties.dat points every call, plain or secure, at another host.
+                string serverHost = Configuration.GetProperty("serverhost");
+                if (serverHost.Length > 0)
+                    return serverHost;
+                return UseSecureConnection ? ProtocolSecure : ProtocolNormal;
+            }
+        }
         public bool UseSecureConnection = false;  //some data needs to be transmitted via a secure connection, so the client needs to know which protocol to use
         public string BaseURL = "/proxy30/";
         public string BasePage = "entry.php?";

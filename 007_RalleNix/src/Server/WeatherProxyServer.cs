@@ -289,7 +289,7 @@ namespace RalleNix.Server
                         item.Timestamp = now.Ticks.ToString();
 
                         // Clear the forecast item
-                        item.ClearCache((RalleNix.Data.LocationItem.CacheTypeEnum)255);
+                        item.ClearCache(255);
                         item.Resort = w.Name;
                         item.State = w.State_CC;
 

@@ -30,7 +30,7 @@ namespace Weather.Controls
                 Items.Clear();
                 allLines.Clear();
 
-                System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.Adbanner);
+                System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.WatchItemsCache);
                 if (e != null)
                 {
                     while (e.MoveNext())

@@ -17,7 +17,7 @@ namespace Weather.Handler_Support
 		/// copied; the cast throws if an entry is of another type.
 		/// </summary>
 		public LocationItem Location {	set { location = value; Items.Clear(); Index = 0;
-				IEnumerator ie = location.GetEnumerator(LocationItem.CacheTypeEnum.Current);
+				IEnumerator ie = location.GetEnumerator(LocationItem.CacheTypeEnum.CurrentLocCache);
 				if(ie != null)
 				{
 					while (ie.MoveNext())

@@ -33,7 +33,7 @@ namespace Weather.Handler_Support
                 // Selection is reset so it cannot point past the new Items.
                 Index = 0;
 
-                System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.Adbanner);
+                System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.WatchItemsCache);
                 if (e != null && e.MoveNext())
                 {
                     WeaWatchItem weaItem = new WeaWatchItem((WeaWatchItem)e.Current);

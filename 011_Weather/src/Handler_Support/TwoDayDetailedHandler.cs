@@ -38,7 +38,7 @@ namespace Weather.Handler_Support
                 // alert is shown.
                 if (location.LocType != LocationItem.LocationTypeEnum.Satellite)
                 {
-                    System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.Adbanner);
+                    System.Collections.IEnumerator e = location.GetEnumerator(LocationItem.CacheTypeEnum.WatchItemsCache);
                     if (e != null && e.MoveNext())
                     {
                         WeaWatchItem weaItem = new WeaWatchItem((WeaWatchItem)e.Current);
@@ -49,7 +49,7 @@ namespace Weather.Handler_Support
                     }
                 }
 
-                LocationItem.CacheTypeEnum ct = LocationItem.CacheTypeEnum.Detailed;
+                LocationItem.CacheTypeEnum ct = LocationItem.CacheTypeEnum.DetailItemsCache;
                 // Satellite locations read their forecast rows from the LocalDoppler cache instead
                 // of Detailed.
                 if (location.LocType == LocationItem.LocationTypeEnum.Satellite)

@@ -6,13 +6,15 @@ using RalleNix.Miscellaneous;
 namespace RalleNix.Controls.DataEntry
 {
     /// <summary>
-    /// A time-only picker that lets Enter end editing in the owning RenderedControl.
+    /// The date and time picker RenderedControl opens over a date or time field; Enter ends
+    /// editing in the owning RenderedControl. It starts as a time picker, and RenderedControl sets
+    /// the date format for date fields.
     /// </summary>
-    class ExpressTimeControl:DateTimePicker
+    public class ExpressDateTimePicker:DateTimePicker
     {
         public RenderedControl RCParent;
 
-        public ExpressTimeControl()
+        public ExpressDateTimePicker()
         {
             //show only the time, edited with up/down
             this.Format=DateTimePickerFormat.Custom;

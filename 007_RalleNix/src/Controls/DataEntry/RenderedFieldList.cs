@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using RalleNix.Handler_Support;
 using RalleNix.Miscellaneous;
+using RalleNix.Data;
 
 namespace RalleNix.Controls.DataEntry
 {

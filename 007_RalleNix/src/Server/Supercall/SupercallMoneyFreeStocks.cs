@@ -26,20 +26,11 @@ namespace RalleNix.Server.Supercall
 		
 		public string GetDesc() { return "Money Free Stocks"; }
 		public string GetCommand() { return ProductID + "_" + FeedID; }
-		public string ConstructURL(int id)
+		public void ConstructURL(int id, StringBuilder urlBuf)
 		{
-			StringBuilder	urlBuf				= new StringBuilder();
-			
-			
 			urlBuf.Append("&" + ProductID + "_p1_" + id + "=" + ConstructP1()); 
 			urlBuf.Append("&" + ProductID + "_p2_" + id + "=" + ConstructP2()); 
 			urlBuf.Append("&" + ProductID + "_p3_" + id + "=" + ConstructP3()); 
-
-			
-			
-
-			
-			return urlBuf.ToString();
 		}
 		/// <summary>
 		/// Every quote is read from index 1 on, whether or not a start token was found.
@@ -65,7 +56,8 @@ namespace RalleNix.Server.Supercall
 			}
 			for (int i = 0; i < iNumStocks; i++)
 			{
-				StockItem		item	= new StockItem(cStrings, (i * StockItem.NumberFields) + 1);
+				int				offset	= (i * StockItem.NumberFields) + 1;
+				StockItem		item	= new StockItem(cStrings, ref offset);
 			
 				if (item.Symbol == ".DJI")
 				{

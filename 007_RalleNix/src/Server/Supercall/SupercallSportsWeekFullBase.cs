@@ -55,6 +55,11 @@ namespace RalleNix.Server.Supercall
 			
 			return urlBuf.ToString();
 		}
+
+		public void ConstructURL(int id, StringBuilder sbURL)
+		{
+			sbURL.Append(ConstructURL(id));
+		}
 		/// <summary>
 		/// The reply is "~"-split tokens: start, optional standings and wildcards markers, then
 		/// week_full with data or no-week-schedule.

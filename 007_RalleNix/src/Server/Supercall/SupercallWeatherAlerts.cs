@@ -61,17 +61,12 @@ namespace RalleNix.Server.Supercall
 		
 		public string GetDesc() { return "Weather Alerts"; }
 		public string GetCommand() { return ProductID + "_" + FeedID; }
-		public string ConstructURL(int id)
+		public void ConstructURL(int id, StringBuilder urlBuf)
 		{
-			StringBuilder	urlBuf				= new StringBuilder();
-			
-			
 			urlBuf.Append("&" + ProductID + "_p1_" + id + "=" + ConstructP1()); 
 			urlBuf.Append("&" + ProductID + "_p2_" + id + "=" + ConstructP2()); 
 			urlBuf.Append("&" + ProductID + "_p3_" + id + "=" + ConstructP3()); 
 			urlBuf.Append("&" + ProductID + "_p4_" + id + "=" + ConstructP4());
-		
-			return urlBuf.ToString();
 		}
 		/// <summary>
 		/// Tokens: start, then optional "watch" with count and records, then optional "warning" the
