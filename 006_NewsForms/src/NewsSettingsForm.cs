@@ -186,14 +186,14 @@ namespace News.Forms
         {
             // The field keeps an index into the combo choices, not the story count: 0 is 3
             // stories, 1 is 5 and 2 is 10.
-            rfStoriesPerCategory = new RenderedField(RenderedBase.FieldType.STRING,
+            rfStoriesPerCategory = new RenderedField(RenderedBase.FieldType.typeList,
                 "stories_per_category",
                 NewsSettings.ConvertNumStoriesToString(),
                 -1,
                 Data.Strings.StoriesPerCategory + ":");
             // Index 0 means the full story and 1 means summary only, in the same order as the
             // combo items.
-            rfFullOrSummary = new RenderedField(RenderedBase.FieldType.STRING,
+            rfFullOrSummary = new RenderedField(RenderedBase.FieldType.typeList,
                 "full_or_summary",
                 NewsSettings.ConvertSummaryOnlyToString(),
                 -1,

@@ -89,7 +89,7 @@ namespace Travel.Forms
 
 					rfFlightStatusFrom.AppendHistory(6);
 					rfFlightStatusTo.AppendHistory(6);
-					proxy.Mode = FlightSearchProxyServer.SearchMode.SEARCH_ROUTE;
+					proxy.Mode = FlightSearchProxyServer.SearchMode.ByRoute;
 					// Index 0 of the airline combo is "Any", so index i maps to
 					// settings.Airlines[i - 1]. 0 or an out-of-range index sends no airline
 					// filter.
@@ -134,7 +134,7 @@ namespace Travel.Forms
 					}
 
 					proxy.FlightNum = sNum;
-					proxy.Mode = FlightSearchProxyServer.SearchMode.SEARCH_FLIGHT;
+					proxy.Mode = FlightSearchProxyServer.SearchMode.ByFlight;
 					rfFlightStatusNum.AppendHistory(6);
 				}
 
@@ -152,7 +152,7 @@ namespace Travel.Forms
 				}
 				// Flight-number searches send only the date. Route searches may add a time-of-day
 				// part.
-				if(proxy.Mode == FlightSearchProxyServer.SearchMode.SEARCH_FLIGHT)
+				if(proxy.Mode == FlightSearchProxyServer.SearchMode.ByFlight)
 				{
 					proxy.Date = date.ToString("yyyy-MM-dd");
 				}
@@ -295,7 +295,7 @@ namespace Travel.Forms
 			FlightSearchProxyServer proxy = new FlightSearchProxyServer();
 			if(proxy != null)
 			{
-				proxy.Mode = FlightSearchProxyServer.SearchMode.SEARCH_ROUTE;
+				proxy.Mode = FlightSearchProxyServer.SearchMode.ByRoute;
 				// Index 0 is "All", so no airline filter is sent. Any other index maps to
 				// settings.Airlines[index - 1].
 				if(rfFlightSearchAirline.IntFieldValue == 0)

@@ -1273,7 +1273,7 @@ namespace Travel.Forms
             // menuItem47
             // 
             this.menuItem47.Text = "";
-            this.menuItem47.Click += new System.EventHandler(this.menuPageOne_Click);
+            this.menuItem47.Click += new System.EventHandler(this.menuExpressSettings_Click);
             // 
             // menuItem48
             // 

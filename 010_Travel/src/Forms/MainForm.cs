@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -11,6 +13,9 @@ using RalleNix.Forms;
 
 
 using RalleNix.Controls.DataEntry;
+using RalleNix.Miscellaneous;
+using RalleNix.Server.Supercall;
+using Travel.Data;
 
 namespace Travel.Forms
 {
@@ -323,6 +328,860 @@ namespace Travel.Forms
         private TravelSettings settings = null;
         private const string HotelsDotComPhoneNumber = "8006156361";
         private ExpressComboBox cbCurrency;
+
+        #region Form setup and views
+        private void LocalizeForm()
+        {
+            menu_Entry_PageOne.Text = SharedStrings.PageOne;
+            menuItem1.Text = SharedStrings.Menu;
+            menuItemUpdate.Text = SharedStrings.Update;
+            menu_Entry_PageOne2.Text = SharedStrings.PageOne;
+            menu_Entry_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_Entry_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_Entry_Help.Text = SharedStrings.Help;
+
+            menuItem36.Text = SharedStrings.Back;
+            menuItem50.Text = SharedStrings.Menu;
+            menuItemPurchase.Text = SharedStrings.Purchase;
+            menuItem51.Text = Strings.Search;
+            menuItem53.Text = SharedStrings.LastEntries;
+            menuItem54.Text = SharedStrings.ClearEntries;
+            menuItem55.Text = SharedStrings.ClearHistory;
+            menuItem57.Text = SharedStrings.PageOne;
+            menuItem58.Text = SharedStrings.ExpressSettings;
+            menuItem59.Text = SharedStrings.AboutExpress;
+            menuItem60.Text = SharedStrings.Help;
+
+            menu_FlightSearch_Back.Text = SharedStrings.Back;
+            menuItem3.Text = SharedStrings.Menu;
+            menu_FlightSearch_Search.Text = Strings.Search;
+            menu_FlightSearch_LastEntries.Text = SharedStrings.LastEntries;
+            menu_FlightSearch_ClearEntries.Text = SharedStrings.ClearEntries;
+            menu_FlightSearch_ClearHistory.Text = SharedStrings.ClearHistory;
+            menu_FlightSearch_PageOne.Text = SharedStrings.PageOne;
+            menu_FlightSearch_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_FlightSearch_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_FlightSearch_Help.Text = SharedStrings.Help;
+
+            menu_FlightResult_Back.Text = SharedStrings.Back;
+            menuItem5.Text = SharedStrings.Menu;
+            menu_FlightResult_Select.Text = Strings.Select;
+            menu_FlightResult_PageOne.Text = SharedStrings.PageOne;
+            menu_FlightResult_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_FlightResult_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_FlightResult_Help.Text = SharedStrings.Help;
+
+            menu_FlightInfo_Back.Text = SharedStrings.Back;
+            menuItem7.Text = SharedStrings.Menu;
+            menu_FlightInfo_Status.Text = Strings.Status;
+            menu_FlightInfo_PageOne.Text = SharedStrings.PageOne;
+            menu_FlightInfo_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_FlightInfo_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_FlightInfo_Help.Text = SharedStrings.Help;
+
+            menu_FlightStatus_Back.Text = SharedStrings.Back;
+            menuItem8.Text = SharedStrings.Menu;
+            menu_FlightStatus_Update.Text = SharedStrings.Update;
+            menu_FlightStatus_PageOne.Text = SharedStrings.PageOne;
+            menu_FlightStatus_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_FlightStatus_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_FlightStatus_Help.Text = SharedStrings.Help;
+
+            menu_HotelSearch_Back.Text = SharedStrings.Back;
+            menuItem11.Text = SharedStrings.Menu;
+            menu_HotelSearch_Next.Text = SharedStrings.Next;
+            menu_HotelSearch_Recent.Text = SharedStrings.Recent;
+            menu_HotelSearch_LastEntries.Text = SharedStrings.LastEntries;
+            menu_HotelSearch_ClearEntries.Text = SharedStrings.ClearEntries;
+            menu_HotelSearch_ClearHistory.Text = SharedStrings.ClearHistory;
+            menu_HotelSearch_PageOne.Text = SharedStrings.PageOne;
+            menu_HotelSearch_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_HotelSearch_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_HotelSearch_Help.Text = SharedStrings.Help;
+
+            menu_HotelOptions_Back.Text = SharedStrings.Back;
+            menuItem14.Text = SharedStrings.Menu;
+            menu_HotelOptions_Search.Text = Strings.Search;
+            menu_HotelOptions_ClearEntries.Text = SharedStrings.ClearEntries;
+            menu_HotelOptions_PageOne.Text = SharedStrings.PageOne;
+            menu_HotelOptions_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_HotelOptions_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_HotelOptions_Help.Text = SharedStrings.Help;
+
+            menu_HotelList_Back.Text = SharedStrings.Back;
+            menuItem17.Text = SharedStrings.Menu;
+            menu_HotelList_Select.Text = Strings.Select;
+            menu_HotelList_Call.Text = SharedStrings.Call;
+            menu_HotelList_PageOne.Text = SharedStrings.PageOne;
+            menu_HotelList_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_HotelList_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_HotelList_Help.Text = SharedStrings.Help;
+
+            menu_HotelInfo_Back.Text = SharedStrings.Back;
+            menuItem19.Text = SharedStrings.Menu;
+            menu_HotelInfo_Call.Text = SharedStrings.Call;
+            menu_HotelInfo_Map.Text = SharedStrings.Map;
+            menu_HotelInfo_SaveToContacts.Text = Strings.SaveToContacts;
+            menu_HotelInfo_PageOne.Text = SharedStrings.PageOne;
+            menu_HotelInfo_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_HotelInfo_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_HotelInfo_Help.Text = SharedStrings.Help;
+
+            menu_LinksTop_Back.Text = SharedStrings.Back;
+            menuItem22.Text = SharedStrings.Menu;
+            menu_LinksTop_Select.Text = Strings.Select;
+            menu_LinksTop_PageOne.Text = SharedStrings.PageOne;
+            menu_LinksTop_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_LinksTop_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_LinksTop_Help.Text = SharedStrings.Help;
+
+            menu_LinksList_Back.Text = SharedStrings.Back;
+            menuItem23.Text = SharedStrings.Menu;
+            menu_LinksList_Call.Text = SharedStrings.Call;
+            menu_LinksList_PageOne.Text = SharedStrings.PageOne;
+            menu_LinksList_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_LinksList_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_LinksList_Help.Text = SharedStrings.Help;
+
+            menu_Currency_Convert.Text = Strings.Convert;
+            menuItem25.Text = SharedStrings.Menu;
+            menu_Currency_BackMenu.Text = SharedStrings.Back;
+            menu_Currency_PageOne.Text = SharedStrings.PageOne;
+            menu_Currency_ExpressSettings.Text = SharedStrings.ExpressSettings;
+            menu_Currency_AboutExpress.Text = SharedStrings.AboutExpress;
+            menu_Currency_Help.Text = SharedStrings.Help;
+
+            menuUpdate.Text = SharedStrings.Update;
+            menuMainPageOne.Text = SharedStrings.Menu;
+            menuItem30.Text = SharedStrings.Back;
+            menuMarkAllRead.Text = SharedStrings.MarkAllRead;
+            menuPageOne.Text = SharedStrings.PageOne;
+            menuExpressSettings.Text = SharedStrings.ExpressSettings;
+            menuAbout.Text = SharedStrings.AboutExpress;
+            menuHelp.Text = SharedStrings.Help;
+
+            menuBack.Text = SharedStrings.Back;
+            menuItem26.Text = SharedStrings.Menu;
+            menuFullStory.Text = SharedStrings.FullStory;
+            menuNewsImage.Text = SharedStrings.NewsImage;
+            menuEMailStory.Text = SharedStrings.EMailStory;
+            menuPageOne2.Text = SharedStrings.PageOne;
+
+            menuItem33.Text = SharedStrings.Back;
+            menuItem34.Text = SharedStrings.Menu;
+            menuItem35.Text = SharedStrings.Call;
+            menuItem_MoreInfo.Text = SharedStrings.MoreInfo;
+            menuItem38.Text = SharedStrings.PageOne;
+            menuItem39.Text = SharedStrings.ExpressSettings;
+            menuItem41.Text = SharedStrings.AboutExpress;
+            menuItem40.Text = SharedStrings.Help;
+
+            menuItem42.Text = SharedStrings.Back;
+            menuItem43.Text = SharedStrings.Menu;
+            menuItem44.Text = SharedStrings.Call;
+            menuItem46.Text = SharedStrings.PageOne;
+            menuItem47.Text = SharedStrings.ExpressSettings;
+            menuItem49.Text = SharedStrings.AboutExpress;
+            menuItem48.Text = SharedStrings.Help;
+        }
+
+        /// <summary>
+        /// A header control docked above its list is made exactly as tall as its content, so the
+        /// list fills the rest of the view.
+        /// </summary>
+        private void SetControlSize(RenderedControl rc)
+        {
+            rc.Height = rc.RecalcFormHeight();
+        }
+
+        /// <summary>
+        /// Combo text of a currency, e.g. "Euro (EUR)".
+        /// </summary>
+        private string FormatCurrency(CurrencyItem currency)
+        {
+            return string.Format("{0} ({1})", currency.Name, currency.Symbol);
+        }
+
+        /// <summary>
+        /// A currency field left empty (nothing restored from the control cache) gets the currency
+        /// with this symbol. Before the currency list has been downloaded there is nothing to set.
+        /// </summary>
+        private void SetDefaultCurrency(RenderedField field, string symbol)
+        {
+            if (field.StrFieldValue != string.Empty || settings.Currencies.Count == 0)
+                return;
+
+            field.IntFieldValue = settings.GetCurrencyIndex(symbol);
+            field.StrFieldValue = FormatCurrency(settings.Currencies[field.IntFieldValue]);
+        }
+
+        /// <summary>
+        /// Every view is hidden and the command bar emptied first; each case then sets its menu,
+        /// its command bar items and the focus, and shows its own controls. PageOne, Extras and
+        /// NONE show nothing, which CloseEx and the closing paths rely on.
+        /// </summary>
+        private void SetViewType(ViewTypes viewType)
+        {
+            rlEntry.Visible = false;
+            rcFlightStatusSearch.Visible = false;
+            rcFlightSearch.Visible = false;
+            rcFlightAirport.Visible = false;
+            rlFlightAirport.Visible = false;
+            rcFlightResults.Visible = false;
+            rlFlightResults.Visible = false;
+            ctlFlightInfo.Visible = false;
+            rcHotelSearch.Visible = false;
+            rcHotelOptions.Visible = false;
+            rcHotelRecent.Visible = false;
+            rlHotelRecent.Visible = false;
+            rcHotelResults.Visible = false;
+            rlHotelResults.Visible = false;
+            ctlHotelInfo.Visible = false;
+            rlLinks.Visible = false;
+            rcConvert.Visible = false;
+            ctlLiveAssist.Visible = false;
+            StoryList.Visible = false;
+            StoryViewer.Visible = false;
+
+            CommandBar.CmdBarItems.Clear();
+            CommandBar.Visible = false;
+            string title = Strings.ExpressTravel;
+
+            switch (viewType)
+            {
+                case ViewTypes.ENTRY:
+                    Menu = mainMenu_Entry;
+                    // News or live travel may have arrived since the list was built.
+                    EntryHandler.UpdateAvailableItems();
+                    EntryHandler.CountAdImpression();
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlEntry;
+                    rlEntry.Visible = true;
+                    rlEntry.Invalidate();
+                    break;
+
+                case ViewTypes.FlightStatusSearch:
+                    Menu = mainMenu_FlightStatusSearch;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Search, CMDBAR_SEARCH));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rcFlightStatusSearch;
+                    rcFlightStatusSearch.Visible = true;
+                    break;
+
+                case ViewTypes.FlightScheduleSearch:
+                    Menu = mainMenu_FlightScheduleSearch;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Search, CMDBAR_SEARCH));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rcFlightSearch;
+                    rcFlightSearch.Visible = true;
+                    break;
+
+                case ViewTypes.FlightAirport:
+                    Menu = mainMenu_FlightResult;
+                    // The departure airport is asked for first; only an ambiguous arrival asks for
+                    // the arrival airport straight away.
+                    if (FlightAirportHandler.FromAirports != null && FlightAirportHandler.FromAirports.Count != 0)
+                        rsFlightAirportHeader.StrText = Strings.SelectDepartureAirport;
+                    else
+                        rsFlightAirportHeader.StrText = Strings.SelectArrivalAirport;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlFlightAirport;
+                    rcFlightAirport.Visible = true;
+                    rlFlightAirport.Visible = true;
+                    rcFlightAirport.Invalidate();
+                    rlFlightAirport.Invalidate();
+                    break;
+
+                case ViewTypes.FlightResults:
+                    Menu = mainMenu_FlightResult;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Select, CMDBAR_VIEW));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlFlightResults;
+                    rcFlightResults.Visible = true;
+                    rlFlightResults.Visible = true;
+                    rlFlightResults.Invalidate();
+                    break;
+
+                case ViewTypes.FlightInfo:
+                    // With live status shown the menu offers a status refresh, otherwise the
+                    // request for the status.
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    if (ctlFlightInfo.ShowStatus)
+                    {
+                        Menu = mainMenu_FlightStatus;
+                        CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
+                    }
+                    else
+                    {
+                        Menu = mainMenu_FlightInfo;
+                        CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Status, CMDBAR_STATUS));
+                    }
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = ctlFlightInfo;
+                    ctlFlightInfo.Visible = true;
+                    ctlFlightInfo.Invalidate();
+                    break;
+
+                case ViewTypes.HotelSearch:
+                    Menu = mainMenu_HotelSearch;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Next, CMDBAR_SEARCH));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Recent, CMDBAR_RECENT));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rcHotelSearch;
+                    rcHotelSearch.Visible = true;
+                    break;
+
+                case ViewTypes.HotelOptions:
+                    Menu = mainMenu_HotelOptions;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Search, CMDBAR_SEARCH));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rcHotelOptions;
+                    rcHotelOptions.Visible = true;
+                    break;
+
+                case ViewTypes.HotelRecent:
+                    Menu = mainMenu_HotelList;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Select, CMDBAR_VIEW));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlHotelRecent;
+                    rcHotelRecent.Visible = true;
+                    rlHotelRecent.Visible = true;
+                    // The handler reads the recent list live; setting it again renews the scroll
+                    // range for hotels added since.
+                    rlHotelRecent.SupportRenderedListHandler = HotelRecentHandler;
+                    break;
+
+                case ViewTypes.HotelResults:
+                    Menu = mainMenu_HotelList;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Select, CMDBAR_VIEW));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlHotelResults;
+                    rcHotelResults.Visible = true;
+                    rlHotelResults.Visible = true;
+                    rlHotelResults.SupportRenderedListHandler = HotelResultsHandler;
+                    break;
+
+                case ViewTypes.HotelInfo:
+                    Menu = mainMenu_HotelInfo;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Map, CMDBAR_MAP));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = ctlHotelInfo;
+                    ctlHotelInfo.Visible = true;
+                    ctlHotelInfo.Invalidate();
+                    break;
+
+                case ViewTypes.TravelLinksTop:
+                    Menu = mainMenu_LinksTop;
+                    // Back from a category's numbers lands here: the list shows the categories
+                    // again.
+                    LinksHandler.Catagory = null;
+                    title = LinksHandler.GetTitle();
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Select, CMDBAR_VIEW));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlLinks;
+                    rlLinks.Visible = true;
+                    rlLinks.SupportRenderedListHandler = LinksHandler;
+                    break;
+
+                case ViewTypes.TravelLinksList:
+                    Menu = mainMenu_LinksList;
+                    title = LinksHandler.GetTitle();
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rlLinks;
+                    rlLinks.Visible = true;
+                    rlLinks.SupportRenderedListHandler = LinksHandler;
+                    break;
+
+                case ViewTypes.CurrencyConverter:
+                    Menu = mainMenu_Currency;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Convert, CMDBAR_CONVERT));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = rcConvert;
+                    rcConvert.Visible = true;
+                    break;
+
+                case ViewTypes.LiveAssist:
+                case ViewTypes.LiveAssistInfo:
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    if (viewType == ViewTypes.LiveAssist)
+                    {
+                        Menu = mainMenu_LiveAssist;
+                        CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.MoreInfo, CMDBAR_MORE));
+                        ctlLiveAssist.Mode = AdInfoControl.ControlMode.About;
+                    }
+                    else
+                    {
+                        Menu = mainMenu_LiveAssistInfo;
+                        ctlLiveAssist.Mode = AdInfoControl.ControlMode.Info;
+                    }
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+
+                    // The info control shows an ad item: the live travel offer's title, its
+                    // short text with its picture (About) or its long text (Info).
+                    CallNowItem live = settings.LiveTravel[0];
+                    AdvertisingItem liveItem = new AdvertisingItem();
+                    liveItem.adText = live.Title;
+                    liveItem.adUrl = live.ActionInfo;
+                    if (live.Detail != null)
+                    {
+                        liveItem.ShortDesc = live.Detail.ShortDesc;
+                        liveItem.LongDesc = live.Detail.LongDesc;
+                        liveItem.InfoImage = live.Detail.Image;
+                    }
+                    ActiveControl = ctlLiveAssist;
+                    ctlLiveAssist.Item = liveItem;
+                    ctlLiveAssist.Visible = true;
+                    ctlLiveAssist.BringToFront();
+                    break;
+
+                case ViewTypes.StoryList:
+                    Menu = mainMenuNews;
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
+                    CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    CommandBar.Visible = ExpressSettings.ShowToolbar;
+                    ActiveControl = StoryList;
+                    StoryList.Visible = true;
+                    StoryList.BringToFront();
+                    StoryList.Invalidate();
+                    break;
+
+                case ViewTypes.Story:
+                    Menu = mainMenuStory;
+                    ManageStoryViewerMenu();
+                    ActiveControl = StoryViewer;
+                    StoryViewer.Visible = true;
+                    StoryViewer.BringToFront();
+                    break;
+            }
+
+            ViewType = viewType;
+            Text = title;
+            base.Activate();
+        }
+
+        /// <summary>
+        /// The control that holds the focus in the current view.
+        /// </summary>
+        private void SetActiveControlByViewType()
+        {
+            switch (ViewType)
+            {
+                case ViewTypes.ENTRY: ActiveControl = rlEntry; break;
+                case ViewTypes.FlightStatusSearch: ActiveControl = rcFlightStatusSearch; break;
+                case ViewTypes.FlightScheduleSearch: ActiveControl = rcFlightSearch; break;
+                case ViewTypes.FlightAirport: ActiveControl = rlFlightAirport; break;
+                case ViewTypes.FlightResults: ActiveControl = rlFlightResults; break;
+                case ViewTypes.FlightInfo: ActiveControl = ctlFlightInfo; break;
+                case ViewTypes.HotelSearch: ActiveControl = rcHotelSearch; break;
+                case ViewTypes.HotelOptions: ActiveControl = rcHotelOptions; break;
+                case ViewTypes.HotelRecent: ActiveControl = rlHotelRecent; break;
+                case ViewTypes.HotelResults: ActiveControl = rlHotelResults; break;
+                case ViewTypes.HotelInfo: ActiveControl = ctlHotelInfo; break;
+                case ViewTypes.TravelLinksTop:
+                case ViewTypes.TravelLinksList: ActiveControl = rlLinks; break;
+                case ViewTypes.CurrencyConverter: ActiveControl = rcConvert; break;
+                case ViewTypes.LiveAssist:
+                case ViewTypes.LiveAssistInfo: ActiveControl = ctlLiveAssist; break;
+                case ViewTypes.StoryList: ActiveControl = StoryList; break;
+                case ViewTypes.Story: ActiveControl = StoryViewer; break;
+            }
+        }
+
+        /// <summary>
+        /// The sort field above a result list: the list's focus moves up into it.
+        /// </summary>
+        private RenderedControl ListHeader()
+        {
+            if (ActiveControl == rlFlightResults) return rcFlightResults;
+            if (ActiveControl == rlHotelResults) return rcHotelResults;
+            return null;
+        }
+
+        private void OnCustomFormChangeFocus(object sender, CustomFormChangeFocusArgs e)
+        {
+            if (e.Item != null)
+                ActiveControl = e.Item;
+        }
+        #endregion
+
+        #region Form events
+        private void MainForm_Load(object sender, System.EventArgs e)
+        {
+            Cursor.Current = Cursors.Default;
+            UpdateAdBanner();
+            Utility.AddMenuHack(this);
+        }
+
+        public override void CloseEx()
+        {
+            // Nothing is shown and Closing takes the exit branch instead of stepping back.
+            SetViewType(ViewTypes.PageOne);
+            base.CloseEx();
+        }
+
+        /// <summary>
+        /// Back is done by closing the form: a view on the history is popped and shown again and
+        /// the close is cancelled. PageOne and Extras, set just before an intended close, let it
+        /// through unless a request is still running.
+        /// </summary>
+        private void MainForm_Closing(object sender, CancelEventArgs e)
+        {
+            bool fSave = true;
+
+            switch (ViewType)
+            {
+                case ViewTypes.PageOne:
+                case ViewTypes.Extras:
+                    if (ProxyControl != null)
+                    {
+                        e.Cancel = true;
+                        fSave = false;
+                    }
+                    break;
+
+                default:
+                    ViewTypes type = ViewTypes.PageOne;
+                    if (CallStack.Count > 0)
+                        type = CallStack.Pop();
+
+                    if (type != ViewTypes.PageOne)
+                    {
+                        SetViewType(type);
+                        e.Cancel = true;
+                        fSave = false;
+                    }
+                    break;
+            }
+
+            if (fSave)
+            {
+                AdsBanner.Stop();
+                rcFlightStatusSearch.SaveControlValues();
+                rcFlightSearch.SaveControlValues();
+                rcHotelSearch.SaveControlValues();
+                rcHotelOptions.SaveControlValues();
+                rcConvert.SaveControlValues();
+                RenderedFieldCache.Instance.SaveToCache();
+                TravelSettings.Instance.SaveToCache();
+            }
+        }
+
+        /// <summary>
+        /// Arrow keys go to the focused control first. When it cannot move further, Up and Left
+        /// lead from a result list to its sort field and on to the banner, Down and Right from the
+        /// banner or a sort field back into the view and on to the command bar.
+        /// </summary>
+        private void MainForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            bool bUp = (e.KeyCode == Keys.Up);
+            bool bDown = (e.KeyCode == Keys.Down);
+
+            if (bUp || e.KeyCode == Keys.Left)
+            {
+                if (bUp ? ActiveControl.MoveUp() : ActiveControl.MoveLeft(false))
+                    return;
+
+                RenderedControl header = ListHeader();
+                if (ActiveControl == CommandBar)
+                    SetActiveControlByViewType();
+                else if (header != null)
+                    ActiveControl = header;
+                else if (ActiveControl != AdsBanner && AdsBanner.Visible)
+                    ActiveControl = AdsBanner;
+            }
+            else if (bDown || e.KeyCode == Keys.Right)
+            {
+                if (bDown ? ActiveControl.MoveDown() : ActiveControl.MoveRight(false))
+                    return;
+
+                if (ActiveControl == AdsBanner || ActiveControl == rcFlightResults || ActiveControl == rcHotelResults)
+                    SetActiveControlByViewType();
+                else if (ActiveControl != CommandBar && CommandBar.Visible)
+                    ActiveControl = CommandBar;
+            }
+            else if (e.KeyCode == Keys.Enter)
+            {
+                ActiveControl.Action();
+            }
+            else
+            {
+                ActiveControl.HandleKey(e);
+            }
+        }
+
+        private void tuxedoCommandBar_CommandBarItemClicked(object sender, TuxedoCommandBarEventArgs e)
+        {
+            if (ActiveControl != CommandBar)
+                ActiveControl = CommandBar;
+
+            switch (e.Item.ID)
+            {
+                case CMDBAR_PAGEONE: menuPageOne_Click(this, null); break;
+                case CMDBAR_UPDATE: menuUpdate_Click(this, null); break;
+                case CMDBAR_BACK: menuBack_Click(this, null); break;
+                case CMDBAR_VIEW: menuSelect_Click(this, null); break;
+                case CMDBAR_CALL: menuCall_Click(this, null); break;
+                case CMDBAR_SEARCH: menuSearch_Click(this, null); break;
+                case CMDBAR_STATUS: menuStatus_Click(this, null); break;
+                case CMDBAR_RECENT: menuRecent_Click(this, null); break;
+                case CMDBAR_MAP: menuMap_Click(this, null); break;
+                case CMDBAR_IMAGE: menuNewsImage_Click(this, null); break;
+                case CMDBAR_MAILSTORY: menuEMailStory_Click(this, null); break;
+                case CMDBAR_FULLSTORY: menuFullStory_Click(this, null); break;
+                case CMDBAR_CONVERT: menuConvert_Click(this, null); break;
+                case CMDBAR_MORE: menuItemMoreInfo_Click(this, null); break;
+            }
+        }
+
+        /// <summary>
+        /// The reference lists (airlines, countries, currencies, phone numbers) asked for by the
+        /// constructor have arrived: the fields filled from them get their values now.
+        /// </summary>
+        private void TravelSettings_ProxyRequestCompleted(object sender)
+        {
+            SupercallProxyServer supercall = (SupercallProxyServer)ProxyControl.ProxyServer;
+            Controls.Remove(ProxyControl);
+            ProxyControl.Dispose();
+            ProxyControl = null;
+
+            if (supercall.dataStream == null)
+                return;
+
+            supercall.ProcessResponse();
+
+            if (rfHotelSearchCountry.StrFieldValue == string.Empty && rfHotelSearchCountry.IntFieldValue >= 0 &&
+                rfHotelSearchCountry.IntFieldValue < settings.Countries.Count)
+                rfHotelSearchCountry.StrFieldValue = settings.Countries[rfHotelSearchCountry.IntFieldValue].Name;
+            SetDefaultCurrency(rfCurrencyFrom, "USD");
+            SetDefaultCurrency(rfCurrencyTo, "EUR");
+            menuConvert_Click(this, null);
+            SetViewType(ViewType);
+        }
+
+        private void rlEntry_ListItemSelected(object sender, RenderedListEventArgs e)
+        {
+            // The ad row has no entry; its action is taken by the list handler.
+            string entry = e.Item as string;
+            if (entry == null)
+                return;
+
+            switch (entry)
+            {
+                case "STATUS":
+                    ChannelManagement.TrackAction("TRAVEL", "OPEN_FLIGHTSTAT");
+                    vType = ViewTypes.FlightStatusSearch;
+                    break;
+
+                case "SCHEDULES":
+                    ChannelManagement.TrackAction("TRAVEL", "OPEN_FLIGHTSCHED");
+                    vType = ViewTypes.FlightScheduleSearch;
+                    break;
+
+                case "HOTELS":
+                    ChannelManagement.TrackAction("TRAVEL", "OPEN_HOTELS");
+                    vType = ViewTypes.HotelSearch;
+                    break;
+
+                case "NUMBERS":
+                    ChannelManagement.TrackAction("TRAVEL", "OPEN_PHONE");
+                    vType = ViewTypes.TravelLinksTop;
+                    break;
+
+                case "CONVERTER":
+                    vType = ViewTypes.CurrencyConverter;
+                    break;
+
+                case "LIVETRAVEL":
+                    vType = ViewTypes.LiveAssist;
+                    break;
+
+                case "REDTRAVEL":
+                    StoryListHandler.Stories = settings.GetItemsForCategory("REDTRAVEL");
+                    vType = ViewTypes.StoryList;
+                    break;
+            }
+        }
+
+        private void StoryList_ListItemSelected(object sender, RenderedListEventArgs e)
+        {
+            NewsItem item = e.Item as NewsItem;
+
+            if (item != null)
+            {
+                StoryViewerHandler.Story = item;
+                StoryViewerHandler.Category = StoryListHandler.CategoryItem;
+                StoryViewer.SupportStoryViewer = StoryViewerHandler;
+                vType = ViewTypes.Story;
+            }
+        }
+        #endregion
+
+        #region Banner
+        /// <summary>
+        /// The banner starts with the news status line (when the stories were updated, or that
+        /// there are none), followed by every cached banner ad. It shows only when there is an ad
+        /// besides the status line; with banner ads turned off it is left as it is.
+        /// </summary>
+        private void UpdateAdBanner()
+        {
+            if (ExpressSettings.ShowBannerAds)
+            {
+                List<ISupportGetTickerText> messages = new List<ISupportGetTickerText>();
+
+                AdvertisingItem ad = new AdvertisingItem();
+                AdvertisingCache.ResetBannerAds();
+
+                if (TravelSettings.Instance.Stories.Count == 0)
+                    ad.adText = Strings.NoCachedNewsMsg;
+                else
+                    ad.adText = string.Format(Strings.UpdatedFormat, TravelSettings.DateLastUpdated.ToString("M/d, hh:mm tt"));
+
+                messages.Add(ad);
+
+                while ((ad = AdvertisingCache.GetNextBannerAd()) != null)
+                    messages.Add(ad);
+
+                if (messages.Count > 1)
+                {
+                    AdsBanner.LoadMessageList(messages, true);
+                    AdsBanner.Start();
+                    AdsBanner.Visible = true;
+                }
+                else
+                {
+                    AdsBanner.Visible = false;
+                }
+            }
+        }
+
+        private void AdsBanner_EventTickerClicked(object sender, object key)
+        {
+            AdvertisingItem item = key as AdvertisingItem;
+
+            if (item != null)
+            {
+                bool fClose = false;
+                item.Action(out fClose);
+
+                if (fClose)
+                {
+                    // Extras lets Closing close the form instead of stepping back.
+                    ViewType = ViewTypes.Extras;
+                    Close();
+                }
+                else
+                {
+                    base.Activate();
+                }
+            }
+        }
+
+        private void AdsBanner_EventTickerChanged(object sender, object key)
+        {
+            AdvertisingItem item = key as AdvertisingItem;
+
+            if (item != null)
+                item.Impression();
+        }
+        #endregion
+
+        #region Menu events
+        private void menuBack_Click(object sender, System.EventArgs e)
+        {
+            Close();
+        }
+
+        private void menuPageOne_Click(object sender, System.EventArgs e)
+        {
+            if (ProxyControl != null)
+                return;
+
+            // Set directly, so Closing sees the exit marker and lets the form close.
+            ViewType = ViewTypes.PageOne;
+            Close();
+        }
+
+        private void menuExpressSettings_Click(object sender, System.EventArgs e)
+        {
+            ExpressSettingsForm settingsForm = new ExpressSettingsForm();
+            settingsForm.ShowDialog();
+            // The toolbar setting may have changed in the dialog.
+            CommandBar.Visible = ExpressSettings.ShowToolbar && CommandBar.CmdBarItems.Count > 0;
+            base.Activate();
+        }
+
+        private void menuAboutExpress_Click(object sender, System.EventArgs e)
+        {
+            AboutForm about = new AboutForm();
+            about.ShowDialog();
+            base.Activate();
+        }
+
+        private void menuHelp_Click(object sender, System.EventArgs e)
+        {
+            Utility.ShowHelp(HelpURL);
+        }
+
+        /// <summary>
+        /// Search of the current search view; on the hotel location view it is the step on to the
+        /// hotel options once the location is complete.
+        /// </summary>
+        private void menuSearch_Click(object sender, System.EventArgs e)
+        {
+            switch (ViewType)
+            {
+                case ViewTypes.FlightStatusSearch:
+                    DoStatusSearch();
+                    break;
+
+                case ViewTypes.FlightScheduleSearch:
+                    DoScheduleSearch();
+                    break;
+
+                case ViewTypes.HotelSearch:
+                    if (ProxyControl == null && CheckHotelSearchParams())
+                        vType = ViewTypes.HotelOptions;
+                    break;
+
+                case ViewTypes.HotelOptions:
+                    DoHotelSearch();
+                    break;
+            }
+        }
+        #endregion
 
         /// <summary>
         /// Clean up any resources being used.

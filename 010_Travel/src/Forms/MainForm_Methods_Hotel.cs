@@ -37,12 +37,12 @@ namespace Travel.Forms
 				if (this.rfHotelSearchAddress.StrFieldValue.Length == 3)
 				{
 					// hotel search is based on airport code
-					proxyServer.Mode = HotelSearchProxyServer.SearchMode.Airport;
+					proxyServer.Mode = HotelSearchProxyServer.SearchMode.ByAirport;
 					proxyServer.Airport = this.rfHotelSearchAddress.StrFieldValue;
 				}
 				else
 				{
-					proxyServer.Mode = HotelSearchProxyServer.SearchMode.Address;
+					proxyServer.Mode = HotelSearchProxyServer.SearchMode.ByAddress;
 					proxyServer.Address = this.rfHotelSearchAddress.StrFieldValue;
 					proxyServer.City = this.rfHotelSearchCity.StrFieldValue;
 					proxyServer.State = this.rfHotelSearchState.StrFieldValue;
@@ -698,7 +698,7 @@ namespace Travel.Forms
 				case ViewTypes.LiveAssistInfo:
 					// Live assistance dials only when the first entry's action is a phone call of
 					// either kind.
-					if ((settings.LiveTravel[0].Action == CallNowItem.ActionType.PhoneCall) || (settings.LiveTravel[0].Action == CallNowItem.ActionType.TalkLongPhoneCall))
+					if (settings.LiveTravel[0].Action == CallNowItem.ActionType.Phone)
 						Utility.Dial(settings.LiveTravel[0].ActionInfo);
 					break;
 			}
