@@ -288,7 +288,7 @@ namespace ContentServer
                 switch (section.Trim())
                 {
                     case "TRAV":
-                        p.Text("<TRAV>").Append(TravelNumbers()).Text("</TRAV>");
+                        p.Text("<TRAV>").Append(TravelNumbers()).Text("</TRAV>").Append(LiveTravel());
                         break;
                     case "FDS":
                         p.Text("<FDS><AL>").Append(CodeList("airlines.txt")).Text("</AL></FDS>");

@@ -595,17 +595,17 @@ namespace Answers.Controls
 				// stops its list from being populated.
 				rfFindPersonFirst = new RenderedFieldList("p_first", string.Empty, 0, Answers.Data.Strings.First + ":");
 				rfFindPersonLast = new RenderedFieldList("p_last", string.Empty, 0, Answers.Data.Strings.Last + ":");
-				rfFindPersonFirstType = new RenderedField(RenderedField.FieldType.Combo, "p_first_type", Answers.Data.Strings.BeginsWith, 0, string.Empty);
+				rfFindPersonFirstType = new RenderedField(RenderedField.FieldType.typeList, "p_first_type", Answers.Data.Strings.BeginsWith, 0, string.Empty);
 				// The last name defaults to exactly at index 1 while the first name defaults to
 				// begins with at index 0.
-				rfFindPersonLastType = new RenderedField(RenderedField.FieldType.Combo, "p_last_type", Answers.Data.Strings.Exactly, 1, string.Empty);
+				rfFindPersonLastType = new RenderedField(RenderedField.FieldType.typeList, "p_last_type", Answers.Data.Strings.Exactly, 1, string.Empty);
 				rfFindPersonGroup = new RenderedGroupBox(SharedStrings.Near, "p_group", StringAlignment.Center, true);
 				// The person, business and yellow pages address lists all use the name
 				// near_address, so they share one name for the near history.
 				rfFindPersonAddress = new RenderedFieldList("near_address", "", 0, "");
-				rfFindPersonCity = new RenderedField(RenderedField.FieldType.Text, "p_city", string.Empty, 0, SharedStrings.City + ":");
-				rfFindPersonZip = new RenderedField(RenderedField.FieldType.Text, "p_zip", string.Empty, 0, SharedStrings.ZIP + ":");
-				rfFindPersonState = new RenderedField(RenderedField.FieldType.Combo, "p_state", string.Empty, 0, SharedStrings.State + ":");
+				rfFindPersonCity = new RenderedField(RenderedField.FieldType.typeEdit, "p_city", string.Empty, 0, SharedStrings.City + ":");
+				rfFindPersonZip = new RenderedField(RenderedField.FieldType.typeEdit, "p_zip", string.Empty, 0, SharedStrings.ZIP + ":");
+				rfFindPersonState = new RenderedField(RenderedField.FieldType.typeList, "p_state", string.Empty, 0, SharedStrings.State + ":");
 
 				// Fields are added in display order, and that order sets the directional-pad
 				// movement between them.
@@ -649,12 +649,12 @@ namespace Answers.Controls
                 }
 
 				rfFindBusinessName = new RenderedFieldList("b_first", string.Empty, 0, SharedStrings.Name + ":");
-				rfFindBusinessNameType = new RenderedField(RenderedField.FieldType.Combo, "b_name_type", Answers.Data.Strings.BeginsWith, 0, string.Empty);
+				rfFindBusinessNameType = new RenderedField(RenderedField.FieldType.typeList, "b_name_type", Answers.Data.Strings.BeginsWith, 0, string.Empty);
 				rfFindBusinessGroup = new RenderedGroupBox(SharedStrings.Near, "near_group", StringAlignment.Center, true);
 				rfFindBusinessAddress = new RenderedFieldList("near_address", string.Empty, 0, string.Empty);
-				rfFindBusinessCity = new RenderedField(RenderedField.FieldType.Text, "b_city", string.Empty, 0, SharedStrings.City + ":");
-				rfFindBusinessState = new RenderedField(RenderedField.FieldType.Combo, "b_state", string.Empty, 0, SharedStrings.State + ":");
-				rfFindBusinessZip = new RenderedField(RenderedField.FieldType.Text, "b_zip", string.Empty, 0, SharedStrings.ZIP + ":");
+				rfFindBusinessCity = new RenderedField(RenderedField.FieldType.typeEdit, "b_city", string.Empty, 0, SharedStrings.City + ":");
+				rfFindBusinessState = new RenderedField(RenderedField.FieldType.typeList, "b_state", string.Empty, 0, SharedStrings.State + ":");
+				rfFindBusinessZip = new RenderedField(RenderedField.FieldType.typeEdit, "b_zip", string.Empty, 0, SharedStrings.ZIP + ":");
 				
 				// On screens at least 320 pixels tall the business form is expected to fit, so
 				// scrolling is turned off.
@@ -698,9 +698,9 @@ namespace Answers.Controls
                 }
 
 				rfFindNeighborAddress = new RenderedFieldList("n_address", string.Empty, 0, string.Empty);
-				rfFindNeighborCity = new RenderedField(RenderedField.FieldType.Text, "n_city", string.Empty, 0, SharedStrings.City + ":");
-				rfFindNeighborState = new RenderedField(RenderedField.FieldType.Combo, "n_state", string.Empty, 0, SharedStrings.State + ":");
-				rfFindNeighborZip = new RenderedField(RenderedField.FieldType.Text, "n_postalcode", string.Empty, 0, SharedStrings.ZIP + ":");
+				rfFindNeighborCity = new RenderedField(RenderedField.FieldType.typeEdit, "n_city", string.Empty, 0, SharedStrings.City + ":");
+				rfFindNeighborState = new RenderedField(RenderedField.FieldType.typeList, "n_state", string.Empty, 0, SharedStrings.State + ":");
+				rfFindNeighborZip = new RenderedField(RenderedField.FieldType.typeEdit, "n_postalcode", string.Empty, 0, SharedStrings.ZIP + ":");
 
 				StringFormat fmt = new StringFormat();
 				fmt.Alignment = StringAlignment.Near;
@@ -731,9 +731,9 @@ namespace Answers.Controls
                 }
 
 				rfReverseAddressAddress = new RenderedFieldList("r_address", string.Empty, 0, string.Empty);
-				rfReverseAddressCity = new RenderedField(RenderedField.FieldType.Text, "r_city", string.Empty, 0, SharedStrings.City + ":");
-				rfReverseAddressState = new RenderedField(RenderedField.FieldType.Combo, "r_state", string.Empty, 0, SharedStrings.State + ":");
-				rfReverseAddressZip = new RenderedField(RenderedField.FieldType.Text, "r_postalcode", string.Empty, 0, SharedStrings.ZIP + ":");
+				rfReverseAddressCity = new RenderedField(RenderedField.FieldType.typeEdit, "r_city", string.Empty, 0, SharedStrings.City + ":");
+				rfReverseAddressState = new RenderedField(RenderedField.FieldType.typeList, "r_state", string.Empty, 0, SharedStrings.State + ":");
+				rfReverseAddressZip = new RenderedField(RenderedField.FieldType.typeEdit, "r_postalcode", string.Empty, 0, SharedStrings.ZIP + ":");
 
 				StringFormat fmt = new StringFormat();
 				fmt.Alignment = StringAlignment.Near;
@@ -757,7 +757,7 @@ namespace Answers.Controls
                     return;
                 }
 
-				rfReversePhoneTelephone = new RenderedField(RenderedField.FieldType.Text, "r_phonenbr", string.Empty, 0, SharedStrings.PhoneNumber + ":");
+				rfReversePhoneTelephone = new RenderedField(RenderedField.FieldType.typeEdit, "r_phonenbr", string.Empty, 0, SharedStrings.PhoneNumber + ":");
 				// The phone field accepts digits only, so the length checked in InitializeProxy
 				// counts digits.
 				rfReversePhoneTelephone.Required = true;
@@ -776,9 +776,9 @@ namespace Answers.Controls
 				rfYellowPagesFind = new RenderedFieldList("y_find", string.Empty, 0, string.Empty);
 				rfYellowPagesGroup = new RenderedGroupBox(SharedStrings.Near, "y_group", StringAlignment.Center, true);
 				rfYellowPagesAddress = new RenderedFieldList("near_address", string.Empty, 0, string.Empty);
-				rfYellowPagesCity = new RenderedField(RenderedField.FieldType.Text, "y_city", string.Empty, 0, SharedStrings.City + ":");
-				rfYellowPagesState = new RenderedField(RenderedField.FieldType.Combo, "y_state", string.Empty, 0, SharedStrings.State + ":");
-				rfYellowPagesZip = new RenderedField(RenderedField.FieldType.Text, "y_zip", string.Empty, 0, SharedStrings.ZIP + ":");
+				rfYellowPagesCity = new RenderedField(RenderedField.FieldType.typeEdit, "y_city", string.Empty, 0, SharedStrings.City + ":");
+				rfYellowPagesState = new RenderedField(RenderedField.FieldType.typeList, "y_state", string.Empty, 0, SharedStrings.State + ":");
+				rfYellowPagesZip = new RenderedField(RenderedField.FieldType.typeEdit, "y_zip", string.Empty, 0, SharedStrings.ZIP + ":");
 
 				StringFormat fmt = new StringFormat();
 				fmt.Alignment = StringAlignment.Near;

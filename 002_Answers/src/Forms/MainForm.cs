@@ -44,6 +44,18 @@ namespace Answers.Forms
         public const int CMDBAR_MAPALL      = 15;
         public const int CMDBAR_PURCHASE    = 16;
 
+        /// <summary>
+        /// The command bar IDs DictionaryDetailControl gives its items: each is the CMDBAR_ ID
+        /// that CommandBar_CommandBarItemClicked handles for it.
+        /// </summary>
+        public enum MenuCommands
+        {
+            BrowserBack = CMDBAR_BACK,
+            BrowserHome = CMDBAR_PAGEONE,
+            Pronounce   = CMDBAR_PRONOUNCE,
+            Search      = CMDBAR_SEARCH
+        }
+
         #endregion
 
         #region Protected Data 
@@ -1398,7 +1410,7 @@ namespace Answers.Forms
         private void menuItemPurchase_Click(object sender, EventArgs e)
         {
             RalleNix.Forms.PurchaseForm purchaseForm = new RalleNix.Forms.PurchaseForm();
-            purchaseForm.FormPurchaseMode = RalleNix.Forms.PurchaseForm.PurchaseMode.ExpiredTrial;
+            purchaseForm.FormPurchaseMode = RalleNix.Forms.PurchaseForm.PurchaseMode.Channels;
 
             // Exceptions are swallowed. If the dialog throws, the purchase menu items are not
             // refreshed.

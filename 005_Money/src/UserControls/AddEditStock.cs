@@ -15,7 +15,7 @@ namespace Money.UserControls
 		#region Fields (4) 
 		
 		protected RenderedStatic rsTitle = new RenderedStatic(Money.Data.Strings.NewSymbol, new StringFormat(StringFormatFlags.NoWrap), true, Color.Blue);
-        protected RenderedField rfSymbol = new RenderedField(RenderedBase.FieldType.String, "symbol",
+        protected RenderedField rfSymbol = new RenderedField(RenderedBase.FieldType.typeEdit, "symbol",
             string.Empty, 0, Money.Data.Strings.Symbol + ":");
 		protected StockItem _editItem;
 		public List<string> Symbols = new List<string>();

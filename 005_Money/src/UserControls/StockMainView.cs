@@ -258,13 +258,21 @@ namespace Money.UserControls
       // The list is invalidated rather than refreshed, so it repaints on the next paint cycle.
       EntryList.Invalidate ();
     }
+    /// <summary>
+    /// Rebuilds the rows from the news settings, e.g. after the settings form changed them.
+    /// </summary>
+    public void UpdateAvailableItems()
+    {
+      EntryListHandler.UpdateAvailableItems();
+      EntryList.Invalidate();
+    }
     private void EntryList_ListItemSelected(object sender, RalleNix.Controls.RenderedListEventArgs e)
     {
       Money.Forms.MainForm mf = Parent as Money.Forms.MainForm;
       MoneySettings settings = MoneySettings.Instance;
       // Maps the visible row to a fixed menu slot. Slots 0 to 3 are the sections below, and any
-      // other value is ignored.
-      int j = settings.GetActualIndex(e.SelectedIndex);
+      // other value is ignored. A shown ad takes the first row, ahead of the slots.
+      int j = settings.GetActualIndex(EntryListHandler.ShowAd() ? e.SelectedIndex - 1 : e.SelectedIndex);
       switch (j)
       {
         case 0:

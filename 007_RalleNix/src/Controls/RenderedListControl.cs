@@ -381,12 +381,16 @@ namespace RalleNix.Controls
             return ret;
         }
 
+        /// <summary>
+        /// Focus belongs to the list; the handler is not asked (several handlers throw "not
+        /// implemented" from their SetFocus and LoseFocus).
+        /// </summary>
         public bool SetFocus()
         {
             ControlHasFocus = true;
             Invalidate();
 
-            return (handler != null) ? handler.SetFocus() : false;
+            return true;
         }
 
         public bool LoseFocus()
@@ -394,7 +398,7 @@ namespace RalleNix.Controls
             ControlHasFocus = false;
             Invalidate();
 
-            return (handler != null) ? handler.LoseFocus() : false;
+            return true;
         }
 
         public bool HandleKey(KeyEventArgs e)

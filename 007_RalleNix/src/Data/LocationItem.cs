@@ -35,7 +35,14 @@ namespace RalleNix.Data {
             CurrentLocCache         =0x02,
             WatchItemsCache         =0x04,
             DetailItemsCache        =0x08,
-            AllItemCaches           =0xff
+            AllItemCaches           =0xff,
+            // Older names that the Weather handlers still use for the same lists. LocalDoppler is a
+            // Satellite location's list, which is not kept here (GetEnumerator gives null for it).
+            Detailed                =DetailItemsCache,
+            WEAFORECAST_CACHE       =ForecastItemsCache,
+            WEALOCAL_CACHE          =CurrentLocCache,
+            WEAWATCH_CACHE          =WatchItemsCache,
+            LocalDoppler            =0x10
         };
 
         // ------------- items --------

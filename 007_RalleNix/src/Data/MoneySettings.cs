@@ -221,6 +221,24 @@ namespace RalleNix.Data
 
         public bool Read { get { return _Read; } }
 
+        /// <summary>
+        /// Maps a row of the Money entry list to its fixed slot: 0 portfolio (always the first
+        /// row), 1 market news, 2 business news, 3 Scott Burns. The news rows follow in that order,
+        /// each only while its flag is on, so with market news off row 1 gives 2. A row past the
+        /// last gives -1.
+        /// </summary>
+        public int GetActualIndex(int ndx)
+        {
+            bool[] shown = { true, MarketNews, BusinessNews, BurnsNews };
+            for (int i = 0; i < shown.Length; i++)
+            {
+                if (!shown[i]) continue;
+                if (ndx == 0) return i;
+                ndx--;
+            }
+            return -1;
+        }
+
         ////////////////////////////////////////////////////////////////////////////////////
 
         public bool LoadFromCache()

@@ -2281,6 +2281,11 @@ namespace RalleNix.Miscellaneous
 
         #region Bitmap Loading and Working with Images
         /// <summary>
+        /// The images of ImageManager's .resources files, by resource key (e.g. "lg_32").
+        /// </summary>
+        public static ImageManager ImageMgr = new ImageManager();
+
+        /// <summary>
         /// The resource assembly is loaded once and reused. A missing resource name makes the
         /// Bitmap constructor throw, and that is passed to the caller.
         /// </summary>

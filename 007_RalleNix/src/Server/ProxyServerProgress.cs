@@ -346,6 +346,9 @@ namespace RalleNix.Server
             {
                 components.Dispose();
             }
+            // The timer is no component of the container: a completion handler may dispose this
+            // control and open a dialog before ThreadFinished stops it, so it stops here too.
+            timer1.Dispose();
             imageAnimatedHand.Dispose();
             base.Dispose(disposing);
         }

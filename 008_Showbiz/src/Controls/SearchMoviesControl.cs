@@ -89,13 +89,13 @@ namespace Showbiz.Controls
 		/// Combo fields store the selected index; with the initial value 1 the form opens on the
 		/// second combo entry, the by-name or by-location search.
 		/// </summary>
-		protected RenderedField rfMovieType = new RenderedField(RenderedBase.FieldType.Combo, "movietype", "By Name", 1, Strings.Movie + ":");
-		protected RenderedField rfMovieName = new RenderedField(RenderedBase.FieldType.Edit, "moviename", "", -1, RalleNix.Data.SharedStrings.Name + ":");
-		protected RenderedField rfTheaterType = new RenderedField(RenderedBase.FieldType.Combo, "theatertype", "By Location", 1, Strings.Theater + ":");
-		protected RenderedField rfTheaterName = new RenderedField(RenderedBase.FieldType.Edit, "theatername", "", -1, RalleNix.Data.SharedStrings.Name + ":");
-		protected RenderedField rfCity = new RenderedField(RenderedBase.FieldType.Edit, "city", "", -1, RalleNix.Data.SharedStrings.City + ":");
-		protected RenderedField rfState = new RenderedField(RenderedBase.FieldType.Combo, "state", "", -1, RalleNix.Data.SharedStrings.State + ":");
-		protected RenderedField rfZIP = new RenderedField(RenderedBase.FieldType.Edit, "zip", RalleNix.Data.ExpressSettings.ZIP, -1, RalleNix.Data.SharedStrings.ZIP + ":");
+		protected RenderedField rfMovieType = new RenderedField(RenderedBase.FieldType.typeList, "movietype", "By Name", 1, Strings.Movie + ":");
+		protected RenderedField rfMovieName = new RenderedField(RenderedBase.FieldType.typeEdit, "moviename", "", -1, RalleNix.Data.SharedStrings.Name + ":");
+		protected RenderedField rfTheaterType = new RenderedField(RenderedBase.FieldType.typeList, "theatertype", "By Location", 1, Strings.Theater + ":");
+		protected RenderedField rfTheaterName = new RenderedField(RenderedBase.FieldType.typeEdit, "theatername", "", -1, RalleNix.Data.SharedStrings.Name + ":");
+		protected RenderedField rfCity = new RenderedField(RenderedBase.FieldType.typeEdit, "city", "", -1, RalleNix.Data.SharedStrings.City + ":");
+		protected RenderedField rfState = new RenderedField(RenderedBase.FieldType.typeList, "state", "", -1, RalleNix.Data.SharedStrings.State + ":");
+		protected RenderedField rfZIP = new RenderedField(RenderedBase.FieldType.typeEdit, "zip", RalleNix.Data.ExpressSettings.ZIP, -1, RalleNix.Data.SharedStrings.ZIP + ":");
 		public SearchMoviesControl()
 		{
 			// This call is required by the Windows.Forms Designer.

@@ -17,14 +17,14 @@ namespace Showbiz.Controls
 	{
 		#region fields (4) 
 
-		protected RenderedField rfName = new RenderedField(RenderedBase.FieldType.StringField, "name", string.Empty, -1, SharedStrings.Name + ":");
-		protected RenderedField rfCity = new RenderedField(RenderedBase.FieldType.StringField, "city", string.Empty, -1, SharedStrings.City + ":");
+		protected RenderedField rfName = new RenderedField(RenderedBase.FieldType.typeEdit, "name", string.Empty, -1, SharedStrings.Name + ":");
+		protected RenderedField rfCity = new RenderedField(RenderedBase.FieldType.typeEdit, "city", string.Empty, -1, SharedStrings.City + ":");
 		/// <summary>
 		/// State is an int field whose value is the selected index in the state combo box, with -1
 		/// meaning nothing chosen.
 		/// </summary>
-		protected RenderedField rfState = new RenderedField(RenderedBase.FieldType.IntField, "state", string.Empty, -1, SharedStrings.State + ":");
-		protected RenderedField rfZIP = new RenderedField(RenderedBase.FieldType.StringField, "zip", string.Empty, -1, SharedStrings.ZIP + ":");
+		protected RenderedField rfState = new RenderedField(RenderedBase.FieldType.typeList, "state", string.Empty, -1, SharedStrings.State + ":");
+		protected RenderedField rfZIP = new RenderedField(RenderedBase.FieldType.typeEdit, "zip", string.Empty, -1, SharedStrings.ZIP + ":");
 
 		#endregion fields 
 

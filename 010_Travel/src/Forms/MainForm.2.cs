@@ -141,13 +141,13 @@ namespace Travel.Forms {
             rfFlightStatusFrom = new RenderedFieldList("flt_from", string.Empty, 0, Strings.From + ":");
             rfFlightStatusTo = new RenderedFieldList("flt_to", string.Empty, 0, Strings.To + ":");
             rfFlightStatusNum = new RenderedFieldList("flt_status_num", string.Empty, 0, Travel.Data.Strings.Flight + ":");
-            rfFlightStatusAirline = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_status_airline",
+            rfFlightStatusAirline = new RenderedField(RenderedBase.FieldType.typeList, "flt_status_airline",
                 Strings.Any, 0, Strings.Airline + ":");
             // Today's date is formatted once, here. A form left open past midnight still offers
             // the earlier day until this value is set again.
-            rfFlightStatusDate = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_status_departDay",
+            rfFlightStatusDate = new RenderedField(RenderedBase.FieldType.typeList, "flt_status_departDay",
                 String.Format(Strings.TodayFormat, DateTime.Today.ToShortDateString()), 0, Strings.Date + ":");
-            rfFlightStatusTime = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_status_departTime",
+            rfFlightStatusTime = new RenderedField(RenderedBase.FieldType.typeList, "flt_status_departTime",
                 Strings.Any, 0, Strings.Time + ":");
 
             rcFlightStatusSearch.AddStatic(rsFlightStatusHeader);
@@ -177,15 +177,15 @@ namespace Travel.Forms {
             rfFlightSearchFrom.Required = true;
             rfFlightSearchTo = new RenderedFieldList("flt_to", string.Empty, 0, Strings.To + ":");
             rfFlightSearchTo.Required = true;
-            rfFlightSearchAirline = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_srch_airline",
+            rfFlightSearchAirline = new RenderedField(RenderedBase.FieldType.typeList, "flt_srch_airline",
                 Strings.Any, 0, Strings.Airline + ":");
             rfFlightSearchDirect = new RenderedCheckBox("flt_srch_direct_only", "Direct flights only", RenderedButton.ButtonAlignment.Right, 0);
             // "{0:d}" is the short date in the current culture. For example, 3 March prints as
             // 3/3/2024 under en-US and as 03.03.2024 under de-DE. It is fixed at construction,
             // like the status date.
-            rfFlightSearchDate = new RenderedField(RenderedBase.FieldType.Button, "flt_srch_departDay",
+            rfFlightSearchDate = new RenderedField(RenderedBase.FieldType.typeDate, "flt_srch_departDay",
                 string.Format("{0:d}", DateTime.Today), 0, Strings.Date + ":");
-            rfFlightSearchTime = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_srch_departTime",
+            rfFlightSearchTime = new RenderedField(RenderedBase.FieldType.typeList, "flt_srch_departTime",
                 RalleNix.Data.SharedStrings.All, 0, Strings.Time + ":");
 
             rcFlightSearch.AddStatic(rsFlightSearchHeader);
@@ -225,7 +225,7 @@ namespace Travel.Forms {
             rsFlightResultsHeader = new RenderedStaticImage(Strings.FlightsMatchingYourSearch, null,
                         Constants.FontBold, Color.Black, iFlight);
 
-            rfFlightResultsSortOrder = new RenderedField(RenderedBase.FieldType.Combo_Box, "flt_result_sort",
+            rfFlightResultsSortOrder = new RenderedField(RenderedBase.FieldType.typeList, "flt_result_sort",
                 Strings.Duration, 0, Strings.Sort);
 
             rcFlightResults.CacheEnabled = false;
@@ -252,11 +252,11 @@ namespace Travel.Forms {
             ((RenderedBase)rfHotelSearchAddress).OverrideFieldStart = 4;
             rfHotelSearchAddress.RenderedListItemSelected += rfHotelSearchAddress_RenderedListItemSelected;
             rfHotelSearchAddress.RenderedListHistoryText += rfHotelSearchAddress_RenderedListHistoryText;
-            rfHotelSearchCity = new RenderedField(RenderedBase.FieldType.Edit_Box, "hotel_city",
+            rfHotelSearchCity = new RenderedField(RenderedBase.FieldType.typeEdit, "hotel_city",
                 string.Empty, 0, SharedStrings.City + ":");
-            rfHotelSearchState = new RenderedField(RenderedBase.FieldType.Combo_Box, "hotel_state",
+            rfHotelSearchState = new RenderedField(RenderedBase.FieldType.typeList, "hotel_state",
                 string.Empty, 0, SharedStrings.State + ":");
-            rfHotelSearchZip = new RenderedField(RenderedBase.FieldType.Edit_Box, "hotel_zip",
+            rfHotelSearchZip = new RenderedField(RenderedBase.FieldType.typeEdit, "hotel_zip",
                 string.Empty, 0, SharedStrings.ZIP + ":");
             rfHotelSearchZip.Numeric = true;
 
@@ -279,7 +279,7 @@ namespace Travel.Forms {
                         countryName = ci.Name;
                 }
             }
-            rfHotelSearchCountry = new RenderedField(RenderedBase.FieldType.Combo_Box, "hotel_country",
+            rfHotelSearchCountry = new RenderedField(RenderedBase.FieldType.typeList, "hotel_country",
                 countryName, iCountryIndex, RalleNix.Data.SharedStrings.Country + ":");
 
             rcHotelSearch.AddStatic(rsHotelSearchHeader);
@@ -303,11 +303,11 @@ namespace Travel.Forms {
             #region HotelOptions
             rsHotelOptionsHeader = new RenderedStaticImage(Strings.SearchHotelsStep2, null,
                         Constants.FontBold, Color.Black, iHotel);
-            rfHotelOptionsName = new RenderedField(RenderedBase.FieldType.Edit_Box, "hotel_name",
+            rfHotelOptionsName = new RenderedField(RenderedBase.FieldType.typeEdit, "hotel_name",
                 string.Empty, 0, Strings.NameChain + ":");
-            rfHotelOptionsRating = new RenderedField(RenderedBase.FieldType.Combo_Box, "hotel_rating",
+            rfHotelOptionsRating = new RenderedField(RenderedBase.FieldType.typeList, "hotel_rating",
                 Strings.Any, 0, Strings.Rating + ":");
-            rfHotelOptionsPrice = new RenderedField(RenderedBase.FieldType.Combo_Box, "hotel_price",
+            rfHotelOptionsPrice = new RenderedField(RenderedBase.FieldType.typeList, "hotel_price",
                 Strings.Any, 0, Strings.Price + ":");
             rfHotelOptionsBusCtr = new RenderedCheckBox("hotel_busCtr", Strings.BusinessCenter, RenderedButton.ButtonAlignment.Right, 0);
             rfHotelOptionsFitCtr = new RenderedCheckBox("hotel_fitCtr", Strings.FitnessCenter, RenderedButton.ButtonAlignment.Right, 0);
@@ -352,7 +352,7 @@ namespace Travel.Forms {
             rsHotelResultsHeader = new RenderedStaticImage(Strings.HotelsMatchingSearch, null,
                         Constants.FontBold, Color.Black, iHotel);
 
-            rfHotelResultsSortOrder = new RenderedField(RenderedBase.FieldType.Combo_Box, "hotel_result_sort",
+            rfHotelResultsSortOrder = new RenderedField(RenderedBase.FieldType.typeList, "hotel_result_sort",
                 SharedStrings.Location, 0, Strings.Sort);
 
             rcHotelResults.CacheEnabled = false;
@@ -376,17 +376,17 @@ namespace Travel.Forms {
             Image iCurrency = Utility.LoadImage("ExpressResources.Travel.currency.png");
             rsCurrencyHeader = new RenderedStaticImage(Strings.CurrencyConverter, f_center_noWrap,
                         Constants.FontTallBold, Color.Black, iCurrency);
-            rfCurrencyFrom = new RenderedField(RenderedBase.FieldType.Combo_Box, "currency_from",
+            rfCurrencyFrom = new RenderedField(RenderedBase.FieldType.typeList, "currency_from",
                                 string.Empty, 0, Strings.From + ": ", StringAlignment.Far);
-            rfCurrencyTo = new RenderedField(RenderedBase.FieldType.Combo_Box, "currency_to",
+            rfCurrencyTo = new RenderedField(RenderedBase.FieldType.typeList, "currency_to",
                                 "", 0, Strings.To + ": ", StringAlignment.Far);
-            rfCurrencyAmount = new RenderedField(RenderedBase.FieldType.Edit_Box, "currency_amount",
+            rfCurrencyAmount = new RenderedField(RenderedBase.FieldType.typeEdit, "currency_amount",
                                     string.Empty, 0, Strings.EnterAmount + ": ", StringAlignment.Far);
             rfCurrencyAmount.Numeric = true;
 
             rsCurrencyValue1 = new RenderedStatic(string.Empty, f_center_noWrap, true, Color.Blue);
             rsCurrencyValue2 = new RenderedStatic(string.Empty, f_center_noWrap, true, Color.Blue);
-            rfCurrencyHidden = new RenderedField(RenderedBase.FieldType.Edit_Box, "currency_hidden",
+            rfCurrencyHidden = new RenderedField(RenderedBase.FieldType.typeEdit, "currency_hidden",
                                         "", 0, string.Empty);
             rfCurrencyHidden.ReadOnly = true;
 

@@ -23,7 +23,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.Any);
 					foreach(AirlineItem ai in settings.Airlines)
 						cb.Items.Add(string.Format("{0} ({1})", ai.Name, ai.Code));
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 
 				// The order here must match the switch in DoStatusSearch: today, tomorrow,
@@ -32,7 +32,7 @@ namespace Travel.Forms
 					cb.Items.Add(string.Format(Strings.TodayFormat, DateTime.Today.ToShortDateString()));
 					cb.Items.Add(string.Format(Strings.TomorrowFormat, DateTime.Today.AddDays(1).ToShortDateString()));
 					cb.Items.Add(string.Format(Strings.YesterdayFormat, DateTime.Today.AddDays(-1).ToShortDateString()));
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 
 				case "flt_status_departTime":
@@ -42,7 +42,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.Noon);
 					cb.Items.Add(Strings.Afternoon);
 					cb.Items.Add(Strings.Evening);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 			}
 		}
@@ -253,7 +253,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.Any);
 					foreach(AirlineItem ai in settings.Airlines)
 						cb.Items.Add(string.Format("{0} ({1})", ai.Name, ai.Code));
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 
 				case "flt_srch_departTime":
@@ -262,7 +262,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.Noon);
 					cb.Items.Add(Strings.Afternoon);
 					cb.Items.Add(Strings.Evening);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 			}
 		}
@@ -430,7 +430,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.DepartureTime);
 					cb.Items.Add(Strings.ArrivalTime);
 					cb.Items.Add(Strings.Stops);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					// Sort changes take effect as soon as the selection changes.
 					cb.SelectedIndexChanged += new EventHandler(FlightResults_SelectedIndexChanged);
 					break;
@@ -500,7 +500,7 @@ namespace Travel.Forms
 					// directly to look up a state in that list.
 					foreach(StateIdentifier state in Utility.States)
 						cb.Items.Add(state.State);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 
 				case "hotel_country":
@@ -510,7 +510,7 @@ namespace Travel.Forms
 					{
 						cb.Items.Add(ci.Name);
 					}
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 			}
 		}
@@ -649,7 +649,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.ThreeStar);
 					cb.Items.Add(Strings.TwoStar);
 					cb.Items.Add(Strings.OneStar);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 
 				case "hotel_price":
@@ -659,7 +659,7 @@ namespace Travel.Forms
 					cb.Items.Add(Strings.Between100and150);
 					cb.Items.Add(Strings.Between50and100);
 					cb.Items.Add(Strings.Below50);
-					cb.SelectedIndex = e.Item.IntFieldValue;
+					cb.SelectedIndex = ((RalleNix.Controls.DataEntry.RenderedField)e.Item).IntFieldValue;
 					break;
 			}
 		}

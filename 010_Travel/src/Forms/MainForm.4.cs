@@ -221,7 +221,7 @@ namespace Travel.Forms
         {
             PurchaseForm f = new PurchaseForm();
 
-            f.FormPurchaseMode = RalleNix.Forms.PurchaseForm.PurchaseMode.PurchaseOnly;
+            f.FormPurchaseMode = RalleNix.Forms.PurchaseForm.PurchaseMode.Channels;
             // Any exception from the dialog or the menu refresh is discarded.
             try
             {
