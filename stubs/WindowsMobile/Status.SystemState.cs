@@ -1,7 +1,9 @@
 // Stand-in for Microsoft.WindowsMobile.Status.SystemState: the device state the Express code reads.
 // This machine is a connected device with no phone radio, not in a cradle, with no owner number.
 // ConnectionsCount (default 1) can be set by a test, or for a run through the environment variable
-// EXPRESS_CONNECTIONS (e.g. EXPRESS_CONNECTIONS=0 to try the no-network branch).
+// EXPRESS_CONNECTIONS. With no connections the code falls back to the phone: a radio with no owner number
+// means no network at all, so the no-network branch is EXPRESS_CONNECTIONS=0 EXPRESS_PHONERADIO=1 (or the
+// two setters).
 using System;
 
 namespace Microsoft.WindowsMobile.Status
@@ -30,9 +32,12 @@ namespace Microsoft.WindowsMobile.Status
             get { return false; }
         }
 
+        private static bool phoneRadioPresent = Environment.GetEnvironmentVariable("EXPRESS_PHONERADIO") == "1";
+
         public static bool PhoneRadioPresent
         {
-            get { return false; }
+            get { return phoneRadioPresent; }
+            set { phoneRadioPresent = value; }
         }
 
         public static string OwnerPhoneNumber

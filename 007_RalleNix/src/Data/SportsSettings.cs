@@ -804,6 +804,31 @@ namespace RalleNix.Data
             al.Add(new SportsItem("Basketball (NCAAW)", "ExpressResources.Sports.basketball_large.png", "ExpressResources.Sports.basketball_small.png", "NCAAW"));
             return al;
         }
+
+        /// <summary>
+        /// Maps a row of the sports entry list to the fixed number the entry view switches on (0
+        /// scoreboard, 1 sports news, 2 featured news, 3 racing, 4 NHL, 5 MLB, 6 NBA, 7 NFL, 8
+        /// NCAAF, 9 NCAAB, 10 NCAAW). The rows are those the list shows, in its order: the
+        /// scoreboard, the news categories that are on and hold stories, then the leagues that are
+        /// on. The Red row, which has no view, and a row past the end give -1.
+        /// </summary>
+        public static int GetActualIndex(int index)
+        {
+            List<int> rows = new List<int>();
+            rows.Add(0);
+            if (SportsNews && ProxyAP.GetItemsForCategory("SPORTS").Count > 0) rows.Add(1);
+            if (ReadRed && ProxyAP.GetItemsForCategory("REDSPORTS").Count > 0) rows.Add(-1);
+            if (FeaturesSports && ProxyAP.GetItemsForCategory("FEATURESSPORTS").Count > 0) rows.Add(2);
+            if (NFL) rows.Add(7);
+            if (MLB) rows.Add(5);
+            if (NBA) rows.Add(6);
+            if (NHL) rows.Add(4);
+            if (Racing) rows.Add(3);
+            if (NCAAF) rows.Add(8);
+            if (NCAAB) rows.Add(9);
+            if (NCAAW) rows.Add(10);
+            return (index >= 0 && index < rows.Count) ? rows[index] : -1;
+        }
         #endregion
 
         #region Serialization

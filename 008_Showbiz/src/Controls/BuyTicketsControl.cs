@@ -113,21 +113,15 @@ namespace Showbiz.Controls
 			url += @"&show_date=" + date;
 			url += @"&show_time=" + time;
 
-			Process process1 = new Process();
-			if (process1 != null)
-			{
-				process1.StartInfo.UseShellExecute = true;
-				process1.StartInfo.Verb = "open";
-				process1.StartInfo.FileName = url;
-				process1.Start();
+			// The purchase page is opened in the browser (the host program).
+			Utility.BrowseToURL(url);
 
-				// Only closes when the grandparent is a Form; otherwise the control stays open
-				// after the page launches.
-				Form thisform = this.Parent.Parent as Form;
-				if (thisform != null)
-				{
-					thisform.Close();
-				}
+			// Only closes when the grandparent is a Form; otherwise the control stays open
+			// after the page launches.
+			Form thisform = this.Parent.Parent as Form;
+			if (thisform != null)
+			{
+				thisform.Close();
 			}
 		}
 		// Public Methods (1) 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
+using RalleNix.Handler_Support;
 
 namespace Sports.Handler_Support
 {

@@ -41,7 +41,7 @@ namespace Sports.UserControls
 		private bool		_NASCAR			= false;
 
 		private RenderedControl  rcSelectors    = new RenderedControl();
-		private RenderedField    rfView			= new RenderedField(RenderedBase.FieldType.Dropdown, "category", string.Empty, -1, Strings.Category + ":");
+		private RenderedField    rfView			= new RenderedField(RenderedBase.FieldType.typeList, "category", string.Empty, -1, Strings.Category + ":");
 
 		// Support objects
 

@@ -219,8 +219,8 @@ namespace Sports.UserControls
                 // (Scheduled), it is 2. With no match it stays 0.
                 if (tmp.Date >= DateTime.Today.Date && !foundFuture)
                 {
-                    if (item.DayType == ScoreboardItem.DayTypes.Scheduled ||
-                        item.DayType == ScoreboardItem.DayTypes.NotScheduled)
+                    if (item.DayType == ScoreboardItem.DayTypes.CURRENT ||
+                        item.DayType == ScoreboardItem.DayTypes.FUTURE)
                     {
                         foundFuture = true;
                         TodaysIndex = ndx;

@@ -48,8 +48,8 @@ namespace Sports.UserControls
           {
             // Upcoming and past games show two team rows. Current games add a third row for period
             // and time left.
-            if (sbItem.DayType == ScoreboardItem.DayTypes.Upcoming ||
-                sbItem.DayType == ScoreboardItem.DayTypes.Past)
+            if (sbItem.DayType == ScoreboardItem.DayTypes.FUTURE ||
+                sbItem.DayType == ScoreboardItem.DayTypes.PREVIOUS)
               _Height += (2 * textHeight);
             else
               _Height += (3 * textHeight);
@@ -227,7 +227,7 @@ namespace Sports.UserControls
 
         // For a finished race the winner replaces the start time, and the text moves right of the
         // triangle.
-        if (sbItem.DayType == ScoreboardItem.DayTypes.Past)
+        if (sbItem.DayType == ScoreboardItem.DayTypes.PREVIOUS)
         {
           if (imgTriangle != null)
           {
@@ -260,7 +260,7 @@ namespace Sports.UserControls
         form.Alignment = StringAlignment.Near;
         form.LineAlignment = StringAlignment.Center;
 
-        if (sbItem.DayType == ScoreboardItem.DayTypes.Upcoming)
+        if (sbItem.DayType == ScoreboardItem.DayTypes.FUTURE)
         {
           // Before a game, the start time fills the home score column and the away score stays
           // empty.
@@ -295,7 +295,7 @@ namespace Sports.UserControls
           // The triangle marks only a strictly higher score in a past game, so a tie gets none. It
           // sits 10 pixels left of the team column.
           if (awayScore > homeScore && imgTriangle != null && 
-            sbItem.DayType == ScoreboardItem.DayTypes.Past)
+            sbItem.DayType == ScoreboardItem.DayTypes.PREVIOUS)
           {
             Utility.DrawImageTransparent(g, imgTriangle, rcItem.X - imgTriangle.Width - 10, rcItem.Y);
           }
@@ -310,7 +310,7 @@ namespace Sports.UserControls
         if (team != null)
         {
             if (homeScore > awayScore && imgTriangle != null && 
-            sbItem.DayType == ScoreboardItem.DayTypes.Past)
+            sbItem.DayType == ScoreboardItem.DayTypes.PREVIOUS)
           {
             Utility.DrawImageTransparent(g, imgTriangle, rcItem.X - imgTriangle.Width - 10, rcItem.Y);
           }
@@ -332,7 +332,7 @@ namespace Sports.UserControls
         // The third row appears only for current games, matching Height. MLB shows only the
         // inning, at the right, because its TimeRemaining holds the inning half. Other sports show
         // the period on the left and the clock on the right.
-        if (sbItem.DayType == ScoreboardItem.DayTypes.Current)
+        if (sbItem.DayType == ScoreboardItem.DayTypes.CURRENT)
         {
           if (sbItem.SportCategory == SportsConstants.Sport.MLB)
           {

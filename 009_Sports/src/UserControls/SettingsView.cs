@@ -24,11 +24,11 @@ namespace Sports.UserControls
 
 		CheckBoxControlHandler		handler = new CheckBoxControlHandler();
 		RenderedControl				rcSelectors = new RenderedControl();
-		RenderedField				rfView = new RenderedField(RenderedBase.FieldType.EXPRESS_COMBO, string.Empty, string.Empty, -1, Strings.Select + ": ");
+		RenderedField				rfView = new RenderedField(RenderedBase.FieldType.typeList, string.Empty, string.Empty, -1, Strings.Select + ": ");
 		string						SelectedConference = SharedStrings.All;
 		int							_PageNumber = -1;
 		RenderedControl				rcConfs = new RenderedControl();
-		RenderedField				rfConf = new RenderedField(RenderedBase.FieldType.EXPRESS_COMBO, string.Empty, string.Empty, -1, Strings.SelectConference + ": ");
+		RenderedField				rfConf = new RenderedField(RenderedBase.FieldType.typeList, string.Empty, string.Empty, -1, Strings.SelectConference + ": ");
 		List<SportsItem>			items = null;
 		List<Team>					Teams = null;
 		List<Conference>			Conferences = null;

@@ -54,8 +54,8 @@ namespace Sports.UserControls
         #region Fields
         private System.ComponentModel.IContainer components = null;
         private RenderedControl rcSelectors = new RenderedControl();
-        private RenderedField rfView = new RenderedField(RenderedBase.FieldType.Item, "Category", string.Empty, -1, Strings.Category + ":");
-        private RenderedField rfTeamConf = new RenderedField(RenderedBase.FieldType.Item, "Team", string.Empty, -1, Strings.Team + ":");
+        private RenderedField rfView = new RenderedField(RenderedBase.FieldType.typeList, "Category", string.Empty, -1, Strings.Category + ":");
+        private RenderedField rfTeamConf = new RenderedField(RenderedBase.FieldType.typeList, "Team", string.Empty, -1, Strings.Team + ":");
         private ScheduleControl _ScheduleControl = new ScheduleControl();
         private WeeklyGamesControl _WeeklyGamesControl = new WeeklyGamesControl();
         private StandingsControl _StandingsControl = new StandingsControl();

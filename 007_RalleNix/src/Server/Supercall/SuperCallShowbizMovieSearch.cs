@@ -143,6 +143,7 @@ namespace RalleNix.Server.Supercall
                     itemCount++;
                     ShowbizTheater showbiztheater = new ShowbizTheater();
                     string TheaterID = strParsed[itemCount++];
+                    showbiztheater.ID = TheaterID;
                     showbiztheater.Name = strParsed[itemCount++];
                     showbiztheater.Location = strParsed[itemCount++];
                     showbiztheater.City = strParsed[itemCount++];
