@@ -149,6 +149,8 @@ namespace News.Forms
             NewsSettings.NewsType = NewsSettings.NewsTypes.TOP;
             NewsSettings.Instance.LoadFromCache();
             NewsSettings.proxy.LoadFromCache();
+            // The handler was built before the settings were loaded.
+            this.CategoryListHandler.InitializeItems();
 
             //
             // Category List Display

@@ -183,10 +183,9 @@ namespace Showbiz.Forms
             //
             // Entry list
             //
-            this.rlEntry.Dock = DockStyle.Fill;
             this.rlEntry.SupportRenderedListHandler = this.EntryHandler;
             this.rlEntry.ListItemSelected += new ListItemSelected(this.rlEntry_ListItemSelected);
-            this.Controls.Add(this.rlEntry);
+            this.AddView(this.rlEntry);
 
             //
             // Movies entry
@@ -194,63 +193,51 @@ namespace Showbiz.Forms
             this.MoviesHandler.Items.Add(Strings.MyTheaters);
             this.MoviesHandler.Items.Add(Strings.MovieSearch);
             this.MoviesHandler.Items.Add(Strings.TheaterSearch);
-            this.ctlMovies.Dock = DockStyle.Fill;
             this.ctlMovies.rlMoviesEntry.SupportRenderedListHandler = this.MoviesHandler;
             this.ctlMovies.rlMoviesEntry.ListItemSelected += new ListItemSelected(this.rlMoviesEntry_ListItemSelected);
-            this.Controls.Add(this.ctlMovies);
+            this.AddView(this.ctlMovies);
 
             //
             // My theaters, a theater, a movie
             //
-            this.ctlMyTheaters.Dock = DockStyle.Fill;
             this.ctlMyTheaters.rlMyTheaters.SupportRenderedListHandler = this.MyTheatersHandler;
             this.ctlMyTheaters.rlMyTheaters.ListItemSelected += new ListItemSelected(this.rlMyTheaters_ListItemSelected);
-            this.Controls.Add(this.ctlMyTheaters);
+            this.AddView(this.ctlMyTheaters);
 
-            this.ctlTheaterDetails.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlTheaterDetails);
+            this.AddView(this.ctlTheaterDetails);
 
-            this.ctlMovieShowtimes.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlMovieShowtimes);
+            this.AddView(this.ctlMovieShowtimes);
 
-            this.ctlMovieDetails.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlMovieDetails);
+            this.AddView(this.ctlMovieDetails);
 
-            this.ctlMovieReview.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlMovieReview);
+            this.AddView(this.ctlMovieReview);
 
             //
             // Searches and their results
             //
-            this.ctlSearchMovies.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlSearchMovies);
+            this.AddView(this.ctlSearchMovies);
 
-            this.ctlMovieResults.Dock = DockStyle.Fill;
             this.ctlMovieResults.rlMoviesEntry.SupportRenderedListHandler = this.MovieResultsHandler;
             this.ctlMovieResults.rlMoviesEntry.ListItemSelected += new ListItemSelected(this.rlMovieResults_ListItemSelected);
-            this.Controls.Add(this.ctlMovieResults);
+            this.AddView(this.ctlMovieResults);
 
-            this.ctlSearchTheaters.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlSearchTheaters);
+            this.AddView(this.ctlSearchTheaters);
 
-            this.rlTheaterResults.Dock = DockStyle.Fill;
             this.rlTheaterResults.SupportRenderedListHandler = this.TheaterResultsHandler;
             this.rlTheaterResults.ListItemSelected += new ListItemSelected(this.rlTheaterResults_ListItemSelected);
-            this.Controls.Add(this.rlTheaterResults);
+            this.AddView(this.rlTheaterResults);
 
             //
             // Tickets
             //
             this.ctlBuyTickets.Dock = DockStyle.Fill;
-            this.panelBuyTickets.Dock = DockStyle.Fill;
             this.panelBuyTickets.Controls.Add(this.ctlBuyTickets);
-            this.Controls.Add(this.panelBuyTickets);
+            this.AddView(this.panelBuyTickets);
 
             //
             // Astrology
             //
-            this.ctlAstrology.Dock = DockStyle.Fill;
-            this.Controls.Add(this.ctlAstrology);
+            this.AddView(this.ctlAstrology);
 
             //
             // Command Bar
@@ -267,6 +254,17 @@ namespace Showbiz.Forms
             this.CommandBar.CommandBarItemClicked += new CommandBarItemClicked(CommandBar_CommandBarItemClicked);
 
             ChannelManagement.TrackAction("MOVIES", "OPEN_CHANNEL");
+        }
+
+        /// <summary>
+        /// A view fills the form between the bars. It starts hidden (SetViewType shows one view at
+        /// a time), so no view is laid out, and given a window, before the form has its own.
+        /// </summary>
+        private void AddView(Control view)
+        {
+            view.Dock = DockStyle.Fill;
+            view.Visible = false;
+            this.Controls.Add(view);
         }
 
         private void LocalizeForm()

@@ -286,9 +286,10 @@ namespace Sports.Forms
 
                 case ViewTypes.SPORT:
                     this.SportView.SportMode = this._CurrentMode;
-                    this.SportView.Reload();
                     SetCommandBar(CMDBAR_BACK, CMDBAR_UPDATE, CMDBAR_SETTINGS, CMDBAR_PAGEONE);
                     ShowView(this.SportView, this.SportView);
+                    // once shown, so the panel showing is filled again from the cache
+                    this.SportView.Reload();
                     break;
 
                 case ViewTypes.GAMEDETAILS:

@@ -126,6 +126,12 @@ namespace Weather.Forms
 
             HelpURL = "weather.htm";
 
+            // The views start hidden and SetViewType shows one at a time. A view laid out before the
+            // form has its window gets a window of its own too early (ForecastControl asks for a
+            // Graphics in OnResize), and Mono then never shows it.
+            foreach (Control view in new Control[] { LocationList, Forecast, MarineForecast, ItemDetail, TwoDayList, Watches, AirportList, ResortList, SkiViewer })
+                view.Visible = false;
+
             this.LocationList.Dock = DockStyle.Fill;
             this.LocationList.SupportRenderedListHandler = LocationListHandler.Instance;
             this.LocationList.ListItemSelected += new ListItemSelected(this.LocationList_ListItemSelected);

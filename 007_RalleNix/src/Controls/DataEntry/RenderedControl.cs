@@ -273,11 +273,11 @@ namespace RalleNix.Controls.DataEntry
                 // never for an empty rectangle such as when the control is minimized.
                 if (!thisSize.Equals(ClientRectangle.Size))
                 {
-                    using (Graphics g = CreateGraphics())
-                    {
-                        memGraphics.CreateDoubleBuffer(g, ClientRectangle.Width, ClientRectangle.Height);
-                        thisSize = ClientRectangle.Size;
-                    }  
+                    // No CreateGraphics here: it would create the window before the control has its
+                    // parent, and under Mono a hidden control whose window is made that early is
+                    // never shown. The buffer needs no screen graphics.
+                    memGraphics.CreateDoubleBuffer(null, ClientRectangle.Width, ClientRectangle.Height);
+                    thisSize = ClientRectangle.Size;
 
                     EnsureSelectedItemVisible();
                 }

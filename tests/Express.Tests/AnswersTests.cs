@@ -1,0 +1,385 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Answers.Data;
+using Microsoft.WindowsMobile.PocketOutlook;
+using RalleNix.Controls.DataEntry;
+using RalleNix.Data;
+using RalleNix.Interfaces;
+using RalleNix.Miscellaneous;
+using RalleNix.Server;
+using Xunit;
+
+namespace Express.Tests
+{
+    /// <summary>
+    /// The 411 directories of Answers as PageOne opens them (ChannelManagement.CanLaunch("411"), then
+    /// Answers.Forms.MainForm(0)), driven through the form's own keys, menus and dialogs against the
+    /// in-process replacement.
+    /// </summary>
+    [Collection("ContentServer")]
+    public class AnswersTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        readonly ContentServer.Server server = new ContentServer.Server(null);
+        readonly StringWriter requests = new StringWriter();
+        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly List<string> messages = new List<string>();
+        Answers.Forms.MainForm form;
+
+        public AnswersTests()
+        {
+            server.Log = TextWriter.Synchronized(requests);
+            server.Start(0);
+            Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
+            ExpressSettings settings = ExpressSettings.Instance;
+            // the account's daily batch has run today
+            ExpressSettings.DailyLastUpdated = DateTime.Now;
+            Four11Settings.Proxy.Results.Clear();
+
+            // modal dialogs run their own message loop, in which this timer answers them; message
+            // boxes are read and closed
+            dialogWatch.Interval = 100;
+            dialogWatch.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    Action<Form> answer;
+                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
+                    {
+                        dialogAnswers.Remove(open.GetType().Name);
+                        answer(open);
+                        return;
+                    }
+                    if (open.GetType().Name == "MessageBoxForm")
+                    {
+                        messages.Add((string)open.GetType().GetField("msgbox_text", Any).GetValue(open));
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            dialogWatch.Start();
+        }
+
+        public void Dispose()
+        {
+            dialogWatch.Stop();
+            if (form != null)
+            {
+                Menu("menuPageOne_Click");
+                form.Dispose();
+            }
+            Utility.CommonService = null;
+            server.Stop();
+        }
+
+        /// <summary>Job 1: each white pages search, from the 411 list, finds its listings.</summary>
+        [Theory]
+        [InlineData(0, "rfFindPersonLast=Smith|rfFindPersonCity=Boston|rfFindPersonState=Massachusetts", "Mary Smith|John Smith|Johnny Smith")]
+        [InlineData(1, "rfFindBusinessName=Beacon|rfFindBusinessCity=Boston", "Beacon Florist|Beacon Hill Pizza")]
+        [InlineData(2, "rfFindNeighborAddress=14 Beacon St|rfFindNeighborCity=Boston|rfFindNeighborState=Massachusetts", "John Smith|Robert Smithson|Linda Nguyen")]
+        [InlineData(3, "rfReverseAddressAddress=75 Marlborough St|rfReverseAddressState=Massachusetts", "Johnny Smith")]
+        [InlineData(4, "rfReversePhoneTelephone=6175550104", "Linda Nguyen")]
+        public void DirectorySearchFindsItsListings(int item, string fields, string expected)
+        {
+            Open411();
+            Choose(item);
+            Fill(fields);
+            Search();
+
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesDetail, form.ViewType);
+            Assert.Equal(expected.Split('|'), ResultsShown().ToArray());
+        }
+
+        /// <summary>Job 1: the harmless mistake, a required field left empty, is asked for and nothing is sent.</summary>
+        [Fact]
+        public void EmptyRequiredFieldIsAskedForAndNotSent()
+        {
+            Open411();
+            Choose(0);
+            Fill("rfFindPersonFirst=John|rfFindPersonCity=Boston");
+            Search();
+
+            Assert.Equal(new[] { Strings.LastNameRequired }, messages.ToArray());
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesEntry, form.ViewType);
+            Assert.DoesNotContain("express30_411.php", requests.ToString());
+        }
+
+        /// <summary>Job 1: a city known only by the start of its name is picked from CityMismatchForm.</summary>
+        [Fact]
+        public void CityMatchingSeveralIsPickedFromTheList()
+        {
+            List<string> offered = new List<string>();
+            dialogAnswers["CityMismatchForm"] = cities =>
+            {
+                ISupportRenderedList list = (ISupportRenderedList)cities.GetType().GetField("handler", Any).GetValue(cities);
+                do
+                    offered.Add((string)list.GetSelectedItem());
+                while (list.MoveDown());
+                while (list.MoveUp())
+                {
+                }
+                // Down to "Springfield, IL", Return
+                MethodInfo key = cities.GetType().GetMethod("CityMismatchForm_KeyDown", Any);
+                key.Invoke(cities, new object[] { cities, new KeyEventArgs(Keys.Down) });
+                key.Invoke(cities, new object[] { cities, new KeyEventArgs(Keys.Return) });
+            };
+
+            Open411();
+            Choose(0);
+            Fill("rfFindPersonLast=Brown|rfFindPersonCity=Spring");
+            Search();
+
+            Assert.Equal(new[] { "Spring Valley, NY", "Springfield, IL", "Springfield, MA" }, offered.ToArray());
+            Assert.Equal("Springfield", Field("rfFindPersonCity").StrFieldValue);
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesEntry, form.ViewType);
+
+            Search();
+            Assert.Equal(new[] { "Karen Brown", "Michael Brown" }, ResultsShown().ToArray());
+        }
+
+        /// <summary>Job 1: yellow pages (from the combined front page) show the recommended listings, then all.</summary>
+        [Fact]
+        public void YellowPagesShowRecommendedThenAll()
+        {
+            form = new Answers.Forms.MainForm(2);
+            form.Show();
+            Pump();
+            Choose(1);
+            Fill("rfYellowPagesFind=pizza|rfYellowPagesCity=Boston|rfYellowPagesState=Massachusetts");
+            Search();
+
+            Assert.Equal(new[] { "Regina Pizzeria" }, ResultsShown().ToArray());
+            // up from the list to the Recommended / All selector, right to All, Return
+            Key(Keys.Up);
+            Key(Keys.Right);
+            Key(Keys.Return);
+            Assert.Equal(new[] { "Back Bay Pizza House", "Beacon Hill Pizza" }, ResultsShown().ToArray());
+        }
+
+        /// <summary>
+        /// Job 2: a result is called, added to the contacts, mapped and routed (through PageOne's common
+        /// service); Back, the previous results, clear and last entries.
+        /// </summary>
+        [Fact]
+        public void ResultIsCalledAddedMappedAndThePreviousResultsAndEntriesCome()
+        {
+            CommonServiceCalls pageOne = new CommonServiceCalls();
+            Utility.CommonService = pageOne;
+            Open411();
+            Choose(0);
+            Fill("rfFindPersonLast=Smith|rfFindPersonCity=Boston|rfFindPersonState=Massachusetts");
+            Search();
+            Key(Keys.Down);
+
+            string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "outbox.txt");
+            int before = File.Exists(outbox) ? File.ReadAllText(outbox).Length : 0;
+            Menu("menuDial_Click");
+            Assert.Contains("Number: 6175550101\n", File.ReadAllText(outbox).Substring(before));
+
+            Menu("menuExportToContacts_Click");
+            Assert.Equal(new[] { "John Smith added to Contacts." }, messages.ToArray());
+            Contact added = null;
+            foreach (Contact c in new OutlookSession().Contacts.Items)
+                if (c.FirstName == "John" && c.LastName == "Smith")
+                    added = c;
+            Assert.Equal("12 Beacon St", added.HomeAddressStreet);
+            Assert.Equal("6175550101", added.HomeTelephoneNumber);
+
+            Menu("menuMap_Click");
+            Menu("menuItemDirectionsTo_Click");
+            Menu("menuItemDirectionsFrom_Click");
+            Menu("menuMapAll_Click");
+            Assert.Equal(new[] { "map 12 Beacon St Boston, MA 02108 US", "to 12 Beacon St Boston, MA 02108 US",
+                "from 12 Beacon St Boston, MA 02108 US", "all 411-r2.r1.r7" }, pageOne.Calls.ToArray());
+            Assert.Equal(Screen.PrimaryScreen.Bounds.Width, pageOne.MapAll.MapImage.Width);
+            Assert.True(pageOne.MapAll.Latitude > 42.3 && pageOne.MapAll.Latitude < 42.4);
+
+            // Back to the entry, the previous results again without a request
+            form.Close();
+            Pump();
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesEntry, form.ViewType);
+            int sent = Count(requests.ToString(), "express30_411.php");
+            Menu("menuItemPrevResults_Click");
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesDetail, form.ViewType);
+            Assert.Equal(new[] { "Mary Smith", "John Smith", "Johnny Smith" }, ResultsShown().ToArray());
+            Assert.Equal(sent, Count(requests.ToString(), "express30_411.php"));
+
+            // the entries are kept when the form closes: Clear, then Last entries brings them back
+            CloseForm();
+            Open411();
+            Choose(0);
+            Assert.Equal(string.Empty, Field("rfFindPersonLast").StrFieldValue);
+            Menu("menuItemLastEntries_Click");
+            Assert.Equal("Smith", Field("rfFindPersonLast").StrFieldValue);
+            Assert.Equal("Boston", Field("rfFindPersonCity").StrFieldValue);
+        }
+
+        /// <summary>Job 3: Search() (PageOne's search for the maps) returns the address of the listing chosen.</summary>
+        [Fact]
+        public void SearchReturnsTheChosenListingsAddress()
+        {
+            Assert.True(ChannelManagement.CanLaunch("411"));
+            form = new Answers.Forms.MainForm(0);
+            bool driven = false;
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+            user.Interval = 100;
+            user.Tick += delegate
+            {
+                if (driven || !form.Visible)
+                    return;
+                driven = true;
+                user.Stop();
+                Choose(1);
+                Fill("rfFindBusinessName=Regina|rfFindBusinessCity=Boston");
+                Search();
+                Key(Keys.Return);
+            };
+            user.Start();
+
+            string address = form.Search();
+
+            Assert.Equal("11 Thacher St Boston, MA 02113", address);
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.ReturnResult, form.ViewType);
+            form.Dispose();
+            form = null;
+        }
+
+        /// <summary>PageOne's part as the results use it: records what it is asked to show.</summary>
+        class CommonServiceCalls : IProvideCommonService
+        {
+            public readonly List<string> Calls = new List<string>();
+            public MapAllData MapAll;
+
+            bool IProvideCommonService.MapAll(MapAllData data) { Calls.Add("all " + data.ID); MapAll = data; return false; }
+            public bool MapLocation(string location, string cc) { Calls.Add("map " + location + " " + cc); return false; }
+            public bool DirectionsTo(string location, string cc) { Calls.Add("to " + location + " " + cc); return false; }
+            public bool DirectionsFrom(string location, string cc) { Calls.Add("from " + location + " " + cc); return false; }
+            public bool DisplayProduct(string productId) { return false; }
+            public bool DisplayCategory(string categoryId, out bool Purchased) { Purchased = false; return false; }
+            public bool DisplayAlert(string messageId) { return false; }
+            public bool Search(out string result) { result = string.Empty; return false; }
+        }
+
+        /// <summary>The INFO tile's 411 entry: the channel gate, then the 411 list.</summary>
+        void Open411()
+        {
+            Assert.True(ChannelManagement.CanLaunch("411"));
+            form = new Answers.Forms.MainForm(0);
+            form.Show();
+            Pump();
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesFrontPage, form.ViewType);
+            // what the trial start said is not this channel's
+            messages.Clear();
+        }
+
+        /// <summary>The PageOne menu: the form closes and keeps its entries and history.</summary>
+        void CloseForm()
+        {
+            Menu("menuPageOne_Click");
+            form.Dispose();
+            // the entries are saved on a thread of their own
+            Thread.Sleep(500);
+            Pump();
+            form = null;
+        }
+
+        /// <summary>
+        /// Down to the n-th row of the list shown, then Return; on the entry form, Clear (the form
+        /// opens on the last entries).
+        /// </summary>
+        void Choose(int row)
+        {
+            for (int i = 0; i < row; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            Menu("menuItemClearEntires_Click");
+        }
+
+        RenderedField Field(string name)
+        {
+            object entry = form.GetType().GetField("dcDirectoriesEntry", Any).GetValue(form);
+            return (RenderedField)entry.GetType().GetField(name, Any).GetValue(entry);
+        }
+
+        /// <summary>Values typed into the entry fields: "field=value|field=value".</summary>
+        void Fill(string fields)
+        {
+            foreach (string pair in fields.Split('|'))
+            {
+                string[] kv = pair.Split('=');
+                Field(kv[0]).StrFieldValue = kv[1];
+            }
+        }
+
+        /// <summary>The Search menu, then the wait for the reply.</summary>
+        void Search()
+        {
+            Menu("menuSearch_Click");
+            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (progress.GetValue(form) != null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.Null(progress.GetValue(form));
+            Pump();
+        }
+
+        /// <summary>The names of the rows of the results list, top to bottom.</summary>
+        List<string> ResultsShown()
+        {
+            ISupportRenderedList list = (ISupportRenderedList)typeof(Answers.Controls.SearchResultsControl).GetField("handler", Any).GetValue(null);
+            List<string> names = new List<string>();
+            while (list.MoveUp())
+            {
+            }
+            do
+            {
+                Four11Result result = list.GetSelectedItem() as Four11Result;
+                if (result != null)
+                    names.Add(result.Name);
+            } while (list.MoveDown());
+            while (list.MoveUp())
+            {
+            }
+            return names;
+        }
+
+        void Key(Keys key)
+        {
+            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
+            Pump();
+        }
+
+        void Menu(string handler)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            Pump();
+        }
+
+        static int Count(string text, string part)
+        {
+            int n = 0;
+            for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1))
+                n++;
+            return n;
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}
