@@ -21,6 +21,8 @@ namespace ContentServer
             public readonly Dictionary<string, List<string>> Prefs = new Dictionary<string, List<string>>();
             /// <summary>The tracking reports received (TRACK_tr_aut p1, as sent).</summary>
             public readonly List<string> Tracking = new List<string>();
+            /// <summary>The titles of the alerts sent already: the client adds every alert it gets to its inbox.</summary>
+            public readonly List<string> AlertsSent = new List<string>();
         }
 
         readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
@@ -69,7 +71,13 @@ namespace ContentServer
         [Command("ALRT_alerts")]
         Payload Alerts(Call call)
         {
-            List<Record> alerts = ReadRecords("alerts.txt").FindAll(r => !IsExpired(r["expdate"]));
+            Account account = AccountOf(call.Request);
+            List<Record> alerts;
+            lock (account)
+            {
+                alerts = ReadRecords("alerts.txt").FindAll(r => !IsExpired(r["expdate"]) && !account.AlertsSent.Contains(r["title"]));
+                account.AlertsSent.AddRange(alerts.ConvertAll(r => r["title"]));
+            }
             Payload p = AccountReply().Field("count", alerts.Count);
             foreach (Record alert in alerts)
                 p.Node(alert);

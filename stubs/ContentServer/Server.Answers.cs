@@ -24,6 +24,19 @@
 //   lists the listings on the map.
 // EXPIRED: the server keeps no 411 channel state of its own (PRMS_status grants nothing), so the
 // channel is never reported expired here; the client's own trial and expiry rules decide.
+//
+// The dictionary of Answers, page express30_oxford.php, command noad_sc
+// (002_Answers/src/Server/DictionaryProxyServer.cs, ProcessResults field by field).
+// Data: answers/dictionary.txt, one record per headword (word, noad, awt); the ids are the places of the
+// words in sorted order (dots left out).
+// Request: p1 "word" (p2 the word typed) or "id" (p2 an id of the index), p3 how many index entries on
+// each side (20), p4 "next" (the client sends nothing else).
+// Reply (delimiter '!@~', characters beyond ASCII as &#n; entities, which SGMLParser.DecodeString reads):
+//   <id>!@~<word>!@~<dictionary SGML>!@~<thesaurus id>!@~<word>!@~<thesaurus SGML>!@~<closest id>!@~
+//   <closest word>!@~before-N!@~(<id>!@~<word>!@~)xN after-M!@~(<id>!@~<word>!@~)xM
+//   An unknown word: empty id, word and entry; the closest word is the one sharing the longest start
+//   with it (the first such in sorted order), and the index runs from it (after) and before it.
+//   A word without thesaurus entry: empty thesaurus id, word and entry. Nothing typed: error:<message>.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -40,6 +53,125 @@ namespace ContentServer
         Payload Four11(Request request)
         {
             return Four11Search.Reply(this, request);
+        }
+
+        [Page("express30_oxford.php")]
+        Payload Dictionary(Request request)
+        {
+            return DictionaryLookup.Reply(this, request);
+        }
+
+        /// <summary>The dictionary look-ups over answers/dictionary.txt.</summary>
+        static class DictionaryLookup
+        {
+            const string Delimiter = "!@~";
+
+            public static Payload Reply(Server server, Request request)
+            {
+                if (request["c"] != "noad_sc")
+                    return Payload.Error("unknown command " + request["c"]);
+
+                List<Record> words = server.ReadRecords(Path.Combine("answers", "dictionary.txt"));
+                words.Sort((a, b) => string.Compare(Plain(a["word"]), Plain(b["word"]), StringComparison.OrdinalIgnoreCase));
+
+                string term = request["p2"].Trim();
+                int count;
+                if (!int.TryParse(request["p3"], out count) || count < 0)
+                    count = 20;
+
+                // the place of the word asked for, or of the closest one
+                int place = -1, closest = -1;
+                if (request["p1"] == "id")
+                {
+                    int id;
+                    if (!int.TryParse(term, out id) || id < 1 || id > words.Count)
+                        return Payload.Error("There is no entry " + term + ".");
+                    place = closest = id - 1;
+                }
+                else
+                {
+                    if (term.Length == 0)
+                        return Payload.Error("Please enter a word.");
+                    place = words.FindIndex(r => string.Equals(Plain(r["word"]), term, StringComparison.OrdinalIgnoreCase));
+                    closest = place >= 0 ? place : Closest(words, term);
+                }
+
+                Payload p = new Payload(Delimiter);
+                if (place >= 0)
+                {
+                    Record entry = words[place];
+                    p.Field(place + 1).Field(Entities(entry["word"])).Field(Entities(entry["noad"]));
+                    if (entry["awt"].Length > 0)
+                        p.Field(place + 1).Field(Entities(entry["word"])).Field(Entities(entry["awt"]));
+                    else
+                        p.Field(string.Empty).Field(string.Empty).Field(string.Empty);
+                }
+                else
+                {
+                    p.Field(string.Empty).Field(string.Empty).Field(string.Empty)
+                        .Field(string.Empty).Field(string.Empty).Field(string.Empty);
+                }
+                p.Field(closest + 1).Field(Entities(words[closest]["word"]));
+
+                // a word found stands between its neighbours; for a word not found the index runs
+                // on from the closest one
+                int first = Math.Max(0, closest - count);
+                int afterStart = place >= 0 ? place + 1 : closest;
+                int afterEnd = Math.Min(words.Count, afterStart + count);
+                p.Field("before-" + (closest - first));
+                for (int i = first; i < closest; i++)
+                    p.Field(i + 1).Field(Entities(words[i]["word"]));
+                p.Field("after-" + (afterEnd - afterStart));
+                for (int i = afterStart; i < afterEnd; i++)
+                    p.Field(i + 1).Field(Entities(words[i]["word"]));
+                return p;
+            }
+
+            /// <summary>The headword without its syllable dots.</summary>
+            static string Plain(string word)
+            {
+                return word.Replace("\u00B7", string.Empty);
+            }
+
+            /// <summary>
+            /// The word sharing the longest start with the term; of several, the one nearest the
+            /// term's place in sorted order.
+            /// </summary>
+            static int Closest(List<Record> words, string term)
+            {
+                int insert = words.FindIndex(r => string.Compare(Plain(r["word"]), term, StringComparison.OrdinalIgnoreCase) >= 0);
+                if (insert < 0)
+                    insert = words.Count - 1;
+
+                int best = 0, bestLength = -1;
+                for (int i = 0; i < words.Count; i++)
+                {
+                    string word = Plain(words[i]["word"]);
+                    int n = 0;
+                    while (n < word.Length && n < term.Length && char.ToLowerInvariant(word[n]) == char.ToLowerInvariant(term[n]))
+                        n++;
+                    if (n > bestLength || (n == bestLength && Math.Abs(i - insert) < Math.Abs(best - insert)))
+                    {
+                        best = i;
+                        bestLength = n;
+                    }
+                }
+                return best;
+            }
+
+            /// <summary>Characters beyond ASCII as &amp;#n; (the page goes out as Latin-1 bytes).</summary>
+            static string Entities(string text)
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (char ch in text)
+                {
+                    if (ch > 127)
+                        sb.Append("&#").Append((int)ch).Append(';');
+                    else
+                        sb.Append(ch);
+                }
+                return sb.ToString();
+            }
         }
 
         /// <summary>The 411 searches over answers/listings.txt.</summary>

@@ -7,11 +7,11 @@
 //   reply    start~ then, when there is something to tell, mapmessage~<text>~ (the client shows it), then
 //            data~ and
 //   addr     addr~street~city~state~zip~latitude~longitude~zoom~radius~maptype~popout~<image length>~<image>
-//            or, for several places, multiples-N~<text asked>~ then N x (number~place text)
+//            or, for no place or several, multiples-N~<text asked>~ then N x (number~place text)
 //   latlong  latlong~latitude~longitude~zoom~radius~maptype~popout~<image length>~<image>
 //   route    route~ origin (street~city~state~zip~latitude~longitude~), destination (the same), total
 //            length~total duration~street side~legs-N~ N x (duration~length~text~)
-//            zoom~radius~maptype~popout~<image length>~<image>
+//            zoom~radius~maptype~popout~<image length>~<image>; when an end names no one place, none~
 // The image runs to the end of the reply (the client hands the rest of the buffer to Bitmap): a blank
 // PNG of the size asked, the map art being a renderer's work that can't be had. Lengths are miles (km
 // when metric), durations minutes. Zoom runs 0 (closest) to 10; the radius, in degrees, is
@@ -100,14 +100,11 @@ namespace ContentServer
             static void Address(Server server, Payload p, string asked, string country, string zoomAsked, Size size)
             {
                 List<Place> found = Find(server, asked, country);
-                if (found.Count == 0)
+                // none or several: the data part still comes, so the client drops its last map
+                if (found.Count != 1)
                 {
-                    p.Field("mapmessage").Field("No place was found for \"" + asked + "\".");
-                    return;
-                }
-                if (found.Count > 1)
-                {
-                    p.Field("mapmessage").Field("Several places match \"" + asked + "\". Pick one from the Location list.");
+                    p.Field("mapmessage").Field(found.Count == 0 ? "No place was found for \"" + asked + "\"."
+                        : "Several places match \"" + asked + "\". Pick one from the Location list.");
                     p.Field("data").Field("multiples-" + found.Count).Field(asked);
                     for (int i = 0; i < found.Count; i++)
                         p.Field(i + 1).Field(found[i].Text);
@@ -138,7 +135,11 @@ namespace ContentServer
                 Place from = RouteEnd(server, p, fromAsked, fromCountry);
                 Place to = from == null ? null : RouteEnd(server, p, toAsked, toCountry);
                 if (to == null)
+                {
+                    // a data part without a route, so the client drops its last route
+                    p.Field("data").Field("none");
                     return;
+                }
 
                 // Along the origin's street north or south to the destination's latitude, then east
                 // or west along the destination's street.

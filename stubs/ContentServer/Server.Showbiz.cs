@@ -7,6 +7,9 @@
 // Data: showbiz/theaters.txt, showbiz/movies.txt, showbiz/showtimes.txt, showbiz/hollywood_news.txt
 // (each file says its layout). Show dates are computed from today: a showtimes row names the days
 // (0 = today) it plays.
+// Also the astrology feed of Showbiz, UCL_n_ucl with p2 ASTROLOGY (SupercallAstrology): the day's
+// horoscopes of showbiz/astrology.txt and the day's birthdays of showbiz/birthdays.txt. (The TV, music
+// and film news, Dear Abby and News of the Weird are news categories: data/news/*.txt.)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -201,6 +204,50 @@ namespace ContentServer
             return p;
         }
 
+        /// <summary>
+        /// start, the feed (ASTROLOGY) and its section count, the section (Astrology) and its sign
+        /// count, the date, the birthday header, the count and names of today's birthdays, the
+        /// birthday horoscope's header and text, then each of the twelve signs as
+        /// "Sign (dates): text" and its stars. The texts are the day's (day of the year mod their count).
+        /// </summary>
+        [Command("UCL_n_ucl/ASTROLOGY")]
+        Payload Astrology(Call call)
+        {
+            List<Record> records = ReadRecords(Path.Combine("showbiz", "astrology.txt"));
+            Record headers = records[0];
+            List<Record> signs = records.GetRange(1, records.Count - 1);
+            int day = DateTime.Today.DayOfYear;
+
+            List<string> birthdays = new List<string>();
+            string today = DateTime.Today.ToString("MM-dd", CultureInfo.InvariantCulture);
+            foreach (string[] row in ReadTable(Path.Combine("showbiz", "birthdays.txt")))
+            {
+                if (row[0] != today)
+                    continue;
+                for (int i = 1; i < row.Length; i++)
+                    birthdays.Add(row[i]);
+            }
+
+            Payload p = new Payload(NewsDelimiter).Field("start").Field("ASTROLOGY").Field(1).Field("Astrology").Field(signs.Count)
+                .Field(DateTime.Today.ToString("MMMM d, yyyy", CultureInfo.InvariantCulture))
+                .Field(headers["birthdayheader"]).Field(birthdays.Count);
+            foreach (string birthday in birthdays)
+                p.Field(birthday);
+
+            List<string> happy = AllValues(headers, "happy");
+            p.Field(headers["happyheader"]).Field(happy.Count > 0 ? happy[day % happy.Count] : string.Empty);
+
+            foreach (Record sign in signs)
+            {
+                List<string> texts = AllValues(sign, "text");
+                string[] stars = sign["stars"].Split(',');
+                int n = day % texts.Count;
+                p.Field(string.Format("{0} ({1}): {2}", sign["sign"], sign["dates"], texts[n]))
+                    .Field(stars[n % stars.Length].Trim());
+            }
+            return p;
+        }
+
         /// <summary>The last Sunday up to today: the weekend a box office list belongs to.</summary>
         static DateTime LastSunday()
         {
@@ -372,17 +419,26 @@ namespace ContentServer
                 p.Field(string.Empty);
         }
 
-        /// <summary>The record's values of key, padded with empty ones to count.</summary>
+        /// <summary>The record's first count values of key, padded with empty ones to count.</summary>
         static List<string> Values(Record record, string key, int count)
+        {
+            List<string> values = AllValues(record, key);
+            if (values.Count > count)
+                values.RemoveRange(count, values.Count - count);
+            while (values.Count < count)
+                values.Add(string.Empty);
+            return values;
+        }
+
+        /// <summary>Every value of key in the record, in file order.</summary>
+        static List<string> AllValues(Record record, string key)
         {
             List<string> values = new List<string>();
             foreach (KeyValuePair<string, string> kv in record)
             {
-                if (kv.Key == key && values.Count < count)
+                if (kv.Key == key)
                     values.Add(kv.Value);
             }
-            while (values.Count < count)
-                values.Add(string.Empty);
             return values;
         }
     }

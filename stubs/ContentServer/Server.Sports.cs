@@ -1,11 +1,13 @@
 // STAND-IN (content server replacement): the sports feeds. Every batch item SPO_bs_<league> (mlb,
-// nba, nhl, nfl, ncaaf, ncaab, ncaaw) and SPO_bs_scoreboard, as the client's SupercallSports* classes
-// ask for them (p1 team_list, super_schedule, game_info, scores) and as their parsers read the reply,
-// field by field: team and conference lists, standings, college polls, the week's games, full
-// schedules of the teams asked for, game info (line score, box score, story) and the scoreboard.
-// Data: sports/games.txt (a season dated relative to today), sports/boxscores.txt, sports/conferences.txt
-// and teams.txt (the team lists, shared with STD_data_updt SPO). Standings, polls, records and
-// schedules are computed from the games.
+// nba, nhl, nfl, ncaaf, ncaab, ncaaw), SPO_bs_nascar, SPO_bs_f1 and SPO_bs_scoreboard, as the client's
+// SupercallSports* classes ask for them (p1 team_list, super_schedule, game_info, scores, events,
+// roster, standings, results) and as their parsers read the reply, field by field: team and
+// conference lists, standings, college polls, the week's games, full schedules of the teams asked for,
+// game info (line score, box score, story), racing events, drivers and race results, and the
+// scoreboard. Data: sports/games.txt (a season dated relative to today), sports/boxscores.txt,
+// sports/conferences.txt, sports/racing_*.txt and teams.txt (the team lists, shared with
+// STD_data_updt SPO). Standings, polls, records, schedules and driver rankings are computed from the
+// games and race results. Sports news comes through Server.News.cs (news/SPORTS.txt, ...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,18 +128,20 @@ namespace ContentServer
 
             if (feed == "SCOREBOARD")
                 return Scoreboard(p2);
+            if (feed == "NASCAR" || feed == "F1")
+                return Racing(feed, p1, p2, p3);
 
             switch (p1)
             {
                 case "team_list":
                     return p2 == "conf" ? ConferenceList(feed) : TeamList(feed);
                 case "super_schedule":
-                    if (p2 == "standings")
-                        return Standings(feed);
+                    if (p2.StartsWith("standings"))
+                        return Standings(feed, AfterColon(p2));
                     if (p2 == "polls")
                         return Polls(feed);
                     if (p2.StartsWith("week_lite"))
-                        return WeekLite(feed, p2.IndexOf(':') < 0 ? string.Empty : p2.Substring(p2.IndexOf(':') + 1));
+                        return WeekLite(feed, AfterColon(p2));
                     if (p2 == "null")
                         return FullSchedules(feed, p3);
                     break;
@@ -145,6 +149,28 @@ namespace ContentServer
                     return GameInfo(feed, p2, p3);
             }
             return Payload.Error("unknown sports request " + p1 + " " + p2);
+        }
+
+        /// <summary>What follows "name:" in a parameter (the conferences chosen), or "".</summary>
+        static string AfterColon(string value)
+        {
+            int colon = value.IndexOf(':');
+            return colon < 0 ? string.Empty : value.Substring(colon + 1);
+        }
+
+        /// <summary>The comma list of conference ids; with none given, every conference of the league.</summary>
+        List<string> ConferencesAsked(string league, string conferences)
+        {
+            List<string> asked = new List<string>();
+            foreach (string c in conferences.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                asked.Add(c.Trim());
+            if (asked.Count == 0)
+            {
+                foreach (string[] c in ReadTable(Path.Combine("sports", "conferences.txt")))
+                    if (c[0] == league)
+                        asked.Add(c[1]);
+            }
+            return asked;
         }
 
         #region team and conference lists
@@ -297,12 +323,12 @@ namespace ContentServer
         }
 
         /// <summary>
-        /// Pro leagues: start, standings, date, time, confs-N; college: start, standings,
-        /// conferences, date, time, confs-N. Then per conference: index, name, divs-M; per division:
+        /// Pro leagues: start, standings, date, time, confs-N; college (the conferences chosen, p2
+        /// "standings:SEC,ACC", or all): start, standings, conferences, date, time, confs-N. Then per conference: index, name, divs-M; per division:
         /// index, name, teams-K; per team: index, id and the league's row (see the
         /// ParseStanding of the league's DivisionStanding class).
         /// </summary>
-        Payload Standings(string league)
+        Payload Standings(string league, string conferencesAsked)
         {
             List<SportsGame> games = SportsGames(league);
             Dictionary<string, TeamRecord> records = Records(league, games, 0);
@@ -312,8 +338,9 @@ namespace ContentServer
             List<KeyValuePair<string, string>> conferences = new List<KeyValuePair<string, string>>();
             if (IsCollege(league))
             {
+                List<string> asked = ConferencesAsked(league, conferencesAsked);
                 foreach (string[] c in ReadTable(Path.Combine("sports", "conferences.txt")))
-                    if (c[0] == league)
+                    if (c[0] == league && asked.Contains(c[1]))
                         conferences.Add(new KeyValuePair<string, string>(c[1], c[2]));
             }
             else
@@ -462,7 +489,7 @@ namespace ContentServer
         /// <summary>
         /// The games of the week around today. Pro leagues: start, no-standings, no-wildcards,
         /// week_lite, then the days. College: the same four, week_lites-N, then per conference asked
-        /// for (all with games when none is): week_lite-k, the conference id, its days (or
+        /// for (every one when none is): week_lite-k, the conference id, its days (or
         /// no-week-schedule). A day with final games: pday-k, date, games-N, per game: index,
         /// status, periods, clock, away, home, time, score. A day with games to come (or under
         /// way): fday-k, date, games-N, per game: index, away, home, time.
@@ -475,15 +502,7 @@ namespace ContentServer
             if (!IsCollege(league))
                 return WeekDays(p, games);
 
-            List<string> asked = new List<string>();
-            foreach (string c in conferences.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                asked.Add(c.Trim());
-            if (asked.Count == 0)
-            {
-                foreach (string[] c in ReadTable(Path.Combine("sports", "conferences.txt")))
-                    if (c[0] == league && games.Exists(g => InConference(league, g, new List<string> { c[1] })))
-                        asked.Add(c[1]);
-            }
+            List<string> asked = ConferencesAsked(league, conferences);
 
             p.Field("week_lites-" + asked.Count);
             for (int i = 0; i < asked.Count; i++)
@@ -765,6 +784,294 @@ namespace ContentServer
 
         #endregion
 
+        #region racing
+
+        /// <summary>A race of racing_races.txt with its results.</summary>
+        class Race
+        {
+            public Record Data;
+            public int Day;
+            public List<string[]> Results = new List<string[]>();
+
+            public bool Final { get { return Results.Count > 0; } }
+            public string Code { get { return Data["code"]; } }
+            public string Date { get { return DateTime.Today.AddDays(Day).ToString("M'/'d'/'yyyy", Invariant); } }
+            public string Status { get { return Final ? "Final" : "Pre-Race"; } }
+        }
+
+        /// <summary>A driver's season over the final races up to a day.</summary>
+        class DriverSeason
+        {
+            public Record Data;
+            public int Starts, Top5, Top10, Top15, Top20, DNF, LapsLed, Completed, Dollars, Points, Bonus, Wins, Poles;
+            public int Rank, PrevRank;
+        }
+
+        /// <summary>The series' races by day, each with its result lines in place order.</summary>
+        List<Race> Races(string series)
+        {
+            List<string[]> results = ReadTable(Path.Combine("sports", "racing_results.txt"));
+            List<Race> races = new List<Race>();
+            foreach (Record r in ReadRecords(Path.Combine("sports", "racing_races.txt")))
+            {
+                if (r["series"] != series)
+                    continue;
+                Race race = new Race();
+                race.Data = r;
+                race.Day = int.Parse(r["day"], Invariant);
+                race.Results = results.FindAll(x => x[0] == series && x[1] == r["code"]);
+                race.Results.Sort((a, b) => int.Parse(a[2], Invariant).CompareTo(int.Parse(b[2], Invariant)));
+                int at = races.FindIndex(x => x.Day > race.Day);
+                races.Insert(at < 0 ? races.Count : at, race);
+            }
+            return races;
+        }
+
+        static readonly int[] FormulaPoints = { 25, 18, 15, 12, 10, 8, 6, 4, 2, 1 };
+
+        /// <summary>The points of a place (see racing_results.txt).</summary>
+        static int PlacePoints(string series, int place)
+        {
+            if (series == "F1")
+                return place <= FormulaPoints.Length ? FormulaPoints[place - 1] : 0;
+            return place == 1 ? 40 : Math.Max(1, 37 - place);
+        }
+
+        static int LeaderBonus(string series, string[] result)
+        {
+            return series == "NASCAR" && int.Parse(result[5], Invariant) > 0 ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Every driver of the series with the season up to the day; ranked by points, then
+        /// wins (the file order among equals).
+        /// </summary>
+        List<DriverSeason> Seasons(string series, List<Race> races, int lastDay)
+        {
+            List<DriverSeason> seasons = new List<DriverSeason>();
+            foreach (Record d in ReadRecords(Path.Combine("sports", "racing_drivers.txt")))
+            {
+                if (d["series"] != series)
+                    continue;
+                DriverSeason s = new DriverSeason();
+                s.Data = d;
+                foreach (Race race in races)
+                {
+                    if (race.Day > lastDay)
+                        continue;
+                    string[] line = race.Results.Find(x => x[3] == d["id"]);
+                    if (line == null)
+                        continue;
+                    int place = int.Parse(line[2], Invariant);
+                    s.Starts++;
+                    if (place <= 5) s.Top5++;
+                    if (place <= 10) s.Top10++;
+                    if (place <= 15) s.Top15++;
+                    if (place <= 20) s.Top20++;
+                    if (place == 1) s.Wins++;
+                    if (line[4] == "1") s.Poles++;
+                    if (line[7] != "Running") s.DNF++;
+                    s.LapsLed += int.Parse(line[5], Invariant);
+                    s.Completed += int.Parse(line[6], Invariant);
+                    s.Dollars += int.Parse(line[10], Invariant);
+                    s.Bonus += LeaderBonus(series, line);
+                    s.Points += PlacePoints(series, place) + LeaderBonus(series, line);
+                }
+                int at = seasons.FindIndex(x => x.Points < s.Points || (x.Points == s.Points && x.Wins < s.Wins));
+                seasons.Insert(at < 0 ? seasons.Count : at, s);
+            }
+            for (int i = 0; i < seasons.Count; i++)
+                seasons[i].Rank = i + 1;
+            return seasons;
+        }
+
+        /// <summary>
+        /// p1 events (p2 all), roster (p2 all), standings (p2 rank, p3 how many) or results (p2
+        /// the race name).
+        /// </summary>
+        Payload Racing(string series, string p1, string p2, string p3)
+        {
+            switch (p1)
+            {
+                case "events":
+                    return RacingEvents(series);
+                case "roster":
+                    return RacingDrivers(series, false, int.MaxValue);
+                case "standings":
+                    int count;
+                    return RacingDrivers(series, true, int.TryParse(p3, out count) ? count : int.MaxValue);
+                case "results":
+                    return RaceResults(series, p2);
+            }
+            return Payload.Error("unknown racing request " + p1);
+        }
+
+        /// <summary>
+        /// start, the series, events-N; per race: index, event id, race code, name, track, date
+        /// (M/d/yyyy), time, laps, miles, points, [NASCAR: purse,] status (Final, Pre-Race), winner
+        /// (the race's when final, else last year's) first and last name, tv, then for NASCAR run
+        /// time, margin, average speed, fastest and pole speed, fastest time, pole time, cautions,
+        /// caution laps, red flags, won under caution, lead changes, leaders, laps under caution;
+        /// for Formula One fastest and pole speed, fastest time, pole time.
+        /// </summary>
+        Payload RacingEvents(string series)
+        {
+            List<Race> races = Races(series);
+            Payload p = new Payload(SportsDelimiter).Field("start").Field(series).Field("events-" + races.Count);
+            for (int i = 0; i < races.Count; i++)
+            {
+                Race race = races[i];
+                Record r = race.Data;
+                string[] last = r["lastwinner"].Split(';');
+                string first = last[0], lastName = last.Length > 1 ? last[1] : string.Empty;
+                string[] winner = race.Final ? race.Results[0] : null;
+                if (winner != null)
+                {
+                    Record w = Driver(series, winner[3]);
+                    first = w["first"];
+                    lastName = w["last"];
+                }
+                string[] pole = race.Results.Find(x => x[4] == "1");
+                string fastest = string.Empty;
+                foreach (string[] x in race.Results)
+                    if (fastest.Length == 0 || double.Parse(x[8], Invariant) > double.Parse(fastest, Invariant))
+                        fastest = x[8];
+                int leaders = race.Results.FindAll(x => int.Parse(x[5], Invariant) > 0).Count;
+
+                p.Field(i + 1).Field(r["id"]).Field(r["code"]).Field(r["name"]).Field(r["track"]).Field(race.Date)
+                    .Field(r["time"]).Field(r["laps"]).Field(r["miles"]).Field(r["points"]);
+                if (series == "NASCAR")
+                    p.Field(r["purse"]);
+                p.Field(race.Status).Field(first).Field(lastName).Field(r["tv"]);
+                if (series == "NASCAR")
+                    p.Field(r["runtime"]).Field(r["margin"]).Field(winner != null ? winner[9] : string.Empty);
+                p.Field(fastest).Field(pole != null ? pole[8] : string.Empty).Field(string.Empty).Field(r["poletime"]);
+                if (series == "NASCAR")
+                    p.Field(r["cautions"]).Field(r["cautionlaps"]).Field(r["redflags"]).Field(race.Final ? "N" : string.Empty)
+                        .Field(race.Final ? Math.Max(0, leaders - 1).ToString(Invariant) : string.Empty)
+                        .Field(race.Final ? leaders.ToString(Invariant) : string.Empty).Field(r["cautionlaps"]);
+            }
+            return p;
+        }
+
+        Record Driver(string series, string id)
+        {
+            return ReadRecords(Path.Combine("sports", "racing_drivers.txt")).Find(d => d["series"] == series && d["id"] == id);
+        }
+
+        /// <summary>
+        /// start, the series, drivers-N; per driver: index, id, first, last, birthday, city,
+        /// state, country, rookie year, last year, inches, pounds, number, make, starts, top 5, 10,
+        /// 15 and 20, did not finish, laps led, laps completed, [NASCAR: money,] points, bonus,
+        /// [NASCAR: points penalized,] rank, previous rank (before the last race run), wins,
+        /// [NASCAR: owner, owner id,] poles, points behind the leader. The roster in file order, the
+        /// standings by rank.
+        /// </summary>
+        Payload RacingDrivers(string series, bool ranked, int count)
+        {
+            List<Race> races = Races(series);
+            List<Race> run = races.FindAll(r => r.Final);
+            int lastDay = run.Count > 0 ? run[run.Count - 1].Day : 0;
+            List<DriverSeason> seasons = Seasons(series, races, lastDay);
+            List<DriverSeason> before = Seasons(series, races, lastDay - 1);
+            int leader = seasons.Count > 0 ? seasons[0].Points : 0;
+
+            List<DriverSeason> drivers = new List<DriverSeason>();
+            foreach (Record d in ReadRecords(Path.Combine("sports", "racing_drivers.txt")))
+                if (d["series"] == series)
+                    drivers.Add(seasons.Find(x => x.Data["id"] == d["id"]));
+            if (ranked)
+                drivers = seasons.GetRange(0, Math.Min(count, seasons.Count));
+
+            Payload p = new Payload(SportsDelimiter).Field("start").Field(series).Field("drivers-" + drivers.Count);
+            for (int i = 0; i < drivers.Count; i++)
+            {
+                DriverSeason s = drivers[i];
+                Record d = s.Data;
+                DriverSeason previous = before.Find(x => x.Data["id"] == d["id"]);
+                p.Field(i + 1).Field(d["id"]).Field(d["first"]).Field(d["last"]).Field(d["birthday"]).Field(d["city"])
+                    .Field(d["state"]).Field(d["country"]).Field(d["rookie"]).Field(DateTime.Today.Year).Field(d["inches"])
+                    .Field(d["pounds"]).Field(d["number"]).Field(d["make"]).Field(s.Starts).Field(s.Top5).Field(s.Top10)
+                    .Field(s.Top15).Field(s.Top20).Field(s.DNF).Field(s.LapsLed).Field(s.Completed);
+                if (series == "NASCAR")
+                    p.Field(s.Dollars);
+                p.Field(s.Points).Field(s.Bonus);
+                if (series == "NASCAR")
+                    p.Field(0);
+                p.Field(s.Rank).Field(previous != null ? previous.Rank : s.Rank).Field(s.Wins);
+                if (series == "NASCAR")
+                    p.Field(d["owner"]).Field(d["ownerid"]);
+                p.Field(s.Poles).Field(leader - s.Points);
+            }
+            return p;
+        }
+
+        /// <summary>
+        /// p2 the race name. start, the name, results-N; per driver in place order: index, event
+        /// id, race code, driver id, first, last, qualifying speed, [NASCAR: average speed,] start,
+        /// place, laps led, laps completed, make, number, status, [NASCAR: money,] points, bonus,
+        /// [NASCAR: points penalized].
+        /// </summary>
+        Payload RaceResults(string series, string name)
+        {
+            Race race = Races(series).Find(r => r.Data["name"] == name);
+            if (race == null)
+                return Payload.Error("no race " + name);
+
+            Payload p = new Payload(SportsDelimiter).Field("start").Field(name).Field("results-" + race.Results.Count);
+            for (int i = 0; i < race.Results.Count; i++)
+            {
+                string[] x = race.Results[i];
+                Record d = Driver(series, x[3]);
+                int place = int.Parse(x[2], Invariant);
+                p.Field(i + 1).Field(race.Data["id"]).Field(race.Code).Field(x[3]).Field(d["first"]).Field(d["last"]).Field(x[8]);
+                if (series == "NASCAR")
+                    p.Field(x[9]);
+                p.Field(x[4]).Field(x[2]).Field(x[5]).Field(x[6]).Field(d["make"]).Field(d["number"]).Field(x[7]);
+                if (series == "NASCAR")
+                    p.Field(x[10]);
+                p.Field(PlacePoints(series, place) + LeaderBonus(series, x)).Field(LeaderBonus(series, x));
+                if (series == "NASCAR")
+                    p.Field(0);
+            }
+            return p;
+        }
+
+        /// <summary>
+        /// The races of a scoreboard day group: per day index, date (MM/DD), events-N; per race:
+        /// index, event id, name, track, start time, laps, status, and for a race run its winner.
+        /// </summary>
+        void ScoreboardRaces(Payload p, string group, List<Race> races, bool run)
+        {
+            if (races.Count == 0)
+                return;
+            List<int> days = new List<int>();
+            foreach (Race r in races)
+                if (!days.Contains(r.Day))
+                    days.Add(r.Day);
+
+            p.Field(group + "-" + days.Count);
+            for (int i = 0; i < days.Count; i++)
+            {
+                List<Race> day = races.FindAll(r => r.Day == days[i]);
+                p.Field(i + 1).Field(DateTime.Today.AddDays(days[i]).ToString("MM'/'dd", Invariant)).Field("events-" + day.Count);
+                for (int j = 0; j < day.Count; j++)
+                {
+                    Race r = day[j];
+                    p.Field(j + 1).Field(r.Data["id"]).Field(r.Data["name"]).Field(r.Data["track"]).Field(r.Data["time"])
+                        .Field(r.Data["laps"]).Field(r.Status);
+                    // the parser reads a winner for the days before today only
+                    if (run && r.Day < 0)
+                    {
+                        Record w = r.Final ? Driver(r.Data["series"], r.Results[0][3]) : null;
+                        p.Field(w != null ? w["first"] + " " + w["last"] : string.Empty);
+                    }
+                }
+            }
+        }
+
+        #endregion
+
         #region scoreboard
 
         /// <summary>
@@ -794,6 +1101,18 @@ namespace ContentServer
                 }
 
                 string league = code.ToUpperInvariant();
+                if (league == "NASCAR" || league == "F1")
+                {
+                    List<Race> races = Races(league).FindAll(r => Math.Abs(r.Day) <= ScoreboardSpan);
+                    if (races.Count == 0)
+                        continue;
+                    sports.Field("sport-" + (++count)).Field(code);
+                    ScoreboardRaces(sports, "pdays", races.FindAll(r => r.Day < 0), true);
+                    ScoreboardRaces(sports, "cdays", races.FindAll(r => r.Day == 0 && r.Final), true);
+                    ScoreboardRaces(sports, "fdays", races.FindAll(r => r.Day >= 0 && !r.Final), false);
+                    continue;
+                }
+
                 List<SportsGame> games = SportsGames(league).FindAll(g => Math.Abs(g.Day) <= ScoreboardSpan
                     && (conferences.Count == 0 || InConference(league, g, conferences)));
                 if (games.Count == 0)

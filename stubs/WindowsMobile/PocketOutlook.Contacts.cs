@@ -217,6 +217,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
     /// </summary>
     public enum ContactProperty
     {
-        Email1Address
+        Email1Address,
+        MobileTelephoneNumber
     }
 }

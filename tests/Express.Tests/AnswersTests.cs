@@ -71,10 +71,7 @@ namespace Express.Tests
         {
             dialogWatch.Stop();
             if (form != null)
-            {
-                Menu("menuPageOne_Click");
-                form.Dispose();
-            }
+                CloseForm();
             Utility.CommonService = null;
             server.Stop();
         }
@@ -251,6 +248,149 @@ namespace Express.Tests
             form = null;
         }
 
+        /// <summary>Dictionary: a word is looked up and its entry shown, with the word added to the history.</summary>
+        [Fact]
+        public void WordIsLookedUpAndItsDefinitionShown()
+        {
+            OpenDictionary();
+            TypeWord("absolute");
+            Search();
+
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
+            Assert.Equal(Answers.Controls.DictionaryDetailControl.ViewTypes.Dictionary, Detail().ViewType);
+            Assert.Equal("absolute", DictionarySettings.NOADWord.Word);
+            Assert.StartsWith("<hw>ab\u00B7so\u00B7lute</hw> <pr>\u02C8abs\u0259", DictionarySettings.NOADWord.Definition);
+            Assert.Equal("absolute", History.GetItemAt(0).NOADWord.Word);
+            Assert.Equal(1, Count(requests.ToString(), "express30_oxford.php"));
+        }
+
+        /// <summary>Dictionary: the thesaurus entry of the word, from the menu.</summary>
+        [Fact]
+        public void ThesaurusEntryOfTheWordIsShown()
+        {
+            OpenDictionary();
+            TypeWord("absolute");
+            Search();
+            Menu("menuThesaurus_Click");
+
+            Assert.Equal(Answers.Controls.DictionaryDetailControl.ViewTypes.Thesaurus, Detail().ViewType);
+            Assert.Equal(1, Detail().simpleSelector.Index);
+            Assert.Contains("<core>complete</core>, total, utter", DictionarySettings.AWTWord.Definition);
+        }
+
+        /// <summary>Dictionary: the index around the word, and its Next 20 row asking for the next page by id.</summary>
+        [Fact]
+        public void IndexListsTheNeighboursAndPagesOnByTwenty()
+        {
+            OpenDictionary();
+            TypeWord("absolute");
+            Search();
+            Menu("menuIndex_Click");
+
+            Answers.Controls.DictionaryDetailControl detail = Detail();
+            Assert.Equal(Answers.Controls.DictionaryDetailControl.ViewTypes.Index, detail.ViewType);
+            Assert.Equal(new[] { "<< Previous 20 >>", "able", "about", "absolute", "absorb" },
+                detail.handler.Items.GetRange(0, 5).ConvertAll(i => i.ToString()).ToArray());
+            Assert.Equal(3, detail.handler.Index);
+            Assert.Equal("<< Next 20 >>", detail.handler.Items[detail.ndxNext].ToString());
+
+            // down to "<< Next 20 >>", Return
+            for (int i = 0; i < 30 && detail.handler.Index < detail.ndxNext; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            WaitForServer();
+
+            Assert.Equal(Answers.Controls.DictionaryDetailControl.ViewTypes.Index, detail.ViewType);
+            // the last of the 20 after "absolute", with the 20 before it and the 18 left after it
+            Assert.Equal("amazing", DictionarySettings.NOADWord.Word);
+            Assert.Equal("absolute", DictionarySettings.ItemsBefore[0].Word);
+            Assert.Equal(20, DictionarySettings.ItemsBefore.Count);
+            Assert.Equal("ancient", DictionarySettings.ItemsAfter[0].Word);
+            Assert.Equal(18, DictionarySettings.ItemsAfter.Count);
+            Assert.Equal("amazing", detail.handler.GetSelectedItem().ToString());
+            // a page turn is no new look-up
+            Assert.Equal(1, History.GetItemCount());
+        }
+
+        /// <summary>Dictionary: a word not in it shows the index at the closest word.</summary>
+        [Fact]
+        public void UnknownWordShowsTheIndexAtTheClosestWord()
+        {
+            OpenDictionary();
+            TypeWord("absolutly");
+            Search();
+
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
+            Assert.Equal(-1, DictionarySettings.NOADWord.ID);
+            Assert.Equal(Answers.Controls.DictionaryDetailControl.ViewTypes.Index, Detail().ViewType);
+            Assert.Equal("absolute", Detail().handler.GetSelectedItem().ToString());
+            Assert.Equal(0, History.GetItemCount());
+        }
+
+        /// <summary>
+        /// Dictionary: a word of the history is shown again without a request; the history is kept in
+        /// its cache when the form closes.
+        /// </summary>
+        [Fact]
+        public void WordFromTheHistoryIsShownWithoutRequestAndTheHistoryIsKept()
+        {
+            OpenDictionary();
+            TypeWord("beach");
+            Search();
+            TypeWordAfterBack("able");
+            Search();
+            TypeWordAfterBack("beach");
+            Search();
+
+            Assert.Equal(2, Count(requests.ToString(), "express30_oxford.php"));
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
+            Assert.Equal("beach", DictionarySettings.NOADWord.Word);
+            Assert.Contains("sandy shore", DictionarySettings.NOADWord.Definition);
+
+            CloseForm();
+            History.Clear();
+            History.Instance.LoadFromCache();
+            // the word seen last comes first
+            Assert.Equal(new[] { "beach", "able" }, new[] { History.GetItemAt(0).NOADWord.Word, History.GetItemAt(1).NOADWord.Word });
+        }
+
+        /// <summary>Dictionary: the pronunciation guide from the entry, turned a page on, and Back.</summary>
+        [Fact]
+        public void PronunciationGuideTurnsItsPages()
+        {
+            OpenDictionary();
+            TypeWord("able");
+            Search();
+            Menu("menuPronunciation_Click_1");
+
+            Answers.Controls.PronunciationGuideControl guide = (Answers.Controls.PronunciationGuideControl)form.GetType()
+                .GetField("pronunciationGuideControl", Any).GetValue(form);
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.Pronunciation, form.ViewType);
+            Assert.False(guide.CanMovePrev());
+            Menu("menuItemNextPage_Click");
+            Assert.True(guide.CanMovePrev());
+            Menu("menuItemNextPage_Click");
+            Menu("menuItemNextPage_Click");
+            Assert.False(guide.CanMoveNext());
+
+            form.Close();
+            Pump();
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
+        }
+
+        /// <summary>Dictionary: Search with no word typed does nothing.</summary>
+        [Fact]
+        public void EmptyWordIsNotLookedUp()
+        {
+            OpenDictionary();
+            TypeWord(string.Empty);
+            Search();
+
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryFrontPage, form.ViewType);
+            Assert.Empty(messages);
+            Assert.DoesNotContain("express30_oxford.php", requests.ToString());
+        }
+
         /// <summary>PageOne's part as the results use it: records what it is asked to show.</summary>
         class CommonServiceCalls : IProvideCommonService
         {
@@ -279,14 +419,53 @@ namespace Express.Tests
             messages.Clear();
         }
 
+        /// <summary>The dictionary tile: its gate, then the dictionary front page, with no history yet.</summary>
+        void OpenDictionary()
+        {
+            History history = History.Instance;
+            History.Clear();
+            Assert.True(ChannelManagement.CanLaunch("NOAD"));
+            form = new Answers.Forms.MainForm(1);
+            form.Show();
+            Pump();
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryFrontPage, form.ViewType);
+            messages.Clear();
+        }
+
+        /// <summary>Typing into the word field (the front page opens it for typing).</summary>
+        void TypeWord(string word)
+        {
+            object frontPage = form.GetType().GetField("dictionaryFrontPage", Any).GetValue(form);
+            Control field = (Control)frontPage.GetType().GetField("rcWord", Any).GetValue(frontPage);
+            foreach (Control edit in field.Controls)
+            {
+                if (edit is TextBox)
+                    edit.Text = word;
+            }
+        }
+
+        /// <summary>Back to the front page, then a word typed.</summary>
+        void TypeWordAfterBack(string word)
+        {
+            form.Close();
+            Pump();
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryFrontPage, form.ViewType);
+            TypeWord(word);
+        }
+
+        Answers.Controls.DictionaryDetailControl Detail()
+        {
+            return (Answers.Controls.DictionaryDetailControl)form.GetType().GetField("dictionaryDetailControl", Any).GetValue(form);
+        }
+
         /// <summary>The PageOne menu: the form closes and keeps its entries and history.</summary>
         void CloseForm()
         {
             Menu("menuPageOne_Click");
-            form.Dispose();
             // the entries are saved on a thread of their own
             Thread.Sleep(500);
             Pump();
+            form.Dispose();
             form = null;
         }
 
@@ -322,6 +501,11 @@ namespace Express.Tests
         void Search()
         {
             Menu("menuSearch_Click");
+            WaitForServer();
+        }
+
+        void WaitForServer()
+        {
             FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
             DateTime end = DateTime.Now.AddSeconds(30);
             while (progress.GetValue(form) != null && DateTime.Now < end)

@@ -27,6 +27,9 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
+        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        /// <summary>Dialogs that came up (message boxes) and exceptions of the form's events: none should.</summary>
+        readonly List<string> dialogs = new List<string>();
         MainForm form;
 
         public SportsTests()
@@ -36,6 +39,25 @@ namespace Express.Tests
             // the account's daily batch has run today
             ExpressSettings.DailyLastUpdated = DateTime.Now;
             StartProcessAfresh();
+
+            // a dialog runs its own message loop: it is noted and closed, and the test fails on it
+            dialogWatch.Interval = 100;
+            dialogWatch.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open != form)
+                    {
+                        FieldInfo text = open.GetType().GetField("msgbox_text", Any);
+                        dialogs.Add(open.GetType().Name + ": " + (text != null ? text.GetValue(open) : open.Text));
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            dialogWatch.Start();
+            Application.ThreadException += OnThreadException;
+
             form = new MainForm();
             form.Show();
             Pump();
@@ -43,19 +65,22 @@ namespace Express.Tests
 
         public void Dispose()
         {
+            dialogWatch.Stop();
+            Application.ThreadException -= OnThreadException;
             if (!form.IsDisposed)
             {
                 Menu("menuPageOne_Click");
                 form.Dispose();
             }
             server.Stop();
+            Assert.Empty(dialogs);
         }
 
         [Fact]
         public void OpensOnTheEntryListAndPageOneClosesIt()
         {
             Assert.Equal(MainForm.ViewTypes.ENTRY, form.ViewType);
-            Assert.Equal(new[] { "SCOREBOARD", "NFL", "MLB", "NBA", "NHL", "RACING", "NCAAF", "NCAAB", "NCAAW" }, EntryRows());
+            Assert.Equal(new[] { "SCOREBOARD", "NFL", "MLB", "NBA", "NHL", "NCAAF", "NCAAB", "NCAAW" }, EntryRows());
 
             Menu("menuPageOne_Click");
             Assert.Equal(MainForm.ViewTypes.PageOne, form.ViewType);
@@ -84,6 +109,8 @@ namespace Express.Tests
         [Fact]
         public void ScoreboardByLeagueOpensAGame()
         {
+            // the first request of a new account brings the team lists with the monthly account batch
+            ExpressSettings.DailyLastUpdated = ExpressSettings.MonthlyLastUpdated = DateTime.MinValue;
             Key(Keys.Return);
             WaitForServer();
             Assert.Equal(MainForm.ViewTypes.SCOREBOARD, form.ViewType);
@@ -210,6 +237,168 @@ namespace Express.Tests
             Assert.Equal(MainForm.ViewTypes.SPORT, form.ViewType);
         }
 
+        [Fact]
+        public void RacingStandingsRankTheDriversByTheirPoints()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Entry("RACING");
+            Assert.Equal(MainForm.ViewTypes.RACINGENTRY, form.ViewType);
+
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.NASCARCUP, form.ViewType);
+            Assert.Equal(new[] { "Harmon", "Whitfield", "Brock", "Castell", "Lancaster", "Pruitt" },
+                SportsCache.NASCARDriversRank_.Drivers.ConvertAll(d => d.LastName).ToArray());
+            Assert.Equal(new[] { "112", "0" }, new[] { SportsCache.NASCARDriversRank_.Drivers[0].CupPoints, SportsCache.NASCARDriversRank_.Drivers[0].PointsBack });
+
+            Command("CMDBAR_BACK");
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.FORMULA1CUP, form.ViewType);
+            Assert.Equal(new[] { "Brandt", "Valetti", "Kerr", "Ruiz", "Lamont" },
+                SportsCache.FormulaDriversRank_.Drivers.ConvertAll(d => d.LastName).ToArray());
+            Assert.Equal("3", SportsCache.FormulaDriversRank_.Drivers[1].PointsBack);
+        }
+
+        [Fact]
+        public void RaceOfTheScheduleShowsItsResults()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Entry("RACING");
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+
+            ExpressComboBox category = new ExpressComboBox();
+            category.Items.AddRange(new object[] { "Standings", "Schedule" });
+            category.SelectedIndex = 1;
+            RacingCup("Category_SelectedIndexChanged", category, EventArgs.Empty);
+            // the third race of the schedule, run yesterday
+            ISupportTabbing schedule = (ISupportTabbing)RacingCupList("ScheduleList");
+            schedule.MoveDown();
+            schedule.MoveDown();
+            schedule.Action();
+            WaitForServer();
+
+            Assert.Equal(MainForm.ViewTypes.RACEDETAILS, form.ViewType);
+            NASCARRaceResult result = SportsCache.GetRaceResult("Desert Sands 400", "LVS1");
+            Assert.Equal(new[] { "Brock", "Harmon", "Lancaster", "Whitfield", "Castell", "Pruitt" },
+                result.Results.ConvertAll(r => r.LastName).ToArray());
+            Assert.Equal(new[] { "1510000", "41", "1" }, new[] { result.Results[0].MoneyWon, result.Results[0].CupPoints, result.Results[0].Bonus });
+            Control details = (Control)form.GetType().GetField("RaceDetailsView", Any).GetValue(form);
+            details.DrawToBitmap(new Bitmap(details.Width, details.Height), details.ClientRectangle);
+        }
+
+        [Fact]
+        public void DriverOfTheStandingsShowsTheProfile()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Entry("RACING");
+            for (int i = 0; i < 3; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            ISupportTabbing drivers = (ISupportTabbing)RacingCupList("DriverList");
+            drivers.MoveDown();
+            drivers.Action();
+
+            Assert.Equal(MainForm.ViewTypes.DRIVERDETAILS, form.ViewType);
+            Control profile = (Control)form.GetType().GetField("DriverProfileDetails", Any).GetValue(form);
+            Assert.Equal(1, profile.GetType().GetProperty("DriverIndex").GetValue(profile));
+            FormulaDriver valetti = SportsCache.FormulaDriversRank_.Drivers[1];
+            Assert.Equal(new[] { "Valetti", "2", "1", "40" }, new[] { valetti.LastName, valetti.Rank, valetti.Wins, valetti.GrandPrixPoints });
+            profile.DrawToBitmap(new Bitmap(profile.Width, profile.Height), profile.ClientRectangle);
+        }
+
+        [Fact]
+        public void SportsNewsListsOpenTheirStories()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            Entry("SPORTSNEWS");
+            Assert.Equal(MainForm.ViewTypes.SPORTSNEWS, form.ViewType);
+            Assert.Equal(3, StoriesShown().Count);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.STORY, form.ViewType);
+            NewsItem story = StoriesShown()[0];
+            Assert.True(story.Summary);
+            Command("CMDBAR_FULLSTORY");
+            WaitForServer();
+            Assert.False(story.Summary);
+            Assert.Contains("stopped the Patriots on fourth down", story.Story);
+
+            Command("CMDBAR_BACK");
+            Command("CMDBAR_BACK");
+            Entry("FEATURED");
+            Assert.Equal(MainForm.ViewTypes.FEATURENEWS, form.ViewType);
+            Assert.Equal("Inside the longest road trip of the season", StoriesShown()[0].Title);
+
+            Command("CMDBAR_BACK");
+            Entry("RACING");
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.AUTORACINGNEWS, form.ViewType);
+            Assert.Equal("Brock wins in Las Vegas after leading 120 laps", StoriesShown()[0].Title);
+            Command("CMDBAR_BACK");
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.NASCARINSIDER, form.ViewType);
+            Assert.Equal(2, StoriesShown().Count);
+        }
+
+        [Fact]
+        public void SettingsHideALeagueAndPickTeamsKeptAfterRestart()
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            // the channel's settings: Basketball (NBA), the sixth row, off
+            Menu("menuSportsSettings_Click");
+            Assert.Equal(MainForm.ViewTypes.SETTINGS, form.ViewType);
+            for (int i = 0; i < 5; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            Command("CMDBAR_SAVE");
+            Assert.Equal(MainForm.ViewTypes.ENTRY, form.ViewType);
+            Assert.DoesNotContain("NBA", EntryRows());
+
+            // the NFL's settings: Buffalo, the first team, chosen
+            OpenEntry("NFL");
+            Menu("menuSportsSettings_Click");
+            Key(Keys.Return);
+            Command("CMDBAR_SAVE");
+            Assert.Equal(MainForm.ViewTypes.SPORT, form.ViewType);
+
+            Menu("menuPageOne_Click");
+            form.Dispose();
+            SportsSettings.Unload();
+            SportsSettings.NBA = true;
+            SportsSettings.NFLSelectedTeamList.Clear();
+            form = new MainForm();
+            form.Show();
+            Pump();
+
+            Assert.DoesNotContain("NBA", EntryRows());
+            Assert.Equal(new[] { "BUF" }, SportsSettings.NFLSelectedTeamList.ToArray());
+            SportsCache.NFLTeamSchedules_.TeamSchedulesList.Clear();
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Assert.NotNull(SportsCache.NFLTeamSchedules_.GetTeamSchedule("BUF"));
+        }
+
+        /// <summary>An exception in an event of the form (a paint, a reply): noted like a dialog.</summary>
+        void OnThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            dialogs.Add(e.Exception.ToString());
+        }
+
         /// <summary>What a new process holds before it reads the sports preferences and caches.</summary>
         static void StartProcessAfresh()
         {
@@ -219,8 +408,10 @@ namespace Express.Tests
             foreach (string part in new[] { "mlb", "nhl", "nba", "nfl", "ncaaf", "ncaab", "ncaaw", "auto", "scoreboard" })
                 File.Delete(CacheFileTool.CalcCacheFileName("sports_" + part));
 
+            // a new account's sports preferences turn racing off
             SportsSettings.Scoreboard = SportsSettings.SportsNews = SportsSettings.FeaturesSports = SportsSettings.ReadRed = true;
-            SportsSettings.Racing = SportsSettings.NHL = SportsSettings.MLB = SportsSettings.NBA = SportsSettings.NFL = true;
+            SportsSettings.Racing = false;
+            SportsSettings.NHL = SportsSettings.MLB = SportsSettings.NBA = SportsSettings.NFL = true;
             SportsSettings.NCAAF = SportsSettings.NCAAB = SportsSettings.NCAAW = true;
             SportsSettings.DateLastUpdated = DateTime.MinValue;
             SportsSettings.ProxyAP = new NewsProxyServer();
@@ -251,14 +442,46 @@ namespace Express.Tests
             return new List<string>((List<string>)handler.GetType().GetField("Items", Any).GetValue(handler));
         }
 
-        /// <summary>Moves down the entry list to the league's row and selects it.</summary>
-        void OpenEntry(string league)
+        /// <summary>Moves down the entry list to the row and selects it.</summary>
+        void Entry(string name)
         {
-            int row = EntryRows().IndexOf(league);
+            int row = EntryRows().IndexOf(name);
+            Assert.True(row >= 0, name);
+            // an ad, when there is one, is the top row
+            object entryView = form.GetType().GetField("EntryView", Any).GetValue(form);
+            object handler = entryView.GetType().GetField("EntryListHandler", Any).GetValue(entryView);
+            if ((bool)handler.GetType().GetMethod("ShowAd").Invoke(handler, null))
+                row++;
+            while (((ISupportRenderedList)handler).GetSelectedIndex() > 0)
+                Key(Keys.Up);
             for (int i = 0; i < row; i++)
                 Key(Keys.Down);
             Key(Keys.Return);
+        }
+
+        void OpenEntry(string league)
+        {
+            Entry(league);
             Assert.Equal(MainForm.ViewTypes.SPORT, form.ViewType);
+        }
+
+        Control RacingCupList(string name)
+        {
+            object cup = form.GetType().GetField("RacingCupView", Any).GetValue(form);
+            return (Control)cup.GetType().GetField(name, Any).GetValue(cup);
+        }
+
+        void RacingCup(string handler, params object[] args)
+        {
+            object cup = form.GetType().GetField("RacingCupView", Any).GetValue(form);
+            cup.GetType().GetMethod(handler, Any).Invoke(cup, args);
+            Pump();
+        }
+
+        /// <summary>The stories of the story list showing.</summary>
+        List<NewsItem> StoriesShown()
+        {
+            return ((RalleNix.Handler_Support.StoryListHandler)form.GetType().GetField("StoryListHandler", Any).GetValue(form)).Stories;
         }
 
         Control View(string name)
@@ -338,6 +561,7 @@ namespace Express.Tests
             }
             Assert.Null(progress.GetValue(form));
             Pump();
+            Assert.Empty(dialogs);
         }
 
         static void Pump()

@@ -117,10 +117,11 @@ namespace PageOne.Controls
 			{
 				if (!thisSize.Equals(this.ClientRectangle.Size))
 				{
-					Graphics g = this.CreateGraphics();
-					memGraphics.CreateDoubleBuffer(g, this.ClientRectangle.Width, this.ClientRectangle.Height);
+					// No CreateGraphics here: under Mono it would create the hidden control's window
+					// before the control is shown, and that window is never shown. The buffer needs no
+					// screen graphics.
+					memGraphics.CreateDoubleBuffer(null, this.ClientRectangle.Width, this.ClientRectangle.Height);
 					thisSize = this.ClientRectangle.Size;
-					g.Dispose();
 				}
 			}
 		}

@@ -505,7 +505,7 @@ namespace PageOne.Forms
                         this.menuItem3.MenuItems.Add(this.menuItemDial);
                         this.menuItem3.MenuItems.Add(this.menuItem6);
                     }
-                    else if (this.ctrlAlertsViewer.Item.UrlType == AlertItem.AlertUrlType.URL)
+                    else if (this.ctrlAlertsViewer.Item.UrlType == AlertItem.AlertUrlType.Url)
                     {
                         this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(this.ctrlAlertsViewer.Item.UrlLabel, CMDBAR_URL));
                         this.menuItemURL.Text = this.ctrlAlertsViewer.Item.UrlLabel;

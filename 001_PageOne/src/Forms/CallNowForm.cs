@@ -246,7 +246,7 @@ namespace PageOne.Forms
 
          switch (item.Action)
          {
-            case CallNowItem.ActionType.Detail:
+            case CallNowItem.ActionType.Info:
             {
                if (RequestInfo())
                {
@@ -270,7 +270,7 @@ namespace PageOne.Forms
                cs.DisplayAlert(item.ActionInfo);
                break;
             }
-            case CallNowItem.ActionType.Dial:
+            case CallNowItem.ActionType.Phone:
             {
                // Dialling uses the list handler's selected item, not e.Item.
                menuItemCall_Click(this, null);
@@ -293,7 +293,7 @@ namespace PageOne.Forms
 
                break;
             }
-            case CallNowItem.ActionType.URL:
+            case CallNowItem.ActionType.Url:
             {
                ChannelManagement.TrackAction("ASSIST", "OPEN_CNURL_" + item.ListID);
                Utility.BrowseToURL(item.ActionInfo);

@@ -297,7 +297,7 @@ namespace PageOne.Forms
                 val = ExpressSettings.Instance.GetPlugin(gRIDITEM.alias);
                 if (val != null)
                 {
-                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(val.Shortdesc, gRIDITEM.cmd, this, val.Longdesc1, val.Longdesc2, Color.Black, backgroundImage: false, (Image)Utility.LoadImage(val.LargeImage), (Image)Utility.LoadImage(val.SmallImage)));
+                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(val.Shortdesc, gRIDITEM.cmd, this, val.Longdesc1, val.Longdesc2, Color.Black, useTxtColor: false, (Image)Utility.LoadImage(val.LargeImage), (Image)Utility.LoadImage(val.SmallImage)));
                 }
             }
             List<CatalogItem> featuredItems = CatalogSettings.Instance.GetFeaturedItems();
@@ -308,7 +308,7 @@ namespace PageOne.Forms
                     break;
                 }
                 CatalogItem catalogItem = featuredItems[i];
-                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, 50 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, backgroundImage: false, (Image)catalogItem.Icon, (Image)catalogItem.Icon));
+                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, 50 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, useTxtColor: false, (Image)catalogItem.Icon, (Image)catalogItem.Icon));
             }
             Grid.SetSeletedIndex(selectedIndex);
             Grid.DrawBitmap = true;
@@ -691,11 +691,11 @@ namespace PageOne.Forms
                     ActiveControl = (ISupportTabbing)(object)TabControl;
                     if ((int)GridType == 0)
                     {
-                        TabControl.SetSelectedIndexToStart(bFocus: false);
+                        TabControl.SetSelectedIndexToStart(bAction: false);
                     }
                     else
                     {
-                        TabControl.SetSelectedIndexToEnd(bFocus: false);
+                        TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
                 else if ((Control)(object)ActiveControl == (Control)TabControl)
@@ -741,11 +741,11 @@ namespace PageOne.Forms
                     ActiveControl = (ISupportTabbing)(object)TabControl;
                     if ((int)GridType == 0)
                     {
-                        TabControl.SetSelectedIndexToStart(bFocus: false);
+                        TabControl.SetSelectedIndexToStart(bAction: false);
                     }
                     else
                     {
-                        TabControl.SetSelectedIndexToEnd(bFocus: false);
+                        TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
                 else if ((Control)(object)ActiveControl == (Control)CommandBar)
@@ -753,11 +753,11 @@ namespace PageOne.Forms
                     ActiveControl = (ISupportTabbing)(object)TabControl;
                     if ((int)GridType == 0)
                     {
-                        TabControl.SetSelectedIndexToStart(bFocus: false);
+                        TabControl.SetSelectedIndexToStart(bAction: false);
                     }
                     else
                     {
-                        TabControl.SetSelectedIndexToEnd(bFocus: false);
+                        TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
                 else if ((Control)(object)ActiveControl == (Control)NewsTicker)
@@ -784,7 +784,7 @@ namespace PageOne.Forms
                 {
                     if (TabControl.IndexSelected == 0)
                     {
-                        TabControl.SetSelectedIndexToEnd(bFocus: false);
+                        TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                     else if (TabControl.IndexSelected == 1)
                     {
@@ -813,12 +813,12 @@ namespace PageOne.Forms
                         return;
                     }
                     ActiveControl = (ISupportTabbing)(object)TabControl;
-                    TabControl.SetSelectedIndexToStart(bFocus: false);
+                    TabControl.SetSelectedIndexToStart(bAction: false);
                 }
                 else if ((Control)(object)ActiveControl == (Control)NewsTicker)
                 {
                     ActiveControl = (ISupportTabbing)(object)TabControl;
-                    TabControl.SetSelectedIndexToStart(bFocus: false);
+                    TabControl.SetSelectedIndexToStart(bAction: false);
                 }
             }
             else if (KeyCode == Keys.Right && !ActiveControl.MoveRight(bRocker: true))
@@ -832,12 +832,12 @@ namespace PageOne.Forms
                         return;
                     }
                     ActiveControl = (ISupportTabbing)(object)TabControl;
-                    TabControl.SetSelectedIndexToEnd(bFocus: false);
+                    TabControl.SetSelectedIndexToEnd(bAction: false);
                 }
                 else if ((Control)(object)ActiveControl == (Control)CommandBar)
                 {
                     ActiveControl = (ISupportTabbing)(object)TabControl;
-                    TabControl.SetSelectedIndexToEnd(bFocus: false);
+                    TabControl.SetSelectedIndexToEnd(bAction: false);
                 }
                 else if ((Control)(object)ActiveControl == (Control)TabControl)
                 {
@@ -853,7 +853,7 @@ namespace PageOne.Forms
                     }
                     else if (TabControl.IndexSelected == 1)
                     {
-                        TabControl.SetSelectedIndexToStart(bFocus: false);
+                        TabControl.SetSelectedIndexToStart(bAction: false);
                     }
                 }
                 else if ((Control)(object)ActiveControl == (Control)NewsTicker)
@@ -952,7 +952,7 @@ namespace PageOne.Forms
                 {
                     Logging.Log("\tloading CatalogSettings...");
                 }
-                CatalogSettings.Instance.LoadFromCache(forceUpdate: true);
+                CatalogSettings.Instance.LoadFromCache(bForceUpdate: true);
             }
             if (ExpressSettings.UpgradeURL.Length != 0)
             {
@@ -962,7 +962,7 @@ namespace PageOne.Forms
             {
                 Logging.Log("\tcalling CalcNextAutoUpdateTime...");
             }
-            Utility.CalcNextAutoUpdateTime(bShutDown: false);
+            Utility.CalcNextAutoUpdateTime(bSetNotifyHandler: false);
             msgHomeScreen = new PageOne.Forms.MainForm.HomeScreenMessage();
             msgHomeScreen.Text = "FENBENIXMsgWnd";
             Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
@@ -1099,7 +1099,7 @@ namespace PageOne.Forms
             }
             if (!e.Cancel)
             {
-                Utility.CalcNextAutoUpdateTime(bShutDown: true);
+                Utility.CalcNextAutoUpdateTime(bSetNotifyHandler: true);
                 ChannelManagement.SaveToCache();
                 AlertSettings.Instance.SaveToCache();
                 PremiumSettings.Instance.SaveToCache();
@@ -1291,7 +1291,7 @@ namespace PageOne.Forms
                 StartUpgrade();
                 return;
             }
-            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = new RalleNix.Server.Supercall.SupercallProxyServer(bForceCheck: true);
+            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = new RalleNix.Server.Supercall.SupercallProxyServer(acctmgmt: true);
             if (supercallProxyServer != null)
             {
                 supercallProxyServer.Items.Add(new RalleNix.Server.Supercall.SupercallUpgradeStatus());
@@ -1390,10 +1390,10 @@ namespace PageOne.Forms
             switch (gridTypes)
             {
                 case PageOne.Forms.MainForm.GridTypes.PageOneGrid:
-                    TabControl.SetSelectedIndexToStart(bFocus: true);
+                    TabControl.SetSelectedIndexToStart(bAction: true);
                     break;
                 case PageOne.Forms.MainForm.GridTypes.ExtrasGrid:
-                    TabControl.SetSelectedIndexToEnd(bFocus: true);
+                    TabControl.SetSelectedIndexToEnd(bAction: true);
                     break;
             }
         }
@@ -1407,9 +1407,9 @@ namespace PageOne.Forms
                 ShowDialog(form);
                 if (bCalledFromExtras)
                 {
-                    TabControl.SetSelectedIndexToEnd(bFocus: true);
+                    TabControl.SetSelectedIndexToEnd(bAction: true);
                 }
-                else if (form.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.ProductDeleted || form.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.ProductExpired)
+                else if (form.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.Extras || form.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.PageOne)
                 {
                     result = true;
                 }
@@ -1449,7 +1449,7 @@ namespace PageOne.Forms
             UpdateNewsTicker();
             if (form.ViewType == News.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1461,7 +1461,7 @@ namespace PageOne.Forms
             ShowDialog(form);
             if (form.ViewType == Weather.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1473,7 +1473,7 @@ namespace PageOne.Forms
             ShowDialog(form);
             if (form.ViewType == Money.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1484,7 +1484,7 @@ namespace PageOne.Forms
             ShowDialog(form);
             if (form.ViewType == Sports.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1499,7 +1499,7 @@ namespace PageOne.Forms
                 ShowDialog(form);
                 if (form.ViewType == RalleNix.Forms.MapRouteForm.ViewTypes.Extras)
                 {
-                    TabControl.SetSelectedIndexToEnd(bFocus: true);
+                    TabControl.SetSelectedIndexToEnd(bAction: true);
                 }
             }
         }
@@ -1511,7 +1511,7 @@ namespace PageOne.Forms
             ShowDialog(form);
             if (form.ViewType == Showbiz.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1553,7 +1553,7 @@ namespace PageOne.Forms
                 ShowDialog(form);
                 if (form.ViewType == Answers.Forms.MainForm.ViewTypes.Extras)
                 {
-                    TabControl.SetSelectedIndexToEnd(bFocus: true);
+                    TabControl.SetSelectedIndexToEnd(bAction: true);
                 }
             }
         }
@@ -1565,7 +1565,7 @@ namespace PageOne.Forms
             ShowDialog(alertsForm);
             if (alertsForm.ViewType == AlertsForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
                 return;
             }
             bool unreadAlertsExist2 = AlertSettings.UnreadAlertsExist;
@@ -1598,7 +1598,7 @@ namespace PageOne.Forms
             ShowDialog(callNowForm);
             if (callNowForm.ViewType == CallNowForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1609,7 +1609,7 @@ namespace PageOne.Forms
             ShowDialog(form);
             if (form.ViewType == Travel.Forms.MainForm.ViewTypes.Extras)
             {
-                TabControl.SetSelectedIndexToEnd(bFocus: true);
+                TabControl.SetSelectedIndexToEnd(bAction: true);
             }
         }
 
@@ -1619,13 +1619,13 @@ namespace PageOne.Forms
             switch (formID)
             {
                 case 19:
-                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Apps);
+                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile1);
                     break;
                 case 20:
-                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Featured);
+                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile2);
                     break;
                 case 21:
-                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Data);
+                    form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile3);
                     break;
             }
             if (form != null)
@@ -1690,12 +1690,12 @@ namespace PageOne.Forms
                 }
                 if ((Control)(object)ActiveControl != (Control)NewsTicker)
                 {
-                    NewsTicker.LoadMessageList(list, bSetIndex: true);
+                    NewsTicker.LoadMessageList(list, bDeferLoad: true);
                     NewsTicker.Start();
                 }
                 else
                 {
-                    NewsTicker.LoadMessageList(list, bSetIndex: false);
+                    NewsTicker.LoadMessageList(list, bDeferLoad: false);
                 }
                 ((Control)NewsTicker).Visible = true;
             }
@@ -1838,7 +1838,7 @@ namespace PageOne.Forms
         private void StartUpgrade()
         {
             RalleNix.Server.ProxyServerBase proxyServerBase = new RalleNix.Server.ProxyServerBase();
-            ProxyControl = new RalleNix.Server.ProxyServerProgressControl(proxyServerBase, bShowCorpoSite: false, RalleNix.Server.ProxyServerProgressControl.ProxyTypes.UPGRADE);
+            ProxyControl = new RalleNix.Server.ProxyServerProgressControl(proxyServerBase, checkDailyMonthly: false, RalleNix.Server.ProxyServerProgressControl.ProxyTypes.DownloadFile);
             if (ProxyControl != null)
             {
                 proxyServerBase.Silent = true;
@@ -1874,7 +1874,7 @@ namespace PageOne.Forms
 
         private void AutoUpdate()
         {
-            if (ExpressSettings.AutoUpdateType == ExpressSettings.AutoUpdateTypes.Off)
+            if (ExpressSettings.AutoUpdateType == ExpressSettings.AutoUpdateTypes.None)
             {
                 return;
             }
@@ -1911,7 +1911,7 @@ namespace PageOne.Forms
                 {
                     Logging.Log($"Begin AutoUpdate... nxtrun={dateTime}, Now={DateTime.Now}");
                 }
-                Utility.CalcNextAutoUpdateTime(bShutDown: false);
+                Utility.CalcNextAutoUpdateTime(bSetNotifyHandler: false);
                 Invoke(delegateUpdateAll);
             }
             else if (LogAutoUpdateCheck)
@@ -1928,7 +1928,7 @@ namespace PageOne.Forms
             {
                 Answers.Forms.MainForm form = new Answers.Forms.MainForm(0);
                 result = form.Search();
-                result2 = (form.ViewType == Answers.Forms.MainForm.ViewTypes.Weather);
+                result2 = (form.ViewType == Answers.Forms.MainForm.ViewTypes.PageOne);
             }
             return result2;
         }
@@ -1940,7 +1940,7 @@ namespace PageOne.Forms
             {
                 RalleNix.Forms.MapRouteForm mapRouteForm = new RalleNix.Forms.MapRouteForm();
                 RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.MapAll(data);
-                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.Weather);
+                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.PageOne);
             }
             return result;
         }
@@ -1952,7 +1952,7 @@ namespace PageOne.Forms
             {
                 RalleNix.Forms.MapRouteForm mapRouteForm = new RalleNix.Forms.MapRouteForm();
                 RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.MapAddress(location, cc);
-                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.Weather);
+                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.PageOne);
             }
             return result;
         }
@@ -1963,8 +1963,8 @@ namespace PageOne.Forms
             if (ChannelManagement.CanLaunch("MAPS"))
             {
                 RalleNix.Forms.MapRouteForm mapRouteForm = new RalleNix.Forms.MapRouteForm();
-                RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.RouteAddress(location, cc, bTo: true);
-                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.Weather);
+                RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.RouteAddress(location, cc, isDest: true);
+                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.PageOne);
             }
             return result;
         }
@@ -1975,8 +1975,8 @@ namespace PageOne.Forms
             if (ChannelManagement.CanLaunch("MAPS"))
             {
                 RalleNix.Forms.MapRouteForm mapRouteForm = new RalleNix.Forms.MapRouteForm();
-                RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.RouteAddress(location, cc, bTo: false);
-                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.Weather);
+                RalleNix.Forms.MapRouteForm.ViewTypes viewTypes = mapRouteForm.RouteAddress(location, cc, isDest: false);
+                result = (viewTypes == RalleNix.Forms.MapRouteForm.ViewTypes.PageOne);
             }
             return result;
         }
@@ -2003,7 +2003,7 @@ namespace PageOne.Forms
             {
                 RalleNix.Forms.CatalogForm catalogForm = new RalleNix.Forms.CatalogForm(catalogCategory);
                 ShowDialog(catalogForm);
-                if (catalogForm.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.ProductDeleted || catalogForm.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.ProductExpired)
+                if (catalogForm.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.Extras || catalogForm.ViewType == RalleNix.Forms.CatalogForm.ViewTypes.PageOne)
                 {
                     result = true;
                 }

@@ -1,5 +1,4 @@
-using Microsoft.WindowsCE.Forms;
-using OpenNETCF.Windows.Forms;
+using System.Windows.Forms;
 
 namespace PageOne.Forms
 {

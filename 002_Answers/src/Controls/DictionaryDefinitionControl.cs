@@ -24,7 +24,7 @@ namespace Answers.Controls
 		public DictionaryDefinitionControl()
 		{
 			this.BackColor = Color.White;
-			this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.DoubleBuffer, true);
+			this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.DoubleBuffer | ControlStyles.ResizeRedraw, true);
 		}
 		#endregion
 
@@ -36,7 +36,7 @@ namespace Answers.Controls
 		{
 			engine.Load(sgml, isThesaurus);
 			scrollY = 0;
-			Measure();
+			contentHeight = 0;
 			Invalidate();
 		}
 		#endregion
@@ -45,21 +45,6 @@ namespace Answers.Controls
 		private Rectangle TextRect
 		{
 			get { return new Rectangle(4, 2 - scrollY, Math.Max(1, ClientSize.Width - 8), ClientSize.Height); }
-		}
-
-		private void Measure()
-		{
-			using (Graphics g = CreateGraphics())
-			{
-				contentHeight = engine.Render(g, new Rectangle(4, 2, Math.Max(1, ClientSize.Width - 8), ClientSize.Height), false) + 4;
-			}
-		}
-
-		protected override void OnResize(EventArgs e)
-		{
-			base.OnResize(e);
-			Measure();
-			Invalidate();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
@@ -76,7 +61,8 @@ namespace Answers.Controls
 				return;
 			}
 
-			engine.Render(g, TextRect, true);
+			// the height of the entry, for scrolling, is known from its last drawing
+			contentHeight = engine.Render(g, TextRect, true) + 4;
 		}
 		#endregion
 
@@ -118,7 +104,6 @@ namespace Answers.Controls
 
 		public bool SetFocus()
 		{
-			Focus();
 			return true;
 		}
 

@@ -300,9 +300,9 @@ namespace Answers.Controls
 						simpleSelector.Index = 2;
 						simpleSelector.Invalidate();
 					}
-					// Scrolls so the selected row is in view; with row size 20 and index 4 this
-					// gives 100.
-					int y = ((handler.Index + 1) * handler.GetItemSize());
+					// Scrolls so the selected row is in view, at the top; with row size 20 and
+					// index 4 this gives 80.
+					int y = (handler.Index * handler.GetItemSize());
 					rlDictionaryIndex.AutoScrollPosition = new System.Drawing.Point(rlDictionaryIndex.AutoScrollPosition.X, y);
 					ActiveControl = rlDictionaryIndex;
 					rlDictionaryIndex.Visible = true;

@@ -38,6 +38,8 @@ namespace Answers.Controls
 			InitializeComponent();
 
 			rfWord = new RenderedField(RenderedBase.FieldType.typeEdit, "noad_word", string.Empty, 0, SharedStrings.Search + ":");
+			rcWord.AutoScroll = false;
+			rcWord.ShowScrollbars = false;
 			rcWord.AddField(rfWord);
 			rcWord.CustomFormChangeFocus += new CustomFormChangeFocus(rcWord_CustomFormChangeFocus);
 

@@ -144,7 +144,6 @@ namespace Answers.Controls
 
 		public bool SetFocus()
 		{
-			Focus();
 			return true;
 		}
 

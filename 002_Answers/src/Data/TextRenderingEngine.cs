@@ -67,6 +67,9 @@ namespace Answers.Data
 			OxfordDefinitionElement style = new OxfordDefinitionElement();
 			style.displayStyle = ViewerCommands.DS_PLAIN;
 
+			// a part of speech after senses starts a new line (not one inside another element)
+			bool sensesShown = false;
+
 			int ndx = 0;
 			while (ndx < source.Length)
 			{
@@ -112,6 +115,7 @@ namespace Answers.Data
 				{
 					case "hw":
 						AddCommand(ViewerCommands.Headword, style);
+						sensesShown = false;
 						next.displayStyle = ViewerCommands.DS_TALLBOLD;
 						next.crTextColor = isThesaurus ? Color.DarkGreen : Color.DarkBlue;
 						break;
@@ -121,6 +125,8 @@ namespace Answers.Data
 						next.crTextColor = Color.Black;
 						break;
 					case "ps":
+						if (sensesShown && stack.Count == 0)
+							AddCommand(ViewerCommands.NewLine, style);
 						AddCommand(ViewerCommands.ResetNumbers, style);
 						next.displayStyle = ViewerCommands.DS_ITALIC;
 						next.crTextColor = Color.Black;
@@ -128,6 +134,7 @@ namespace Answers.Data
 					case "sn":
 						AddCommand(ViewerCommands.NewLine, style);
 						AddCommand(ViewerCommands.NextNumber, style);
+						sensesShown = true;
 						break;
 					case "ss":
 						AddCommand(ViewerCommands.NewLine, style);

@@ -50,7 +50,7 @@ namespace Extras.Forms
 			InitializeComponent();
 			Utility.InitializeImageManager("extras");
          this.menuAbout.Text = "About Express";
-         AstrologySettings.Instance.LoadFromCache();
+         _ = AstrologySettings.Instance; // loads the settings from the cache
 
          simpleSelector1.Items.Add("Horoscopes");
          simpleSelector1.Items.Add("Birthdays");
@@ -380,7 +380,7 @@ namespace Extras.Forms
                if (ProxyControl == null) //don't quit while we are updating
                {
                   e.Cancel = false;
-                  AstrologySettings.Instance.SaveToCache();
+                  AstrologySettings.SaveToCache();
                }
                break;
             case (ViewTypes.Horoscope):

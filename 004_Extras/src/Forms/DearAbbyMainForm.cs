@@ -29,7 +29,7 @@ namespace Extras.Forms {
 				const int CMDBAR_GETIMAGE = 7;		
 				
 				protected ISupportTabbing activeControl;
-				RalleNix.Handler_Support.StoryListHandler handler = new RalleNix.Handler_Support.StoryListHandler();
+				RalleNix.Handler_Support.StoryListHandler handler;
 				RalleNix.Handler_Support.StoryHandler storyHandler = new RalleNix.Handler_Support.StoryHandler();
 				
 				protected RalleNix.Interfaces.ISupportTabbing ActiveControl {
@@ -74,12 +74,13 @@ namespace Extras.Forms {
 				public DearAbbyMainForm() {
 						
 						InitializeComponent();
+						handler = new RalleNix.Handler_Support.StoryListHandler(rlStories);
 						
 						RalleNix.Miscellaneous.Utility.InitializeImageManager("extras");
 						menuItemAbout.Text = "About Express";
 						// Cached settings must be loaded before Load calls SetViewType, which
 						// reads ProxyUClick.Stories.
-						RalleNix.Data.DearAbbySettings.Instance.LoadFromCache();		
+						_ = RalleNix.Data.DearAbbySettings.Instance; // loads the settings from the cache		
 						
 						rlStories.ListItemSelected += new RalleNix.Controls.ListItemSelected(rlStories_ListItemSelected);
 						
@@ -492,7 +493,7 @@ namespace Extras.Forms {
 								// Allow the app to be closed
 								case ViewTypes.Entry:
 										e.Cancel = false;
-										RalleNix.Data.DearAbbySettings.Instance.SaveToCache();
+										RalleNix.Data.DearAbbySettings.SaveToCache();
 										break;
 								
 								case ViewTypes.Story:

@@ -46,7 +46,7 @@ namespace Extras.Forms
 			}
 		}
 
-		private RalleNix.Handler_Support.StoryListHandler	handler			= new RalleNix.Handler_Support.StoryListHandler();
+		private RalleNix.Handler_Support.StoryListHandler	handler;
 		private RalleNix.Handler_Support.StoryHandler		storyHandler	= new RalleNix.Handler_Support.StoryHandler();
 
         private RalleNix.Controls.TuxedoCommandBar CommandBar;
@@ -86,6 +86,7 @@ namespace Extras.Forms
 		public WeirdNewsMainForm()
 		{
 			InitializeComponent();
+			handler = new RalleNix.Handler_Support.StoryListHandler(rlStories);
 
 			Utility.InitializeImageManager("extras");
 
@@ -93,7 +94,7 @@ namespace Extras.Forms
 
 			// Settings are loaded from the cache before the Load handler reads the story list from
 			// them.
-			WeirdNewsSettings.Instance.LoadFromCache();
+			_ = WeirdNewsSettings.Instance; // loads the settings from the cache
 
 			rlStories.ListItemSelected += new ListItemSelected(rlStories_ListItemSelected);
 			rlStories.SupportRenderedListHandler = (RalleNix.Interfaces.ISupportRenderedList)handler;
@@ -579,7 +580,7 @@ namespace Extras.Forms
 			{
 				e.Cancel		= false;
 
-				RalleNix.Data.WeirdNewsSettings.Instance.SaveToCache();
+				RalleNix.Data.WeirdNewsSettings.SaveToCache();
 			}
 			else if(ViewType == ViewTypes.Story)
 			{

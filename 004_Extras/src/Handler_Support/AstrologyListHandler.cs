@@ -36,7 +36,7 @@ namespace Extras.Handler_Support
         }
         public int GetSelectedIndex() => Index;
 
-        public List<AstrologyItem> Items = [];
+        public List<AstrologyItem> Items = new List<AstrologyItem>();
         public int ItemHeight = 34;
 
         public int GetNumItems() => Items.Count;

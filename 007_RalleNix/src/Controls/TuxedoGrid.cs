@@ -304,11 +304,10 @@ namespace RalleNix.Controls
 				// the next paint redraw every tile into it.
 				if (!thisSize.Equals(ClientRectangle.Size))
 				{
-					Graphics graphics = CreateGraphics();
-
-					memGraphics.CreateDoubleBuffer(graphics, ClientRectangle.Width, ClientRectangle.Height);
+					// No CreateGraphics here: under Mono it would create the hidden grid's window before
+					// the grid is shown, and that window is never shown. The buffer needs no screen graphics.
+					memGraphics.CreateDoubleBuffer(null, ClientRectangle.Width, ClientRectangle.Height);
 					thisSize = ClientRectangle.Size;
-					graphics.Dispose();
 					DrawBitmap = true;
 				}
 			}

@@ -1633,6 +1633,15 @@ namespace RalleNix.Forms
                 this.vType = ViewTypes.MapViewer;
                 Utility.AddMenuHack(this);
             }
+            else
+            {
+                // Several places matched: they go at the top of the location's list, in the
+                // server's order, to pick one there.
+                for (int i = this.ps.Multiples.Count - 1; i >= 0; i--)
+                {
+                    RenderedFieldCache.Instance.AppendHistory(this.rfLocation.Name, this.ps.Multiples[i], 6);
+                }
+            }
         }
 
         private void ProxyControl_LatLongProxyRequestCompleted(object sender)
@@ -2132,7 +2141,7 @@ namespace RalleNix.Forms
             {
                 // Each pan step moves the centre by one Radius in the coordinate this handler
                 // changes.
-                this.ps.Longitude += this.ps.Radius;
+                this.ps.Latitude += this.ps.Radius;
                 this.SendPanImageRequest();
             }
         }
@@ -2145,7 +2154,7 @@ namespace RalleNix.Forms
             }
             if (this.ps.MapImage != null)
             {
-                this.ps.Longitude -= this.ps.Radius;
+                this.ps.Latitude -= this.ps.Radius;
                 this.SendPanImageRequest();
             }
         }
@@ -2158,7 +2167,7 @@ namespace RalleNix.Forms
             }
             if (this.ps.MapImage != null)
             {
-                this.ps.Latitude += this.ps.Radius;
+                this.ps.Longitude += this.ps.Radius;
                 this.SendPanImageRequest();
             }
         }
@@ -2171,7 +2180,7 @@ namespace RalleNix.Forms
             }
             if (this.ps.MapImage != null)
             {
-                this.ps.Latitude -= this.ps.Radius;
+                this.ps.Longitude -= this.ps.Radius;
                 this.SendPanImageRequest();
             }
         }

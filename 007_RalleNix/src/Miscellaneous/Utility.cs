@@ -2286,6 +2286,45 @@ namespace RalleNix.Miscellaneous
         public static ImageManager ImageMgr = new ImageManager();
 
         /// <summary>
+        /// The threads loading ImageMgr's .resources files, by file ("extras"): each file is loaded
+        /// once.
+        /// </summary>
+        private static Dictionary<string, Thread> imageLoadThreads = new Dictionary<string, Thread>();
+
+        /// <summary>
+        /// Starts loading the images of a .resources file (e.g. "extras") into ImageMgr in the
+        /// background. A file already loading or loaded is not loaded again.
+        /// </summary>
+        public static void InitializeImageManager(string file)
+        {
+            lock (imageLoadThreads)
+            {
+                if (imageLoadThreads.ContainsKey(file))
+                    return;
+
+                Thread thread = new Thread(delegate() { lock (ImageMgr) { ImageMgr.LoadImages(file); } });
+                thread.IsBackground = true;
+                imageLoadThreads.Add(file, thread);
+                thread.Start();
+            }
+        }
+
+        /// <summary>
+        /// Returns once the file's images are in ImageMgr (at once when they were never asked for).
+        /// </summary>
+        public static void WaitForImageLoadThread(string file)
+        {
+            Thread thread;
+            lock (imageLoadThreads)
+            {
+                imageLoadThreads.TryGetValue(file, out thread);
+            }
+
+            if (thread != null)
+                thread.Join();
+        }
+
+        /// <summary>
         /// The resource assembly is loaded once and reused. A missing resource name makes the
         /// Bitmap constructor throw, and that is passed to the caller.
         /// </summary>

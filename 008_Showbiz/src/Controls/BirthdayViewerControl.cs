@@ -101,7 +101,7 @@ namespace Showbiz.Controls
 			foreach (string s in bdMessage)
 			{
 				string word = s + " ";
-				int width = g.MeasureString(word, Constants.FontNormal).ToSize().Width;
+				int width = g.MeasureString(word, Constants.FontNormal, PointF.Empty, new StringFormat(StringFormatFlags.MeasureTrailingSpaces)).ToSize().Width;
 				if ((xLoc + width) > rect.Right)
 				{
 					xLoc = 5;

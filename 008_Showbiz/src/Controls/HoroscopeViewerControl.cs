@@ -141,7 +141,7 @@ namespace Showbiz.Controls
 				foreach (string val in words)
 				{
 					string str = val + " ";
-					int width = g.MeasureString(str, Constants.FontNormal).ToSize().Width;
+					int width = g.MeasureString(str, Constants.FontNormal, PointF.Empty, new StringFormat(StringFormatFlags.MeasureTrailingSpaces)).ToSize().Width;
 					// A word wider than the remaining space starts a new line at x = 5; a word
 					// wider than the whole line is still drawn on its own line and clipped.
 					if (xPos + width > rc.Right)

@@ -21,7 +21,8 @@ namespace Showbiz.Forms
     /// <summary>
     /// The entertainment channel: the entry list, and behind its MOVIES row the movie views (my
     /// theaters, a theater's movies, a movie's showtimes, details and review, the movie and theater
-    /// searches and the ticket purchase). One view shows at a time; Back steps back through the
+    /// searches and the ticket purchase); astrology; the TV, music and film news; Dear Abby and
+    /// News of the Weird in their own forms. One view shows at a time; Back steps back through the
     /// views that led to it.
     /// </summary>
     public class MainForm : RalleNix.Forms.BaseForm
@@ -41,6 +42,8 @@ namespace Showbiz.Forms
             TheaterResults,
             BuyTickets,
             Astrology,
+            StoryList,
+            Story,
             PageOne,
             Extras,
             NONE
@@ -68,7 +71,7 @@ namespace Showbiz.Forms
         private Stack<ViewTypes> CallStack = new Stack<ViewTypes>();
 
         private RenderedListControl rlEntry = new RenderedListControl();
-        private EntryListHandler EntryHandler = new EntryListHandler();
+        private EntryListHandler EntryHandler;
 
         /// <summary>
         /// The movies entry: my theaters, movie search, theater search, in this order.
@@ -106,6 +109,14 @@ namespace Showbiz.Forms
         private AstrologyControl ctlAstrology = new AstrologyControl();
 
         /// <summary>
+        /// The TV, music and film news: a category's stories and one story.
+        /// </summary>
+        private RenderedListControl rlStories = new RenderedListControl();
+        private StoryListHandler StoryListHandler;
+        private StoryViewerControl StoryViewer = new StoryViewerControl();
+        private StoryHandler StoryViewerHandler = new StoryHandler();
+
+        /// <summary>
         /// The movie view (details or review) to show once the movie's details have arrived.
         /// </summary>
         private ViewTypes PendingMovieView = ViewTypes.NONE;
@@ -119,6 +130,8 @@ namespace Showbiz.Forms
         private const int CMDBAR_DETAILS = 7;
         private const int CMDBAR_REVIEW = 8;
         private const int CMDBAR_ASTROLOGY = 9;
+        private const int CMDBAR_FULLSTORY = 10;
+        private const int CMDBAR_GETIMAGE = 11;
 
         protected ISupportTabbing activeControl = null;
 
@@ -162,6 +175,8 @@ namespace Showbiz.Forms
         private System.Windows.Forms.MenuItem menuReview;
         private System.Windows.Forms.MenuItem menuViewUpdate;
         private System.Windows.Forms.MenuItem menuAstrology;
+        private System.Windows.Forms.MenuItem menuFullStory;
+        private System.Windows.Forms.MenuItem menuNewsImage;
         private System.Windows.Forms.MenuItem menuItem2;
         private System.Windows.Forms.MenuItem menuPageOne2;
         private System.Windows.Forms.MenuItem menuExpressSettings2;
@@ -179,6 +194,10 @@ namespace Showbiz.Forms
 
             HelpURL = "showbiz.htm";
             Instance = this;
+
+            // The settings come from the cache first: they decide the rows of the entry list.
+            _ = ShowbizSettings.Instance;
+            this.EntryHandler = new EntryListHandler();
 
             //
             // Entry list
@@ -240,6 +259,15 @@ namespace Showbiz.Forms
             this.AddView(this.ctlAstrology);
 
             //
+            // TV, music and film news
+            //
+            this.StoryListHandler = new StoryListHandler(this.rlStories);
+            this.rlStories.SupportRenderedListHandler = this.StoryListHandler;
+            this.rlStories.ListItemSelected += new ListItemSelected(this.rlStories_ListItemSelected);
+            this.AddView(this.rlStories);
+            this.AddView(this.StoryViewer);
+
+            //
             // Command Bar
             //
             this.CommandBar.Dock = DockStyle.Bottom;
@@ -284,6 +312,8 @@ namespace Showbiz.Forms
             menuDetails.Text = SharedStrings.MoreInfo;
             menuReview.Text = Strings.Review;
             menuViewUpdate.Text = SharedStrings.Update;
+            menuFullStory.Text = SharedStrings.FullStory;
+            menuNewsImage.Text = SharedStrings.NewsImage;
             menuPageOne2.Text = SharedStrings.PageOne;
             menuExpressSettings2.Text = SharedStrings.ExpressSettings;
             menuAbout2.Text = SharedStrings.AboutExpress;
@@ -371,6 +401,58 @@ namespace Showbiz.Forms
                     this.ctlAstrology.Reset();
                     this.vType = ViewTypes.Astrology;
                     break;
+
+                case "DABBY":
+                    Extras.Forms.DearAbbyMainForm dearAbby = new Extras.Forms.DearAbbyMainForm();
+                    dearAbby.ShowDialog();
+                    // Stories may have been read or updated there.
+                    this.rlEntry.Invalidate();
+                    base.Activate();
+                    break;
+
+                case "WEIRD":
+                    Extras.Forms.WeirdNewsMainForm weirdNews = new Extras.Forms.WeirdNewsMainForm();
+                    weirdNews.ShowDialog();
+                    this.rlEntry.Invalidate();
+                    base.Activate();
+                    break;
+
+                case "TV":
+                    this.ShowStories(Strings.TVNews, "ExpressResources.Showbiz.tvnews_small.png", "TV");
+                    break;
+
+                case "MUSIC":
+                    this.ShowStories(Strings.MusicNews, "ExpressResources.Showbiz.musicnews_small.png", "MUSIC");
+                    break;
+
+                case "FILM":
+                    // Film news is the AP category "MOVIES".
+                    this.ShowStories(Strings.FilmNews, "ExpressResources.Showbiz.filmnews_small.png", "MOVIES");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The stories of one of the entertainment news categories, from the last update.
+        /// </summary>
+        private void ShowStories(string title, string icon, string category)
+        {
+            this.StoryListHandler.Reset();
+            this.StoryListHandler.CategoryItem = new CategoryItem(title, icon, icon, category);
+            this.StoryListHandler.Stories = ShowbizSettings.Instance.ProxyAP.GetItemsForCategory(category);
+            this.vType = ViewTypes.StoryList;
+        }
+
+        private void rlStories_ListItemSelected(object sender, RenderedListEventArgs e)
+        {
+            NewsItem item = e.Item as NewsItem;
+
+            if (item != null)
+            {
+                this.StoryViewerHandler.Story = item;
+                this.StoryViewerHandler.Category = this.StoryListHandler.CategoryItem;
+                this.StoryViewer.SupportStoryViewer = this.StoryViewerHandler;
+                this.vType = ViewTypes.Story;
             }
         }
 
@@ -425,11 +507,11 @@ namespace Showbiz.Forms
         /// <summary>
         /// Starts a request unless another one is running; completed runs when it ends.
         /// </summary>
-        private bool StartRequest(SupercallProxyServer sps, ProxyRequestCompleted completed)
+        private bool StartRequest(ProxyServerBase proxy, ProxyRequestCompleted completed)
         {
             if (this.ProxyControl != null) return false;
 
-            this.ProxyControl = new ProxyServerProgressControl(sps);
+            this.ProxyControl = new ProxyServerProgressControl(proxy);
             this.ProxyControl.ProxyRequestCompleted += completed;
             this.ProxyControl.Dock = DockStyle.Bottom;
             this.Controls.Add(this.ProxyControl);
@@ -646,6 +728,80 @@ namespace Showbiz.Forms
             }
         }
 
+        /// <summary>
+        /// The full text of the story shown, from the server.
+        /// </summary>
+        private void GetFullStory()
+        {
+            if (this.ProxyControl != null) return;
+
+            ShowbizSettings.Instance.ProxyAP.FullStoryItem = this.StoryViewerHandler.Story;
+            this.StartRequest(ShowbizSettings.Instance.ProxyAP, new ProxyRequestCompleted(this.FullStory_ProxyRequestCompleted));
+        }
+
+        private void FullStory_ProxyRequestCompleted(object sender)
+        {
+            this.Controls.Remove(this.ProxyControl);
+            this.ProxyControl.Dispose();
+            this.ProxyControl = null;
+            ShowbizSettings.Instance.ProxyAP.ApplyData();
+
+            this.StoryViewer.SupportStoryViewer = this.StoryViewerHandler;
+            this.StoryViewer.Invalidate();
+
+            // Full and Image are offered from the story's flags as they stand now.
+            if (this.ViewType == ViewTypes.Story) this.SetViewType(ViewTypes.Story);
+        }
+
+        /// <summary>
+        /// The story's image, downloaded once and kept on the story.
+        /// </summary>
+        private void GetNewsImage()
+        {
+            if (this.ProxyControl != null) return;
+
+            NewsItem story = this.StoryViewerHandler.Story;
+            if (story.HasImage == 'N')
+            {
+                MessageBox.Show(SharedStrings.NoStoryImageMsg);
+            }
+            else if (story.NewsImage == null)
+            {
+                ShowbizSettings.Instance.ProxyAP.ImageItem = story;
+                this.StartRequest(ShowbizSettings.Instance.ProxyAP, new ProxyRequestCompleted(this.NewsImage_ProxyRequestCompleted));
+            }
+            else
+            {
+                this.ShowNewsImage(story);
+            }
+        }
+
+        private void NewsImage_ProxyRequestCompleted(object sender)
+        {
+            NewsItem item = ShowbizSettings.Instance.ProxyAP.Item;
+
+            this.Controls.Remove(this.ProxyControl);
+            this.ProxyControl.Dispose();
+            this.ProxyControl = null;
+            ShowbizSettings.Instance.ProxyAP.ApplyData();
+
+            this.ShowNewsImage(item);
+        }
+
+        private void ShowNewsImage(NewsItem item)
+        {
+            if (item.NewsImage != null)
+            {
+                ImageViewerForm ivf = new ImageViewerForm();
+                ivf.Image = item.NewsImage;
+                ivf.Caption = item.ImageCaption;
+                ivf.Credit = item.ImageCredit;
+                ivf.ShowDialog();
+                this.SetActiveControlByViewType();
+                base.Activate();
+            }
+        }
+
         #endregion
 
         /// <summary>
@@ -656,8 +812,7 @@ namespace Showbiz.Forms
         {
             if (this.rlEntry.Visible)
             {
-                this.EntryHandler.UpdateAvailableItems();
-                this.rlEntry.SupportRenderedListHandler = this.EntryHandler;
+                this.rlEntry.Invalidate();
             }
 
             if (this.ctlMyTheaters.Visible)
@@ -705,6 +860,8 @@ namespace Showbiz.Forms
                 case ViewTypes.TheaterResults: this.ActiveControl = this.rlTheaterResults; break;
                 case ViewTypes.BuyTickets: this.ActiveControl = this.ctlBuyTickets.rlTimes; break;
                 case ViewTypes.Astrology: this.ActiveControl = this.ctlAstrology; break;
+                case ViewTypes.StoryList: this.ActiveControl = this.rlStories; break;
+                case ViewTypes.Story: this.ActiveControl = this.StoryViewer; break;
             }
         }
 
@@ -727,6 +884,8 @@ namespace Showbiz.Forms
             this.rlTheaterResults.Visible = false;
             this.panelBuyTickets.Visible = false;
             this.ctlAstrology.Visible = false;
+            this.rlStories.Visible = false;
+            this.StoryViewer.Visible = false;
 
             this.CommandBar.CmdBarItems.Clear();
             this.CommandBar.Visible = false;
@@ -737,6 +896,8 @@ namespace Showbiz.Forms
             this.menuReview.Visible = false;
             this.menuViewUpdate.Visible = false;
             this.menuAstrology.Visible = false;
+            this.menuFullStory.Visible = false;
+            this.menuNewsImage.Visible = false;
 
             Control view = null;
 
@@ -744,7 +905,6 @@ namespace Showbiz.Forms
             {
                 case ViewTypes.Entry:
                     base.Menu = this.mainMenuEntry;
-                    this.EntryHandler.UpdateAvailableItems();
                     this.EntryHandler.CountAdImpression();
                     this.rlEntry.SupportRenderedListHandler = this.EntryHandler;
                     this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
@@ -835,6 +995,32 @@ namespace Showbiz.Forms
                     this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(Strings.Birthdays, CMDBAR_ASTROLOGY));
                     this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     view = this.ctlAstrology;
+                    break;
+
+                case ViewTypes.StoryList:
+                    base.Menu = this.mainMenuView;
+                    this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    // The stories read since the list was last shown are drawn as read.
+                    this.rlStories.SupportRenderedListHandler = this.StoryListHandler;
+                    view = this.rlStories;
+                    break;
+
+                case ViewTypes.Story:
+                    // Full is offered for a summary, Image for a story with an image.
+                    NewsItem story = this.StoryViewerHandler.Story;
+                    base.Menu = this.mainMenuView;
+                    this.menuFullStory.Visible = true;
+                    this.menuFullStory.Enabled = story.Summary;
+                    this.menuNewsImage.Visible = true;
+                    this.menuNewsImage.Enabled = story.HasImage == 'Y';
+                    this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    if (story.Summary)
+                        this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Full, CMDBAR_FULLSTORY));
+                    if (story.HasImage == 'Y')
+                        this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Image, CMDBAR_GETIMAGE));
+                    this.CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    view = this.StoryViewer;
                     break;
             }
 
@@ -971,6 +1157,8 @@ namespace Showbiz.Forms
                 case CMDBAR_DETAILS: this.menuDetails_Click(this, null); break;
                 case CMDBAR_REVIEW: this.menuReview_Click(this, null); break;
                 case CMDBAR_ASTROLOGY: this.menuAstrology_Click(this, null); break;
+                case CMDBAR_FULLSTORY: this.menuFullStory_Click(this, null); break;
+                case CMDBAR_GETIMAGE: this.menuNewsImage_Click(this, null); break;
             }
         }
 
@@ -1030,6 +1218,16 @@ namespace Showbiz.Forms
         private void menuAstrology_Click(object sender, EventArgs e)
         {
             this.ctlAstrology.ToggleView();
+        }
+
+        private void menuFullStory_Click(object sender, EventArgs e)
+        {
+            this.GetFullStory();
+        }
+
+        private void menuNewsImage_Click(object sender, EventArgs e)
+        {
+            this.GetNewsImage();
         }
 
         /// <summary>
@@ -1129,6 +1327,8 @@ namespace Showbiz.Forms
             this.menuReview = new System.Windows.Forms.MenuItem();
             this.menuViewUpdate = new System.Windows.Forms.MenuItem();
             this.menuAstrology = new System.Windows.Forms.MenuItem();
+            this.menuFullStory = new System.Windows.Forms.MenuItem();
+            this.menuNewsImage = new System.Windows.Forms.MenuItem();
             this.menuItem2 = new System.Windows.Forms.MenuItem();
             this.menuPageOne2 = new System.Windows.Forms.MenuItem();
             this.menuExpressSettings2 = new System.Windows.Forms.MenuItem();
@@ -1195,6 +1395,8 @@ namespace Showbiz.Forms
             this.menuViewMenu.MenuItems.Add(this.menuReview);
             this.menuViewMenu.MenuItems.Add(this.menuViewUpdate);
             this.menuViewMenu.MenuItems.Add(this.menuAstrology);
+            this.menuViewMenu.MenuItems.Add(this.menuFullStory);
+            this.menuViewMenu.MenuItems.Add(this.menuNewsImage);
             this.menuViewMenu.MenuItems.Add(this.menuItem2);
             this.menuViewMenu.MenuItems.Add(this.menuPageOne2);
             this.menuViewMenu.MenuItems.Add(this.menuExpressSettings2);
@@ -1224,6 +1426,14 @@ namespace Showbiz.Forms
             // menuAstrology
             // 
             this.menuAstrology.Click += new System.EventHandler(this.menuAstrology_Click);
+            // 
+            // menuFullStory
+            // 
+            this.menuFullStory.Click += new System.EventHandler(this.menuFullStory_Click);
+            // 
+            // menuNewsImage
+            // 
+            this.menuNewsImage.Click += new System.EventHandler(this.menuNewsImage_Click);
             // 
             // menuItem2
             // 

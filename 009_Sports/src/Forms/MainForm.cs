@@ -71,7 +71,8 @@ namespace Sports.Forms
 
         private Stack<ViewTypes> CallStack = new Stack<ViewTypes>();
 
-        private EntryView EntryView = new EntryView();
+        /// <summary>Built once the settings are loaded: its rows follow them.</summary>
+        private EntryView EntryView;
 
         private RenderedListControl ScoreboardList = new RenderedListControl();
         private ScoreboardListHandler ScoreboardListHandler = new ScoreboardListHandler();
@@ -156,6 +157,7 @@ namespace Sports.Forms
             SportsSettings settings = SportsSettings.Instance;
             SportsCache.Instance.LoadFromCache("SCOREBOARD");
 
+            this.EntryView = new EntryView();
             AddView(this.EntryView);
 
             this.ScoreboardList.SupportRenderedListHandler = this.ScoreboardListHandler;

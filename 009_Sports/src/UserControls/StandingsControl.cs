@@ -67,7 +67,7 @@ namespace Sports.UserControls
         /// <summary>
         /// Width of each value column, counted from the right edge.
         /// </summary>
-        private const int ColumnWidth = 30;
+        private const int ColumnWidth = 34;
 
         private Color _HeaderColor = Color.FromArgb(198, 195, 198);
 
@@ -149,6 +149,8 @@ namespace Sports.UserControls
                     return new string[] { Strings.Team, "W", "L", "T", "Pct" };
                 case SportsConstants.Sport.NHL:
                     return new string[] { Strings.Team, "W", "L", "OT", "Pts" };
+                case SportsConstants.Sport.NCAAF:
+                    return new string[] { Strings.Team, Strings.Conf, "W-L" };
                 default:
                     return new string[] { Strings.Team, Strings.Conf, "W-L", "Pct" };
             }
@@ -181,7 +183,7 @@ namespace Sports.UserControls
             NCAAFDivisionStanding ncaaf = standing as NCAAFDivisionStanding;
             if (ncaaf != null)
                 return new string[] { team, string.Format("{0}-{1}", ncaaf.ConferenceWins, ncaaf.ConferenceLosses),
-                    string.Format("{0}-{1}", ncaaf.Wins, ncaaf.Losses), string.Empty };
+                    string.Format("{0}-{1}", ncaaf.Wins, ncaaf.Losses) };
 
             NCAABDivisionStanding ncaab = standing as NCAABDivisionStanding;
             if (ncaab != null)
@@ -282,7 +284,10 @@ namespace Sports.UserControls
             right.Alignment = StringAlignment.Far;
 
             // AutoScrollPosition.Y is 0 or negative, so rows above the view start above the top.
+            // The columns end left of the scroll bar when one shows.
             Rectangle r = ClientRectangle;
+            if (VerticalScroll.Visible)
+                r.Width = Math.Min(r.Width, Width - SystemInformation.VerticalScrollBarWidth);
             r.Y = AutoScrollPosition.Y;
             r.Height = RowHeight;
 

@@ -889,12 +889,6 @@ namespace Travel.Forms
             if (fSave)
             {
                 AdsBanner.Stop();
-                rcFlightStatusSearch.SaveControlValues();
-                rcFlightSearch.SaveControlValues();
-                rcHotelSearch.SaveControlValues();
-                rcHotelOptions.SaveControlValues();
-                rcConvert.SaveControlValues();
-                RenderedFieldCache.Instance.SaveToCache();
                 TravelSettings.Instance.SaveToCache();
             }
         }

@@ -126,10 +126,11 @@ namespace Weather.Forms
 
             HelpURL = "weather.htm";
 
-            // The views start hidden and SetViewType shows one at a time. A view laid out before the
-            // form has its window gets a window of its own too early (ForecastControl asks for a
-            // Graphics in OnResize), and Mono then never shows it.
-            foreach (Control view in new Control[] { LocationList, Forecast, MarineForecast, ItemDetail, TwoDayList, Watches, AirportList, ResortList, SkiViewer })
+            // The views and the banner start hidden: SetViewType shows one view at a time and
+            // UpdateAdBanner the banner. A control laid out before the form has its window gets a
+            // window of its own too early when it asks for a Graphics in OnResize (ForecastControl,
+            // VerticalTickerControl), and Mono never shows that window once it has been hidden.
+            foreach (Control view in new Control[] { LocationList, Forecast, MarineForecast, ItemDetail, TwoDayList, Watches, AirportList, ResortList, SkiViewer, AdsBanner })
                 view.Visible = false;
 
             this.LocationList.Dock = DockStyle.Fill;

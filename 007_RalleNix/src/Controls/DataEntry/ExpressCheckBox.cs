@@ -88,8 +88,9 @@ namespace RalleNix.Controls.DataEntry
 		{
 			// Both images must exist under the app's local Images folder; a missing file throws on
 			// the first paint.
-			imgOn = new Bitmap(Utility.MakeLocalFilename("Images\\check_on.bmp"));
-			imgOff = new Bitmap(Utility.MakeLocalFilename("Images\\check_off.bmp"));
+			// Opened through a stream, so the backslash path goes through the runtime's path mapping.
+			imgOn = new Bitmap(System.IO.File.OpenRead(Utility.MakeLocalFilename("Images\\check_on.bmp")));
+			imgOff = new Bitmap(System.IO.File.OpenRead(Utility.MakeLocalFilename("Images\\check_off.bmp")));
 			bImagesLoaded = true;
 		}
 

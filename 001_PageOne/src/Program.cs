@@ -1,0 +1,15 @@
+using System;
+using System.Windows.Forms;
+
+namespace PageOne
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.AddMessageFilter(new PageOne.Forms.UpgradeFilter());
+            Application.Run(new PageOne.Forms.MainForm());
+        }
+    }
+}

@@ -1,0 +1,395 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using RalleNix.Controls;
+using RalleNix.Data;
+using RalleNix.Interfaces;
+using RalleNix.Miscellaneous;
+using RalleNix.Server.Supercall;
+using Xunit;
+
+namespace Express.Tests
+{
+    /// <summary>
+    /// The Money channel as PageOne opens it (Money.Forms.MainForm), for a user with the default
+    /// portfolio MSFT and IBM and no quotes yet, driven through the form's own keys, menus and dialogs
+    /// against the in-process replacement. The MONEY channel is in a running trial unless a test says
+    /// otherwise, so ChannelManagement lets it launch and update.
+    /// </summary>
+    [Collection("ContentServer")]
+    public class MoneyTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        readonly ContentServer.Server server = new ContentServer.Server(null);
+        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly ChannelItem money;
+        Money.Forms.MainForm form;
+
+        public MoneyTests()
+        {
+            server.Start(0);
+            Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
+            // the account's daily batch has run today
+            ExpressSettings settings = ExpressSettings.Instance;
+            ExpressSettings.DailyLastUpdated = DateTime.Now;
+
+            money = ChannelManagement.Instance.GetChannel("MONEY");
+            money.PurchaseExpiration = 0;
+            money.TrialExpiration = DateTime.Now.AddDays(30).Ticks;
+
+            MoneySettings.Unload();
+            string cache = CacheFileTool.CalcCacheFileName("money");
+            if (File.Exists(cache))
+                File.Delete(cache);
+            MoneySettings.MarketNews = MoneySettings.BusinessNews = MoneySettings.BurnsNews = true;
+            MoneySettings.AutoUpdatePortfolio = false;
+            MoneySettings.Instance.Items.Add(new StockItem("MSFT"));
+            MoneySettings.Instance.Items.Add(new StockItem("IBM"));
+
+            // modal dialogs run their own message loop, in which this timer answers them
+            dialogWatch.Interval = 100;
+            dialogWatch.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    Action<Form> answer;
+                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
+                    {
+                        dialogAnswers.Remove(open.GetType().Name);
+                        answer(open);
+                        return;
+                    }
+                }
+            };
+            dialogWatch.Start();
+        }
+
+        public void Dispose()
+        {
+            dialogWatch.Stop();
+            if (form != null)
+            {
+                Menu("menuPageOne_Click");
+                form.Dispose();
+                Pump();
+            }
+            money.TrialExpiration = 0;
+            MoneySettings.MarketNews = MoneySettings.BusinessNews = MoneySettings.BurnsNews = true;
+            MoneySettings.Unload();
+            server.Stop();
+        }
+
+        [Fact]
+        public void UpdateBringsQuotesWithTheirChangeAndTheMoneyNews()
+        {
+            Open(null);
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            MoneySettings settings = MoneySettings.Instance;
+            Assert.Equal(new[] { "MSFT", "IBM" }, Symbols());
+            // change = last trade - previous close
+            Assert.Equal(28.50, settings.Items[0].Trade);
+            Assert.Equal(0.38, settings.Items[0].Change, 6);
+            Assert.Equal(-1.20, settings.Items[1].Change, 6);
+            Assert.Equal("International Business Machines", settings.Items[1].Company);
+            Assert.Equal(10234.50, settings.DJ.Trade);
+            Assert.Equal(-13.28, settings.NASDAQ.Change, 6);
+            Assert.Equal(".SPX", settings.SP.Symbol);
+
+            Assert.Equal(3, settings.ProxyAP.GetItemsForCategory("MARKETS").Count);
+            Assert.Equal(3, settings.ProxyAP.GetItemsForCategory("BUSINESS").Count);
+            Assert.Equal(3, settings.ProxyUClick.GetItemsForCategory("BURNS").Count);
+            Assert.Equal("Apple gains on strong holiday orders", settings.ProxyHotStocks.Stories[0].Title);
+        }
+
+        [Fact]
+        public void WithoutTheMoneyChannelOnlyTheIndicesAreQuoted()
+        {
+            money.TrialExpiration = 0;
+            UpdateMoney();
+
+            Assert.Equal(10234.50, MoneySettings.Instance.DJ.Trade);
+            Assert.True(MoneySettings.Instance.SP.HasData());
+            Assert.Equal(new[] { "MSFT", "IBM" }, Symbols());
+            Assert.False(MoneySettings.Instance.Items[0].HasData());
+        }
+
+        [Fact]
+        public void TileOpensAnEmptyPortfolioUpdatedWithTheIndexTicker()
+        {
+            MoneySettings.Instance.Items.Clear();
+            Open(null);
+            Assert.Null(Shown<TickerControl>());
+
+            Key(Keys.Return);
+            WaitForServer();
+
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+            Assert.NotNull(Shown<TickerControl>());
+            Assert.Equal(10234.50, MoneySettings.Instance.DJ.Trade);
+            Assert.Empty(MoneySettings.Instance.Items);
+        }
+
+        [Fact]
+        public void InitialStockOpensOnItsDetail()
+        {
+            UpdateMoney();
+            Open(MoneySettings.Instance.Items[1]);
+
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+            ISupportStoryViewer detail = Shown<StoryViewerControl>().SupportStoryViewer;
+            Assert.Equal("IBM International Business Machines", detail.GetStoryTitle());
+            Assert.Contains("Last: $84.10\r", detail.GetStoryText());
+            Assert.Contains("Change: -1.20 (-1.41%)\r", detail.GetStoryText());
+        }
+
+        [Fact]
+        public void StockWithoutDataIsUpdatedOnRequestThenShown()
+        {
+            string question = null;
+            dialogAnswers["MessageBoxForm"] = box =>
+            {
+                question = MessageText(box);
+                box.DialogResult = DialogResult.Yes;
+            };
+            Open(null);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            WaitForServer();
+
+            Assert.Equal("There is no cached data for IBM. Would you like to update it now?", question);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+            Assert.StartsWith("IBM ", Shown<StoryViewerControl>().SupportStoryViewer.GetStoryTitle());
+
+            form.Close();
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+        }
+
+        [Fact]
+        public void SymbolsAreAddedFromACommaListWithAnUnknownAndAnEmptyEntry()
+        {
+            OpenPortfolio();
+            Menu("menuAddSymbol_Click");
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.ADD_EDIT_STOCK, form.ViewType);
+            Type("aapl, ,zzzz");
+            Menu("menuSave_Click");
+            WaitForServer();
+
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+            Assert.Equal(new[] { "MSFT", "IBM", "AAPL", "ZZZZ" }, Symbols());
+            Assert.Equal(71.89, MoneySettings.Instance.Items[2].Trade);
+            Assert.False(MoneySettings.Instance.Items[3].HasData());
+        }
+
+        [Fact]
+        public void EditReplacesTheSelectedSymbol()
+        {
+            OpenPortfolio();
+            Key(Keys.Down);
+            Menu("menuEditSymbol_Click");
+            Type("ge");
+            Menu("menuSave_Click");
+            WaitForServer();
+
+            Assert.Equal(new[] { "MSFT", "GE" }, Symbols());
+            Assert.Equal(36.02, MoneySettings.Instance.Items[1].Trade);
+        }
+
+        [Fact]
+        public void DeleteRemovesTheSelectedSymbolOnceConfirmed()
+        {
+            string question = null;
+            dialogAnswers["MessageBoxForm"] = box =>
+            {
+                question = MessageText(box);
+                box.DialogResult = DialogResult.Yes;
+            };
+            OpenPortfolio();
+            Key(Keys.Down);
+            Menu("menuDeleteSymbol_Click");
+
+            Assert.Equal("Remove IBM?", question);
+            Assert.Equal(new[] { "MSFT" }, Symbols());
+        }
+
+        [Fact]
+        public void TheThreeNewsListsOpenTheirStories()
+        {
+            UpdateMoney();
+            Open(null);
+
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.MKT_NEWS, form.ViewType);
+            Assert.Equal(3, Shown<RenderedListControl>().SupportRenderedListHandler.GetNumItems());
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STORY, form.ViewType);
+            ISupportStoryViewer story = Shown<StoryViewerControl>().SupportStoryViewer;
+            Assert.Equal("Oil prices slip on rising inventories", story.GetStoryTitle());
+            Assert.StartsWith("Dec 11, 2026 2:10 PM ET\rCrude futures fell", story.GetStoryText());
+
+            form.Close();
+            form.Close();
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.BUSINESS_NEWS, form.ViewType);
+            Assert.Equal("Retailers report strong start to holiday season", FirstStoryTitle());
+
+            form.Close();
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.SCOTT_BURNS, form.ViewType);
+            Assert.Equal("How much cash should you keep on hand?", FirstStoryTitle());
+        }
+
+        [Fact]
+        public void SettingsHideMarketNewsAndTheEntryRowsFollow()
+        {
+            dialogAnswers["MoneySettingsForm"] = settings =>
+            {
+                // the first row, Market news, off; then Save
+                settings.GetType().GetMethod("MoneySettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Return) });
+                settings.GetType().GetMethod("menuItemSave_Click", Any).Invoke(settings, new object[] { settings, EventArgs.Empty });
+            };
+            Open(null);
+            Menu("menuSettings_Click");
+            Assert.False(MoneySettings.MarketNews);
+            Assert.True(MoneySettings.BusinessNews);
+            Assert.Equal(new[] { "STOCKS", "BUSINESS", "BURNS" }, EntryRows());
+
+            // the second row is now Business news
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.BUSINESS_NEWS, form.ViewType);
+        }
+
+        /// <summary>Quotes and news through the program's own update (MoneySettings.UpdateAll), without the form.</summary>
+        static void UpdateMoney()
+        {
+            SupercallProxyServer ps = new SupercallProxyServer();
+            MoneySettings.Instance.UpdateAll(ps);
+            ps.Process();
+            Assert.True(ps.ProcessResponse());
+        }
+
+        void Open(StockItem initialStock)
+        {
+            form = new Money.Forms.MainForm();
+            form.InitialStock = initialStock;
+            form.Show();
+            Pump();
+        }
+
+        /// <summary>The portfolio row of the entry list (the portfolio is not empty: no update).</summary>
+        void OpenPortfolio()
+        {
+            Open(null);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_MAIN, form.ViewType);
+        }
+
+        /// <summary>Typing into the symbol field: the first key opens its editor.</summary>
+        void Type(string text)
+        {
+            Key(Keys.A);
+            Money.UserControls.AddEditStock entry = Shown<Money.UserControls.AddEditStock>();
+            entry.rcEditStock.control.Text = text;
+        }
+
+        void Key(Keys key)
+        {
+            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
+            Pump();
+        }
+
+        void Menu(string handler)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            Pump();
+        }
+
+        void WaitForServer()
+        {
+            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (progress.GetValue(form) != null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.Null(progress.GetValue(form));
+            Pump();
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>The view of this type the form shows now, or null.</summary>
+        T Shown<T>() where T : Control
+        {
+            foreach (Control c in form.Controls)
+            {
+                if (c is T && c.Visible)
+                    return (T)c;
+            }
+            return null;
+        }
+
+        /// <summary>The category keys of the entry list's rows, top to bottom.</summary>
+        List<string> EntryRows()
+        {
+            ISupportRenderedList list = null;
+            foreach (Control c in Shown<Money.UserControls.EntryControl>().Controls)
+            {
+                if (c is RenderedListControl)
+                    list = ((RenderedListControl)c).SupportRenderedListHandler;
+            }
+            int selected = list.GetSelectedIndex();
+            while (list.MoveUp())
+            {
+            }
+            List<string> rows = new List<string>();
+            do
+            {
+                rows.Add((string)list.GetSelectedItem());
+            } while (list.MoveDown());
+            while (list.GetSelectedIndex() > selected)
+                list.MoveUp();
+            return rows;
+        }
+
+        string FirstStoryTitle()
+        {
+            ISupportRenderedList list = Shown<RenderedListControl>().SupportRenderedListHandler;
+            while (list.MoveUp())
+            {
+            }
+            return ((NewsItem)list.GetSelectedItem()).Title;
+        }
+
+        static string[] Symbols()
+        {
+            return MoneySettings.Instance.Items.ConvertAll(i => i.Symbol).ToArray();
+        }
+
+        static string MessageText(Form box)
+        {
+            return (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
+                .GetField("msgbox_text", Any).GetValue(box);
+        }
+    }
+}

@@ -1,0 +1,540 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using RalleNix.Controls;
+using RalleNix.Controls.DataEntry;
+using RalleNix.Data;
+using RalleNix.Handler_Support;
+using RalleNix.Interfaces;
+using RalleNix.Miscellaneous;
+using Showbiz.Controls;
+using Showbiz.Forms;
+using Xunit;
+
+namespace Express.Tests
+{
+    /// <summary>
+    /// The Showbiz channel as PageOne opens it (Showbiz.Forms.MainForm) and its movies, for a user
+    /// whose movies trial is running, driven through the form's own keys, menus and dialogs against
+    /// the in-process replacement.
+    /// </summary>
+    [Collection("ContentServer")]
+    public class ShowbizTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        readonly ContentServer.Server server = new ContentServer.Server(null);
+        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        MainForm form;
+
+        public ShowbizTests()
+        {
+            server.Start(0);
+            Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
+            // the account's daily batch has run today
+            ExpressSettings.DailyLastUpdated = DateTime.Now;
+
+            ShowbizSettings.Unload();
+            DearAbbySettings.Unload();
+            WeirdNewsSettings.Unload();
+            AstrologySettings.Unload();
+            foreach (string cache in new[] { "showbiz", "dearabby", "weirdnews", "astrology" })
+                File.Delete(CacheFileTool.CalcCacheFileName(cache));
+            ShowbizSettings.TVNews = ShowbizSettings.MusicNews = ShowbizSettings.FilmNews = true;
+            ShowbizSettings.DearAbby = ShowbizSettings.WeirdNews = ShowbizSettings.Astrology = true;
+            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", DateTime.Now.AddDays(30).Ticks);
+
+            // modal dialogs run their own message loop, in which this timer answers them
+            dialogWatch.Interval = 100;
+            dialogWatch.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    Action<Form> answer;
+                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
+                    {
+                        dialogAnswers.Remove(open.GetType().Name);
+                        answer(open);
+                        return;
+                    }
+                }
+            };
+            dialogWatch.Start();
+
+            form = OpenShowbiz();
+        }
+
+        public void Dispose()
+        {
+            dialogWatch.Stop();
+            CloseShowbiz();
+            ShowbizSettings.Unload();
+            DearAbbySettings.Unload();
+            WeirdNewsSettings.Unload();
+            AstrologySettings.Unload();
+            foreach (string cache in new[] { "showbiz", "dearabby", "weirdnews", "astrology" })
+                File.Delete(CacheFileTool.CalcCacheFileName(cache));
+            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", 0);
+            server.Stop();
+        }
+
+        [Fact]
+        public void OpensOnTheEntryListAndPageOneClosesIt()
+        {
+            Assert.Equal(MainForm.ViewTypes.Entry, form.ViewType);
+            Assert.Equal(new[] { "MOVIES", "ASTRO", "DABBY", "WEIRD", "TV", "MUSIC", "FILM" }, EntriesShown());
+
+            Menu("menuPageOne_Click");
+            Assert.Equal(MainForm.ViewTypes.PageOne, form.ViewType);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void MyTheaterShowsItsMoviesAndAMovieItsShowtimesDetailsAndReview()
+        {
+            AddMyTheater("S1001");
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            Key(Keys.Return);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MyTheaters, form.ViewType);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.TheaterDetails, form.ViewType);
+            TheaterDetailsControl theater = View<TheaterDetailsControl>("ctlTheaterDetails");
+            Assert.Equal("Pike Street Cinemas", theater.Theater.Name);
+            Assert.Equal(new[] { "Clockwork Harbor", "Static Season", "The Long Way North" }, Rows(theater.rlMovies.SupportRenderedListHandler));
+
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
+            MovieLocationDetailControl showtimes = View<MovieLocationDetailControl>("ctlMovieShowtimes");
+            Assert.Equal("Clockwork Harbor", showtimes.Movie.Name);
+            Assert.Equal(new[] { "Pike Street Cinemas" }, Rows(TheaterList(showtimes)));
+
+            Menu("menuDetails_Click");
+            WaitForServer();
+            Assert.Equal(MainForm.ViewTypes.MovieDetails, form.ViewType);
+            ShowbizMovie details = View<MovieDetailsControl>("ctlMovieDetails").Movie;
+            Assert.Equal("Jon Petrakis", details.Director);
+            Assert.Equal(new[] { "Sam Reyes", "Olivia Brandt", "Marcus Lee" }, details.Actors.ToArray());
+
+            form.Close();
+            Menu("menuReview_Click");
+            Assert.Equal(MainForm.ViewTypes.MovieReview, form.ViewType);
+            Assert.StartsWith("Clockwork Harbor is an efficient machine", View<MovieReviewControl>("ctlMovieReview").Movie.FullReview);
+        }
+
+        [Fact]
+        public void MovieSearchAsksForThePostalCodeThenFindsTheMovieByNameNearby()
+        {
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MovieSearch, form.ViewType);
+            SearchMoviesControl search = View<SearchMoviesControl>("ctlSearchMovies");
+            Field(search, "rfMovieName").StrFieldValue = "lantern";
+            Field(search, "rfZIP").StrFieldValue = string.Empty;
+
+            string message = null;
+            dialogAnswers["MessageBoxForm"] = box =>
+            {
+                message = (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
+                    .GetField("msgbox_text", Any).GetValue(box);
+                box.DialogResult = DialogResult.OK;
+            };
+            Menu("menuSearch_Click");
+            Assert.Equal(Showbiz.Data.Strings.PostalCodeRequired, message);
+            Assert.Equal(MainForm.ViewTypes.MovieSearch, form.ViewType);
+
+            Field(search, "rfZIP").StrFieldValue = "10001";
+            Menu("menuSearch_Click");
+            WaitForServer();
+            Assert.Equal(MainForm.ViewTypes.MovieResults, form.ViewType);
+            Assert.Equal(new[] { "Paper Lanterns" }, Rows(View<MovieListControl>("ctlMovieResults").rlMoviesEntry.SupportRenderedListHandler));
+
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
+            Assert.Equal(new[] { "Chelsea Picture House" }, Rows(TheaterList(View<MovieLocationDetailControl>("ctlMovieShowtimes"))));
+        }
+
+        [Fact]
+        public void TickedTheatersFoundJoinMyTheatersAndAreKeptAfterRestart()
+        {
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.TheaterSearch, form.ViewType);
+            SearchTheatersControl search = View<SearchTheatersControl>("ctlSearchTheaters");
+            Field(search, "rfCity").StrFieldValue = "Seattle";
+            Field(search, "rfState").StrFieldValue = SharedStrings.Washington;
+            Menu("menuSearch_Click");
+            WaitForServer();
+            Assert.Equal(MainForm.ViewTypes.TheaterResults, form.ViewType);
+            RenderedListControl results = View<RenderedListControl>("rlTheaterResults");
+            Assert.Equal(new[] { "Pike Street Cinemas", "Lake Union Twin", "Capitol Hill Majestic" }, Rows(results.SupportRenderedListHandler));
+
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Menu("menuDone_Click");
+            Assert.Equal(MainForm.ViewTypes.MyTheaters, form.ViewType);
+            Assert.Equal(new[] { "Pike Street Cinemas", "Capitol Hill Majestic" },
+                Rows(View<MyTheatersControl>("ctlMyTheaters").rlMyTheaters.SupportRenderedListHandler));
+
+            CloseShowbiz();
+            ShowbizSettings saved = new ShowbizSettings();
+            Assert.True(new CacheFileTool(CacheFileTool.CalcCacheFileName("showbiz")).Load(saved));
+            Assert.Equal(new[] { "S1001", "S1003" }, new List<string>(saved.MyTheaters.Keys).ToArray());
+            Assert.Equal("415 Broadway E", saved.MyTheaters["S1003"].Location);
+        }
+
+        [Fact]
+        public void ShowTimeOfTomorrowGoesToThePurchasePageAndStepsBack()
+        {
+            AddMyTheater("S1001");
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Key(Keys.Return);
+            Key(Keys.Return);
+            Key(Keys.Return);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
+
+            // up to the date tab, its list of dates, the second one (tomorrow), then Buy tickets
+            Key(Keys.Up);
+            Key(Keys.Up);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.BuyTickets, form.ViewType);
+            BuyTicketsControl tickets = View<BuyTicketsControl>("ctlBuyTickets");
+            Assert.Equal("Clockwork Harbor", tickets.Movie.Name);
+            Assert.Equal(new[] { "12:40 PM", "3:20 PM", "6:50 PM", "9:30 PM" }, Rows(tickets.rlTimes.SupportRenderedListHandler));
+
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
+            Assert.False(form.IsDisposed);
+        }
+
+        [Fact]
+        public void SettingsLeaveAstrologyOutOfTheEntryList()
+        {
+            dialogAnswers["ShowbizSettingsForm"] = settings =>
+            {
+                // the first row is Astrology
+                settings.GetType().GetMethod("ShowbizSettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Return) });
+                settings.GetType().GetMethod("menuSave_Click", Any).Invoke(settings, new object[] { settings, EventArgs.Empty });
+            };
+            Menu("menuShowbizSettings_Click");
+
+            Assert.False(ShowbizSettings.Astrology);
+            Assert.Equal(new[] { "MOVIES", "DABBY", "WEIRD", "TV", "MUSIC", "FILM" }, EntriesShown());
+        }
+
+        [Fact]
+        public void UpdateBringsMyTheatersShowtimesTheBoxOfficeAndHollywoodNews()
+        {
+            AddMyTheater("S2001");
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            ShowbizTheater theater = ShowbizSettings.Instance.MyTheaters["S2001"];
+            Assert.Equal("Union Square Stadium 14", theater.Name);
+            Assert.Equal("Y", theater.Ticketing);
+            // three movies, each every day of the week from today
+            Assert.Equal(21, theater.ShowDates.Count);
+            Assert.True(theater.IsMoviePlaying("M106"));
+            Assert.Equal(3, ShowbizSettings.Instance.Movies.Count);
+
+            ShowbizBoxOfficeItem top = ShowbizSettings.Instance.BoxOfficeItems[0];
+            Assert.Equal("Clockwork Harbor", top.Name);
+            Assert.Equal("$24.8M", top.Gross);
+            Assert.Equal(2, ShowbizSettings.Instance.HollywoodNewsItems.Count);
+        }
+
+        [Fact]
+        public void WithoutAMoviesTrialUpdateAsksForNoMovies()
+        {
+            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", 0);
+            AddMyTheater("S2001");
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            Assert.Equal(string.Empty, ShowbizSettings.Instance.MyTheaters["S2001"].Name);
+            Assert.Empty(ShowbizSettings.Instance.Movies);
+            Assert.Empty(ShowbizSettings.Instance.BoxOfficeItems);
+        }
+
+        [Fact]
+        public void AstrologyShowsTheDaysHoroscopesAndBirthdays()
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Assert.Equal(12, AstrologySettings.Instance.Items.Count);
+
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.Astrology, form.ViewType);
+            AstrologyControl astrology = View<AstrologyControl>("ctlAstrology");
+            Key(Keys.Return);
+            AstrologyItem aries = ((HoroscopeViewerControl)astrology.GetType().GetField("ctrlHoroscopeViewer", Any).GetValue(astrology)).Item;
+            Assert.Equal("Aries", aries.Name);
+            Assert.Equal("(Mar 21 - Apr 19)", aries.Date);
+            Assert.Contains("text=" + aries.Text + "\n", File.ReadAllText(Path.Combine(server.DataDir, "showbiz", "astrology.txt")));
+            Assert.InRange(aries.Stars, 1, 5);
+
+            // Back leaves the horoscope for the list, then the menu item turns to the birthdays
+            form.Close();
+            Assert.Equal(MainForm.ViewTypes.Astrology, form.ViewType);
+            Assert.Equal(Showbiz.Data.Strings.Birthdays, View<MenuItem>("menuAstrology").Text);
+            Menu("menuAstrology_Click");
+            Assert.Equal(Showbiz.Data.Strings.Horoscopes, View<MenuItem>("menuAstrology").Text);
+            string today = DateTime.Today.ToString("MM-dd") + "|";
+            foreach (string line in File.ReadAllLines(Path.Combine(server.DataDir, "showbiz", "birthdays.txt")))
+            {
+                if (line.StartsWith(today))
+                    Assert.Equal(line.Substring(today.Length).Split('|'), AstrologySettings.Instance.CelebrityBirthdays.ToArray());
+            }
+            Assert.Equal(2, AstrologySettings.Instance.CelebrityBirthdays.Count);
+            Assert.NotEqual(string.Empty, AstrologySettings.Instance.HappyBirthdayMessage);
+        }
+
+        [Fact]
+        public void DearAbbyListAStoryItsFullTextAndMarkAllRead()
+        {
+            ColumnStoryFullTextAndMarkRead(2, "DearAbbyMainForm", DearAbbySettings.Instance.ProxyUClick,
+                "Neighbor's holiday lights keep family awake", "DEAR SLEEPLESS: Knock on their door");
+            Assert.Equal(0, DearAbbySettings.Instance.UnreadStories);
+        }
+
+        [Fact]
+        public void NewsOfTheWeirdListAStoryItsFullTextAndMarkAllRead()
+        {
+            ColumnStoryFullTextAndMarkRead(3, "WeirdNewsMainForm", WeirdNewsSettings.Instance.ProxyUClick,
+                "Town elects a goat as honorary mayor, again", "The goat's campaign promise");
+            Assert.Equal(0, WeirdNewsSettings.Instance.UnreadStories);
+        }
+
+        [Fact]
+        public void TvMusicAndFilmNewsListsAndAStoryWithItsFullTextAndImage()
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+
+            // the FILM row lists the AP category MOVIES
+            for (int i = 0; i < 6; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.StoryList, form.ViewType);
+            Assert.Equal(new[] { "Film festival announces its opening night picture", "Animated feature wins critics' award",
+                "Classic musical returns to theaters for one week" }, StoryTitles());
+            form.Close();
+
+            Key(Keys.Up);
+            Key(Keys.Up);
+            Key(Keys.Return);
+            Assert.Equal("Long-running cooking show renewed for two more seasons", StoryTitles()[0]);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.Story, form.ViewType);
+            NewsItem story = ((StoryHandler)View<StoryHandler>("StoryViewerHandler")).Story;
+            Assert.True(story.Summary);
+
+            Menu("menuFullStory_Click");
+            WaitForServer();
+            Assert.False(story.Summary);
+            Assert.Contains("travel to six regional food festivals", story.Story);
+
+            System.Drawing.Image shown = null;
+            dialogAnswers["ImageViewerForm"] = viewer =>
+            {
+                shown = ((RalleNix.Forms.ImageViewerForm)viewer).Image;
+                viewer.Close();
+            };
+            Menu("menuNewsImage_Click");
+            WaitForServer();
+            Assert.NotNull(shown);
+            Assert.Equal(new[] { 2, 3 }, new[] { UnreadOf("TV"), ShowbizSettings.Instance.ProxyAP.GetItemsForCategory("TV").Count });
+        }
+
+        /// <summary>
+        /// Update, then from the entry list (row) the column's own form: its list, the first story,
+        /// the story's full text, back, Mark all read, and out to the entry list again.
+        /// </summary>
+        void ColumnStoryFullTextAndMarkRead(int row, string formName, RalleNix.Server.NewsProxyServer column, string title, string fullText)
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Assert.Equal(3, column.Stories.Count);
+
+            bool answered = false;
+            dialogAnswers[formName] = columnForm =>
+            {
+                Type type = columnForm.GetType();
+                FieldInfo progress = type.GetField("ProxyControl", Any);
+                Action<string> menu = name => type.GetMethod(name, Any).Invoke(columnForm, new object[] { columnForm, EventArgs.Empty });
+
+                type.GetMethod(formName + "_KeyDown", Any).Invoke(columnForm, new object[] { columnForm, new KeyEventArgs(Keys.Return) });
+                Assert.Equal("Story", type.GetField("ViewType").GetValue(columnForm).ToString());
+                NewsItem story = ((StoryHandler)type.GetField("storyHandler", Any).GetValue(columnForm)).Story;
+                Assert.Equal(title, story.Title);
+
+                menu("menuFullStory_Click");
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while (progress.GetValue(columnForm) != null && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.False(story.Summary);
+                Assert.Contains(fullText, story.Story);
+
+                menu("menuBack_Click");
+                Assert.Equal("Entry", type.GetField("ViewType").GetValue(columnForm).ToString());
+                menu("menuItemMarkAllRead_Click");
+                menu("menuItemPageOne_Click");
+                answered = true;
+            };
+            for (int i = 0; i < row; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+
+            Assert.True(answered);
+            Assert.Equal(MainForm.ViewTypes.Entry, form.ViewType);
+        }
+
+        List<string> StoryTitles()
+        {
+            List<string> titles = new List<string>();
+            foreach (NewsItem story in View<StoryListHandler>("StoryListHandler").Stories)
+                titles.Add(story.Title);
+            return titles;
+        }
+
+        static int UnreadOf(string category)
+        {
+            int unread = 0;
+            ShowbizSettings.Instance.ProxyAP.GetItemsForCategory(category, ref unread);
+            return unread;
+        }
+
+        static MainForm OpenShowbiz()
+        {
+            MainForm showbiz = new MainForm();
+            showbiz.Show();
+            Pump();
+            return showbiz;
+        }
+
+        /// <summary>The PageOne button: the form closes and saves the settings.</summary>
+        void CloseShowbiz()
+        {
+            if (form.IsDisposed)
+                return;
+            Menu("menuPageOne_Click");
+            form.Dispose();
+            Pump();
+        }
+
+        /// <summary>A theater as the account's preferences name it: its ID only.</summary>
+        static void AddMyTheater(string id)
+        {
+            ShowbizTheater theater = new ShowbizTheater();
+            theater.ID = id;
+            ShowbizSettings.Instance.AddTheater(theater);
+        }
+
+        void Key(Keys key)
+        {
+            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
+            Pump();
+        }
+
+        void Menu(string handler)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
+            Pump();
+        }
+
+        T View<T>(string name)
+        {
+            return (T)form.GetType().GetField(name, Any).GetValue(form);
+        }
+
+        static RenderedField Field(Control search, string name)
+        {
+            return (RenderedField)search.GetType().GetField(name, Any).GetValue(search);
+        }
+
+        static ISupportRenderedList TheaterList(MovieLocationDetailControl showtimes)
+        {
+            return ((RenderedListControl)showtimes.GetType().GetField("rlList", Any).GetValue(showtimes)).SupportRenderedListHandler;
+        }
+
+        void WaitForServer()
+        {
+            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (progress.GetValue(form) != null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.Null(progress.GetValue(form));
+            Pump();
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>The entries of the entry list, top to bottom (the ad row has none).</summary>
+        List<string> EntriesShown()
+        {
+            List<string> entries = new List<string>();
+            foreach (string row in Rows((ISupportRenderedList)View<ISupportRenderedList>("EntryHandler")))
+            {
+                if (row != null)
+                    entries.Add(row);
+            }
+            return entries;
+        }
+
+        /// <summary>
+        /// What each row of a list stands for, top to bottom, as text (a theater or a movie by its
+        /// name); the selection is put back.
+        /// </summary>
+        static List<string> Rows(ISupportRenderedList list)
+        {
+            ISupportTabbing rows = (ISupportTabbing)list;
+            int selected = list.GetSelectedIndex();
+            while (rows.MoveUp())
+            {
+            }
+            List<string> texts = new List<string>();
+            for (int i = 0; i < list.GetNumItems(); i++)
+            {
+                object item = list.GetSelectedItem();
+                ShowbizTheater theater = item as ShowbizTheater;
+                texts.Add(theater != null ? theater.Name : item == null ? null : item.ToString());
+                rows.MoveDown();
+            }
+            while (list.GetSelectedIndex() > selected && rows.MoveUp())
+            {
+            }
+            return texts;
+        }
+    }
+}
