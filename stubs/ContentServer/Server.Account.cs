@@ -133,8 +133,9 @@ namespace ContentServer
         }
 
         /// <summary>
-        /// The licence state of each premium channel. This server grants nothing: no Purchase and no
-        /// Trial status, so the client's own trial and expiry rules decide.
+        /// The licence state of each premium channel. This server grants nothing of its own: no Trial
+        /// status, and Purchase (with expDate) only for an alias the account bought through an accepted
+        /// PUR_purchase (Server.Billing.cs), so the client's own trial and expiry rules decide.
         /// </summary>
         [Command("PRMS_status")]
         Payload ChannelStatus(Call call)
@@ -146,7 +147,14 @@ namespace ContentServer
 
             Payload p = AccountReply().Field("count", aliases.Count);
             foreach (string alias in aliases)
-                p.Field("NodeStart").Field("productAlias", alias).Field("currentStatus", "None");
+            {
+                Purchase bought = PurchaseOf(call.Request, alias);
+                p.Field("NodeStart").Field("productAlias", alias);
+                if (bought != null)
+                    p.Field("currentStatus", "Purchase").Field("expDate", bought.ExpDate);
+                else
+                    p.Field("currentStatus", "None");
+            }
             return p;
         }
 

@@ -100,7 +100,7 @@ namespace Express.Tests
             Assert.Equal("International Business Machines", settings.Items[1].Company);
             Assert.Equal(10234.50, settings.DJ.Trade);
             Assert.Equal(-13.28, settings.NASDAQ.Change, 6);
-            Assert.Equal(".SPX", settings.SP.Symbol);
+            Assert.Equal(1187.44, settings.SP.Trade);
 
             Assert.Equal(3, settings.ProxyAP.GetItemsForCategory("MARKETS").Count);
             Assert.Equal(3, settings.ProxyAP.GetItemsForCategory("BUSINESS").Count);

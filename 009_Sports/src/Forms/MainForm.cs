@@ -154,7 +154,7 @@ namespace Sports.Forms
 
             HelpURL = "sports.htm";
 
-            SportsSettings settings = SportsSettings.Instance;
+            SportsSettings.Instance.LoadFromCache();
             SportsCache.Instance.LoadFromCache("SCOREBOARD");
 
             this.EntryView = new EntryView();
