@@ -76,6 +76,8 @@ namespace Express.Tests
             Menu("menuPageOne_Click");
             form.Dispose();
             server.Stop();
+            // the next test begins behind the purchase gate again
+            ChannelManagement.Instance.GetChannel("FLIGHT").PurchaseExpiration = 0;
         }
 
         [Fact]
@@ -108,7 +110,7 @@ namespace Express.Tests
             Assert.Equal(new[] { "1500", "2500" }, connection.Legs.ConvertAll(l => l.FlightNumber).ToArray());
             Assert.Equal("Dallas", connection.Legs[0].ArrivalCity);
 
-            // flight status by airline and number, then its refresh in an active trial
+            // flight status by airline and number, then its refresh after the channel is bought
             form.Close();
             form.Close();
             form.Close();
@@ -121,7 +123,7 @@ namespace Express.Tests
             Assert.True(info.ShowStatus);
             Assert.Equal("JFK-LAX", info.Flight.AirportCodes);
 
-            ChannelManagement.UpdateChannelTrialExpiration("FLIGHT", DateTime.Now.AddDays(7).Ticks);
+            Premium.Buy(server, "FLIGHT");
             Menu("menuUpdate_Click");
             FieldInfo progress = info.GetType().GetField("ProxyControl", Any);
             DateTime end = DateTime.Now.AddSeconds(30);
