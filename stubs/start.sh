@@ -15,7 +15,7 @@ csharp -e 'Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Dranere
 
 mono bin/ContentServer.exe 8780 &
 server=$!
-trap 'kill $server' EXIT
+trap 'kill $server 2>/dev/null' EXIT
 sleep 1
 
 MONO_IOMAP=all mono bin/PageOne.exe

@@ -92,12 +92,15 @@ namespace Express.Tests
             Pump();
             Assert.Equal(PurchaseForm.ViewTypes.BasicInfo, Field<PurchaseForm.ViewTypes>(form, "ViewType"));
 
+            // the user leaves the open edit box, then fills the fields: the last name stays empty
+            Field<RenderedControl>(form, "rcPurchaseForm").EndEditMode();
             Field<RenderedField>(form, "rfFirst").StrFieldValue = "Pat";
             Field<RenderedField>(form, "rfZip").StrFieldValue = "60601";
             Field<RenderedField>(form, "rfPassword").StrFieldValue = "secret";
             Next(form);
             Assert.Equal(PurchaseForm.ViewTypes.MissingInfo, Field<PurchaseForm.ViewTypes>(form, "ViewType"));
             Call(form, "menuItem_No_Click");
+            Field<RenderedControl>(form, "rcPurchaseForm").EndEditMode();
             Field<RenderedField>(form, "rfLast").StrFieldValue = "Lee";
             Next(form);
             Assert.Equal(PurchaseForm.ViewTypes.InfoCorrect, Field<PurchaseForm.ViewTypes>(form, "ViewType"));

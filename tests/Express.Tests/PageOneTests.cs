@@ -40,7 +40,7 @@ namespace Express.Tests
             server.Start(0);
             Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
 
-            // modal dialogs run their own message loop, in which this timer answers them; one left open for
+            // modal dialogs run their own message loop, in which this timer answers them; a form left open for
             // 30 seconds is closed, so a broken step fails the test instead of hanging it
             dialogWatch.Interval = 100;
             dialogWatch.Tick += delegate
@@ -54,12 +54,12 @@ namespace Express.Tests
                         answer(open);
                         return;
                     }
-                    if (open.Modal)
+                    if (!dialogsSeen.ContainsKey(open))
+                        dialogsSeen[open] = DateTime.Now;
+                    else if (DateTime.Now > dialogsSeen[open].AddSeconds(30))
                     {
-                        if (!dialogsSeen.ContainsKey(open))
-                            dialogsSeen[open] = DateTime.Now;
-                        else if (DateTime.Now > dialogsSeen[open].AddSeconds(30))
-                            open.Close();
+                        open.Close();
+                        return;
                     }
                 }
             };
@@ -120,16 +120,23 @@ namespace Express.Tests
         [Fact]
         public void UpdateAllFetchesEveryChannelSavesTheCachesAndFillsTheTicker()
         {
+            // a new install: its weather locations are the account's
+            File.Delete(CacheFileTool.CalcCacheFileName("weather"));
+            typeof(RalleNix.Handler_Support.LocationListHandler).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(RalleNix.Handler_Support.LocationListHandler).GetField("LoadedFromCache", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             CreateAccount();
             File.Delete(CacheFileTool.CalcCacheFileName("news"));
             NewsSettings.Instance.LoadFromCache();
             NewsSettings.proxy.Stories.Clear();
 
+            List<string> shown = new List<string>();
             using (MainForm form = new MainForm())
             {
                 IntPtr handle = form.Handle;
+                AnswerMessageBox(shown);
                 Call(form, "menuItemUpdate_Click");
                 WaitForServer(form);
+                Assert.Empty(shown);
 
                 string log = requests.ToString();
                 foreach (string feed in new[] { "NEWS_n_apf", "WEA_w_wf", "STI_s_i", "UCL_n_ucl", "SPO_bs_nfl" })
