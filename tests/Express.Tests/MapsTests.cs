@@ -22,7 +22,8 @@ namespace Express.Tests
     /// ChannelManagement.CanLaunch("MAPS"), then shown as a dialog from the MAPS tile or through one of
     /// its entry points (MapAddress, RouteAddress, MapAll: what Answers and Travel reach through
     /// Utility.CommonService). Each test plays a user inside that dialog, through the form's menus,
-    /// fields and dialogs, against the in-process replacement. The MAPS channel is in a running trial.
+    /// fields and dialogs, against the in-process replacement. The MAPS channel is bought through the
+    /// billing stand-in (Premium.Buy).
     /// </summary>
     [Collection("ContentServer")]
     public class MapsTests : IDisposable
@@ -50,7 +51,7 @@ namespace Express.Tests
 
             maps = ChannelManagement.Instance.GetChannel("MAPS");
             maps.PurchaseExpiration = 0;
-            maps.TrialExpiration = DateTime.Now.AddDays(30).Ticks;
+            Premium.Buy(server, "MAPS");
 
             // modal dialogs run their own message loop, in which this timer answers them; message
             // boxes are read and closed
@@ -94,7 +95,7 @@ namespace Express.Tests
         public void Dispose()
         {
             dialogWatch.Stop();
-            maps.TrialExpiration = 0;
+            maps.PurchaseExpiration = 0;
             ExpressSettings.DefaultUnits = "English";
             server.Stop();
         }

@@ -16,8 +16,8 @@ namespace Express.Tests
     /// <summary>
     /// The Money channel as PageOne opens it (Money.Forms.MainForm), for a user with the default
     /// portfolio MSFT and IBM and no quotes yet, driven through the form's own keys, menus and dialogs
-    /// against the in-process replacement. The MONEY channel is in a running trial unless a test says
-    /// otherwise, so ChannelManagement lets it launch and update.
+    /// against the in-process replacement. The MONEY channel is bought through the billing stand-in
+    /// (Premium.Buy) unless a test says otherwise, so ChannelManagement lets it launch and update.
     /// </summary>
     [Collection("ContentServer")]
     public class MoneyTests : IDisposable
@@ -40,7 +40,7 @@ namespace Express.Tests
 
             money = ChannelManagement.Instance.GetChannel("MONEY");
             money.PurchaseExpiration = 0;
-            money.TrialExpiration = DateTime.Now.AddDays(30).Ticks;
+            Premium.Buy(server, "MONEY");
 
             MoneySettings.Unload();
             string cache = CacheFileTool.CalcCacheFileName("money");
@@ -78,7 +78,7 @@ namespace Express.Tests
                 form.Dispose();
                 Pump();
             }
-            money.TrialExpiration = 0;
+            money.PurchaseExpiration = 0;
             MoneySettings.MarketNews = MoneySettings.BusinessNews = MoneySettings.BurnsNews = true;
             MoneySettings.Unload();
             server.Stop();
@@ -111,7 +111,7 @@ namespace Express.Tests
         [Fact]
         public void WithoutTheMoneyChannelOnlyTheIndicesAreQuoted()
         {
-            money.TrialExpiration = 0;
+            money.PurchaseExpiration = 0;
             UpdateMoney();
 
             Assert.Equal(10234.50, MoneySettings.Instance.DJ.Trade);

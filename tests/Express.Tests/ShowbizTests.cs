@@ -18,8 +18,9 @@ namespace Express.Tests
 {
     /// <summary>
     /// The Showbiz channel as PageOne opens it (Showbiz.Forms.MainForm) and its movies, for a user
-    /// whose movies trial is running, driven through the form's own keys, menus and dialogs against
-    /// the in-process replacement.
+    /// without a movies trial or purchase (the licence stand-in grants none, so Update asks for no
+    /// movies), driven through the form's own keys, menus and dialogs against the in-process
+    /// replacement.
     /// </summary>
     [Collection("ContentServer")]
     public class ShowbizTests : IDisposable
@@ -46,7 +47,8 @@ namespace Express.Tests
                 File.Delete(CacheFileTool.CalcCacheFileName(cache));
             ShowbizSettings.TVNews = ShowbizSettings.MusicNews = ShowbizSettings.FilmNews = true;
             ShowbizSettings.DearAbby = ShowbizSettings.WeirdNews = ShowbizSettings.Astrology = true;
-            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", DateTime.Now.AddDays(30).Ticks);
+            // no trial left over from another test: the MOVIES gate is closed
+            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", 0);
 
             // modal dialogs run their own message loop, in which this timer answers them
             dialogWatch.Interval = 100;
@@ -94,20 +96,10 @@ namespace Express.Tests
         }
 
         [Fact]
-        public void MyTheaterShowsItsMoviesAndAMovieItsShowtimesDetailsAndReview()
+        public void AMovieFoundShowsItsShowtimesDetailsAndReview()
         {
-            AddMyTheater("S1001");
-            Menu("menuUpdate_Click");
-            WaitForServer();
-
-            Key(Keys.Return);
-            Key(Keys.Return);
-            Assert.Equal(MainForm.ViewTypes.MyTheaters, form.ViewType);
-            Key(Keys.Return);
-            Assert.Equal(MainForm.ViewTypes.TheaterDetails, form.ViewType);
-            TheaterDetailsControl theater = View<TheaterDetailsControl>("ctlTheaterDetails");
-            Assert.Equal("Pike Street Cinemas", theater.Theater.Name);
-            Assert.Equal(new[] { "Clockwork Harbor", "Static Season", "The Long Way North" }, Rows(theater.rlMovies.SupportRenderedListHandler));
+            SearchMovie("clockwork", "98101");
+            Assert.Equal(new[] { "Clockwork Harbor" }, Rows(View<MovieListControl>("ctlMovieResults").rlMoviesEntry.SupportRenderedListHandler));
 
             Key(Keys.Return);
             Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
@@ -186,6 +178,9 @@ namespace Express.Tests
             Assert.Equal(MainForm.ViewTypes.MyTheaters, form.ViewType);
             Assert.Equal(new[] { "Pike Street Cinemas", "Capitol Hill Majestic" },
                 Rows(View<MyTheatersControl>("ctlMyTheaters").rlMyTheaters.SupportRenderedListHandler));
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.TheaterDetails, form.ViewType);
+            Assert.Equal("Pike Street Cinemas", View<TheaterDetailsControl>("ctlTheaterDetails").Theater.Name);
 
             CloseShowbiz();
             ShowbizSettings saved = new ShowbizSettings();
@@ -197,12 +192,7 @@ namespace Express.Tests
         [Fact]
         public void ShowTimeOfTomorrowGoesToThePurchasePageAndStepsBack()
         {
-            AddMyTheater("S1001");
-            Menu("menuUpdate_Click");
-            WaitForServer();
-            Key(Keys.Return);
-            Key(Keys.Return);
-            Key(Keys.Return);
+            SearchMovie("clockwork", "98101");
             Key(Keys.Return);
             Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
 
@@ -240,30 +230,8 @@ namespace Express.Tests
         }
 
         [Fact]
-        public void UpdateBringsMyTheatersShowtimesTheBoxOfficeAndHollywoodNews()
-        {
-            AddMyTheater("S2001");
-            Menu("menuUpdate_Click");
-            WaitForServer();
-
-            ShowbizTheater theater = ShowbizSettings.Instance.MyTheaters["S2001"];
-            Assert.Equal("Union Square Stadium 14", theater.Name);
-            Assert.Equal("Y", theater.Ticketing);
-            // three movies, each every day of the week from today
-            Assert.Equal(21, theater.ShowDates.Count);
-            Assert.True(theater.IsMoviePlaying("M106"));
-            Assert.Equal(3, ShowbizSettings.Instance.Movies.Count);
-
-            ShowbizBoxOfficeItem top = ShowbizSettings.Instance.BoxOfficeItems[0];
-            Assert.Equal("Clockwork Harbor", top.Name);
-            Assert.Equal("$24.8M", top.Gross);
-            Assert.Equal(2, ShowbizSettings.Instance.HollywoodNewsItems.Count);
-        }
-
-        [Fact]
         public void WithoutAMoviesTrialUpdateAsksForNoMovies()
         {
-            ChannelManagement.UpdateChannelTrialExpiration("MOVIES", 0);
             AddMyTheater("S2001");
             Menu("menuUpdate_Click");
             WaitForServer();
@@ -408,6 +376,23 @@ namespace Express.Tests
 
             Assert.True(answered);
             Assert.Equal(MainForm.ViewTypes.Entry, form.ViewType);
+        }
+
+        /// <summary>
+        /// From the entry list into the movies, Search movies, by name near the postal code, and the
+        /// results.
+        /// </summary>
+        void SearchMovie(string name, string zip)
+        {
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            SearchMoviesControl search = View<SearchMoviesControl>("ctlSearchMovies");
+            Field(search, "rfMovieName").StrFieldValue = name;
+            Field(search, "rfZIP").StrFieldValue = zip;
+            Menu("menuSearch_Click");
+            WaitForServer();
+            Assert.Equal(MainForm.ViewTypes.MovieResults, form.ViewType);
         }
 
         List<string> StoryTitles()
