@@ -26,6 +26,26 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void PageOneLabelsAndTabImagesLoad()
+        {
+            Assert.Equal("Share", PageOne.Data.Strings.Share);
+            Assert.Equal("Check for upgrades", PageOne.Data.Strings.CheckForUpgrades);
+
+            // the two tabs PageOne's MainForm adds, loaded as the control does before its first paint
+            using (PageOne.Controls.PageOneTabControl tabs = new PageOne.Controls.PageOneTabControl())
+            {
+                tabs.Items.Add(new PageOne.Controls.PageOneTabItem(SharedStrings.PageOne, "ExpressResources.Shared.PageOne_tab_sel.png", "ExpressResources.Shared.PageOne_tab.png", "ExpressResources.Shared.PageOne_tab_foc.png"));
+                tabs.Items.Add(new PageOne.Controls.PageOneTabItem("Extras", "ExpressResources.Shared.EXTRAS_tab_sel.png", "ExpressResources.Shared.EXTRAS_tab.png", "ExpressResources.Shared.EXTRAS_tab_foc.png"));
+                tabs.LoadImages();
+                foreach (PageOne.Controls.PageOneTabItem tab in tabs.Items)
+                {
+                    Assert.NotNull(tab.Selected);
+                    Assert.NotNull(tab.FocusedUnsel);
+                }
+            }
+        }
+
+        [Fact]
         public void ExpressSettingsScreenOpensWithItsLabelsAndTabImages()
         {
             List<Exception> errors = new List<Exception>();

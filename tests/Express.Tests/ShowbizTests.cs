@@ -123,7 +123,7 @@ namespace Express.Tests
         [Fact]
         public void MovieSearchAsksForThePostalCodeThenFindsTheMovieByNameNearby()
         {
-            Key(Keys.Return);
+            OpenMovies();
             Key(Keys.Down);
             Key(Keys.Return);
             Assert.Equal(MainForm.ViewTypes.MovieSearch, form.ViewType);
@@ -156,7 +156,7 @@ namespace Express.Tests
         [Fact]
         public void TickedTheatersFoundJoinMyTheatersAndAreKeptAfterRestart()
         {
-            Key(Keys.Return);
+            OpenMovies();
             Key(Keys.Down);
             Key(Keys.Down);
             Key(Keys.Return);
@@ -379,12 +379,24 @@ namespace Express.Tests
         }
 
         /// <summary>
+        /// The MOVIES row: with neither a trial nor a purchase the channel asks for a trial, which the
+        /// licence stand-in refuses (its message is closed), and the movies open.
+        /// </summary>
+        void OpenMovies()
+        {
+            dialogAnswers["MessageBoxForm"] = box => box.Close();
+            Key(Keys.Return);
+            dialogAnswers.Remove("MessageBoxForm");
+            Assert.Equal(MainForm.ViewTypes.Movies, form.ViewType);
+        }
+
+        /// <summary>
         /// From the entry list into the movies, Search movies, by name near the postal code, and the
         /// results.
         /// </summary>
         void SearchMovie(string name, string zip)
         {
-            Key(Keys.Return);
+            OpenMovies();
             Key(Keys.Down);
             Key(Keys.Return);
             SearchMoviesControl search = View<SearchMoviesControl>("ctlSearchMovies");
