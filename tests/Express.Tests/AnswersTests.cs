@@ -147,7 +147,7 @@ namespace Express.Tests
         {
             form = new Answers.Forms.MainForm(2);
             form.Show();
-            Pump();
+            Ui.Pump();
             Choose(1);
             Fill("rfYellowPagesFind=pizza|rfYellowPagesCity=Boston|rfYellowPagesState=Massachusetts");
             Search();
@@ -200,7 +200,7 @@ namespace Express.Tests
 
             // Back to the entry, the previous results again without a request
             form.Close();
-            Pump();
+            Ui.Pump();
             Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesEntry, form.ViewType);
             int sent = Count(requests.ToString(), "express30_411.php");
             Menu("menuItemPrevResults_Click");
@@ -374,7 +374,7 @@ namespace Express.Tests
             Assert.False(guide.CanMoveNext());
 
             form.Close();
-            Pump();
+            Ui.Pump();
             Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
         }
 
@@ -413,7 +413,7 @@ namespace Express.Tests
             Assert.True(ChannelManagement.CanLaunch("411"));
             form = new Answers.Forms.MainForm(0);
             form.Show();
-            Pump();
+            Ui.Pump();
             Assert.Equal(Answers.Forms.MainForm.ViewTypes.DirectoriesFrontPage, form.ViewType);
             // what the trial start said is not this channel's
             messages.Clear();
@@ -427,7 +427,7 @@ namespace Express.Tests
             Assert.True(ChannelManagement.CanLaunch("NOAD"));
             form = new Answers.Forms.MainForm(1);
             form.Show();
-            Pump();
+            Ui.Pump();
             Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryFrontPage, form.ViewType);
             messages.Clear();
         }
@@ -448,7 +448,7 @@ namespace Express.Tests
         void TypeWordAfterBack(string word)
         {
             form.Close();
-            Pump();
+            Ui.Pump();
             Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryFrontPage, form.ViewType);
             TypeWord(word);
         }
@@ -464,7 +464,7 @@ namespace Express.Tests
             Menu("menuPageOne_Click");
             // the entries are saved on a thread of their own
             Thread.Sleep(500);
-            Pump();
+            Ui.Pump();
             form.Dispose();
             form = null;
         }
@@ -514,7 +514,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>The names of the rows of the results list, top to bottom.</summary>
@@ -540,13 +540,13 @@ namespace Express.Tests
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         static int Count(string text, string part)
@@ -555,15 +555,6 @@ namespace Express.Tests
             for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1))
                 n++;
             return n;
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
     }
 }

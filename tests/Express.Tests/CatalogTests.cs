@@ -89,7 +89,7 @@ namespace Express.Tests
             PurchaseForm form = new PurchaseForm();
             form.Alias = "FLIGHT";
             form.Show();
-            Pump();
+            Ui.Pump();
             Assert.Equal(PurchaseForm.ViewTypes.BasicInfo, Field<PurchaseForm.ViewTypes>(form, "ViewType"));
 
             // the user leaves the open edit box, then fills the fields: the last name stays empty
@@ -167,7 +167,7 @@ namespace Express.Tests
 
             Call(form, "menuSave_Click");
             form.Close();
-            Pump();
+            Ui.Pump();
 
             Assert.Equal("pat@example.com", ExpressSettings.DefaultEMail);
             Assert.Equal(!toolbar, ExpressSettings.ShowToolbar);
@@ -179,7 +179,7 @@ namespace Express.Tests
         {
             typeof(ExpressSettingsForm).GetMethod("settingsTab_SettingsTabChanged", Any)
                 .Invoke(form, new object[] { form, new SettingsTabEventArgs(index) });
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>The wizard's Continue: DialogResult OK, and the Closing step that moves on.</summary>
@@ -187,19 +187,19 @@ namespace Express.Tests
         {
             Call(form, "menuItem_Continue_Click");
             form.Close();
-            Pump();
+            Ui.Pump();
         }
 
         static void Key(Form form, Keys key)
         {
             form.GetType().GetMethod(form.GetType().Name + "_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         static void Call(Form form, string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         static T Field<T>(object owner, string name)
@@ -211,18 +211,9 @@ namespace Express.Tests
         {
             DateTime end = DateTime.Now.AddSeconds(30);
             while (Field<object>(form, "ProxyControl") != null && DateTime.Now < end)
-                Pump();
+                Ui.Pump();
             Assert.Null(Field<object>(form, "ProxyControl"));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Express.Tests
             {
                 Menu("menuPageOne_Click");
                 form.Dispose();
-                Pump();
+                Ui.Pump();
             }
             money.PurchaseExpiration = 0;
             MoneySettings.MarketNews = MoneySettings.BusinessNews = MoneySettings.BurnsNews = true;
@@ -285,7 +285,7 @@ namespace Express.Tests
             form = new Money.Forms.MainForm();
             form.InitialStock = initialStock;
             form.Show();
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>The portfolio row of the entry list (the portfolio is not empty: no update).</summary>
@@ -307,13 +307,13 @@ namespace Express.Tests
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         void WaitForServer()
@@ -326,16 +326,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
 
         /// <summary>The view of this type the form shows now, or null.</summary>

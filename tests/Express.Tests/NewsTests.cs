@@ -228,7 +228,7 @@ namespace Express.Tests
         {
             News.Forms.MainForm news = new News.Forms.MainForm();
             news.Show();
-            Pump();
+            Ui.Pump();
             return news;
         }
 
@@ -237,19 +237,19 @@ namespace Express.Tests
         {
             Menu("menuPageOne_Click");
             form.Dispose();
-            Pump();
+            Ui.Pump();
         }
 
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         static void SettingsKey(Form settings, Keys key)
@@ -279,16 +279,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
 
         /// <summary>The category IDs of the rows of the category list, top to bottom (the ad row has none).</summary>

@@ -166,7 +166,7 @@ namespace Express.Tests
             using (AlertsForm form = new AlertsForm())
             {
                 form.Show();
-                Pump();
+                Ui.Pump();
                 Call(form, "menuItemUpdate_Click");
                 WaitForServer(form);
                 Assert.Equal(new[] { "Welcome to Express", "Currency converter" },
@@ -182,7 +182,7 @@ namespace Express.Tests
 
                 // the channel opens once the inbox has closed
                 Call(form, "CommandBar_CommandBarItemClicked", new TuxedoCommandBarEventArgs(bar.CmdBarItems[0]));
-                Pump();
+                Ui.Pump();
                 Assert.False(form.Visible);
                 Assert.Equal("NEWS", typeof(MainForm).GetField("ChannelAlias", Any).GetValue(main));
             }
@@ -202,7 +202,7 @@ namespace Express.Tests
             using (CallNowForm form = new CallNowForm())
             {
                 form.Show();
-                Pump();
+                Ui.Pump();
                 Call(form, "menuItemUpdate_Click");
                 WaitForServer(form);
                 // the expired entry is not offered
@@ -229,7 +229,7 @@ namespace Express.Tests
             using (ShareForm form = new ShareForm())
             {
                 form.Show();
-                Pump();
+                Ui.Pump();
                 AnswerMessageBox(shown);
                 Call(form, "menuItemShare_Click");
                 Assert.Equal(new[] { PageOne.Data.Strings.PhoneNumeberMsg }, shown.ToArray());
@@ -302,13 +302,13 @@ namespace Express.Tests
         static void Call(Form form, string handler, EventArgs e = null)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, e ?? EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         static void Key(Form form, string handler, Keys key)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         static void WaitForServer(Form form)
@@ -321,16 +321,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
     }
 }

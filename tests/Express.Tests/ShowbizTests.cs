@@ -426,7 +426,7 @@ namespace Express.Tests
         {
             MainForm showbiz = new MainForm();
             showbiz.Show();
-            Pump();
+            Ui.Pump();
             return showbiz;
         }
 
@@ -437,7 +437,7 @@ namespace Express.Tests
                 return;
             Menu("menuPageOne_Click");
             form.Dispose();
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>A theater as the account's preferences name it: its ID only.</summary>
@@ -451,13 +451,13 @@ namespace Express.Tests
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         T View<T>(string name)
@@ -485,16 +485,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
 
         /// <summary>The entries of the entry list, top to bottom (the ad row has none).</summary>

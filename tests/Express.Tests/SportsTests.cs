@@ -60,7 +60,7 @@ namespace Express.Tests
 
             form = new MainForm();
             form.Show();
-            Pump();
+            Ui.Pump();
         }
 
         public void Dispose()
@@ -383,7 +383,7 @@ namespace Express.Tests
             SportsSettings.NFLSelectedTeamList.Clear();
             form = new MainForm();
             form.Show();
-            Pump();
+            Ui.Pump();
 
             Assert.DoesNotContain("NBA", EntryRows());
             Assert.Equal(new[] { "BUF" }, SportsSettings.NFLSelectedTeamList.ToArray());
@@ -475,7 +475,7 @@ namespace Express.Tests
         {
             object cup = form.GetType().GetField("RacingCupView", Any).GetValue(form);
             cup.GetType().GetMethod(handler, Any).Invoke(cup, args);
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>The stories of the story list showing.</summary>
@@ -494,7 +494,7 @@ namespace Express.Tests
         {
             object sportView = form.GetType().GetField("SportView", Any).GetValue(form);
             sportView.GetType().GetMethod(handler, Any).Invoke(sportView, args);
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>Picks an entry of the league view's category selector (Schedule, Weekly Games, Standings, Polls).</summary>
@@ -532,13 +532,13 @@ namespace Express.Tests
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>A button of the form's command bar.</summary>
@@ -547,7 +547,7 @@ namespace Express.Tests
             int value = (int)form.GetType().GetField(id, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             form.GetType().GetMethod("CommandBar_CommandBarItemClicked", Any).Invoke(form,
                 new object[] { form, new TuxedoCommandBarEventArgs(new TuxedoCommandBarItem(string.Empty, value)) });
-            Pump();
+            Ui.Pump();
         }
 
         void WaitForServer()
@@ -560,17 +560,8 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
+            Ui.Pump();
             Assert.Empty(dialogs);
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
     }
 }

@@ -128,7 +128,7 @@ namespace Express.Tests
             FieldInfo progress = info.GetType().GetField("ProxyControl", Any);
             DateTime end = DateTime.Now.AddSeconds(30);
             while (progress.GetValue(info) != null && DateTime.Now < end)
-                Pump();
+                Ui.Pump();
             FlightStatus status = info.Flight.Legs[0].Status;
             Assert.Equal("B6", status.DepartGate);
             Assert.Equal("Delayed", status.DepartStatusMsg);
@@ -260,31 +260,22 @@ namespace Express.Tests
         void Key(Keys key)
         {
             typeof(MainForm).GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         void Menu(string handler)
         {
             typeof(MainForm).GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Pump();
+            Ui.Pump();
         }
 
         void WaitForServer()
         {
             DateTime end = DateTime.Now.AddSeconds(30);
             while (Field<object>("ProxyControl") != null && DateTime.Now < end)
-                Pump();
+                Ui.Pump();
             Assert.Null(Field<object>("ProxyControl"));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Express.Tests
             Assert.Same(boston, Field<Weather.Controls.ForecastControl>("Forecast").LocationItem);
             // Back from a forecast opened this way leaves the channel
             form.Close();
-            Pump();
+            Ui.Pump();
             Assert.False(form.Visible);
         }
 
@@ -373,7 +373,7 @@ namespace Express.Tests
             form = new Weather.Forms.MainForm();
             form.InitialLocation = initial;
             form.Show();
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>The PageOne command: the form closes and saves the locations.</summary>
@@ -386,13 +386,13 @@ namespace Express.Tests
             }
             form.Dispose();
             form = null;
-            Pump();
+            Ui.Pump();
         }
 
         void Key(Keys key)
         {
             form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Pump();
+            Ui.Pump();
         }
 
         /// <summary>Clicks the command bar item with this text.</summary>
@@ -402,7 +402,7 @@ namespace Express.Tests
             TuxedoCommandBarItem item = bar.CmdBarItems.Find(i => i.Text == text);
             Assert.NotNull(item);
             bar.OnCommandBarItemClicked(new TuxedoCommandBarEventArgs(item));
-            Pump();
+            Ui.Pump();
         }
 
         string[] Commands()
@@ -425,16 +425,7 @@ namespace Express.Tests
                 Thread.Sleep(10);
             }
             Assert.Null(progress.GetValue(form));
-            Pump();
-        }
-
-        static void Pump()
-        {
-            for (int i = 0; i < 5; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Ui.Pump();
         }
 
         /// <summary>The saved location shown as desc, and its row selected in the list.</summary>
