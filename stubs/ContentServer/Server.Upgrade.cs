@@ -1,7 +1,7 @@
 // STAND-IN (content server replacement): the upgrade download. UPG_check (Server.Account.cs) offers the
 // package that data/upgrade.txt names; a url on this server ("/downloads/PageOne.cab") is fetched by GET
-// (ProxyServerBase.DownloadFile) and answered here with the file of that name in data/downloads/. The real
-// package, a device CAB, can't be had: the file there is a stand-in.
+// (ProxyServerBase.DownloadFile) and answered here. The real package, a device CAB, can't be had: the
+// CAB installer stand-in (stubs/CabInstaller), built beside this server, is served in its place.
 using System.IO;
 
 namespace ContentServer
@@ -11,7 +11,8 @@ namespace ContentServer
         [Page("PageOne.cab")]
         Payload UpgradePackage(Request request)
         {
-            return new Payload(string.Empty).Bytes(File.ReadAllBytes(DataFile(Path.Combine("downloads", request.Page))));
+            string folder = Path.GetDirectoryName(typeof(Server).Assembly.Location);
+            return new Payload(string.Empty).Bytes(File.ReadAllBytes(Path.Combine(folder, "CabInstaller.exe")));
         }
     }
 }

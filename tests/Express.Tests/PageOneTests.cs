@@ -249,6 +249,39 @@ namespace Express.Tests
             }
         }
 
+        [Fact]
+        public void CheckForUpgradesDownloadsTheNewVersionAndOpensItsInstaller()
+        {
+            CreateAccount();
+            server.UpgradeVersion = "99.0.0";
+            ExpressSettings.UpgradeLastChecked = DateTime.MinValue;
+            string upgrades = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "upgrades");
+            File.Delete(Path.Combine(upgrades, "installs.txt"));
+
+            List<string> shown = new List<string>();
+            using (MainForm form = new MainForm())
+            {
+                IntPtr handle = form.Handle;
+                // Yes to the offer, then OK to "download complete"
+                dialogAnswers["MessageBoxForm"] = offer =>
+                {
+                    offer.DialogResult = DialogResult.Yes;
+                    AnswerMessageBox(shown);
+                };
+                Call(form, "menuItemUpgradeCheck_Click");
+                WaitForServer(form);
+                Assert.Equal(new[] { PageOne.Data.Strings.DownloadCompleteMsg + "PageOne.cab" }, shown.ToArray());
+            }
+
+            // the installer (stand-in) was opened on the download, and the offer is cleared
+            string installs = Path.Combine(upgrades, "installs.txt");
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!File.Exists(installs) && DateTime.Now < end)
+                Thread.Sleep(50);
+            Assert.Equal(PageOne.Upgrades.UpgradeManager.CalcUpgradeFilePathName("PageOne.cab"), File.ReadAllText(installs).Trim());
+            Assert.Equal(string.Empty, ExpressSettings.UpgradeURL);
+        }
+
         /// <summary>An account made by the program's own account creation, as AutoUpdate's tests make it.</summary>
         static void CreateAccount()
         {
