@@ -27,8 +27,7 @@ namespace Express.Tests
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
         readonly StringWriter requests = new StringWriter();
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly List<string> messages = new List<string>();
         Answers.Forms.MainForm form;
 
@@ -42,34 +41,20 @@ namespace Express.Tests
             ExpressSettings.DailyLastUpdated = DateTime.Now;
             Four11Settings.Proxy.Results.Clear();
 
-            // modal dialogs run their own message loop, in which this timer answers them; message
-            // boxes are read and closed
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            // message boxes are read and closed
+            dialogWatch.Otherwise = open =>
             {
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                    if (open.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)open.GetType().GetField("msgbox_text", Any).GetValue(open));
-                        open.Close();
-                        return;
-                    }
-                }
+                if (open.GetType().Name != "MessageBoxForm")
+                    return false;
+                messages.Add(Ui.MessageText(open));
+                open.Close();
+                return true;
             };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             if (form != null)
                 CloseForm();
             Utility.CommonService = null;
@@ -113,7 +98,7 @@ namespace Express.Tests
         public void CityMatchingSeveralIsPickedFromTheList()
         {
             List<string> offered = new List<string>();
-            dialogAnswers["CityMismatchForm"] = cities =>
+            dialogWatch.Answers["CityMismatchForm"] = cities =>
             {
                 ISupportRenderedList list = (ISupportRenderedList)cities.GetType().GetField("handler", Any).GetValue(cities);
                 do
@@ -504,18 +489,7 @@ namespace Express.Tests
             WaitForServer();
         }
 
-        void WaitForServer()
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
 
         /// <summary>The names of the rows of the results list, top to bottom.</summary>
         List<string> ResultsShown()
@@ -537,17 +511,9 @@ namespace Express.Tests
             return names;
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
         static int Count(string text, string part)
         {

@@ -22,7 +22,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly List<string> messages = new List<string>();
 
         public CatalogTests()
@@ -31,26 +31,20 @@ namespace Express.Tests
             Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
             ExpressSettings.DailyLastUpdated = DateTime.Now;
 
-            // message boxes run their own loop, in which this timer reads and closes them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            // message boxes are read and answered OK
+            dialogWatch.Otherwise = open =>
             {
-                foreach (Form open in Application.OpenForms)
-                {
-                    if (open.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)open.GetType().GetField("msgbox_text", Any).GetValue(open));
-                        open.DialogResult = DialogResult.OK;
-                        return;
-                    }
-                }
+                if (open.GetType().Name != "MessageBoxForm")
+                    return false;
+                messages.Add(Ui.MessageText(open));
+                open.DialogResult = DialogResult.OK;
+                return true;
             };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             server.Stop();
         }
 
@@ -61,21 +55,21 @@ namespace Express.Tests
             CatalogSettings.Instance.Items.Clear();
             CatalogForm form = new CatalogForm(CatalogForm.ViewTypes.Tile1);
             form.Show();
-            WaitForServer(form);
+            Ui.WaitForServer(form);
 
             Assert.Equal(new[] { "1", "2", "9", "17" }, CatalogSettings.Instance.Categories.ConvertAll(c => c.ID).ToArray());
             Assert.Equal(5, CatalogSettings.Instance.Items.Count);
             Assert.Equal(new[] { "2001", "2003" }, CatalogSettings.Instance.GetFeaturedItems().ConvertAll(i => i.ID).ToArray());
             Assert.True(CatalogSettings.Instance.Items[4].IsFree);
 
-            Key(form, Keys.Return);
+            Ui.Key(form, Keys.Return);
             Assert.Equal(CatalogForm.ViewTypes.Catalog, form.ViewType);
-            Key(form, Keys.Return);
+            Ui.Key(form, Keys.Return);
             Assert.Equal(CatalogForm.ViewTypes.Detail, form.ViewType);
             Assert.Equal("Block Drop", Field<CatalogItemViewerControl>(form, "viewerDetail").Item.Name);
 
-            Call(form, "menuImage_Click");
-            WaitForServer(form);
+            Ui.Call(form, "menuImage_Click");
+            Ui.WaitForServer(form);
             Assert.Equal(CatalogForm.ViewTypes.Image, form.ViewType);
             Assert.Equal(176, Field<CatalogImageViewer>(form, "viewerImage").Image.Width);
             form.Dispose();
@@ -99,7 +93,7 @@ namespace Express.Tests
             Field<RenderedField>(form, "rfPassword").StrFieldValue = "secret";
             Next(form);
             Assert.Equal(PurchaseForm.ViewTypes.MissingInfo, Field<PurchaseForm.ViewTypes>(form, "ViewType"));
-            Call(form, "menuItem_No_Click");
+            Ui.Call(form, "menuItem_No_Click");
             Field<RenderedControl>(form, "rcPurchaseForm").EndEditMode();
             Field<RenderedField>(form, "rfLast").StrFieldValue = "Lee";
             Next(form);
@@ -147,7 +141,7 @@ namespace Express.Tests
             Tab(form, 0);
             Tab(form, 6);
             Assert.Equal(1, PurchasedItemsCache.Instance.GetNumItems());
-            Call(form, "menuCancelSubscription_Click");
+            Ui.Call(form, "menuCancelSubscription_Click");
             Assert.Equal(0, PurchasedItemsCache.Instance.GetNumItems());
             form.Dispose();
 
@@ -165,7 +159,7 @@ namespace Express.Tests
             Tab(form, 5);
             Field<RenderedField>(form, "rfToolbar").IntFieldValue = toolbar ? 1 : 0;
 
-            Call(form, "menuSave_Click");
+            Ui.Call(form, "menuSave_Click");
             form.Close();
             Ui.Pump();
 
@@ -185,35 +179,14 @@ namespace Express.Tests
         /// <summary>The wizard's Continue: DialogResult OK, and the Closing step that moves on.</summary>
         void Next(PurchaseForm form)
         {
-            Call(form, "menuItem_Continue_Click");
+            Ui.Call(form, "menuItem_Continue_Click");
             form.Close();
-            Ui.Pump();
-        }
-
-        static void Key(Form form, Keys key)
-        {
-            form.GetType().GetMethod(form.GetType().Name + "_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
-
-        static void Call(Form form, string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
             Ui.Pump();
         }
 
         static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Any).GetValue(owner);
-        }
-
-        static void WaitForServer(Form form)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (Field<object>(form, "ProxyControl") != null && DateTime.Now < end)
-                Ui.Pump();
-            Assert.Null(Field<object>(form, "ProxyControl"));
-            Ui.Pump();
         }
     }
 }

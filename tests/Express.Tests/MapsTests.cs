@@ -33,8 +33,7 @@ namespace Express.Tests
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
         readonly StringWriter requests = new StringWriter();
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly List<string> messages = new List<string>();
         readonly ChannelItem maps;
         DateTime giveUp = DateTime.MaxValue;
@@ -53,10 +52,8 @@ namespace Express.Tests
             maps.PurchaseExpiration = 0;
             Premium.Buy(server, "MAPS");
 
-            // modal dialogs run their own message loop, in which this timer answers them; message
-            // boxes are read and closed
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            // message boxes are read and closed
+            dialogWatch.Otherwise = shown =>
             {
                 if (DateTime.Now > giveUp)
                 {
@@ -70,31 +67,19 @@ namespace Express.Tests
                             ((MapRouteForm)open).ViewType = MapRouteForm.ViewTypes.PageOne;
                         open.Close();
                     }
-                    return;
+                    return true;
                 }
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                    if (open.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)open.GetType().GetField("msgbox_text", Any).GetValue(open));
-                        open.Close();
-                        return;
-                    }
-                }
+                if (shown.GetType().Name != "MessageBoxForm")
+                    return false;
+                messages.Add(Ui.MessageText(shown));
+                shown.Close();
+                return true;
             };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             maps.PurchaseExpiration = 0;
             ExpressSettings.DefaultUnits = "English";
             server.Stop();
@@ -196,7 +181,7 @@ namespace Express.Tests
                 MapAddress(f, Beacon);
                 Image shown = null;
                 Menu during = f.Menu;
-                dialogAnswers["ImageViewerForm"] = viewer =>
+                dialogWatch.Answers["ImageViewerForm"] = viewer =>
                 {
                     shown = ((ImageViewerForm)viewer).Image;
                     during = f.Menu;
@@ -310,7 +295,7 @@ namespace Express.Tests
             Open(f => { f.ShowDialog(); return f.ViewType; }, f =>
             {
                 string title = null;
-                dialogAnswers["Form"] = picker =>
+                dialogWatch.Answers["Form"] = picker =>
                 {
                     title = picker.Text;
                     ListBox list = (ListBox)picker.Controls[0];
@@ -340,11 +325,11 @@ namespace Express.Tests
             Open(f => { f.ShowDialog(); return f.ViewType; }, f =>
             {
                 MapAddress(f, Beacon);
-                dialogAnswers["OutlookEMailForm"] = Send;
+                dialogWatch.Answers["OutlookEMailForm"] = Send;
                 Click(f, SharedStrings.EMail);
 
                 Route(f, Beacon, Newbury);
-                dialogAnswers["OutlookEMailForm"] = Send;
+                dialogWatch.Answers["OutlookEMailForm"] = Send;
                 Click(f, SharedStrings.EMail);
                 Leave(f);
             });

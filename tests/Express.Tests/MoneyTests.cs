@@ -25,8 +25,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly ChannelItem money;
         Money.Forms.MainForm form;
 
@@ -50,28 +49,11 @@ namespace Express.Tests
             MoneySettings.AutoUpdatePortfolio = false;
             MoneySettings.Instance.Items.Add(new StockItem("MSFT"));
             MoneySettings.Instance.Items.Add(new StockItem("IBM"));
-
-            // modal dialogs run their own message loop, in which this timer answers them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                }
-            };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             if (form != null)
             {
                 Menu("menuPageOne_Click");
@@ -153,7 +135,7 @@ namespace Express.Tests
         public void StockWithoutDataIsUpdatedOnRequestThenShown()
         {
             string question = null;
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
                 question = MessageText(box);
                 box.DialogResult = DialogResult.Yes;
@@ -206,7 +188,7 @@ namespace Express.Tests
         public void DeleteRemovesTheSelectedSymbolOnceConfirmed()
         {
             string question = null;
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
                 question = MessageText(box);
                 box.DialogResult = DialogResult.Yes;
@@ -253,7 +235,7 @@ namespace Express.Tests
         [Fact]
         public void SettingsHideMarketNewsAndTheEntryRowsFollow()
         {
-            dialogAnswers["MoneySettingsForm"] = settings =>
+            dialogWatch.Answers["MoneySettingsForm"] = settings =>
             {
                 // the first row, Market news, off; then Save
                 settings.GetType().GetMethod("MoneySettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Return) });
@@ -304,30 +286,11 @@ namespace Express.Tests
             entry.rcEditStock.control.Text = text;
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
-        void WaitForServer()
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
 
         /// <summary>The view of this type the form shows now, or null.</summary>
         T Shown<T>() where T : Control
@@ -379,8 +342,7 @@ namespace Express.Tests
 
         static string MessageText(Form box)
         {
-            return (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
-                .GetField("msgbox_text", Any).GetValue(box);
+            return Ui.MessageText(box);
         }
     }
 }

@@ -25,8 +25,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         News.Forms.MainForm form;
 
         public NewsTests()
@@ -41,29 +40,13 @@ namespace Express.Tests
             File.Delete(CacheFileTool.CalcCacheFileName("news"));
             StartProcessAfresh();
 
-            // modal dialogs run their own message loop, in which this timer answers them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                }
-            };
-            dialogWatch.Start();
 
             form = OpenNews();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             CloseNews();
             server.Stop();
         }
@@ -72,10 +55,9 @@ namespace Express.Tests
         public void EmptyCategoryOffersUpdateThenCategoriesAndStoriesAreReadInTurn()
         {
             string offer = null;
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
-                offer = (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
-                    .GetField("msgbox_text", Any).GetValue(box);
+                offer = Ui.MessageText(box);
                 box.DialogResult = DialogResult.Yes;
             };
             Key(Keys.Return);
@@ -134,7 +116,7 @@ namespace Express.Tests
 
             Image shown = null;
             string credit = null;
-            dialogAnswers["ImageViewerForm"] = viewer =>
+            dialogWatch.Answers["ImageViewerForm"] = viewer =>
             {
                 shown = ((ImageViewerForm)viewer).Image;
                 credit = ((ImageViewerForm)viewer).Credit;
@@ -158,7 +140,7 @@ namespace Express.Tests
 
             string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "outbox.txt");
             int before = File.Exists(outbox) ? File.ReadAllText(outbox).Length : 0;
-            dialogAnswers["OutlookEMailForm"] = mail =>
+            dialogWatch.Answers["OutlookEMailForm"] = mail =>
             {
                 ((OutlookEMailForm)mail).rfTo.StrFieldValue = "reader@example.com";
                 mail.GetType().GetMethod("menuSend_Click", Any).Invoke(mail, new object[] { mail, EventArgs.Empty });
@@ -174,7 +156,7 @@ namespace Express.Tests
         [Fact]
         public void SettingsAreKeptAfterRestartAndAskedForByTheNextUpdate()
         {
-            dialogAnswers["NewsSettingsForm"] = settings =>
+            dialogWatch.Answers["NewsSettingsForm"] = settings =>
             {
                 // General page: 3 stories per category, full stories
                 SettingsKey(settings, Keys.Return);
@@ -240,17 +222,9 @@ namespace Express.Tests
             Ui.Pump();
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
         static void SettingsKey(Form settings, Keys key)
         {
@@ -269,18 +243,7 @@ namespace Express.Tests
             return null;
         }
 
-        void WaitForServer()
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
 
         /// <summary>The category IDs of the rows of the category list, top to bottom (the ad row has none).</summary>
         List<string> CategoriesShown()

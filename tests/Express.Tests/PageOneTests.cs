@@ -27,8 +27,7 @@ namespace Express.Tests
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
         readonly StringWriter requests = new StringWriter();
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly Dictionary<Form, DateTime> dialogsSeen = new Dictionary<Form, DateTime>();
         readonly IProvideCommonService commonService = Utility.CommonService;
 
@@ -40,35 +39,23 @@ namespace Express.Tests
             server.Start(0);
             Configuration.InitializeProperties(new Dictionary<string, string> { { "serverhost", server.BaseUrl } });
 
-            // modal dialogs run their own message loop, in which this timer answers them; a form left open for
-            // 30 seconds is closed, so a broken step fails the test instead of hanging it
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            // a form left open for 30 seconds is closed, so a broken step fails the test instead of hanging it
+            dialogWatch.Otherwise = open =>
             {
-                foreach (Form open in Application.OpenForms)
+                if (!dialogsSeen.ContainsKey(open))
+                    dialogsSeen[open] = DateTime.Now;
+                else if (DateTime.Now > dialogsSeen[open].AddSeconds(30))
                 {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                    if (!dialogsSeen.ContainsKey(open))
-                        dialogsSeen[open] = DateTime.Now;
-                    else if (DateTime.Now > dialogsSeen[open].AddSeconds(30))
-                    {
-                        open.Close();
-                        return;
-                    }
+                    open.Close();
+                    return true;
                 }
+                return false;
             };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             Utility.CommonService = commonService;
             server.Stop();
         }
@@ -81,7 +68,7 @@ namespace Express.Tests
             File.Delete(CacheFileTool.CalcPreferencesFileName("home"));
             ExpressSettings.ZIP = string.Empty;
 
-            dialogAnswers["NewAccountForm"] = account =>
+            dialogWatch.Answers["NewAccountForm"] = account =>
             {
                 // the e-mail row is open for typing; then the postal code row
                 RenderedControl rc = (RenderedControl)account.GetType().GetField("rcNewAccount", Any).GetValue(account);
@@ -90,14 +77,14 @@ namespace Express.Tests
                 rc.SelectedNdx = 1;
                 rc.BeginEditMode(0);
                 rc.control.Text = "02108";
-                Call(account, "menuOK_Click");
+                Ui.Call(account, "menuOK_Click");
             };
-            dialogAnswers["ShellPluginForm"] = home =>
+            dialogWatch.Answers["ShellPluginForm"] = home =>
             {
                 // Done on the home screen choice, and Yes to the daily update it may ask for next
-                Call(home, "menuLeft_Click");
+                Ui.Call(home, "menuLeft_Click");
                 if (home.GetType().GetField("ViewType", Any).GetValue(home).ToString() == "AutoUpdate")
-                    Call(home, "menuLeft_Click");
+                    Ui.Call(home, "menuLeft_Click");
             };
 
             Assert.Equal(1, Utility.InitializeExpress(false));
@@ -111,10 +98,10 @@ namespace Express.Tests
             Assert.True(File.Exists(CacheFileTool.CalcPreferencesFileName("express")));
 
             // the next start asks nothing
-            dialogAnswers["NewAccountForm"] = account => account.Close();
-            dialogAnswers["ShellPluginForm"] = home => home.Close();
+            dialogWatch.Answers["NewAccountForm"] = account => account.Close();
+            dialogWatch.Answers["ShellPluginForm"] = home => home.Close();
             Assert.Equal(0, Utility.InitializeExpress(false));
-            Assert.Equal(2, dialogAnswers.Count);
+            Assert.Equal(2, dialogWatch.Answers.Count);
         }
 
         [Fact]
@@ -134,8 +121,8 @@ namespace Express.Tests
             {
                 IntPtr handle = form.Handle;
                 AnswerMessageBox(shown);
-                Call(form, "menuItemUpdate_Click");
-                WaitForServer(form);
+                Ui.Call(form, "menuItemUpdate_Click");
+                Ui.WaitForServer(form);
                 Assert.Empty(shown);
 
                 string log = requests.ToString();
@@ -167,12 +154,12 @@ namespace Express.Tests
             {
                 form.Show();
                 Ui.Pump();
-                Call(form, "menuItemUpdate_Click");
-                WaitForServer(form);
+                Ui.Call(form, "menuItemUpdate_Click");
+                Ui.WaitForServer(form);
                 Assert.Equal(new[] { "Welcome to Express", "Currency converter" },
                     AlertSettings.Instance.Items.ConvertAll(a => a.Title).ToArray());
 
-                Key(form, "AlertsForm_KeyDown", Keys.Return);
+                Ui.Key(form, Keys.Return);
                 Assert.Equal(AlertsForm.ViewTypes.Alert, form.ViewType);
                 AlertItem shown = form.ctrlAlertsViewer.Item;
                 Assert.Equal("Welcome to Express", shown.Title);
@@ -181,7 +168,7 @@ namespace Express.Tests
                 Assert.Equal("Open News", bar.CmdBarItems[0].Text);
 
                 // the channel opens once the inbox has closed
-                Call(form, "CommandBar_CommandBarItemClicked", new TuxedoCommandBarEventArgs(bar.CmdBarItems[0]));
+                Ui.Call(form, "CommandBar_CommandBarItemClicked", new TuxedoCommandBarEventArgs(bar.CmdBarItems[0]));
                 Ui.Pump();
                 Assert.False(form.Visible);
                 Assert.Equal("NEWS", typeof(MainForm).GetField("ChannelAlias", Any).GetValue(main));
@@ -203,21 +190,21 @@ namespace Express.Tests
             {
                 form.Show();
                 Ui.Pump();
-                Call(form, "menuItemUpdate_Click");
-                WaitForServer(form);
+                Ui.Call(form, "menuItemUpdate_Click");
+                Ui.WaitForServer(form);
                 // the expired entry is not offered
                 Assert.Equal(new[] { "101", "102", "103", "104", "105" }, cache.Items.ConvertAll(i => i.ListID).ToArray());
 
-                Key(form, "CallNowForm_KeyDown", Keys.Return);
+                Ui.Key(form, Keys.Return);
                 Assert.Equal(CallNowForm.ViewTypes.CallNowItem, form.ViewType);
                 CallNowItem item = cache.Items[0];
                 Assert.Equal(new System.Drawing.Size(120, 60), item.Detail.Image.Size);
-                Call(form, "menuItemMoreInfo_Click");
+                Ui.Call(form, "menuItemMoreInfo_Click");
                 Assert.Equal(CallNowForm.ViewTypes.CallNowInfo, form.ViewType);
                 Assert.StartsWith("Roadside Assistance covers towing", item.Detail.LongDesc);
 
                 int before = Outbox().Length;
-                Call(form, "menuItemCall_Click");
+                Ui.Call(form, "menuItemCall_Click");
                 Assert.Contains("Call dialled\nNumber: 18005550142\n", Outbox().Substring(before));
             }
         }
@@ -231,7 +218,7 @@ namespace Express.Tests
                 form.Show();
                 Ui.Pump();
                 AnswerMessageBox(shown);
-                Call(form, "menuItemShare_Click");
+                Ui.Call(form, "menuItemShare_Click");
                 Assert.Equal(new[] { PageOne.Data.Strings.PhoneNumeberMsg }, shown.ToArray());
 
                 // the number row is open for typing again; the sender's name below it
@@ -239,7 +226,7 @@ namespace Express.Tests
                 form.ctrlShareFENBENIX.rfFrom.StrFieldValue = "Ann";
                 int before = Outbox().Length;
                 AnswerMessageBox(shown);
-                Call(form, "menuItemShare_Click");
+                Ui.Call(form, "menuItemShare_Click");
 
                 string sent = Outbox().Substring(before);
                 Assert.Contains("SMS sent\nTo: 6175550123\n", sent);
@@ -263,13 +250,13 @@ namespace Express.Tests
             {
                 IntPtr handle = form.Handle;
                 // Yes to the offer, then OK to "download complete"
-                dialogAnswers["MessageBoxForm"] = offer =>
+                dialogWatch.Answers["MessageBoxForm"] = offer =>
                 {
                     offer.DialogResult = DialogResult.Yes;
                     AnswerMessageBox(shown);
                 };
-                Call(form, "menuItemUpgradeCheck_Click");
-                WaitForServer(form);
+                Ui.Call(form, "menuItemUpgradeCheck_Click");
+                Ui.WaitForServer(form);
                 Assert.Equal(new[] { PageOne.Data.Strings.DownloadCompleteMsg + "PageOne.cab" }, shown.ToArray());
             }
 
@@ -297,10 +284,9 @@ namespace Express.Tests
 
         void AnswerMessageBox(List<string> shown)
         {
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
-                shown.Add((string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
-                    .GetField("msgbox_text", Any).GetValue(box));
+                shown.Add(Ui.MessageText(box));
                 box.DialogResult = DialogResult.OK;
             };
         }
@@ -330,31 +316,6 @@ namespace Express.Tests
         {
             string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "outbox.txt");
             return File.Exists(outbox) ? File.ReadAllText(outbox) : string.Empty;
-        }
-
-        static void Call(Form form, string handler, EventArgs e = null)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, e ?? EventArgs.Empty });
-            Ui.Pump();
-        }
-
-        static void Key(Form form, string handler, Keys key)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
-
-        static void WaitForServer(Form form)
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
         }
     }
 }

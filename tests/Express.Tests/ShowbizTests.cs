@@ -28,8 +28,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         MainForm form;
 
         public ShowbizTests()
@@ -50,29 +49,13 @@ namespace Express.Tests
             // no trial left over from another test: the MOVIES gate is closed
             ChannelManagement.UpdateChannelTrialExpiration("MOVIES", 0);
 
-            // modal dialogs run their own message loop, in which this timer answers them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                }
-            };
-            dialogWatch.Start();
 
             form = OpenShowbiz();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             CloseShowbiz();
             ShowbizSettings.Unload();
             DearAbbySettings.Unload();
@@ -132,10 +115,9 @@ namespace Express.Tests
             Field(search, "rfZIP").StrFieldValue = string.Empty;
 
             string message = null;
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
-                message = (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
-                    .GetField("msgbox_text", Any).GetValue(box);
+                message = Ui.MessageText(box);
                 box.DialogResult = DialogResult.OK;
             };
             Menu("menuSearch_Click");
@@ -217,7 +199,7 @@ namespace Express.Tests
         [Fact]
         public void SettingsLeaveAstrologyOutOfTheEntryList()
         {
-            dialogAnswers["ShowbizSettingsForm"] = settings =>
+            dialogWatch.Answers["ShowbizSettingsForm"] = settings =>
             {
                 // the first row is Astrology
                 settings.GetType().GetMethod("ShowbizSettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Return) });
@@ -321,7 +303,7 @@ namespace Express.Tests
             Assert.Contains("travel to six regional food festivals", story.Story);
 
             System.Drawing.Image shown = null;
-            dialogAnswers["ImageViewerForm"] = viewer =>
+            dialogWatch.Answers["ImageViewerForm"] = viewer =>
             {
                 shown = ((RalleNix.Forms.ImageViewerForm)viewer).Image;
                 viewer.Close();
@@ -343,7 +325,7 @@ namespace Express.Tests
             Assert.Equal(3, column.Stories.Count);
 
             bool answered = false;
-            dialogAnswers[formName] = columnForm =>
+            dialogWatch.Answers[formName] = columnForm =>
             {
                 Type type = columnForm.GetType();
                 FieldInfo progress = type.GetField("ProxyControl", Any);
@@ -384,9 +366,9 @@ namespace Express.Tests
         /// </summary>
         void OpenMovies()
         {
-            dialogAnswers["MessageBoxForm"] = box => box.Close();
+            dialogWatch.Answers["MessageBoxForm"] = box => box.Close();
             Key(Keys.Return);
-            dialogAnswers.Remove("MessageBoxForm");
+            dialogWatch.Answers.Remove("MessageBoxForm");
             Assert.Equal(MainForm.ViewTypes.Movies, form.ViewType);
         }
 
@@ -448,17 +430,9 @@ namespace Express.Tests
             ShowbizSettings.Instance.AddTheater(theater);
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
         T View<T>(string name)
         {
@@ -475,18 +449,7 @@ namespace Express.Tests
             return ((RenderedListControl)showtimes.GetType().GetField("rlList", Any).GetValue(showtimes)).SupportRenderedListHandler;
         }
 
-        void WaitForServer()
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
 
         /// <summary>The entries of the entry list, top to bottom (the ad row has none).</summary>
         List<string> EntriesShown()

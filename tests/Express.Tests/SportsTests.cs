@@ -27,7 +27,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         /// <summary>Dialogs that came up (message boxes) and exceptions of the form's events: none should.</summary>
         readonly List<string> dialogs = new List<string>();
         MainForm form;
@@ -41,21 +41,15 @@ namespace Express.Tests
             StartProcessAfresh();
 
             // a dialog runs its own message loop: it is noted and closed, and the test fails on it
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            dialogWatch.Otherwise = open =>
             {
-                foreach (Form open in Application.OpenForms)
-                {
-                    if (open != form)
-                    {
-                        FieldInfo text = open.GetType().GetField("msgbox_text", Any);
-                        dialogs.Add(open.GetType().Name + ": " + (text != null ? text.GetValue(open) : open.Text));
-                        open.Close();
-                        return;
-                    }
-                }
+                if (open == form)
+                    return false;
+                FieldInfo text = open.GetType().GetField("msgbox_text", Any);
+                dialogs.Add(open.GetType().Name + ": " + (text != null ? text.GetValue(open) : open.Text));
+                open.Close();
+                return true;
             };
-            dialogWatch.Start();
             Application.ThreadException += OnThreadException;
 
             form = new MainForm();
@@ -65,7 +59,7 @@ namespace Express.Tests
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             Application.ThreadException -= OnThreadException;
             if (!form.IsDisposed)
             {
@@ -529,17 +523,9 @@ namespace Express.Tests
             return rows;
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
         /// <summary>A button of the form's command bar.</summary>
         void Command(string id)
@@ -552,15 +538,7 @@ namespace Express.Tests
 
         void WaitForServer()
         {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
+            Ui.WaitForServer(form);
             Assert.Empty(dialogs);
         }
     }

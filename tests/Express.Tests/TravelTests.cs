@@ -25,7 +25,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         readonly List<string> messages = new List<string>();
         readonly string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "outbox.txt");
         readonly int outboxBefore;
@@ -48,21 +48,15 @@ namespace Express.Tests
             travel.RecentHotels.Clear();
             outboxBefore = File.Exists(outbox) ? File.ReadAllText(outbox).Length : 0;
 
-            // message boxes run their own loop, in which this timer reads and closes them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
+            // message boxes are read and closed
+            dialogWatch.Otherwise = open =>
             {
-                foreach (Form open in Application.OpenForms)
-                {
-                    if (open.GetType().Name == "MessageBoxForm")
-                    {
-                        messages.Add((string)open.GetType().GetField("msgbox_text", Any).GetValue(open));
-                        open.DialogResult = DialogResult.OK;
-                        return;
-                    }
-                }
+                if (open.GetType().Name != "MessageBoxForm")
+                    return false;
+                messages.Add(Ui.MessageText(open));
+                open.DialogResult = DialogResult.OK;
+                return true;
             };
-            dialogWatch.Start();
 
             // the first opening fetches the airlines, countries, currencies and phone numbers
             form = new MainForm();
@@ -72,7 +66,7 @@ namespace Express.Tests
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             Menu("menuPageOne_Click");
             form.Dispose();
             server.Stop();
@@ -257,25 +251,10 @@ namespace Express.Tests
             return (T)typeof(MainForm).GetField(name, Any).GetValue(form);
         }
 
-        void Key(Keys key)
-        {
-            typeof(MainForm).GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
-        void Menu(string handler)
-        {
-            typeof(MainForm).GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
-            Ui.Pump();
-        }
+        void Menu(string handler) => Ui.Call(form, handler);
 
-        void WaitForServer()
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (Field<object>("ProxyControl") != null && DateTime.Now < end)
-                Ui.Pump();
-            Assert.Null(Field<object>("ProxyControl"));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
     }
 }

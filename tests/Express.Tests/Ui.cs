@@ -1,11 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Xunit;
 
 namespace Express.Tests
 {
-    /// <summary>What the screen tests share: letting the message loop run, as the device would between keys.</summary>
+    /// <summary>What the screen tests share: letting the message loop run, as the device would between keys, and
+    /// driving a form's own key, menu and server-progress handlers.</summary>
     static class Ui
     {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
         public static void Pump()
         {
             for (int i = 0; i < 5; i++)
@@ -13,6 +20,78 @@ namespace Express.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>A key press: the form's own &lt;type name&gt;_KeyDown handler.</summary>
+        public static void Key(Form form, Keys key)
+        {
+            Call(form, form.GetType().Name + "_KeyDown", new KeyEventArgs(key));
+        }
+
+        /// <summary>A menu or button click: the form's handler of that name.</summary>
+        public static void Call(Form form, string handler, EventArgs e = null)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, e ?? EventArgs.Empty });
+            Pump();
+        }
+
+        /// <summary>Runs the message loop until the form's server progress control (ProxyControl) is gone.</summary>
+        public static void WaitForServer(Form form)
+        {
+            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (progress.GetValue(form) != null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.Null(progress.GetValue(form));
+            Pump();
+        }
+
+        /// <summary>The text of a message box.</summary>
+        public static string MessageText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", Any).GetValue(box);
+        }
+    }
+
+    /// <summary>
+    /// Answers the modal dialogs the forms open: they run their own message loop, in which this timer hands the
+    /// first open form that Answers names (by type name) to its answer, once; any other open form is shown to
+    /// Otherwise, if set, which returns true once it has dealt with one.
+    /// </summary>
+    sealed class DialogWatch : IDisposable
+    {
+        readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        public readonly Dictionary<string, Action<Form>> Answers = new Dictionary<string, Action<Form>>();
+        public Func<Form, bool> Otherwise;
+
+        public DialogWatch()
+        {
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    Action<Form> answer;
+                    if (Answers.TryGetValue(open.GetType().Name, out answer))
+                    {
+                        Answers.Remove(open.GetType().Name);
+                        answer(open);
+                        return;
+                    }
+                    if (Otherwise != null && Otherwise(open))
+                        return;
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            timer.Dispose();
         }
     }
 }

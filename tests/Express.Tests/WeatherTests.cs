@@ -28,8 +28,7 @@ namespace Express.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
         readonly ContentServer.Server server = new ContentServer.Server(null);
-        readonly System.Windows.Forms.Timer dialogWatch = new System.Windows.Forms.Timer();
-        readonly Dictionary<string, Action<Form>> dialogAnswers = new Dictionary<string, Action<Form>>();
+        readonly DialogWatch dialogWatch = new DialogWatch();
         Weather.Forms.MainForm form;
 
         public WeatherTests()
@@ -40,28 +39,11 @@ namespace Express.Tests
             ExpressSettings.DailyLastUpdated = DateTime.Now;
             ExpressSettings.DefaultUnits = "English";
             StartProcessAfresh();
-
-            // modal dialogs run their own message loop, in which this timer answers them
-            dialogWatch.Interval = 100;
-            dialogWatch.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    Action<Form> answer;
-                    if (dialogAnswers.TryGetValue(open.GetType().Name, out answer))
-                    {
-                        dialogAnswers.Remove(open.GetType().Name);
-                        answer(open);
-                        return;
-                    }
-                }
-            };
-            dialogWatch.Start();
         }
 
         public void Dispose()
         {
-            dialogWatch.Stop();
+            dialogWatch.Dispose();
             if (form != null)
                 CloseWeather();
             ExpressSettings.DefaultUnits = "English";
@@ -280,7 +262,7 @@ namespace Express.Tests
         {
             Image shown = null;
             string caption = null;
-            dialogAnswers["ImageViewerForm"] = viewer =>
+            dialogWatch.Answers["ImageViewerForm"] = viewer =>
             {
                 shown = ((ImageViewerForm)viewer).Image;
                 caption = ((ImageViewerForm)viewer).Caption;
@@ -307,10 +289,9 @@ namespace Express.Tests
             ChannelManagement.UpdateChannelPreferences("WEATHER", new List<string> {
                 "loc:=1", "type:=wea", "city:=New York", "state:=NY", "country:=US", "zip:=10001" });
             string message = null;
-            dialogAnswers["MessageBoxForm"] = box =>
+            dialogWatch.Answers["MessageBoxForm"] = box =>
             {
-                message = (string)typeof(Form).Assembly.GetType("System.Windows.Forms.MessageBox+MessageBoxForm")
-                    .GetField("msgbox_text", Any).GetValue(box);
+                message = Ui.MessageText(box);
                 box.Close();
             };
             Open(null);
@@ -389,11 +370,7 @@ namespace Express.Tests
             Ui.Pump();
         }
 
-        void Key(Keys key)
-        {
-            form.GetType().GetMethod("MainForm_KeyDown", Any).Invoke(form, new object[] { form, new KeyEventArgs(key) });
-            Ui.Pump();
-        }
+        void Key(Keys key) => Ui.Key(form, key);
 
         /// <summary>Clicks the command bar item with this text.</summary>
         void Command(string text)
@@ -415,18 +392,7 @@ namespace Express.Tests
             return (T)form.GetType().GetField(name, Any).GetValue(form);
         }
 
-        void WaitForServer()
-        {
-            FieldInfo progress = form.GetType().GetField("ProxyControl", Any);
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (progress.GetValue(form) != null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.Null(progress.GetValue(form));
-            Ui.Pump();
-        }
+        void WaitForServer() => Ui.WaitForServer(form);
 
         /// <summary>The saved location shown as desc, and its row selected in the list.</summary>
         static LocationItem Place(string desc)
