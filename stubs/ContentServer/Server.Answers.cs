@@ -412,7 +412,7 @@ namespace ContentServer
                     centers.AddRange(RequestPlaces(all, city, state, zip, null));
 
                 bool metric = request["p3"] == "metric";
-                Size mapSize = MapSize(request["ims"]);
+                Size mapSize = ImageSize(request["ims"], new Size(240, 290));
 
                 if (type != "n")
                     found.Sort((a, b) => Distance(a, centers, metric).CompareTo(Distance(b, centers, metric)));
@@ -540,21 +540,7 @@ namespace ContentServer
 
             static double GreatCircle(double lat1, double lon1, double lat2, double lon2, bool metric)
             {
-                double radius = metric ? 6371.0 : 3958.8;
-                double dLat = (lat2 - lat1) * Math.PI / 180, dLon = (lon2 - lon1) * Math.PI / 180;
-                double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2)
-                    + Math.Cos(lat1 * Math.PI / 180) * Math.Cos(lat2 * Math.PI / 180) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-                return 2 * radius * Math.Asin(Math.Min(1, Math.Sqrt(a)));
-            }
-
-            static Size MapSize(string ims)
-            {
-                string[] parts = ims.Split('x');
-                int w, h;
-                if (parts.Length == 2 && int.TryParse(parts[0], out w) && int.TryParse(parts[1], out h) && w > 0 && h > 0
-                    && w <= 2000 && h <= 2000)
-                    return new Size(w, h);
-                return new Size(240, 290);
+                return Server.Distance(lat1, lon1, lat2, lon2) * (metric ? 1 : 3958.8 / 6371.0);
             }
 
             /// <summary>The map id, the listings and the map-all block of one result block.</summary>
@@ -586,25 +572,12 @@ namespace ContentServer
                     radius = Math.Max(radius, GreatCircle(l.Lat, l.Lon, middle.Lat, middle.Lon, false));
                 int zoom = radius < 1 ? 14 : radius < 5 ? 12 : radius < 20 ? 10 : radius < 100 ? 8 : 5;
 
-                byte[] image = BlankMap(mapSize);
+                byte[] image = BlankImage(mapSize, ImageFormat.Png);
                 p.Field("start").Field("data").Field("1.0")
                     .Field(middle.Lat.ToString("0.00000", CultureInfo.InvariantCulture))
                     .Field(middle.Lon.ToString("0.00000", CultureInfo.InvariantCulture))
                     .Field(zoom).Field(radius.ToString("0.00", CultureInfo.InvariantCulture))
                     .Field("road").Field("0").Field(image.Length).Bytes(image);
-            }
-
-            /// <summary>A white PNG of the map size the client asked for (the map art can't be had).</summary>
-            static byte[] BlankMap(Size size)
-            {
-                using (Bitmap bitmap = new Bitmap(size.Width, size.Height))
-                using (Graphics g = Graphics.FromImage(bitmap))
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    g.Clear(Color.White);
-                    bitmap.Save(ms, ImageFormat.Png);
-                    return ms.ToArray();
-                }
             }
         }
     }

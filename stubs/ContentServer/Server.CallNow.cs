@@ -69,15 +69,7 @@ namespace ContentServer
                 return;
             }
 
-            byte[] image;
-            using (Bitmap bitmap = new Bitmap(w, h))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            using (MemoryStream ms = new MemoryStream())
-            {
-                g.Clear(Color.White);
-                bitmap.Save(ms, format);
-                image = ms.ToArray();
-            }
+            byte[] image = BlankImage(new Size(w, h), format);
             p.Field("Y").Field(extension).Field(image.Length).Bytes(image);
         }
     }

@@ -76,7 +76,7 @@ namespace ContentServer
             public static Payload Reply(Server server, Request request)
             {
                 Dictionary<string, string> fields = Fields(request["p2"]);
-                Size size = ImageSize(request["ims"]);
+                Size size = ImageSize(request["ims"], new Size(240, 320));
                 Payload p = new Payload(Delimiter).Field("start");
 
                 switch (request["p1"])
@@ -298,7 +298,7 @@ namespace ContentServer
             /// <summary>zoom~radius~maptype~popout~length~ and the map image to the end of the reply.</summary>
             static void MapFields(Payload p, int zoom, Size size)
             {
-                byte[] image = BlankMap(size);
+                byte[] image = BlankImage(size, ImageFormat.Png);
                 p.Field(zoom).Field(Degrees(Radius(zoom))).Field("road").Field("0").Field(image.Length);
                 // no delimiter after the image: the client reads it to the end of the buffer
                 p.Text(Latin1.GetString(image));
@@ -355,29 +355,6 @@ namespace ContentServer
             static string Degrees(double value)
             {
                 return value.ToString("0.######", Invariant);
-            }
-
-            static Size ImageSize(string ims)
-            {
-                string[] parts = ims.Split('x');
-                int w, h;
-                if (parts.Length == 2 && int.TryParse(parts[0], out w) && int.TryParse(parts[1], out h) && w > 0 && h > 0
-                    && w <= 2000 && h <= 2000)
-                    return new Size(w, h);
-                return new Size(240, 320);
-            }
-
-            /// <summary>A white PNG of the size asked.</summary>
-            static byte[] BlankMap(Size size)
-            {
-                using (Bitmap bitmap = new Bitmap(size.Width, size.Height))
-                using (Graphics g = Graphics.FromImage(bitmap))
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    g.Clear(Color.White);
-                    bitmap.Save(ms, ImageFormat.Png);
-                    return ms.ToArray();
-                }
             }
         }
     }

@@ -280,17 +280,6 @@ namespace ContentServer
             return Math.Round(v * factor, decimals).ToString("F" + decimals, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Great-circle distance in km.</summary>
-        static double Distance(double lat1, double lon1, double lat2, double lon2)
-        {
-            double rad = Math.PI / 180;
-            double dLat = (lat2 - lat1) * rad;
-            double dLon = (lon2 - lon1) * rad;
-            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
-                Math.Cos(lat1 * rad) * Math.Cos(lat2 * rad) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-            return 6371 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
-        }
-
         #endregion
 
         #region ski reports
@@ -368,14 +357,7 @@ namespace ContentServer
                 return new Payload(string.Empty).Text("No radar image is available for this location.");
 
             int size = request["p2"].Length > 0 ? int.Parse(request["p2"]) : 300;
-            using (Bitmap image = new Bitmap(size, size))
-            using (MemoryStream png = new MemoryStream())
-            {
-                using (Graphics g = Graphics.FromImage(image))
-                    g.Clear(Color.White);
-                image.Save(png, ImageFormat.Png);
-                return new Payload(string.Empty).Bytes(png.ToArray());
-            }
+            return new Payload(string.Empty).Bytes(BlankImage(new Size(size, size), ImageFormat.Png));
         }
     }
 }

@@ -48,6 +48,8 @@
 //   in their own file (e.g. Server.Billing.cs) and are unknown commands until then.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -118,6 +120,41 @@ namespace ContentServer
             }
             // the longest prefix is tried first
             commandPrefixes.Sort((a, b) => b.Key.Length.CompareTo(a.Key.Length));
+        }
+
+        /// <summary>The image size "WxH" asks for (each side 1 to 2000), else the default.</summary>
+        static Size ImageSize(string ims, Size otherwise)
+        {
+            string[] parts = ims.Split('x');
+            int w, h;
+            if (parts.Length == 2 && int.TryParse(parts[0], out w) && int.TryParse(parts[1], out h) && w > 0 && h > 0
+                && w <= 2000 && h <= 2000)
+                return new Size(w, h);
+            return otherwise;
+        }
+
+        /// <summary>A white image of that size: the art the vendor's server sends can't be had.</summary>
+        static byte[] BlankImage(Size size, ImageFormat format)
+        {
+            using (Bitmap bitmap = new Bitmap(size.Width, size.Height))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (MemoryStream ms = new MemoryStream())
+            {
+                g.Clear(Color.White);
+                bitmap.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>Great-circle distance in km.</summary>
+        static double Distance(double lat1, double lon1, double lat2, double lon2)
+        {
+            double rad = Math.PI / 180;
+            double dLat = (lat2 - lat1) * rad;
+            double dLon = (lon2 - lon1) * rad;
+            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
+                Math.Cos(lat1 * rad) * Math.Cos(lat2 * rad) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            return 6371 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
         }
 
         static string DefaultDataDir()
