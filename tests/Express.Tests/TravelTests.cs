@@ -47,6 +47,8 @@ namespace Express.Tests
             travel.Stories.Clear();
             travel.RecentHotels.Clear();
             outboxBefore = File.Exists(outbox) ? File.ReadAllText(outbox).Length : 0;
+            // the search fields start empty, not with what an earlier run left in them
+            File.Delete(CacheFileTool.CalcCacheFileName("controlscache"));
 
             // message boxes are read and closed
             dialogWatch.Otherwise = open =>
