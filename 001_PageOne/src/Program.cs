@@ -8,7 +8,6 @@ namespace PageOne
         [STAThread]
         static void Main()
         {
-            Application.AddMessageFilter(new PageOne.Forms.UpgradeFilter());
             Application.Run(new PageOne.Forms.MainForm());
         }
     }

@@ -287,7 +287,7 @@ namespace Express.Tests
         {
             DefaultPreferences();
             ChannelManagement.UpdateChannelPreferences("WEATHER", new List<string> {
-                "loc:=1", "type:=wea", "city:=New York", "state:=NY", "country:=US", "zip:=10001" });
+                "loc:=1", "type:=wea", "city:=Anchorage", "state:=AK", "country:=US", "zip:=99501" });
             string message = null;
             dialogWatch.Answers["MessageBoxForm"] = box =>
             {
@@ -298,8 +298,8 @@ namespace Express.Tests
             Command(SharedStrings.Update);
             WaitForServer();
 
-            Assert.Equal("No weather is available for 10001,US.", message);
-            Assert.False(Place("New York, NY").CacheAvailable);
+            Assert.Equal("No weather is available for 99501,US.", message);
+            Assert.False(Place("Anchorage, AK").CacheAvailable);
             Assert.True(Place("Boston, MA").CacheAvailable);
         }
 

@@ -1,4 +1,5 @@
-using System.Windows.Forms;
+using Microsoft.WindowsCE.Forms;
+using OpenNETCF.Windows.Forms;
 
 namespace PageOne.Forms
 {

@@ -752,8 +752,8 @@ namespace RalleNix.Forms
 
         /// <summary>
         /// This needs three fields separated by ':' and ' '. The third field must be "AM" or "PM",
-        /// and any other text is treated as AM. For example, "07:30 PM" becomes 19:30:00, and
-        /// "12:45 PM" stays at 12:45:00.
+        /// and any other text is treated as AM. For example, "07:30 PM" becomes 19:30:00,
+        /// "12:45 PM" stays at 12:45:00 and "12:15 AM" becomes 00:15:00.
         /// </summary>
         private TimeSpan ParseTimeToTimeSpan(string value)
         {
@@ -766,6 +766,8 @@ namespace RalleNix.Forms
 
             if (s.Equals("PM") && iHours != 12)
                 iHours += 12;
+            else if (!s.Equals("PM") && iHours == 12)
+                iHours = 0;
 
             return TimeSpan.Parse(string.Format("{0}:{1}:0", iHours, iMins));
         }
