@@ -169,6 +169,24 @@ namespace Express.Tests
             form.Dispose();
         }
 
+        [Fact]
+        public void AutoUpdateTimesOfTwelveKeepTheirHalfOfTheDay()
+        {
+            ExpressSettingsForm form = new ExpressSettingsForm();
+            form.Show();
+            Tab(form, 4);
+            Field<RenderedField>(form, "rfBeginTime").StrFieldValue = "12:00 AM";
+            Field<RenderedField>(form, "rfDaysTime").StrFieldValue = "12:30 PM";
+
+            Ui.Call(form, "menuSave_Click");
+            form.Close();
+            Ui.Pump();
+
+            Assert.Equal(TimeSpan.Zero, ExpressSettings.BeginTime);
+            Assert.Equal(new TimeSpan(12, 30, 0), ExpressSettings.CustomAutoUpdates[0].StartTime);
+            form.Dispose();
+        }
+
         void Tab(ExpressSettingsForm form, int index)
         {
             typeof(ExpressSettingsForm).GetMethod("settingsTab_SettingsTabChanged", Any)
