@@ -209,6 +209,17 @@ namespace Express.Tests
                              Proxy(f).RouteResult.Legs.ConvertAll(l => l.Text).ToArray());
                 Assert.Contains("Turn right onto Newbury St going west\r\n1.0 mi, 2.0 min\r\n", view.DirectionsText);
                 Assert.EndsWith("Total: 1.6 mi, 3 min", view.DirectionsText);
+
+                // the view paints its buffer on the screen: cleared to white, the legs drawn on it
+                Ui.Pump();
+                DBGraphics buffer = (DBGraphics)typeof(MapsRouteViewControl).GetField("memGraphics", Any).GetValue(view);
+                Bitmap drawn = (Bitmap)typeof(DBGraphics).GetField("memoryBitmap", Any).GetValue(buffer);
+                Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(1, 1).ToArgb());
+                // the map below the legs runs past the view: Down scrolls it, Up comes back
+                Ui.Key(f, Keys.Down);
+                Assert.True(view.AutoScrollPosition.Y < 0);
+                Ui.Key(f, Keys.Up);
+                Assert.Equal(0, view.AutoScrollPosition.Y);
                 Leave(f);
             });
         }

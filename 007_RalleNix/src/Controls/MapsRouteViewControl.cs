@@ -248,7 +248,7 @@ namespace RalleNix.Controls {
 
             // Create a rectangle for the text
             Rectangle rect = new Rectangle(this.ClientRectangle.Left + leftAlign, this.AutoScrollPosition.Y,
-                this.ClientRectangle.Width - leftAlign - 2, 0);
+                this.DisplayRectangle.Width - leftAlign - 2, 0);
 
             // Create a string format for the text
             strFormat = new StringFormat();
@@ -353,10 +353,8 @@ namespace RalleNix.Controls {
             // heights and the scroll extent are not recomputed here.
             if (!this.ClientRectangle.IsEmpty) {
                 if (!thisSize.Equals(this.ClientRectangle.Size)) {
-                    Graphics g = this.CreateGraphics();
-                    memGraphics.CreateDoubleBuffer(g, this.ClientRectangle.Width, this.ClientRectangle.Height);
+                    memGraphics.CreateDoubleBuffer(null, this.ClientRectangle.Width, this.ClientRectangle.Height);
                     thisSize = this.ClientRectangle.Size;
-                    g.Dispose();
                 }
             }
         }
