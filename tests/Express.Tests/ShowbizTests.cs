@@ -197,6 +197,34 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void EachMovieOfATheatersDetailsShowsItsTimesThereAndBuysItsTickets()
+        {
+            // all movies near 98101, Clockwork Harbor's theater, then its second movie
+            SearchMovie(null, "98101");
+            Key(Keys.Return);
+            Key(Keys.Return);
+            Assert.Equal("Pike Street Cinemas", View<TheaterDetailsControl>("ctlTheaterDetails").Theater.Name);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal("Static Season", View<MovieLocationDetailControl>("ctlMovieShowtimes").Movie.Name);
+
+            // its times there tomorrow: the date tab's second date, then Buy tickets below the theater
+            Key(Keys.Up);
+            Key(Keys.Up);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.BuyTickets, form.ViewType);
+            BuyTicketsControl tickets = View<BuyTicketsControl>("ctlBuyTickets");
+            Assert.Equal("Static Season", tickets.Movie.Name);
+            Assert.Equal("Pike Street Cinemas", tickets.Theater.Name);
+            // its three times there (Clockwork Harbor has four)
+            Assert.Equal(3, tickets.rlTimes.SupportRenderedListHandler.GetNumItems());
+        }
+
+        [Fact]
         public void SettingsLeaveAstrologyOutOfTheEntryList()
         {
             dialogWatch.Answers["ShowbizSettingsForm"] = settings =>
@@ -373,8 +401,8 @@ namespace Express.Tests
         }
 
         /// <summary>
-        /// From the entry list into the movies, Search movies, by name near the postal code, and the
-        /// results.
+        /// From the entry list into the movies, Search movies, by name (all movies for null) near the
+        /// postal code, and the results.
         /// </summary>
         void SearchMovie(string name, string zip)
         {
@@ -382,7 +410,10 @@ namespace Express.Tests
             Key(Keys.Down);
             Key(Keys.Return);
             SearchMoviesControl search = View<SearchMoviesControl>("ctlSearchMovies");
-            Field(search, "rfMovieName").StrFieldValue = name;
+            if (name == null)
+                Field(search, "rfMovieType").IntFieldValue = 0;
+            else
+                Field(search, "rfMovieName").StrFieldValue = name;
             Field(search, "rfZIP").StrFieldValue = zip;
             Menu("menuSearch_Click");
             WaitForServer();

@@ -52,14 +52,16 @@ namespace Showbiz.Controls {
 				// Items are written with ToShortDateString in the current culture, so
 				// DateTime.Parse here reads them back in that same culture.
 				string sItem = menuHandler.GetSelectedItem() as string;
+				// With no show date no theater is listed, and Enter on the list finds none.
+				rlList.SupportRenderedListHandler = null;
+				theaterHandler = new LocationDetailControlHandler(new List<ShowbizTheater>());
 				if (sItem != null) {
 					DateTime dt = DateTime.MinValue;
 					try {
 						dt = DateTime.Parse(sItem);
 					} catch { }
 
-					// MinValue marks a failed parse or no date; the theater list then keeps its
-					// previous handler.
+					// MinValue marks a failed parse; the theater list then stays empty.
 					if (dt != DateTime.MinValue) {
 						UpdateTheaterList(dt);
 					}

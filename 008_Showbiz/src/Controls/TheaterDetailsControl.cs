@@ -109,7 +109,7 @@ namespace Showbiz.Controls {
 			// details are opened then.
 			ShowbizMovie	m = handler.GetSelectedItem() as ShowbizMovie;
 			if (m != null) {
-				MainForm.Instance.ShowMovieDetails(m, null);
+				MainForm.Instance.ShowMovieDetails(m, new System.Collections.Generic.List<ShowbizTheater>(new ShowbizTheater[] { _Theater }));
 			}
 		}
 	}
