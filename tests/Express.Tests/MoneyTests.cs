@@ -253,6 +253,32 @@ namespace Express.Tests
             Assert.Equal(Money.Forms.MainForm.ViewTypes.BUSINESS_NEWS, form.ViewType);
         }
 
+        [Fact]
+        public void AfterARestartTheEntryRowsFollowTheSavedSettings()
+        {
+            dialogWatch.Answers["MoneySettingsForm"] = settings =>
+            {
+                // the second row, Business news, off; then Save
+                settings.GetType().GetMethod("MoneySettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Down) });
+                settings.GetType().GetMethod("MoneySettingsForm_KeyDown", Any).Invoke(settings, new object[] { settings, new KeyEventArgs(Keys.Return) });
+                settings.GetType().GetMethod("menuItemSave_Click", Any).Invoke(settings, new object[] { settings, EventArgs.Empty });
+            };
+            Open(null);
+            Menu("menuSettings_Click");
+            Menu("menuPageOne_Click");
+            form.Dispose();
+
+            // a new process: the settings' defaults until the cache is read
+            MoneySettings.Unload();
+            MoneySettings.BusinessNews = true;
+            Open(null);
+            Assert.Equal(new[] { "STOCKS", "MARKET", "BURNS" }, EntryRows());
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.SCOTT_BURNS, form.ViewType);
+        }
+
         /// <summary>Quotes and news through the program's own update (MoneySettings.UpdateAll), without the form.</summary>
         static void UpdateMoney()
         {

@@ -139,6 +139,8 @@ namespace Money.Forms
             HelpURL = Constants.MoneyHelp;
 
             MoneySettings.Instance.LoadFromCache();
+            // The entry rows were built at field initialisation, before the settings were read.
+            this.Entry.UpdateAvailableItems();
 
             this.Entry.Dock = DockStyle.Fill;
             this.Controls.Add(this.Entry);
