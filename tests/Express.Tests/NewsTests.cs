@@ -129,6 +129,32 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void FullStoryShowsItsOwnCommandBarAndATapDoesWhatItShows()
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            // a summary without image (Back Full Mail PageOne), then its full story: Back Mail PageOne
+            Menu("menuFullStory_Click");
+            WaitForServer();
+
+            // a tap in the middle of the bar: Mail
+            bool mailed = false;
+            dialogWatch.Answers["OutlookEMailForm"] = mail =>
+            {
+                mailed = true;
+                mail.Close();
+            };
+            Control bar = (Control)form.GetType().GetField("CommandBar", Any).GetValue(form);
+            MouseEventArgs middle = new MouseEventArgs(MouseButtons.Left, 1, bar.Width / 2, bar.Height / 2, 0);
+            bar.GetType().GetMethod("OnMouseDown", Any).Invoke(bar, new object[] { middle });
+            bar.GetType().GetMethod("OnMouseUp", Any).Invoke(bar, new object[] { middle });
+            Assert.True(mailed);
+        }
+
+        [Fact]
         public void StoryIsMailedThroughTheDeviceAccount()
         {
             Menu("menuUpdate_Click");
