@@ -339,6 +339,31 @@ namespace Express.Tests
             Assert.Equal(new[] { "beach", "able" }, new[] { History.GetItemAt(0).NOADWord.Word, History.GetItemAt(1).NOADWord.Word });
         }
 
+        /// <summary>Dictionary: a word tapped in the history, then Search, is shown from the history.</summary>
+        [Fact]
+        public void WordTappedInTheHistoryIsShownWithoutRequest()
+        {
+            OpenDictionary();
+            TypeWord("able");
+            Search();
+            TypeWordAfterBack("abz");
+            Search();
+            form.Close();
+            Ui.Pump();
+
+            // a tap on "able", the history's first row (the word's edit box is open)
+            object frontPage = form.GetType().GetField("dictionaryFrontPage", Any).GetValue(form);
+            Control history = (Control)frontPage.GetType().GetField("rlHistory", Any).GetValue(frontPage);
+            MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 20, 5, 0);
+            history.GetType().GetMethod("OnMouseDown", Any).Invoke(history, new object[] { tap });
+            history.GetType().GetMethod("OnMouseUp", Any).Invoke(history, new object[] { tap });
+            Search();
+
+            Assert.Equal(2, Count(requests.ToString(), "express30_oxford.php"));
+            Assert.Equal(Answers.Forms.MainForm.ViewTypes.DictionaryDetail, form.ViewType);
+            Assert.Equal("able", DictionarySettings.NOADWord.Word);
+        }
+
         /// <summary>Dictionary: the pronunciation guide from the entry, turned a page on, and Back.</summary>
         [Fact]
         public void PronunciationGuideTurnsItsPages()

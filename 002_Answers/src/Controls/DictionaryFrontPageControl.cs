@@ -121,6 +121,9 @@ namespace Answers.Controls
 			HistoryItem item = History.GetItemAt(e.SelectedIndex);
 			if (item != null)
 			{
+				// A tap leaves the word's edit box open: it is closed first, or closing it later
+				// would write its old text over the word.
+				rcWord.EndEditMode();
 				rfWord.StrFieldValue = item.NOADWord.Word;
 				rcWord.Invalidate();
 				SetActive(rcWord);
