@@ -724,6 +724,7 @@ namespace News.Forms
             }
 
             CommandBar.Visible = ExpressSettings.ShowToolbar;
+            CommandBar.Invalidate();
         }
 
         /// <summary>

@@ -1831,6 +1831,7 @@ namespace PageOne.Forms
                     cmdBarItem.UseTextColor = false;
                     menuItemBlog.Text = PageOne.Data.Strings.Inbox;
                 }
+                CommandBar.Invalidate();
                 break;
             }
         }

@@ -24,12 +24,7 @@ namespace RalleNix.Controls
             }
         }
 
-        /// <summary>
-        /// Callers change the buttons, and their text and colours, in place, so handing them out
-        /// asks for a repaint; the painting reads the field itself.
-        /// </summary>
-        public List<TuxedoCommandBarItem> CmdBarItems { get { Invalidate(); return cmdBarItems; } }
-        private List<TuxedoCommandBarItem> cmdBarItems = new List<TuxedoCommandBarItem>();
+        public List<TuxedoCommandBarItem> CmdBarItems = new List<TuxedoCommandBarItem>();
 
         protected DBGraphics memGraphics = new DBGraphics();
         protected Size thisSize = new Size(0, 0);
@@ -180,7 +175,6 @@ namespace RalleNix.Controls
 
         protected void DrawButtonBar(Graphics g)
         {
-            List<TuxedoCommandBarItem> CmdBarItems = cmdBarItems;
             if (CmdBarItems.Count == 0) return;
 
             Rectangle rcTile = new Rectangle();
