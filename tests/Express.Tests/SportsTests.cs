@@ -232,6 +232,28 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void LongStoryOfAGameShowsWholeAndScrolls()
+        {
+            ExpressSettings.DailyLastUpdated = ExpressSettings.MonthlyLastUpdated = DateTime.MinValue;
+            Key(Keys.Return);
+            WaitForServer();
+            // baseball, the first league; two up from today's game under way is yesterday's Boston at New York
+            Key(Keys.Return);
+            Key(Keys.Up);
+            Key(Keys.Up);
+            Key(Keys.Return);
+            WaitForServer();
+            Command("CMDBAR_STORY");
+
+            Sports.UserControls.GameView gameView = (Sports.UserControls.GameView)form.GetType().GetField("GameView", Any).GetValue(form);
+            Assert.Equal(new[] { "BOS", "NYY" }, new[] { gameView.AwayTeam.TeamID, gameView.HomeTeam.TeamID });
+            Panel content = (Panel)gameView.GetType().GetField("hiddenPanel", Any).GetValue(gameView);
+            gameView.DrawToBitmap(new Bitmap(gameView.Width, gameView.Height), gameView.ClientRectangle);
+            Assert.True(content.Height > gameView.ClientSize.Height, "story height " + content.Height);
+            Assert.True(gameView.VerticalScroll.Visible);
+        }
+
+        [Fact]
         public void RacingStandingsRankTheDriversByTheirPoints()
         {
             SportsSettings.Racing = true;
@@ -286,6 +308,31 @@ namespace Express.Tests
             Assert.Equal(new[] { "1510000", "41", "1" }, new[] { result.Results[0].MoneyWon, result.Results[0].CupPoints, result.Results[0].Bonus });
             Control details = (Control)form.GetType().GetField("RaceDetailsView", Any).GetValue(form);
             details.DrawToBitmap(new Bitmap(details.Width, details.Height), details.ClientRectangle);
+        }
+
+        [Fact]
+        public void RacingScheduleFillsTheViewAfterTheOtherSeries()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Entry("RACING");
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            // NASCAR's standings, then Formula One's schedule
+            Command("CMDBAR_BACK");
+            Key(Keys.Down);
+            Key(Keys.Return);
+            ExpressComboBox category = new ExpressComboBox();
+            category.Items.AddRange(new object[] { "Standings", "Schedule" });
+            category.SelectedIndex = 1;
+            RacingCup("Category_SelectedIndexChanged", category, EventArgs.Empty);
+
+            Control cup = (Control)form.GetType().GetField("RacingCupView", Any).GetValue(form);
+            Control schedule = RacingCupList("ScheduleList");
+            Assert.Equal(cup.ClientSize.Width, schedule.Width);
+            Assert.Equal(cup.ClientSize.Height, schedule.Bottom);
         }
 
         [Fact]
@@ -385,6 +432,31 @@ namespace Express.Tests
             Menu("menuUpdate_Click");
             WaitForServer();
             Assert.NotNull(SportsCache.NFLTeamSchedules_.GetTeamSchedule("BUF"));
+        }
+
+        [Fact]
+        public void UntickedStandingsStayOffAfterSaveAndRestart()
+        {
+            OpenEntry("NHL");
+            Menu("menuSportsSettings_Click");
+            object settings = form.GetType().GetField("SettingsView", Any).GetValue(form);
+            settings.GetType().GetMethod("cb_ConfAllTeams_MouseDown", Any).Invoke(settings, new object[] { null, null });
+            Command("CMDBAR_SAVE");
+            Assert.False(SportsSettings.ConfAllTeams[(int)SportsConstants.Sport.NHL]);
+
+            Menu("menuPageOne_Click");
+            form.Dispose();
+            SportsSettings.Unload();
+            SportsSettings.ConfAllTeams[(int)SportsConstants.Sport.NHL] = true;
+            form = new MainForm();
+            form.Show();
+            Ui.Pump();
+
+            NHLConferenceStandings.ConferenceStandings_.Clear();
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Assert.Empty(NHLConferenceStandings.ConferenceStandings_);
+            Assert.False(SportsSettings.ConfAllTeams[(int)SportsConstants.Sport.NHL]);
         }
 
         /// <summary>An exception in an event of the form (a paint, a reply): noted like a dialog.</summary>

@@ -281,9 +281,9 @@ namespace RalleNix.Data
             if (LoadedFromCache)
             {
                 CacheFileTool cft = new CacheFileTool(CacheFileTool.CalcPreferencesFileName("sports"));
-                // A fresh instance works here because all serialized values are static. Its
-                // constructor, though, sets every weekly and standings flag back to true.
-                ret = cft.Save(new SportsSettings());
+                // This instance, not a new one: a new instance's constructor sets every weekly and
+                // standings flag back to true.
+                ret = cft.Save(this);
             }
             return ret;
         }

@@ -385,15 +385,17 @@ namespace Sports.UserControls
         void Paint_FullStoryCommon(Graphics g, Game game, ref Rectangle rcItem)
         {
             // The story is inset 5 pixels from the left and drawn 10 pixels narrower than the
-            // client width.
+            // client width (Mono's ClientRectangle takes in the scroll bar; DisplayRectangle does not).
             rcItem.X = 5;
+            rcItem.Width = DisplayRectangle.Width;
             string strStory = game.GameText;
             // The literal "no-text" marks a game without a story and is shown as the localized
             // no-story message. A null GameText is not handled here.
             if (strStory.Equals("no-text"))
                 strStory = Sports.Data.Strings.NoStoryAvailable;
-            // The measured height sets the drawing rectangle and how far rcItem advances.
-            SizeF sz = g.MeasureString(strStory, Constants.FontNormal);
+            // Measured at the width it is drawn; the height sets the drawing rectangle and how far
+            // rcItem advances.
+            SizeF sz = g.MeasureString(strStory, Constants.FontNormal, rcItem.Width - 10);
             // The story is drawn 10 pixels below rcItem.Y.
             g.DrawString(strStory, Constants.FontNormal, Constants.BlackBrush, new Rectangle(rcItem.X, rcItem.Y + 10, rcItem.Width - 10, (int)sz.Height));
             // Advances past the story plus 70 pixels of slack, so the scroll range reaches a

@@ -323,6 +323,8 @@ namespace Sports.UserControls
 					this.ScheduleList.Visible = false;
 					this.DriverList.Visible = false;
 
+					// A list hidden while the view was sized can keep its constructor size.
+					vw.SetBounds(1, 45, this.ClientRectangle.Width, this.ClientRectangle.Height-45);
 					vw.Visible = true;
 
 					vw.Invalidate();
