@@ -149,7 +149,7 @@ namespace Sports.Handler_Support
 
 				foreach(string s in split)
 				{
-					SizeF size = g.MeasureString(s + " ", Constants.FontNormal);
+					SizeF size = g.MeasureString(s + " ", Constants.FontNormal, PointF.Empty, new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
 
 					// Greedy word wrap into at most two lines: a word that would pass the width
 					// starts the second line, and the loop stops once a word overflows the second
@@ -221,7 +221,7 @@ namespace Sports.Handler_Support
 
 				foreach(string s in split)
 				{
-					SizeF size = g.MeasureString(s + " ", Constants.FontNormal);
+					SizeF size = g.MeasureString(s + " ", Constants.FontNormal, PointF.Empty, new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
 
 					if(size.Width + X > 100)
 					{
