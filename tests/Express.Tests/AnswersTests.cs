@@ -354,9 +354,7 @@ namespace Express.Tests
             // a tap on "able", the history's first row (the word's edit box is open)
             object frontPage = form.GetType().GetField("dictionaryFrontPage", Any).GetValue(form);
             Control history = (Control)frontPage.GetType().GetField("rlHistory", Any).GetValue(frontPage);
-            MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 20, 5, 0);
-            history.GetType().GetMethod("OnMouseDown", Any).Invoke(history, new object[] { tap });
-            history.GetType().GetMethod("OnMouseUp", Any).Invoke(history, new object[] { tap });
+            Ui.Tap(history, 20, 5);
             Search();
 
             Assert.Equal(2, Count(requests.ToString(), "express30_oxford.php"));

@@ -254,6 +254,23 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void ATapSelectsACheckRowAndATapOnTheSelectedRowTogglesIt()
+        {
+            dialogWatch.Answers["MoneySettingsForm"] = settings =>
+            {
+                // two taps on the second row, Business news: the first selects it, the second unticks it; then Save
+                Control list = (Control)settings.GetType().GetField("renderedListControl1", Any).GetValue(settings);
+                Ui.Tap(list, 20, 36);
+                Ui.Tap(list, 20, 36);
+                settings.GetType().GetMethod("menuItemSave_Click", Any).Invoke(settings, new object[] { settings, EventArgs.Empty });
+            };
+            Open(null);
+            Menu("menuSettings_Click");
+            Assert.True(MoneySettings.MarketNews);
+            Assert.Equal(new[] { "STOCKS", "MARKET", "BURNS" }, EntryRows());
+        }
+
+        [Fact]
         public void AfterARestartTheEntryRowsFollowTheSavedSettings()
         {
             dialogWatch.Answers["MoneySettingsForm"] = settings =>

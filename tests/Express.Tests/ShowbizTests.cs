@@ -225,6 +225,34 @@ namespace Express.Tests
         }
 
         [Fact]
+        public void BackFromAMovieOfATheaterShowsTheMovieTheUserCameFrom()
+        {
+            // all movies near 98101, The Long Way North at its two theaters
+            SearchMovie(null, "98101");
+            int row = Rows(View<MovieListControl>("ctlMovieResults").rlMoviesEntry.SupportRenderedListHandler).IndexOf("The Long Way North");
+            for (int i = 0; i < row; i++)
+                Key(Keys.Down);
+            Key(Keys.Return);
+            MovieLocationDetailControl showtimes = View<MovieLocationDetailControl>("ctlMovieShowtimes");
+            List<ShowbizTheater> theaters = showtimes.Theaters;
+            Assert.Equal(2, TheaterList(showtimes).GetNumItems());
+
+            // a tap on the first theater's name opens its details (once: its press opens them), then its first
+            // movie, then Back twice
+            Ui.Tap((Control)showtimes.GetType().GetField("rlList", Any).GetValue(showtimes), 20, 5);
+            Assert.Equal("Pike Street Cinemas", View<TheaterDetailsControl>("ctlTheaterDetails").Theater.Name);
+            Key(Keys.Return);
+            Assert.NotEqual("The Long Way North", showtimes.Movie.Name);
+            Menu("menuBack_Click");
+            Menu("menuBack_Click");
+
+            Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
+            Assert.Equal("The Long Way North", showtimes.Movie.Name);
+            Assert.Same(theaters, showtimes.Theaters);
+            Assert.Equal(2, TheaterList(showtimes).GetNumItems());
+        }
+
+        [Fact]
         public void SettingsLeaveAstrologyOutOfTheEntryList()
         {
             dialogWatch.Answers["ShowbizSettingsForm"] = settings =>

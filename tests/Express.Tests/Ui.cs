@@ -28,6 +28,15 @@ namespace Express.Tests
             Call(form, form.GetType().Name + "_KeyDown", new KeyEventArgs(key));
         }
 
+        /// <summary>A tap on a control at (x, y): a press and a release there, through its own mouse handlers.</summary>
+        public static void Tap(Control control, int x, int y)
+        {
+            MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            control.GetType().GetMethod("OnMouseDown", Any).Invoke(control, new object[] { tap });
+            control.GetType().GetMethod("OnMouseUp", Any).Invoke(control, new object[] { tap });
+            Pump();
+        }
+
         /// <summary>A menu or button click: the form's handler of that name.</summary>
         public static void Call(Form form, string handler, EventArgs e = null)
         {

@@ -266,7 +266,10 @@ namespace RalleNix.Controls
 
         /// <summary>
         /// The row is chosen only when the press and the release fall on the same row, so sliding
-        /// off a row cancels the tap.
+        /// off a row cancels the tap. Choosing it does what Return does: the handler acts first (a
+        /// check box toggles, an ad opens), and only when it does not is ListItemSelected raised.
+        /// A list that the press itself hid (a showtimes row's theater name opens its details on
+        /// the press) chooses nothing.
         /// </summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
@@ -274,7 +277,7 @@ namespace RalleNix.Controls
 
             int row = pressedRow;
             pressedRow = -1;
-            if (handler == null || row == -1)
+            if (handler == null || row == -1 || !Visible)
             {
                 return;
             }
@@ -282,7 +285,12 @@ namespace RalleNix.Controls
             if (RowFromPoint(e.Y) == row && handler.GetSelectedIndex() == row &&
                 (MenuControl || pressedSelectedRow))
             {
-                OnListItemSelected(new RenderedListEventArgs(handler.GetSelectedItem(), row, new Point(e.X, e.Y)));
+                bool acted = handler.Action();
+                Invalidate();
+                if (!acted)
+                {
+                    OnListItemSelected(new RenderedListEventArgs(handler.GetSelectedItem(), row, new Point(e.X, e.Y)));
+                }
             }
         }
         #endregion

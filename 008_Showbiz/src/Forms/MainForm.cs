@@ -69,6 +69,11 @@ namespace Showbiz.Forms
         private TuxedoTitleBar TitleBar = new TuxedoTitleBar();
 
         private Stack<ViewTypes> CallStack = new Stack<ViewTypes>();
+        /// <summary>
+        /// The movie and theaters of the showtimes view, kept at each move on from it, so that
+        /// Back to it shows them again.
+        /// </summary>
+        private Stack<KeyValuePair<ShowbizMovie, List<ShowbizTheater>>> ShowtimesStack = new Stack<KeyValuePair<ShowbizMovie, List<ShowbizTheater>>>();
 
         private RenderedListControl rlEntry = new RenderedListControl();
         private EntryListHandler EntryHandler;
@@ -838,6 +843,10 @@ namespace Showbiz.Forms
         {
             set
             {
+                if (this.ViewType == ViewTypes.MovieShowtimes)
+                {
+                    this.ShowtimesStack.Push(new KeyValuePair<ShowbizMovie, List<ShowbizTheater>>(this.ctlMovieShowtimes.Movie, this.ctlMovieShowtimes.Theaters));
+                }
                 this.CallStack.Push(this.ViewType);
                 this.SetViewType(value);
             }
@@ -1088,6 +1097,13 @@ namespace Showbiz.Forms
                     ViewTypes type = ViewTypes.PageOne;
 
                     if (this.CallStack.Count > 0) type = this.CallStack.Pop();
+
+                    if (type == ViewTypes.MovieShowtimes && this.ShowtimesStack.Count > 0)
+                    {
+                        KeyValuePair<ShowbizMovie, List<ShowbizTheater>> shown = this.ShowtimesStack.Pop();
+                        this.ctlMovieShowtimes.Theaters = shown.Value;
+                        this.ctlMovieShowtimes.Movie = shown.Key;
+                    }
 
                     if (type != ViewTypes.PageOne)
                     {

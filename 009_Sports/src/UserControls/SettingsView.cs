@@ -339,12 +339,12 @@ namespace Sports.UserControls
 				case SportsConstants.Sport.NHL:
 				case SportsConstants.Sport.NBA:
 				case SportsConstants.Sport.NFL:
-					cb_ConfAllTeams.Text = Strings.DivisionStandingsFor;
+					cb_ConfAllTeams.Message = Strings.DivisionStandingsFor;
 					break;
 				case SportsConstants.Sport.NCAAF:
 				case SportsConstants.Sport.NCAAB:
 				case SportsConstants.Sport.NCAAW:
-					cb_ConfAllTeams.Text = Strings.ConferenceStandingsFor;
+					cb_ConfAllTeams.Message = Strings.ConferenceStandingsFor;
 					break;
 			}
 		}
