@@ -92,12 +92,7 @@ namespace ContentServer
         /// <summary>Great-circle distance in statute miles.</summary>
         static double TravelMiles(double lat1, double lon1, double lat2, double lon2)
         {
-            double r = Math.PI / 180;
-            double dLat = (lat2 - lat1) * r;
-            double dLon = (lon2 - lon1) * r;
-            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
-                Math.Cos(lat1 * r) * Math.Cos(lat2 * r) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-            return 3958.8 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+            return Distance(lat1, lon1, lat2, lon2) * 3958.8 / 6371;
         }
 
         /// <summary>Block time of a leg: 30 minutes plus the distance at 500 mph, to the next 5 minutes.</summary>

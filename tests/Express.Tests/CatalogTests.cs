@@ -32,14 +32,7 @@ namespace Express.Tests
             ExpressSettings.DailyLastUpdated = DateTime.Now;
 
             // message boxes are read and answered OK
-            dialogWatch.Otherwise = open =>
-            {
-                if (open.GetType().Name != "MessageBoxForm")
-                    return false;
-                messages.Add(Ui.MessageText(open));
-                open.DialogResult = DialogResult.OK;
-                return true;
-            };
+            dialogWatch.AnswerMessagesOk(messages);
         }
 
         public void Dispose()

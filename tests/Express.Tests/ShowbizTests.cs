@@ -178,15 +178,7 @@ namespace Express.Tests
             Key(Keys.Return);
             Assert.Equal(MainForm.ViewTypes.MovieShowtimes, form.ViewType);
 
-            // up to the date tab, its list of dates, the second one (tomorrow), then Buy tickets
-            Key(Keys.Up);
-            Key(Keys.Up);
-            Key(Keys.Return);
-            Key(Keys.Down);
-            Key(Keys.Return);
-            Key(Keys.Down);
-            Key(Keys.Return);
-            Assert.Equal(MainForm.ViewTypes.BuyTickets, form.ViewType);
+            BuyTicketsTomorrow();
             BuyTicketsControl tickets = View<BuyTicketsControl>("ctlBuyTickets");
             Assert.Equal("Clockwork Harbor", tickets.Movie.Name);
             Assert.Equal(new[] { "12:40 PM", "3:20 PM", "6:50 PM", "9:30 PM" }, Rows(tickets.rlTimes.SupportRenderedListHandler));
@@ -208,15 +200,8 @@ namespace Express.Tests
             Key(Keys.Return);
             Assert.Equal("Static Season", View<MovieLocationDetailControl>("ctlMovieShowtimes").Movie.Name);
 
-            // its times there tomorrow: the date tab's second date, then Buy tickets below the theater
-            Key(Keys.Up);
-            Key(Keys.Up);
-            Key(Keys.Return);
-            Key(Keys.Down);
-            Key(Keys.Return);
-            Key(Keys.Down);
-            Key(Keys.Return);
-            Assert.Equal(MainForm.ViewTypes.BuyTickets, form.ViewType);
+            // its times there tomorrow
+            BuyTicketsTomorrow();
             BuyTicketsControl tickets = View<BuyTicketsControl>("ctlBuyTickets");
             Assert.Equal("Static Season", tickets.Movie.Name);
             Assert.Equal("Pike Street Cinemas", tickets.Theater.Name);
@@ -426,6 +411,22 @@ namespace Express.Tests
             Key(Keys.Return);
             dialogWatch.Answers.Remove("MessageBoxForm");
             Assert.Equal(MainForm.ViewTypes.Movies, form.ViewType);
+        }
+
+        /// <summary>
+        /// From a theater's row of the showtimes: up to the date tab, its second date (tomorrow), then Buy tickets
+        /// below the theater.
+        /// </summary>
+        void BuyTicketsTomorrow()
+        {
+            Key(Keys.Up);
+            Key(Keys.Up);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.BuyTickets, form.ViewType);
         }
 
         /// <summary>

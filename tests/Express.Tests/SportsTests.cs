@@ -256,10 +256,7 @@ namespace Express.Tests
         [Fact]
         public void RacingStandingsRankTheDriversByTheirPoints()
         {
-            SportsSettings.Racing = true;
-            Menu("menuUpdate_Click");
-            WaitForServer();
-            Entry("RACING");
+            OpenRacing();
             Assert.Equal(MainForm.ViewTypes.RACINGENTRY, form.ViewType);
 
             Key(Keys.Down);
@@ -282,10 +279,7 @@ namespace Express.Tests
         [Fact]
         public void RaceOfTheScheduleShowsItsResults()
         {
-            SportsSettings.Racing = true;
-            Menu("menuUpdate_Click");
-            WaitForServer();
-            Entry("RACING");
+            OpenRacing();
             Key(Keys.Down);
             Key(Keys.Down);
             Key(Keys.Return);
@@ -313,10 +307,7 @@ namespace Express.Tests
         [Fact]
         public void RacingScheduleFillsTheViewAfterTheOtherSeries()
         {
-            SportsSettings.Racing = true;
-            Menu("menuUpdate_Click");
-            WaitForServer();
-            Entry("RACING");
+            OpenRacing();
             Key(Keys.Down);
             Key(Keys.Down);
             Key(Keys.Return);
@@ -338,10 +329,7 @@ namespace Express.Tests
         [Fact]
         public void DriverOfTheStandingsShowsTheProfile()
         {
-            SportsSettings.Racing = true;
-            Menu("menuUpdate_Click");
-            WaitForServer();
-            Entry("RACING");
+            OpenRacing();
             for (int i = 0; i < 3; i++)
                 Key(Keys.Down);
             Key(Keys.Return);
@@ -506,6 +494,15 @@ namespace Express.Tests
             object entryView = form.GetType().GetField("EntryView", Any).GetValue(form);
             object handler = entryView.GetType().GetField("EntryListHandler", Any).GetValue(entryView);
             return new List<string>((List<string>)handler.GetType().GetField("Items", Any).GetValue(handler));
+        }
+
+        /// <summary>Racing on, an Update, then the racing row of the entry list.</summary>
+        void OpenRacing()
+        {
+            SportsSettings.Racing = true;
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Entry("RACING");
         }
 
         /// <summary>Moves down the entry list to the row and selects it.</summary>

@@ -51,14 +51,7 @@ namespace Express.Tests
             File.Delete(CacheFileTool.CalcCacheFileName("controlscache"));
 
             // message boxes are read and closed
-            dialogWatch.Otherwise = open =>
-            {
-                if (open.GetType().Name != "MessageBoxForm")
-                    return false;
-                messages.Add(Ui.MessageText(open));
-                open.DialogResult = DialogResult.OK;
-                return true;
-            };
+            dialogWatch.AnswerMessagesOk(messages);
 
             // the first opening fetches the airlines, countries, currencies and phone numbers
             form = new MainForm();

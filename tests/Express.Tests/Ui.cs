@@ -97,6 +97,19 @@ namespace Express.Tests
             timer.Start();
         }
 
+        /// <summary>Every other message box is read into messages and answered OK.</summary>
+        public void AnswerMessagesOk(List<string> messages)
+        {
+            Otherwise = open =>
+            {
+                if (open.GetType().Name != "MessageBoxForm")
+                    return false;
+                messages.Add(Ui.MessageText(open));
+                open.DialogResult = DialogResult.OK;
+                return true;
+            };
+        }
+
         public void Dispose()
         {
             timer.Stop();
