@@ -492,6 +492,11 @@ namespace PageOne.Forms
             Controls.Remove(ProxyControl);
             ((Component)(object)ProxyControl).Dispose();
             ProxyControl = null;
+            if (bShutDown)
+            {
+                Close();
+                return;
+            }
             supercallProxyServer.ProcessResponse();
             TabControl.Invalidate();
             ((Control)Grid).Invalidate();
@@ -1773,6 +1778,11 @@ namespace PageOne.Forms
             Controls.Remove(ProxyControl);
             ((Component)(object)ProxyControl).Dispose();
             ProxyControl = null;
+            if (bShutDown)
+            {
+                Close();
+                return;
+            }
             FileInfo fileInfo = new FileInfo(localFile);
             bool flag = false;
             if (proxyServer.Success && fileInfo.Exists && fileInfo.Length > 0)
