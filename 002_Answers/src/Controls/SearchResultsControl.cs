@@ -431,10 +431,8 @@ namespace Answers.Controls
             PopupItem item = e.Item as PopupItem;
             if( item != null )
             {
-                // The switch uses SelectedIndex, not the item's own id. The cases line up only
-                // while MenuItems follows the order items are added in ShowMenu and every item is
-                // present.
-                switch( e.SelectedIndex )
+                // The switch uses the item's own id, so it holds whichever items ShowMenu left out.
+                switch( item.ID )
                 {
                     case (int)MenuItems.Call:
                         this.Dial();
