@@ -44,12 +44,11 @@ namespace Money.Handler_Support
 			{
 				// "####0.00" always gives two decimals: 10234.5 becomes "10234.50". The
 				// two-section change format forces a sign: -12.3 becomes "-12.30", and zero uses
-				// the first section, "+0.00". The quoted delay text is literal inside the date
-				// format.
-				_TickerString="DJ: "+sdj.Trade.ToString("####0.00")+", "+sdj.Change.ToString("+###0.00;-###0.00")+
-					"  NASDAQ: "+snasdaq.Trade.ToString("####0.00")+", "+snasdaq.Change.ToString("+###0.00;-###0.00")+
-					"  S&P 500: "+ssp.Trade.ToString("####0.00")+", "+ssp.Change.ToString("+###0.00;-###0.00")+" "+
-					RalleNix.Data.MoneySettings.Instance.DateLastUpdated.ToString("MM/dd/yyyy, h:mmtt'  (20 min delay)   '");
+				// the first section, "+0.00". The delay text follows the date, as it is drawn.
+				_TickerString="DJ: "+sdj.Trade.ToString("####0.00")+",  "+sdj.Change.ToString("+###0.00;-###0.00")+"    "+
+					"NASDAQ: "+snasdaq.Trade.ToString("####0.00")+",  "+snasdaq.Change.ToString("+###0.00;-###0.00")+"    "+
+					"S&P 500: "+ssp.Trade.ToString("####0.00")+",  "+ssp.Change.ToString("+###0.00;-###0.00")+"    "+
+					RalleNix.Data.MoneySettings.Instance.DateLastUpdated.ToString("MM/dd/yyyy, h:mmtt")+"  "+Strings.TwentyMinDelay;
 			}
 			else
 			{
