@@ -40,6 +40,8 @@ namespace Money.UserControls
 
             rcEditStock.AddHalfLine();
             rcEditStock.AddField(rfSymbol);
+
+            EditItem = editItem;
 		}
 
 		#endregion Constructors 
