@@ -108,8 +108,8 @@ namespace RalleNix.Controls
 
             g.DrawImage(this.Image, x, imageStart);
 
-            // The scroll height stops at the title and does not include the image height.
-            hiddenPanel.Size = new System.Drawing.Size(1, r.Y + Math.Abs(this.AutoScrollPosition.Y));
+            // The scroll height covers the title and the image height.
+            hiddenPanel.Size = new System.Drawing.Size(1, imageStart + this.Image.Height + Math.Abs(this.AutoScrollPosition.Y));
             if (memGraphics.CanDoubleBuffer())
             {
                 memGraphics.Render(e.Graphics);
