@@ -128,8 +128,8 @@ namespace RalleNix.Controls.DataEntry
 				}
 				else
 				{
-					writer.Write(string.Empty);
-					writer.Write(-1);
+					writer.Write(item.StrValue);
+					writer.Write(item.IntValue);
 				}
 			}
 			return true;
