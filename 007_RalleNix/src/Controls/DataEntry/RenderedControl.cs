@@ -1409,6 +1409,7 @@ namespace RalleNix.Controls.DataEntry
                 if (control != null)
                 {
                     this.Controls.Remove(control);
+                    control.Dispose();
                     control = null;
                 }
 
