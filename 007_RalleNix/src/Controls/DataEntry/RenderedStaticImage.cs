@@ -77,13 +77,13 @@ namespace RalleNix.Controls.DataEntry
         protected void CalcHeight()
         {
             Height = -1;
-            if (textFont != null)
+            if (this.TextFont != null)
             {
                 using (Control ctl = new Control())
                 {
                     using (Graphics g = ctl.CreateGraphics())
                     {
-                        SizeF sizeF = g.MeasureString("Xy", textFont);
+                        SizeF sizeF = g.MeasureString("Xy", this.TextFont);
                         if (sizeF.Height > Height)
                         {
                             Height = (int)sizeF.Height;
@@ -121,10 +121,10 @@ namespace RalleNix.Controls.DataEntry
                     switch (FormatText.Alignment)
                     {
                         case StringAlignment.Center:
-                            Left = (rcBounds.Width / 2) - (int)((IconImage.Width + ImageBorder + sizeF.Width) / 2F);
+                            Left = rcBounds.X + (rcBounds.Width / 2) - (int)((IconImage.Width + ImageBorder + sizeF.Width) / 2F);
                             break;
                         case StringAlignment.Far:
-                            Left = rcBounds.Width - (int)(sizeF.Width + ImageBorder + IconImage.Width);
+                            Left = rcBounds.X + rcBounds.Width - (int)(sizeF.Width + ImageBorder + IconImage.Width);
                             break;
                     }
                     if (Left < (rcBounds.X + ImageBorder))
