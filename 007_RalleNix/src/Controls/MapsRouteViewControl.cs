@@ -188,14 +188,14 @@ namespace RalleNix.Controls {
 
                 // Will it take 2 lines?
                 if (lineTextWidth > remainingWidth) {
-                    // j is negative when the text that overflows the first line is shorter than
-                    // the bold text. For example, with a width of 200, text of 260 and bold text
-                    // of 80, j = 260 - 200 - 80 = -20, so one line is added. When j is 0 or more,
-                    // no line is added.
-                    int j = lineTextWidth - remainingWidth - directionTextWidth;
+                    // The text that overflows the first line shares the second line with the bold
+                    // text; j is how far the two together run past the width. For example, with a
+                    // width of 200, text of 260 and bold text of 80, j = 60 + 80 - 200 = -60, so
+                    // no line is added. When j is more than 0, one line is added.
+                    int j = (lineTextWidth - remainingWidth) + directionTextWidth - remainingWidth;
 
                     // Yes, add another line
-                    if (j < 0) {
+                    if (j > 0) {
                         leg.Height += Constants.FontNormalHeight;
                     }
                 }
