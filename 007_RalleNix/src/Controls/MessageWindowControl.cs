@@ -156,9 +156,10 @@ namespace RalleNix.Controls
                     // line break before measuring and drawing.
                     SomeString = SomeString.Replace(@"\n", "\n");
 
-                    // Case 5 resets the rectangle to the client area, dropping the scroll offset
-                    // and the 5 pixel margin used elsewhere, and insets by 4 on each side instead.
+                    // Case 5 resets the rectangle to the client area at the scroll offset, dropping
+                    // the 5 pixel margin used elsewhere, and insets by 4 on each side instead.
                     r = this.ClientRectangle;
+                    r.Y = AutoScrollPosition.Y;
                     r.Inflate(-4, 0);
                     g.DrawString(SomeString, Constants.FontBold, Constants.BlackBrush, r);
 
