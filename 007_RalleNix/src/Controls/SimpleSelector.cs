@@ -172,19 +172,22 @@ namespace RalleNix.Controls
 		}
 
 		/// <summary>
-		/// Uses the same integer width as painting, so a tap in the extra pixels of the last tab
-		/// can give Items.Count, one past the last index.
+		/// Uses the same integer width as painting; a tap in the extra pixels of the last tab
+		/// is counted as the last tab.
 		/// </summary>
 		private int HitTest(Point pt)
 		{
 			int width = this.ClientRectangle.Width/Items.Count;
 
-			return pt.X/width;
+			return Math.Min(pt.X/width, Items.Count - 1);
 		}
+
+		private int indexAtPress = 0;
 
 		#region event handlers
 		private void SimpleSelector_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			indexAtPress = Index;
 			Index = HitTest(new Point(e.X, e.Y));
 			this.Invalidate();
 		}
@@ -199,6 +202,11 @@ namespace RalleNix.Controls
 			if(idx == Index)
 			{
 				OnSelectorIndexChanged();
+			}
+			else
+			{
+				Index = indexAtPress;
+				this.Invalidate();
 			}
 		}
 		#endregion

@@ -29,8 +29,8 @@ namespace RalleNix.Controls
         /// </summary>
         public char GetSubIndex()
         {
-            // A tap in the few pixels right of the last tab gives Index == Items.Count (see
-            // SimpleSelector.HitTest); it counts as the last group.
+            // SimpleSelector.HitTest counts a tap in the few pixels right of the last tab as the
+            // last tab; an Index set from outside past the end counts as the last group too.
             int group = System.Math.Min(Index, Items.Count - 1);
             SubIndex = Characters.IndexOf(Items[group][0]);
             return Characters[SubIndex];
