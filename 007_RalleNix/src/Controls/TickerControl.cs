@@ -40,6 +40,11 @@ namespace RalleNix.Controls
 				{
 					components.Dispose();
 				}
+				if (timer != null)
+				{
+					timer.Dispose();
+					timer = null;
+				}
 
 			}
 			base.Dispose(disposing);
@@ -74,13 +79,16 @@ namespace RalleNix.Controls
         }
 
 		/// <summary>
-		/// Does nothing without a handler. Each call creates another timer, so calling it twice
-		/// makes the ticker move twice as fast.
+		/// Does nothing without a handler. Each call replaces the previous timer with a new one.
 		/// </summary>
 		public void StartTicker()
 		{
 			if(supportTickerHandler != null)
 			{
+				if(timer != null)
+				{
+					timer.Dispose();
+				}
 				timer = new Timer();
 				timer.Interval = 
 					supportTickerHandler.GetTimerInterval();
