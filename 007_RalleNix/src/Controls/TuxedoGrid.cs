@@ -57,6 +57,7 @@ namespace RalleNix.Controls
 			// items, SelectedNdx 0 is out of range for NotifySelected.
 			SetSeletedIndex(0);
 			GridItems.Clear();
+			rcSelectedTile = System.Drawing.Rectangle.Empty;
 		}
 		#endregion
 
