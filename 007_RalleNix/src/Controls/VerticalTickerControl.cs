@@ -181,6 +181,8 @@ namespace RalleNix.Controls
                 else
                 {
                     listMessages.Clear();
+                    this.nCurrentMessage = -1;
+                    this.nPreviousMessage = -1;
                     using (System.Windows.Forms.Control c = new System.Windows.Forms.Control())
                     {
                         Graphics g = c.CreateGraphics();
@@ -539,6 +541,8 @@ namespace RalleNix.Controls
                 // cleared afterwards so this runs once.
                 g.DrawString(this.Loading, font, Constants.BlackBrush, this.GetRectangleForDrawingText());
                 this.listMessages.Clear();
+                this.nCurrentMessage = -1;
+                this.nPreviousMessage = -1;
                 this.SplitMessages(this.SourceMessageList, g, font);
                 this.StartScrollTimer();
                 this.SourceMessageList = null;
