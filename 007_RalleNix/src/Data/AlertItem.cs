@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 using RalleNix.Interfaces;
 using RalleNix.Debug;
@@ -115,8 +116,8 @@ namespace RalleNix.Data
             Date = new DateTime(reader.ReadInt64());
 
             // Expiry and link fields exist only in format 3.2 and later; older files leave their
-            // defaults. The string is parsed with the current culture.
-            if (float.Parse(version) >= 3.2)
+            // defaults. The string is parsed with the invariant culture.
+            if (float.Parse(version, CultureInfo.InvariantCulture) >= 3.2)
             {
                 ExpDate = new DateTime(reader.ReadInt64());
                 UrlType = (AlertUrlType)reader.ReadInt32();
