@@ -292,7 +292,7 @@ namespace RalleNix.Data
         public bool Deserialize(System.IO.BinaryReader reader, string version) {
             // float.Parse throws on a version that is not a number. Below version 2 the cache
             // holds no Rank and Rank stays empty, e.g. "1.5" reads four strings, "2" reads five.
-            float itemVer = float.Parse(version);
+            float itemVer = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
             if (itemVer < 2) {
                 _Team = _iTeamLookup.GetTeam(reader.ReadString());
                 Record = reader.ReadString();
