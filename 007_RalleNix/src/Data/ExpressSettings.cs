@@ -272,11 +272,12 @@ namespace RalleNix.Data
         }
 
         /// <summary>
-        /// Only the instance and its custom slots are replaced. Other static settings keep their
-        /// current values.
+        /// Only the instance, its plugins and its custom slots are replaced. Other static settings
+        /// keep their current values.
         /// </summary>
         public static void ResetSettings()
         {
+            ExpressSettings.Plugins.Clear();
             _Instance = new ExpressSettings();
         }
 
