@@ -368,11 +368,13 @@ namespace RalleNix.Data
             // never written over the file the shell is currently using.
             if (currentfile.IndexOf("express.home.xml", StringComparison.OrdinalIgnoreCase) != -1)
             {
-                newfile = currentfile.Replace("express.home.xml", "express2.home.xml");
+                int pos = currentfile.IndexOf("express.home.xml", StringComparison.OrdinalIgnoreCase);
+                newfile = currentfile.Substring(0, pos) + "express2.home.xml" + currentfile.Substring(pos + "express.home.xml".Length);
             }
             else if (currentfile.IndexOf("express2.home.xml", StringComparison.OrdinalIgnoreCase) != -1)
             {
-                newfile = currentfile.Replace("express2.home.xml", "express.home.xml");
+                int pos = currentfile.IndexOf("express2.home.xml", StringComparison.OrdinalIgnoreCase);
+                newfile = currentfile.Substring(0, pos) + "express.home.xml" + currentfile.Substring(pos + "express2.home.xml".Length);
             }
             else
             {
