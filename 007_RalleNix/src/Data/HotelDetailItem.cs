@@ -126,12 +126,14 @@ namespace RalleNix.Data
                 writer.Write(HasFamilyRooms);
                 writer.Write(HasKitchen);
 
-                // The count written here includes every entry in Images, but only Bitmap entries
-                // are written below. If any image is not a Bitmap, the count will be larger than
-                // the number of images in the stream, and Deserialize will run past them.
-                int count = Images.Count;
+                // Only Bitmap entries are written below, so the count written here covers just
+                // those entries in Images.
+                int count = 0;
+                foreach (Image entry in Images)
+                    if (entry is Bitmap)
+                        ++count;
                 writer.Write(count);
-                for (int i = 0; i < count; ++i)
+                for (int i = 0; i < Images.Count; ++i)
                 {
                     Bitmap image = Images[i] as Bitmap;
                     if (image != null)
