@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
@@ -433,9 +434,9 @@ namespace RalleNix.Data {
         /// are read by Deserialize_320.
         /// </summary>
         bool ISerializable.Deserialize(BinaryReader reader, string version) {
-            // double.Parse uses the current culture, so the version string must parse with the
-            // device's decimal separator.
-            double fVersion =double.Parse(version);
+            // The version string is parsed with the invariant culture, so '.' is the decimal
+            // separator on every device.
+            double fVersion =double.Parse(version, CultureInfo.InvariantCulture);
             bool bReturn = true;
             if (fVersion <= 3.2)
                 return Deserialize_320(reader, version);
