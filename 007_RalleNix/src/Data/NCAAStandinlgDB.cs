@@ -263,10 +263,9 @@ namespace RalleNix.Data
 
         public bool Deserialize(BinaryReader reader, string version)
         {
-            // Caches below version 2.0 did not store Rank, so it stays empty for them; float.Parse
-            // follows the device culture, so a version like "2.0" may not parse where the decimal
-            // separator is a comma.
-            float vers = float.Parse(version);
+            // Caches below version 2.0 did not store Rank, so it stays empty for them; the version
+            // is parsed with the invariant culture, so its decimal separator is always a dot.
+            float vers = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
             if (vers < 2.0)
             {
                 this._Team = SportsCache.NCAAFTeamLookup_.GetTeam(reader.ReadString());
