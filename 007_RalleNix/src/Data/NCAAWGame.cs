@@ -177,7 +177,7 @@ namespace RalleNix.Data {
         public NCAAWGameTeamStats _AwayStats = new NCAAWGameTeamStats ();
         
         public NCAAWGame() : 
-                base(SportsCache.NCAABTeamLookup_) {
+                base(SportsCache.NCAAWTeamLookup_) {
             this.SportType = "NCAAW";
         }
 
