@@ -51,7 +51,7 @@ namespace RalleNix.Data
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Category.GetHashCode() * 31 + Title.GetHashCode();
 		}
 
 		/// <summary>
