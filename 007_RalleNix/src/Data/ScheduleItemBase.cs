@@ -42,13 +42,13 @@ namespace RalleNix.Data
 
 		#region Internal processing
 		/// <summary>
-		/// An opponent starting with "AT" is an away game, and the rest is trimmed, so "AT BOS"
+		/// An opponent starting with "AT " is an away game, and the rest is trimmed, so "AT BOS"
 		/// gives an away game against BOS. Anything else is taken as a home game against the whole
 		/// string.
 		/// </summary>
 		protected void ParseOpponent(string opponent)
 		{
-			if (opponent.StartsWith("AT"))
+			if (opponent.StartsWith("AT "))
 			{
 				_HomeGame = false;
 				opponent = opponent.Substring(opponent.IndexOf("AT")+2).Trim();
