@@ -43,12 +43,12 @@ namespace RalleNix.Data
 
 		#region overloaded framework functions
 		/// <summary>
-		/// Hashing stays by reference even though Equals compares by sport, so two equal instances
-		/// can hash differently in a dictionary or hash set.
+		/// Hashing follows the sport, as Equals does, so two equal instances
+		/// hash alike in a dictionary or hash set.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return _Category.GetHashCode();
 		}
 		public override bool Equals(object obj)
 		{
