@@ -87,6 +87,7 @@ namespace RalleNix.Data
 			PreviousClose = item.PreviousClose;
 			Volume = item.Volume;
 			Bid = item.Bid;
+			Ask = item.Ask;
 			YearRange = item.YearRange;
 			Open = item.Open;
 			Company = item.Company;
