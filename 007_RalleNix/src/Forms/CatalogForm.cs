@@ -236,7 +236,7 @@ namespace RalleNix.Forms {
 					// Catalog closes only when the form was opened straight on a category;
 					// otherwise it returns to the entry tile view it came from.
 					if(this.EntryType == ViewTypes.Catalog) {
-						e.Cancel = false;
+						e.Cancel = (this.ProxyControl != null);
 					} else {
 						SetViewType(EntryType);
 					}
@@ -245,7 +245,7 @@ namespace RalleNix.Forms {
 					// Detail closes only when the form was opened on a single item; otherwise Back
 					// returns to the item list.
 					if(this.EntryType == ViewTypes.Detail) {
-						e.Cancel = false;
+						e.Cancel = (this.ProxyControl != null);
 					} else {
 						SetViewType(CatalogForm.ViewTypes.Catalog);
 					}
