@@ -122,7 +122,11 @@ namespace RalleNix.Miscellaneous
 			dir = dir + channelName + ".data";
 			RegisteredPlugin plugin = ExpressSettings.Instance.GetPlugin(channelName);
 			if (plugin != null && plugin.CacheLoc == RegisteredPlugin.CacheLocationEnum.StorageCard)
+			{
 				dir = dir.Replace("Program Files","Storage Card");
+				if (!Directory.Exists(Path.GetDirectoryName(dir)))
+					Directory.CreateDirectory(Path.GetDirectoryName(dir));
+			}
 			return dir;
 		}
 
