@@ -43,9 +43,10 @@ namespace RalleNix.Miscellaneous
                 {
                 }
             }
-            // One-time tasks are removed from the scheduled list after they run. Others are
-            // rescheduled from the current time, so any drift accumulates.
-            if (bOnetime)
+            // One-time tasks and tasks with a negative interval are removed from the scheduled
+            // list after they run. Others are rescheduled from the current time, so any drift
+            // accumulates.
+            if (bOnetime || interval < 0)
                 TaskManager.RemoveTask(ID);
             else
                 ScheduleNext();
