@@ -53,6 +53,9 @@ namespace RalleNix.Miscellaneous
         [DllImport("coredll.dll")]
         private static extern void SystemIdleTimerReset();
 
+        [DllImport("coredll.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private enum PowerPolicy : int
         {
             PPN_REEVALUATESTATE = 1,
@@ -544,7 +547,8 @@ namespace RalleNix.Miscellaneous
                 foreach (string num in ipnums)
                 {
                     int n = Utility.ParseInteger(num);
-                    if ((n <= 0) || (n >= 256))
+                    if ((n < 0) || (n >= 256) ||
+                        ((n == 0) && ((num.Trim().Length == 0) || (num.Trim().TrimStart('0').Length > 0))))
                     {
                         validnums = false;
                         break;
@@ -2357,7 +2361,8 @@ namespace RalleNix.Miscellaneous
             // measures the text height with word-wrapping taken into account
             IntPtr pHDC = g.GetHdc();
             IntPtr pCompDC = GDIPlus.CreateCompatibleDC(pHDC);
-            IntPtr pHFont = GDIPlus.SelectObject(pCompDC, font.ToHfont());
+            IntPtr hFont = font.ToHfont();
+            IntPtr pHFont = GDIPlus.SelectObject(pCompDC, hFont);
             GDIPlus.RECT rc = new GDIPlus.RECT();
             rc.right = width;
             // DT_CALCRECT grows the rectangle as needed, so the 320 here is a starting bottom, not
@@ -2372,6 +2377,7 @@ namespace RalleNix.Miscellaneous
             // order.
             GDIPlus.SelectObject(pCompDC, pHFont);
             GDIPlus.DeleteDC(pCompDC);
+            DeleteObject(hFont);
             g.ReleaseHdc(pHDC);
 
             return new SizeF(width, h);
