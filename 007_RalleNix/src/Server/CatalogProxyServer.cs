@@ -194,14 +194,14 @@ namespace RalleNix.Server
 									Stream ms = new MemoryStream(bytes, 0, iSize);
 									product.Icon = new Bitmap(ms);
 									ms.Close();
-									// Skips the delimiter after the icon bytes so the next
-									// ParseToken starts at a token.
-									dataStream.Position += delimiter.Length;
 								}
 								catch
 								{
 									//Forget about the image
 								}
+								// Skips the delimiter after the icon bytes so the next
+								// ParseToken starts at a token.
+								dataStream.Position += delimiter.Length;
 
 							}
 							break;
