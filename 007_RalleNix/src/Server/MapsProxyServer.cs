@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Drawing;
+using System.Globalization;
 using RalleNix.Miscellaneous;
 using RalleNix.Interfaces;
 using System.Threading;
@@ -214,13 +215,13 @@ namespace RalleNix.Server
                     break;
                 case SearchTypes.LatLong:
                     sb.Append("X=");        // map X - where to center the map
-                    sb.Append(Latitude);
+                    sb.Append(Latitude.ToString(CultureInfo.InvariantCulture));
                     sb.Append(":Y=");
-                    sb.Append(Longitude);
+                    sb.Append(Longitude.ToString(CultureInfo.InvariantCulture));
                     sb.Append(":x1=");      // location of pinpoint on the map
-                    sb.Append(mapAddress.Latitude);
+                    sb.Append(mapAddress.Latitude.ToString(CultureInfo.InvariantCulture));
                     sb.Append(":y1=");
-                    sb.Append(mapAddress.Longitude);
+                    sb.Append(mapAddress.Longitude.ToString(CultureInfo.InvariantCulture));
                     sb.Append(":zoom=");
                     sb.Append(Zoom);
                     sb.Append(":flag=1");
@@ -274,10 +275,10 @@ namespace RalleNix.Server
                     // longitude, zoom, radius, then three ignored tokens. A parse failure drops
                     // into the empty catch, leaving MapImage null and any fields already assigned
                     // updated.
-                    Latitude = double.Parse(this.ParseToken(dataStream));
-                    Longitude = double.Parse(this.ParseToken(dataStream));
+                    Latitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
+                    Longitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
                     Zoom = Utility.ParseInteger(this.ParseToken(dataStream));
-                    Radius = double.Parse(this.ParseToken(dataStream));
+                    Radius = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
                     this.ParseToken(dataStream);
                     this.ParseToken(dataStream);
                     this.ParseToken(dataStream);
@@ -327,10 +328,10 @@ namespace RalleNix.Server
                         mapAddress.City = this.ParseToken(dataStream);
                         mapAddress.State = this.ParseToken(dataStream);
                         mapAddress.Zip = this.ParseToken(dataStream);
-                        mapAddress.Latitude = double.Parse(this.ParseToken(dataStream));
-                        mapAddress.Longitude = double.Parse(this.ParseToken(dataStream));
+                        mapAddress.Latitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
+                        mapAddress.Longitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
                         Zoom = Utility.ParseInteger(this.ParseToken(dataStream));
-                        Radius = double.Parse(this.ParseToken(dataStream));
+                        Radius = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
                         this.ParseToken(dataStream);
                         this.ParseToken(dataStream);
                         this.ParseToken(dataStream);
@@ -399,16 +400,16 @@ namespace RalleNix.Server
                         origAddr.City = this.ParseToken(dataStream);
                         origAddr.State = this.ParseToken(dataStream);
                         origAddr.Zip = this.ParseToken(dataStream);
-                        origAddr.Latitude = double.Parse(this.ParseToken(dataStream));
-                        origAddr.Longitude = double.Parse(this.ParseToken(dataStream));
+                        origAddr.Latitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
+                        origAddr.Longitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
 
                         // 6 lines for destination
                         destAddr.Street = this.ParseToken(dataStream);
                         destAddr.City = this.ParseToken(dataStream);
                         destAddr.State = this.ParseToken(dataStream);
                         destAddr.Zip = this.ParseToken(dataStream);
-                        destAddr.Latitude = double.Parse(this.ParseToken(dataStream));
-                        destAddr.Longitude = double.Parse(this.ParseToken(dataStream));
+                        destAddr.Latitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
+                        destAddr.Longitude = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
 
                         // total length
                         RouteResult.TotalLength = this.ParseToken(dataStream);
@@ -440,7 +441,7 @@ namespace RalleNix.Server
 
                         //the zoom level
                         Zoom = Utility.ParseInteger(this.ParseToken(dataStream));
-                        Radius = double.Parse(this.ParseToken(dataStream));
+                        Radius = double.Parse(this.ParseToken(dataStream), CultureInfo.InvariantCulture);
                         this.ParseToken(dataStream);
                         this.ParseToken(dataStream);
                         this.ParseToken(dataStream);
@@ -568,7 +569,7 @@ namespace RalleNix.Server
         {
             // The version string must parse as a float. Caches older than 4.0 have no Freeform
             // field, so it stays empty for them.
-            float ver = float.Parse(version);
+            float ver = float.Parse(version, CultureInfo.InvariantCulture);
 
             bool ok = true;
             try
