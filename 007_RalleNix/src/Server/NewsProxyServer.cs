@@ -335,22 +335,26 @@ namespace RalleNix.Server {
         public bool ApplyData() {
 
             bool ret = false;
-            // Image and video responses handle the start marker themselves, while text responses
-            // need the marker before they are parsed.
-            if (GetImage) {
-                ret = ProcessImage();
-            } else if (GetVideo) {
-                ret = ProcessVideo();
-            } else if (SkipToStart(dataStream)) {
-                if (GetFullStory) {
-                    ret = ProcessFullStory();
-                } else {
-                    ret = ProcessGeneralUpdate();
+            try {
+                // Image and video responses handle the start marker themselves, while text responses
+                // need the marker before they are parsed.
+                if (GetImage) {
+                    ret = ProcessImage();
+                } else if (GetVideo) {
+                    ret = ProcessVideo();
+                } else if (SkipToStart(dataStream)) {
+                    if (GetFullStory) {
+                        ret = ProcessFullStory();
+                    } else {
+                        ret = ProcessGeneralUpdate();
+                    }
                 }
+            } catch (ArgumentException) {
+                // An image response that is not an image, such as a cut-off download, gives false.
+            } finally {
+                // Runs whatever the outcome, so a failed request never leaves single-item mode set.
+                CleanupRequest();
             }
-
-            // Runs whatever the outcome, so a failed request never leaves single-item mode set.
-            CleanupRequest();
             return ret;
         }
         //-----------------------------------------------------------------------
