@@ -158,6 +158,7 @@ namespace RalleNix.Server
             _Success = true;
             LastError = string.Empty;
             HttpWebResponse myResponse = null;
+            FileStream fileStream = null;
 
             // Handle a lingering data stream object
             // Note: This shouldn't ever happen since the data stream should always be
@@ -192,7 +193,7 @@ namespace RalleNix.Server
                 }
 
                 Stream responseStream = myResponse.GetResponseStream();
-                FileStream fileStream = new FileStream(localFile, System.IO.FileMode.Create);
+                fileStream = new FileStream(localFile, System.IO.FileMode.Create);
 
                 // set the progress guage (if any) to total content length
                 SetTotalSize((int)myResponse.ContentLength);
@@ -241,6 +242,11 @@ namespace RalleNix.Server
             {
                 _Success = false;
                 return false;
+            }
+            finally
+            {
+                if (fileStream != null) fileStream.Close();
+                if (myResponse != null) myResponse.Close();
             }
 
             if (IsCancelled()) return false;
