@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 using RalleNix.Data;
 using RalleNix.Interfaces;
@@ -55,9 +56,8 @@ namespace RalleNix.Server.Supercall {
                 // find next xml element start
                 Regex inner = new Regex(@"\<(\w+)\>");
                 Match closeTag;
-                // Start-tag search is not limited to iEnd, so a tag past the range can still
-                // match; the close-tag search below is bounded.
-                Match m = inner.Match(data, iStart);
+                // Start-tag search is limited to iEnd, as is the close-tag search below.
+                Match m = inner.Match(data, iStart, iEnd - iStart);
                 if(!m.Success) {
                     // Missing start or close tag ends parsing at once with false, whatever earlier
                     // sections set.
@@ -278,7 +278,7 @@ namespace RalleNix.Server.Supercall {
 
                 // A bad rate aborts the whole list, leaving the currencies parsed before it.
                 try {
-                    ci.Rate = float.Parse(inputs[index++]);
+                    ci.Rate = float.Parse(inputs[index++], CultureInfo.InvariantCulture);
                     ci.Priority = Utility.ParseInteger(inputs[index++]);
                 }
                 catch {
