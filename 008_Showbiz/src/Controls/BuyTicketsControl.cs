@@ -74,6 +74,7 @@ namespace Showbiz.Controls
 			{
 				ctrlHeader.Height = 139;
 			}
+			base.OnResize(e);
 		}
 		// Private Methods (1) 
 
