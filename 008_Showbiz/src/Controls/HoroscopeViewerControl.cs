@@ -135,6 +135,8 @@ namespace Showbiz.Controls
 				sf.LineAlignment = StringAlignment.Center;
 				g.DrawString(this.Item.Name, Constants.FontBold, Constants.BlackBrush, rcTemp, sf);
 				rc.Y += img.Height;
+				img.Dispose();
+				temp.Dispose();
 				rc.Height = Constants.FontNormalHeight;
 				string[] words = this.Item.Text.Split(' ');
 				int xPos = 5;
