@@ -33,6 +33,7 @@ namespace Showbiz.Controls
                 TotalHeight = CalcTotalHeight();
                 hiddenPanel.Size = new Size(1, TotalHeight);
                 AutoScrollPosition = new Point(0, 0);
+                Invalidate();
             }
         }
 
