@@ -159,9 +159,9 @@ namespace Sports.UserControls
             rect.X = 10;
             g.DrawString(Sports.Data.Strings.Penalty, Constants.FontNormal, Constants.BlackBrush, rect);
             rect.X = 110;
-            g.DrawString(nfl_gm._AwayStats.Penalties.ToString(), Constants.FontNormal, Constants.BlackBrush, rect);
+            g.DrawString(nfl_gm._AwayStats.FirstDownsByPenalty.ToString(), Constants.FontNormal, Constants.BlackBrush, rect);
             rect.X += 40;
-            g.DrawString(nfl_gm._HomeStats.Penalties.ToString(), Constants.FontNormal, Constants.BlackBrush, rect);
+            g.DrawString(nfl_gm._HomeStats.FirstDownsByPenalty.ToString(), Constants.FontNormal, Constants.BlackBrush, rect);
 
             rect.Y += 15;
             rect.X = 5;
