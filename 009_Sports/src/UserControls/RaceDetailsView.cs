@@ -468,7 +468,7 @@ namespace Sports.UserControls
 				this.AutoScrollPosition = new Point(0, Math.Abs(this.AutoScrollPosition.Y) + 20);
 				this.Invalidate();
 			}
-			else if (Math.Abs(this.AutoScrollPosition.Y) + this.ClientRectangle.Height != hiddenPanel.Height)
+			else if (Math.Abs(this.AutoScrollPosition.Y) + this.ClientRectangle.Height < hiddenPanel.Height)
 			{
 				this.AutoScrollPosition = new Point(0, hiddenPanel.Height - this.ClientRectangle.Height);
 			}
