@@ -55,6 +55,8 @@ namespace Sports.UserControls
                     // The hidden panel's height is what gives AutoScroll its scroll range, so it
                     // must match the row count times 20.
                     hiddenPanel.Size = new Size(1, TotalHeight);
+
+                    Invalidate();
                 }
 
                 // Runs even when the team is unchanged, so assigning the same team again still
