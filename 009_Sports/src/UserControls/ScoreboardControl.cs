@@ -174,6 +174,10 @@ namespace Sports.UserControls
             {
                 SelectedIndex = Items.Count-1;
             }
+            else if (SelectedIndex < 0 && Items.Count > 0)
+            {
+                SelectedIndex = 0;
+            }
 
             Cursor.Current = Cursors.Default;
 
