@@ -650,6 +650,7 @@ namespace Sports.UserControls
 			set
 			{
 				_SportMode = value;
+				SelectedConference = SharedStrings.All;
 
 				// College sports open on the conference page with the filter reset to All.
 				if(_SportMode == SportsConstants.Sport.NCAAB ||
