@@ -310,7 +310,7 @@ namespace Travel.Controls
 			rcContent.Y = iY;
 
 			// Flight times, if known
-			if (Flight.ArrivalDateTime >= DateTime.Now)
+			if (flight.ArrivalDateTime >= DateTime.Now)
 			{
 				s = String.Format(Travel.Data.Strings.TotalFlightTimeFormat,
 					FlightItem.FormatDuration(flight.Duration));
