@@ -27,8 +27,8 @@ namespace Travel.Handler_Support
         }
 
         /// <summary>
-        /// Row height and border are in unscaled pixels; GetItemSize scales the total, but DrawItem
-        /// uses these values unscaled.
+        /// Row height and border are in unscaled pixels; GetItemSize scales the total, and DrawItem
+        /// scales the vertical offsets.
         /// </summary>
         protected const int iRowSize = 14;
         protected const int iBorderSize = 2;
@@ -161,10 +161,10 @@ namespace Travel.Handler_Support
 
             // When either time is MinValue this span is huge, so the day check below leaves the
             // suffix off.
-            System.TimeSpan timeSpanBetween = res.ArrivalDateTime.Subtract(res.DepartureDateTime);
+            System.TimeSpan timeSpanBetween = res.ArrivalDateTime.Date.Subtract(res.DepartureDateTime.Date);
 
-            // A day suffix is added only for a difference of 1 to 3 whole days; for example, 22:00
-            // to 06:00 two days later is 32 hours, which shows "(+1)".
+            // A day suffix is added only for a difference of 1 to 3 calendar days; for example, 22:00
+            // to 06:00 the next day shows "(+1)".
             if (System.Math.Abs(timeSpanBetween.Days) > 0 && System.Math.Abs(timeSpanBetween.Days) <= 3)
             {
                 if (timeSpanBetween.Ticks < 0)
@@ -208,9 +208,9 @@ namespace Travel.Handler_Support
             // 2 pixel exterior border for the main items.
             rc.X += iBorderSize;
             rc.Width -= (iBorderSize * 2);
-            rc.Y += iBorderSize;
-            // Each text line is one unscaled row high; rc.Y moves down by one row per line.
-            rc.Height = iRowSize;
+            rc.Y += Configuration.ScaleY(iBorderSize);
+            // Each text line is one scaled row high; rc.Y moves down by one row per line.
+            rc.Height = Configuration.ScaleY(iRowSize);
 
             // AirportCodes.
             g.DrawString(Data[ndx].AirportCodes, Constants.FontBold, Constants.BlackBrush, rc);
@@ -218,10 +218,10 @@ namespace Travel.Handler_Support
             // Carrier name.
             if (Configuration.SupportsSmartphoneOrientation)
             {
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(Data[ndx].CarrierName, Constants.FontBold, Constants.BlackBrush, rc);
 
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(String.Format("{0} ({1})", FormatTimes(Data[ndx]),FlightItem.FormatDuration(Data[ndx].Duration)),
                     Constants.FontNormal, Constants.BlackBrush, rc);
             }
@@ -250,7 +250,7 @@ namespace Travel.Handler_Support
                 g.DrawString(Data[ndx].CarrierName, Constants.FontBold, Constants.BlackBrush, rcCarrier, fmtCarrier);
 
                 // Flight duration and target on the next row.
-                rc.Y += FlightResultsListHandler.iRowSize;
+                rc.Y += Configuration.ScaleY(FlightResultsListHandler.iRowSize);
                 // On the second row, the times are left-aligned and the duration is right-aligned
                 // in the same rectangle.
                 g.DrawString(FormatTimes(Data[ndx]),
