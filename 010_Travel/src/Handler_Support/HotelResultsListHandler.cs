@@ -72,9 +72,13 @@ namespace Travel.Handler_Support
                 case SortOrder.Price:
                     {
                         // Rate is compared as text. "Unknown" rates sort after known ones. If both
-                        // are "Unknown", the result depends on which one is passed first.
+                        // are "Unknown", the nearer one comes first.
                         if (hotel1.Rate.Equals("Unknown"))
                         {
+                            if (hotel2.Rate.Equals("Unknown"))
+                            {
+                                return hotel1.Distance.CompareTo(hotel2.Distance);
+                            }
                             return 1;
                         }
                         if (hotel2.Rate.Equals("Unknown"))
