@@ -26,7 +26,7 @@ namespace Weather.Controls
 		private LocationItem	location = new LocationItem();
 
 		/// <summary>
-		/// Grid order matters: painting treats position 0 as current conditions unless marine mode
+		/// Grid order matters: position 0 holds current conditions, when cached, unless marine mode
 		/// is on.
 		/// </summary>
 		private List<ForecastGridItem> Items = new List<ForecastGridItem>();							// Clear these items each time the location is changed...
@@ -300,7 +300,7 @@ namespace Weather.Controls
 				}
 				else
 				{
-					if(i == 0)
+					if(fgi.rItem is WeaCurrentLocation)
 					{	// current conditions...
 						WeaCurrentLocation wi = fgi.rItem as WeaCurrentLocation;
 						if(wi != null)
@@ -472,9 +472,12 @@ namespace Weather.Controls
 
 		private void ForecastControl_MouseDown(object sender, MouseEventArgs e)
 		{
-			// The press selects whatever is under it, and a miss gives -1, which is the banner
-			// index.
-			Index = HitTarget(new Point(e.X,e.Y));
+			// The press selects whatever is under it; the banner's index is -1. A press that
+			// misses both keeps the selection.
+			int hit = HitTarget(new Point(e.X,e.Y));
+			if(hit == -1 && !rcAlerts.Contains(e.X, e.Y))
+				return;
+			Index = hit;
 			Invalidate();
 		}
 
@@ -482,7 +485,7 @@ namespace Weather.Controls
 		{
 			int newIndex = HitTarget(new Point(e.X,e.Y));
 			// Action fires only when press and release land on the same item.
-			if(Index == newIndex)
+			if(Index == newIndex && (newIndex != -1 || rcAlerts.Contains(e.X, e.Y)))
 				Action();
 		}
 
