@@ -75,7 +75,7 @@ namespace Weather.Handler_Support {
 		}
 
 		public object GetSelectedItem() {
-			return Index;
+			return Index < Items.Count ? Items[ Index ] : null;
 		}
 
 		public int GetNumItems() {
