@@ -301,7 +301,7 @@ namespace RalleNix.Data
 
         public bool Deserialize(BinaryReader reader, string version)
         {
-            double v = double.Parse(version);
+            double v = double.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
 
             DisplayOrder = reader.ReadInt32();
             ListID = reader.ReadString();

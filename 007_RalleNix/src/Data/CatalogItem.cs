@@ -98,7 +98,7 @@ namespace RalleNix.Data {
         /// and PUrl from 4.0. Older files leave them empty.
         /// </summary>
         public bool Deserialize(BinaryReader reader, string version) {
-            float fVersion = float.Parse(version);
+            float fVersion = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
             ID = reader.ReadString();
             Name = reader.ReadString();
             Description = reader.ReadString();

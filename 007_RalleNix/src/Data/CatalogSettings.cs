@@ -216,7 +216,7 @@ namespace RalleNix.Data {
         }
 
         public bool Deserialize(BinaryReader reader, string version) {
-            float fVersion = float.Parse(version);
+            float fVersion = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
             Items.Clear();
             int n = reader.ReadInt32();
             Items.Capacity = n;

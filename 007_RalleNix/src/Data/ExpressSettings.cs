@@ -663,7 +663,7 @@ namespace RalleNix.Data
             FileVersion = version;
             // The version string decides the legacy fixes further down. For example, a cache
             // written as "3.5" compares below 4.0.
-            float origversion = Single.Parse(version);
+            float origversion = Single.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
 
             bool bRet = true;
 

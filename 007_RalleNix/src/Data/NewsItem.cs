@@ -107,7 +107,7 @@ namespace RalleNix.Data
 		{
 			// Throws outside the try if version is not a number, so a bad version string is not
 			// turned into a false return.
-			double versionNum = double.Parse(version);
+			double versionNum = double.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
 			try
 			{
 				Category = reader.ReadString();

@@ -252,9 +252,9 @@ namespace RalleNix.Data
         {
             try
             {
-                // Parsed with the current culture, so a version such as "2.0" can fail where the
-                // decimal separator is a comma, making the whole load return false.
-                float fVersion = float.Parse(version);
+                // Parsed with the invariant culture, so a version such as "2.0" reads the same
+                // wherever the decimal separator is a comma.
+                float fVersion = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
 
                 if (!ProxyAP.Deserialize(reader, version))
                     return false;

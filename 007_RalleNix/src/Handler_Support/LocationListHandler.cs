@@ -461,7 +461,7 @@ namespace RalleNix.Handler_Support
 
         public bool Deserialize(BinaryReader reader, string version)
         {
-            float ver = float.Parse(version);
+            float ver = float.Parse(version, System.Globalization.CultureInfo.InvariantCulture);
 
             DefaultUnits = reader.ReadString();
             // Data below 3.2 has no count, so items are read until one fails to deserialize.
