@@ -656,10 +656,10 @@ namespace Answers.Server
                 try
                 {
                     token = ParseToken(dataStream);         // version string
-                    data.Latitude = Double.Parse(ParseToken(dataStream));
-                    data.Longitude = Double.Parse(ParseToken(dataStream));
+                    data.Latitude = Double.Parse(ParseToken(dataStream), System.Globalization.CultureInfo.InvariantCulture);
+                    data.Longitude = Double.Parse(ParseToken(dataStream), System.Globalization.CultureInfo.InvariantCulture);
                     data.Zoom = Utility.ParseInteger(ParseToken(dataStream));
-                    data.Radius = Double.Parse(ParseToken(dataStream));
+                    data.Radius = Double.Parse(ParseToken(dataStream), System.Globalization.CultureInfo.InvariantCulture);
                     ParseToken(dataStream);        // maptype not used in Pocket Answers but in devs kit
                     ParseToken(dataStream);        // popout (not used)
                     string lent = ParseToken(dataStream);

@@ -91,7 +91,7 @@ namespace RalleNix.Controls
             if (Item.IsFree)
                 sPrice = "FREE!";
             else
-                sPrice = RalleNix.Miscellaneous.Utility.FormatCurrency(Double.Parse(Item.Price), 0);
+                sPrice = RalleNix.Miscellaneous.Utility.FormatCurrency(Double.Parse(Item.Price, System.Globalization.CultureInfo.InvariantCulture), 0);
 
             string sTitle = Item.Name + " (" + sPrice + ")";
             // Sample glyphs with ascenders and descenders give a full line height for the bold

@@ -103,7 +103,7 @@ namespace RalleNix.Controls
 			else
 			{
 				// Price must parse as a number, or Double.Parse throws.
-				sPrice = Utility.FormatCurrency(Double.Parse(Item.Price), 0);
+				sPrice = Utility.FormatCurrency(Double.Parse(Item.Price, System.Globalization.CultureInfo.InvariantCulture), 0);
 			}
 
 			string sName = Item.Name + " (" + sPrice + ")";

@@ -118,8 +118,8 @@ namespace RalleNix.Controls {
                     }
 
                     // Sum the distance and times -- will split them later to print
-                    total_dist += Double.Parse(leg.Length);
-                    total_time += Double.Parse(leg.Duration);
+                    total_dist += Double.Parse(leg.Length, System.Globalization.CultureInfo.InvariantCulture);
+                    total_time += Double.Parse(leg.Duration, System.Globalization.CultureInfo.InvariantCulture);
 
                     // Append
                     buff += String.Format(str, leg.Text, leg.Length, leg.Duration);
@@ -269,8 +269,8 @@ namespace RalleNix.Controls {
                 }
 
                 // Sum the distance and times to draw at the end of the loop
-                total_dist += Double.Parse(leg.Length);
-                total_time += Double.Parse(leg.Duration);
+                total_dist += Double.Parse(leg.Length, System.Globalization.CultureInfo.InvariantCulture);
+                total_time += Double.Parse(leg.Duration, System.Globalization.CultureInfo.InvariantCulture);
                 
                 // Set the height of the text rectangle to the height of the text
                 rect.Height = leg.Height;

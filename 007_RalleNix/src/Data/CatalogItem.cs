@@ -29,11 +29,11 @@ namespace RalleNix.Data {
         }
 
         /// <summary>
-        /// Throws when Price is empty or is not a number in the current culture.
+        /// Throws when Price is empty or is not a number.
         /// </summary>
         public bool IsFree {
             get {
-                float v = float.Parse(Price);
+                float v = float.Parse(Price, System.Globalization.CultureInfo.InvariantCulture);
                 return v == 0;
             }
         }

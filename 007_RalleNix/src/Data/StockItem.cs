@@ -137,7 +137,7 @@ namespace RalleNix.Data
 			double ret = 0.0;
 			// An empty field reads as 0. Any other text that does not parse throws.
 			if ( parts[offset] != string.Empty )
-				ret = double.Parse( parts[offset] );
+				ret = double.Parse( parts[offset], System.Globalization.CultureInfo.InvariantCulture );
 			offset++;
 
 			return ret;

@@ -129,7 +129,7 @@ namespace RalleNix.Handler_Support
 			{
 				// Non-free prices must parse as a double or a FormatException is thrown; recurring
 				// prices get a suffix, e.g. "/monthly".
-				price = Utility.FormatCurrency(double.Parse(item.Price), 0);
+				price = Utility.FormatCurrency(double.Parse(item.Price, System.Globalization.CultureInfo.InvariantCulture), 0);
 				if (item.PType.Equals("monthly") || item.PType.Equals("yearly"))
 					price = price + "/" + item.PType;
 			}

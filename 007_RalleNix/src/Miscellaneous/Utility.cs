@@ -1570,7 +1570,7 @@ namespace RalleNix.Miscellaneous
             {
                 if (s != String.Empty)
                 {
-                    value = float.Parse(s);
+                    value = float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             catch { }
