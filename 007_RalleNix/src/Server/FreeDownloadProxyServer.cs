@@ -48,11 +48,12 @@ namespace RalleNix.Server
         public bool ApplyData(string filename)
         {
             bool result = false;
+            FileStream fileStream = null;
 
             try
             {
                 byte[] byteArray = new byte[16384];
-                FileStream fileStream = new FileStream(filename, FileMode.Create);
+                fileStream = new FileStream(filename, FileMode.Create);
                 int bytesRead = dataStream.Read(byteArray, 0, 16384);
                 fileStream.Write(byteArray, 0, bytesRead);
                 // Cancellation stops writing, yet the partial file is kept and the method still
@@ -75,6 +76,10 @@ namespace RalleNix.Server
             {
                 // ignore
                 result = false;
+            }
+            finally
+            {
+                if (fileStream != null) fileStream.Close();
             }
 
             // The response stream is always closed after the copy, whether it succeeded or not, so
