@@ -30,8 +30,8 @@ namespace RalleNix.Server.Supercall
 
         protected void ConstructP3(StringBuilder sbURL)
         {
-            // The byte counter wraps at 255, so a list longer than that would never end the loop.
-            for (byte i = 0; i < SportsSettings.NCAAFSelectedTeamList.Count; i++)
+            // The int counter covers a list of any length.
+            for (int i = 0; i < SportsSettings.NCAAFSelectedTeamList.Count; i++)
             {
                 // Three teams give "A,B,C"; with no teams selected, element 3 is empty.
                 sbURL.Append(SportsSettings.NCAAFSelectedTeamList[i]);
