@@ -423,7 +423,7 @@ namespace Sports.UserControls
 				this.Invalidate();
 				return true;
 			}
-            else if (Math.Abs(AutoScrollPosition.Y) + ClientRectangle.Height != hiddenPanel.Height)
+            else if (Math.Abs(AutoScrollPosition.Y) + ClientRectangle.Height < hiddenPanel.Height)
             {
                 // Otherwise snaps to the last offset, where content and client bottoms meet. With
                 // content 290 and client 200, an offset of 80 cannot step to 100, so it snaps to
