@@ -290,6 +290,7 @@ namespace RalleNix.Server
 					g.Dispose();
 				}
 			}
+			base.OnResize(e);
 		}
 
 		/// <summary>

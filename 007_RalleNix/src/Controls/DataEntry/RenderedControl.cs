@@ -282,6 +282,7 @@ namespace RalleNix.Controls.DataEntry
                     EnsureSelectedItemVisible();
                 }
             }
+            base.OnResize(e);
         }
         
         protected void RenderedControl_MouseDown(object sender, MouseEventArgs e)
