@@ -88,7 +88,7 @@ namespace Travel.Handler_Support
             // 2 pixel exterior border for the main items.
             rc.X += iBorderSize;
             rc.Width -= (iBorderSize * 2);
- 	        rc.Y += iBorderSize;
+ 	        rc.Y += Configuration.ScaleY(iBorderSize);
 
             // Default text format to handle truncation.
             StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
@@ -103,7 +103,7 @@ namespace Travel.Handler_Support
                 g.DrawString(res.Name, Constants.FontBold, Constants.BlackBrush, txtLoc, fmt);
 
                 // City/State on bottom row
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
     		    // Unlike the results list, the comma is always shown, even when the city or state
     		    // is empty.
     		    g.DrawString(String.Format("{0}, {1}", res.City, res.State), Constants.FontBold,
@@ -119,12 +119,12 @@ namespace Travel.Handler_Support
                     fmt);
 
                 // City/State on next row
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
     		    g.DrawString(String.Format("{0}, {1}", res.City, res.State), Constants.FontBold,
                     Constants.BlackBrush, rc);
 
                 // Room Rates on next row
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(res.Rate, Constants.FontNormal, Constants.BlackBrush, rc);
 
                 // Star rating.

@@ -210,7 +210,7 @@ namespace Travel.Handler_Support
             // 2 pixel exterior border for the main items.
             rc.X += iBorderSize;
             rc.Width -= (iBorderSize * 2);
-            rc.Y += iBorderSize;
+            rc.Y += Configuration.ScaleY(iBorderSize);
 
             // Default text format to handle truncation.
             StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
@@ -238,7 +238,7 @@ namespace Travel.Handler_Support
                 int iWidth = DrawStars(g, rc.X + rc.Width, rc.Y, Data[ndx].StarRating);
                 RectangleF txtLoc = new RectangleF(rc.X, rc.Y, rc.Width - iWidth, rc.Height);
                 g.DrawString(Data[ndx].Name, Constants.FontBold, Constants.BlackBrush, txtLoc, fmt);
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(strSze, Constants.FontNormal, Constants.BlackBrush, rc);
 
 
@@ -249,9 +249,9 @@ namespace Travel.Handler_Support
             else
             {
                 g.DrawString(Data[ndx].Name, Constants.FontBold, Constants.BlackBrush, rc, fmt);
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(strSze, Constants.FontNormal, Constants.BlackBrush, rc);
-                rc.Y += iRowSize;
+                rc.Y += Configuration.ScaleY(iRowSize);
                 g.DrawString(Data[ndx].Rate, Constants.FontNormal, Constants.BlackBrush, rc);
                 // In three-row mode the stars sit at the right of the rate row, so they do not cut
                 // into the name.
