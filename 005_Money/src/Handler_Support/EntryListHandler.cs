@@ -265,6 +265,7 @@ namespace Money.Handler_Support
 				int imgy=rc.Top+(GetItemSize()-image.Height)/2;
 				Utility.DrawImageTransparent(g,image,2,imgy);
 				namex=image.Width;
+				image.Dispose();
 			}
 			// Draw # of new stories
 			sf.Alignment=StringAlignment.Far;

@@ -158,6 +158,7 @@ namespace Money.Handler_Support
 			sf.LineAlignment=StringAlignment.Center;
 			// The symbol starts 5 pixels past the icon, which is drawn at x = 2.
 			rc.X+=image.Width+5;
+			image.Dispose();
 			g.DrawString(name,normalFont,brush,rc,sf);
 			SizeF sz=g.MeasureString(name,normalFont);
 			rc.X+=(int)(sz.Width+3);

@@ -175,6 +175,7 @@ namespace News.Handler_Support
                 int imgy = rc.Top + (GetItemSize() - image.Height) / 2;
                 Utility.DrawImageTransparent(g, image, 2, imgy);
                 namex = image.Width;
+                image.Dispose();
             }
 
             sf.Alignment = StringAlignment.Far;

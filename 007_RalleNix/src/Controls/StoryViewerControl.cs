@@ -124,6 +124,7 @@ namespace RalleNix.Controls
                         Utility.DrawImageTransparent(g, icon, 2, AutoScrollPosition.Y + 2);
                     left += icon.Width;
                     iconHeight = icon.Height;
+                    icon.Dispose();
                 }
 
                 SizeF titleSize = Utility.MeasureString(g, storyTitle, Constants.FontBold, ClientRectangle.Right - left - 5);

@@ -286,6 +286,9 @@ namespace Showbiz.Handler_Support
                 g.DrawString(text, font, Constants.BlackBrush, rc, sf);
             }
 
+            if (image != null)
+                image.Dispose();
+
             g.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
         }
         #endregion

@@ -321,6 +321,7 @@ namespace Sports.Handler_Support
                 // This leaves a 10-pixel gap after the icon. A 16-pixel-wide icon starts the name
                 // at rc.X + 26.
                 rc.X+= itemImage.Width + 10;
+                itemImage.Dispose();
             }
 
             sf.Alignment = StringAlignment.Near;

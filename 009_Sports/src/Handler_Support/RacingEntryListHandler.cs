@@ -142,6 +142,8 @@ namespace Sports.Handler_Support
                 g.DrawString(itemName, f, Constants.BlackBrush, rc, format);
             }
 
+            image.Dispose();
+
             g.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
         }
         #endregion

@@ -784,6 +784,7 @@ namespace Travel.Controls
 			g.DrawImage(imgAirlinesIcon, iX, iY);
 
 			iX += imgAirlinesIcon.Width + iBorderX;
+			imgAirlinesIcon.Dispose();
 
 			g.DrawString(sServices, Constants.FontTallBold,
 				Constants.BlackBrush, iX, iY + (int)(iHeight - size.Height) / 2);

@@ -379,6 +379,7 @@ namespace Travel.Controls
             // Draw text
             rcText.X += img.Width + iBorderX;
             rcText.Width -= (img.Width + iBorderX);
+            img.Dispose();
             g.DrawString(Hotel.Name, Constants.FontBold, Constants.BlackBrush, rcText);
 
             return iHeight;

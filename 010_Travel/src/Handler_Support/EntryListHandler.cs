@@ -225,6 +225,8 @@ namespace Travel.Handler_Support {
 			format.LineAlignment = StringAlignment.Center;
 			if (img != null)
 				rc.X += img.Width + 5;
+			if (img != null)
+				img.Dispose();
 					
 			g.DrawString(str, font, Constants.BlackBrush, rc, format);
 			g.DrawLine(Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);

@@ -171,12 +171,14 @@ namespace Travel.Handler_Support
                 nextX -= iFullStar.Width;
                 Utility.DrawImageTransparent(g, iFullStar, nextX, Y);
             }
+            iFullStar.Dispose();
 
             if (fStars - iFull > 0.25)
             {
                 Image iHalfStar = Utility.LoadImage("ExpressResources.Travel.hotel-rating-half.png");
                 nextX -= iHalfStar.Width;
                 Utility.DrawImageTransparent(g, iHalfStar, nextX, Y);
+                iHalfStar.Dispose();
             }
 
 

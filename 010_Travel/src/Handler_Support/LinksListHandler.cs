@@ -167,6 +167,7 @@ namespace Travel.Handler_Support {
 				Utility.DrawImageTransparent(g, img, 2, offsetY);
 				rc.X += img.Width;
 				rc.Width -= img.Width;
+				img.Dispose();
 			}
 			
 			rc.X += 5;

@@ -107,6 +107,7 @@ namespace Weather.Handler_Support
 				ia.SetColorKey(Color.FromArgb(255, 0, 255), Color.FromArgb(255, 0, 255));
 				destImageRectangle = new Rectangle(2, rc.Top + 10, img.Width, img.Height);
 				g.DrawImage(img, destImageRectangle, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, ia);
+				img.Dispose();
 			}
 
 			StringFormat sf = new StringFormat();

@@ -182,6 +182,7 @@ namespace Weather.Handler_Support
 
                 rcImg = new Rectangle(2, rc.Top + 10, img.Width, img.Height);
                 g.DrawImage(img, rcImg, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, ia); 
+                img.Dispose();
             }
 
             StringFormat format = new StringFormat();
