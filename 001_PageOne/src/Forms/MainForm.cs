@@ -159,9 +159,9 @@ namespace PageOne.Forms
                 case PageOne.Forms.MainForm.LaunchChannel.Channel_Stocks:
                     {
                         StockItem stockItem = null;
-                        bool flag = true;
-                        flag = ChannelManagement.CanUpdate("MONEY");
-                        if (flag)
+                        bool canUpdate = true;
+                        canUpdate = ChannelManagement.CanUpdate("MONEY");
+                        if (canUpdate)
                         {
                             MoneySettings.Instance.LoadFromCache();
                             List<StockItem> items = MoneySettings.Instance.Items;
@@ -180,10 +180,10 @@ namespace PageOne.Forms
                         LocationItem item = null;
                         for (int i = 0; i < instance.GetNumItems(); i++)
                         {
-                            LocationItem item2 = instance.GetItem(i);
-                            if (item2 != null && item2.LocationDesc == HomeSettings.WeatherLocation && (item2.LocType == LocationItem.LocationTypeEnum.City || item2.LocType == LocationItem.LocationTypeEnum.WeatherStation))
+                            LocationItem location = instance.GetItem(i);
+                            if (location != null && location.LocationDesc == HomeSettings.WeatherLocation && (location.LocType == LocationItem.LocationTypeEnum.City || location.LocType == LocationItem.LocationTypeEnum.WeatherStation))
                             {
-                                item = item2;
+                                item = location;
                                 break;
                             }
                         }
@@ -291,13 +291,13 @@ namespace PageOne.Forms
             int selectedIndex = Grid.GetSelectedIndex();
             Grid.Initialize();
             PageOne.Forms.MainForm.GRIDITEM[] array2 = array;
-            RegisteredPlugin val;
-            foreach (PageOne.Forms.MainForm.GRIDITEM gRIDITEM in array2)
+            RegisteredPlugin plugin;
+            foreach (PageOne.Forms.MainForm.GRIDITEM gridItem in array2)
             {
-                val = ExpressSettings.Instance.GetPlugin(gRIDITEM.alias);
-                if (val != null)
+                plugin = ExpressSettings.Instance.GetPlugin(gridItem.alias);
+                if (plugin != null)
                 {
-                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(val.Shortdesc, gRIDITEM.cmd, this, val.Longdesc1, val.Longdesc2, Color.Black, useTxtColor: false, (Image)Utility.LoadImage(val.LargeImage), (Image)Utility.LoadImage(val.SmallImage)));
+                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(plugin.Shortdesc, gridItem.cmd, this, plugin.Longdesc1, plugin.Longdesc2, Color.Black, useTxtColor: false, (Image)Utility.LoadImage(plugin.LargeImage), (Image)Utility.LoadImage(plugin.SmallImage)));
                 }
             }
             List<CatalogItem> featuredItems = CatalogSettings.Instance.GetFeaturedItems();
@@ -890,7 +890,7 @@ namespace PageOne.Forms
             Profiler.AddItem("begin MainForm_Load");
             Rectangle bounds = Screen.PrimaryScreen.Bounds;
             Utility.InitializeApplication(bounds.Width, Screen.PrimaryScreen.Bounds.Height);
-            int num = Utility.InitializeExpress(false);
+            int initResult = Utility.InitializeExpress(false);
             if (HandleUpgrade())
             {
                 if (ExpressSettings.LogGeneral)
@@ -900,7 +900,7 @@ namespace PageOne.Forms
                 Close();
                 return;
             }
-            if (num == -1)
+            if (initResult == -1)
             {
                 if (ExpressSettings.LogGeneral)
                 {
@@ -920,7 +920,7 @@ namespace PageOne.Forms
                 ExpressSettings.FileVersion = Constants.CurrentVersion;
                 ExpressSettings.SaveToCache();
             }
-            if (num == 1 || isNewerVersion)
+            if (initResult == 1 || isNewerVersion)
             {
                 menuItemUpdate_Click(this, null);
             }
@@ -971,11 +971,11 @@ namespace PageOne.Forms
             msgHomeScreen = new PageOne.Forms.MainForm.HomeScreenMessage();
             msgHomeScreen.Text = "FENBENIXMsgWnd";
             Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey val = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
-            if (val != null)
+            Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
+            if (expressKey != null)
             {
-                val.SetValue("AppRunning", 1);
-                val.Close();
+                expressKey.SetValue("AppRunning", 1);
+                expressKey.Close();
             }
             Microsoft.WindowsCE.Forms.MobileDevice.Hibernate += MobileDevice_Hibernate;
             if (ExpressSettings.LogGeneral)
@@ -993,16 +993,16 @@ namespace PageOne.Forms
         private void MobileDevice_Hibernate(object sender, EventArgs e)
         {
             Logging.Log("MobileDevice_Hibernate");
-            string text = string.Empty;
+            string activeFormType = string.Empty;
             if (curForm != null)
             {
-                text = ((object)curForm).GetType().FullName;
+                activeFormType = ((object)curForm).GetType().FullName;
             }
-            if (!text.Equals("PageOne.Forms.AlertsForm"))
+            if (!activeFormType.Equals("PageOne.Forms.AlertsForm"))
             {
                 AlertSettings.Unload();
             }
-            if (!text.Equals("PageOne.Forms.CallNowForm"))
+            if (!activeFormType.Equals("PageOne.Forms.CallNowForm"))
             {
                 CallNowCache.Unload();
             }
@@ -1010,27 +1010,27 @@ namespace PageOne.Forms
             {
                 CatalogSettings.Unload();
             }
-            if (!text.Equals("Money.Forms.MainForm"))
+            if (!activeFormType.Equals("Money.Forms.MainForm"))
             {
                 MoneySettings.Unload();
             }
-            if (!text.Equals("News.Forms.MainForm"))
+            if (!activeFormType.Equals("News.Forms.MainForm"))
             {
                 NewsSettings.Unload();
             }
-            if (!text.Equals("Showbiz.Forms.MainForm"))
+            if (!activeFormType.Equals("Showbiz.Forms.MainForm"))
             {
                 ShowbizSettings.Unload();
                 DearAbbySettings.Unload();
                 WeirdNewsSettings.Unload();
                 AstrologySettings.Unload();
             }
-            if (!text.Equals("Sports.Forms.MainForm"))
+            if (!activeFormType.Equals("Sports.Forms.MainForm"))
             {
                 SportsSettings.Unload();
                 SportsCache.Unload();
             }
-            if (!text.Equals("Travel.Forms.MainForm"))
+            if (!activeFormType.Equals("Travel.Forms.MainForm"))
             {
                 TravelSettings.Unload();
             }
@@ -1078,9 +1078,9 @@ namespace PageOne.Forms
             bShutDown = true;
             if (ProxyControl != null)
             {
-                string text = PageOne.Data.Strings.UpdateRunning;
-                text = text.Replace("\\n", "\n");
-                DialogResult dialogResult = MessageBox.Show(text, string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                string message = PageOne.Data.Strings.UpdateRunning;
+                message = message.Replace("\\n", "\n");
+                DialogResult dialogResult = MessageBox.Show(message, string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (dialogResult == DialogResult.Yes)
                 {
                     Cursor.Current = Cursors.Default;
@@ -1115,11 +1115,11 @@ namespace PageOne.Forms
                 Profiler.DumpLog();
                 Logging.Close();
                 Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey val = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
-                if (val != null)
+                Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
+                if (expressKey != null)
                 {
-                    val.SetValue("AppRunning", 0);
-                    val.Close();
+                    expressKey.SetValue("AppRunning", 0);
+                    expressKey.Close();
                 }
             }
         }
@@ -1192,13 +1192,13 @@ namespace PageOne.Forms
             RegisteredPlugin plugin = ExpressSettings.Instance.GetPlugin("TVGUIDE");
             if (plugin != null && plugin.Update && ChannelManagement.CanUpdate("TVGUIDE"))
             {
-                string str = Utility.GetInstallLocation() + "\\TVGuide.exe";
+                string tvGuidePath = Utility.GetInstallLocation() + "\\TVGuide.exe";
                 try
                 {
                     System.Diagnostics.Process process = new System.Diagnostics.Process();
                     process.StartInfo.UseShellExecute = true;
                     process.StartInfo.Verb = "open";
-                    process.StartInfo.FileName = str;
+                    process.StartInfo.FileName = tvGuidePath;
                     process.StartInfo.Arguments = "AppUpdateAll ZIP:" + ExpressSettings.ZIP;
                     process.Start();
                 }
@@ -1495,9 +1495,9 @@ namespace PageOne.Forms
 
         private void LoadMapsForm()
         {
-            bool flag = ChannelManagement.CanLaunch("MAPS");
+            bool canLaunch = ChannelManagement.CanLaunch("MAPS");
             Activate();
-            if (flag)
+            if (canLaunch)
             {
                 Cursor.Current = Cursors.WaitCursor;
                 RalleNix.Forms.MapRouteForm form = new RalleNix.Forms.MapRouteForm();
@@ -1523,14 +1523,14 @@ namespace PageOne.Forms
         private void LoadAnswersForm(int formID)
         {
             Answers.Forms.MainForm form = null;
-            bool flag = false;
+            bool canLaunch = false;
             switch (formID)
             {
                 case 25:
                     {
-                        flag = ChannelManagement.CanLaunch("411");
+                        canLaunch = ChannelManagement.CanLaunch("411");
                         Activate();
-                        if (flag)
+                        if (canLaunch)
                         {
                             Cursor.Current = Cursors.WaitCursor;
                             form = new Answers.Forms.MainForm(0);
@@ -1539,9 +1539,9 @@ namespace PageOne.Forms
                     }
                 case 8:
                     {
-                        flag = ChannelManagement.CanLaunch("NOAD");
+                        canLaunch = ChannelManagement.CanLaunch("NOAD");
                         Activate();
-                        if (flag)
+                        if (canLaunch)
                         {
                             Cursor.Current = Cursors.WaitCursor;
                             form = new Answers.Forms.MainForm(1);
@@ -1565,7 +1565,7 @@ namespace PageOne.Forms
 
         private void LoadAlertsForm()
         {
-            bool unreadAlertsExist = AlertSettings.UnreadAlertsExist;
+            bool unreadBefore = AlertSettings.UnreadAlertsExist;
             AlertsForm alertsForm = new AlertsForm();
             ShowDialog(alertsForm);
             if (alertsForm.ViewType == AlertsForm.ViewTypes.Extras)
@@ -1573,10 +1573,10 @@ namespace PageOne.Forms
                 TabControl.SetSelectedIndexToEnd(bAction: true);
                 return;
             }
-            bool unreadAlertsExist2 = AlertSettings.UnreadAlertsExist;
-            if (unreadAlertsExist != unreadAlertsExist2)
+            bool unreadAfter = AlertSettings.UnreadAlertsExist;
+            if (unreadBefore != unreadAfter)
             {
-                HandleUpdateAlerts(unreadAlertsExist2);
+                HandleUpdateAlerts(unreadAfter);
             }
             if (ChannelAlias != string.Empty)
             {
@@ -1667,40 +1667,40 @@ namespace PageOne.Forms
             {
                 NewsSettings.proxy.LoadFromCache();
                 List<NewsItem> itemsForCategory = NewsSettings.proxy.GetItemsForCategory("TOP");
-                List<ISupportGetTickerText> list = null;
-                DateTime dateTime = NewsSettings.DateLastUpdated.AddHours(12.0);
-                if (DateTime.Now > dateTime && NewsSettings.DateLastUpdated != DateTime.MinValue)
+                List<ISupportGetTickerText> tickerItems = null;
+                DateTime staleAfter = NewsSettings.DateLastUpdated.AddHours(12.0);
+                if (DateTime.Now > staleAfter && NewsSettings.DateLastUpdated != DateTime.MinValue)
                 {
-                    list = new List<ISupportGetTickerText>(2);
-                    list.Add(new ExpiredTickerNewsItem(PageOne.Data.Strings.UpdateHeadlines));
-                    list.Add(new ExpiredTickerNewsItem(PageOne.Data.Strings.SelectHere));
+                    tickerItems = new List<ISupportGetTickerText>(2);
+                    tickerItems.Add(new ExpiredTickerNewsItem(PageOne.Data.Strings.UpdateHeadlines));
+                    tickerItems.Add(new ExpiredTickerNewsItem(PageOne.Data.Strings.SelectHere));
                 }
                 else
                 {
-                    NewsItem val = new NewsItem();
+                    NewsItem headline = new NewsItem();
                     if (itemsForCategory.Count == 0)
                     {
-                        val.Title = PageOne.Data.Strings.FakeTitle;
+                        headline.Title = PageOne.Data.Strings.FakeTitle;
                     }
                     else
                     {
-                        val.Title = string.Format(PageOne.Data.Strings.TopStoriesFormat, NewsSettings.DateLastUpdated.ToString("M/d, hh:mm tt"));
+                        headline.Title = string.Format(PageOne.Data.Strings.TopStoriesFormat, NewsSettings.DateLastUpdated.ToString("M/d, hh:mm tt"));
                     }
-                    list = new List<ISupportGetTickerText>(itemsForCategory.Count + 1);
-                    list.Add(val);
+                    tickerItems = new List<ISupportGetTickerText>(itemsForCategory.Count + 1);
+                    tickerItems.Add(headline);
                     foreach (NewsItem item in itemsForCategory)
                     {
-                        list.Add(item);
+                        tickerItems.Add(item);
                     }
                 }
                 if ((Control)(object)ActiveControl != (Control)NewsTicker)
                 {
-                    NewsTicker.LoadMessageList(list, bDeferLoad: true);
+                    NewsTicker.LoadMessageList(tickerItems, bDeferLoad: true);
                     NewsTicker.Start();
                 }
                 else
                 {
-                    NewsTicker.LoadMessageList(list, bDeferLoad: false);
+                    NewsTicker.LoadMessageList(tickerItems, bDeferLoad: false);
                 }
                 ((Control)NewsTicker).Visible = true;
             }
@@ -1720,17 +1720,17 @@ namespace PageOne.Forms
             bool result = false;
             if (ExpressSettings.UpgradeURL.Length != 0)
             {
-                string text = ExpressSettings.UpgradeMessage;
-                bool flag = false;
+                string message = ExpressSettings.UpgradeMessage;
+                bool upgradeAccepted = false;
                 if (ExpressSettings.UpgradeRequired || ExpressSettings.UpgradeCritical)
                 {
-                    if (text == string.Empty)
+                    if (message == string.Empty)
                     {
-                        text = PageOne.Data.Strings.RequiredUpgradeMsg;
+                        message = PageOne.Data.Strings.RequiredUpgradeMsg;
                     }
-                    if (MessageBox.Show(text, SharedStrings.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                    if (MessageBox.Show(message, SharedStrings.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                     {
-                        flag = true;
+                        upgradeAccepted = true;
                     }
                     else
                     {
@@ -1739,17 +1739,17 @@ namespace PageOne.Forms
                 }
                 else if (ExpressSettings.UpgradeOptional)
                 {
-                    DateTime dateTime = ExpressSettings.UpgradeLastChecked.AddDays(3.0);
+                    DateTime nextReminder = ExpressSettings.UpgradeLastChecked.AddDays(3.0);
                     DateTime now = DateTime.Now;
-                    if (now >= dateTime)
+                    if (now >= nextReminder)
                     {
-                        if (text == string.Empty)
+                        if (message == string.Empty)
                         {
-                            text = PageOne.Data.Strings.OptionalUpgradeMsg;
+                            message = PageOne.Data.Strings.OptionalUpgradeMsg;
                         }
-                        if (MessageBox.Show(text, SharedStrings.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                        if (MessageBox.Show(message, SharedStrings.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                         {
-                            flag = true;
+                            upgradeAccepted = true;
                         }
                         ExpressSettings.UpgradeLastChecked = now;
                         ExpressSettings.SaveToCache();
@@ -1759,7 +1759,7 @@ namespace PageOne.Forms
                 {
                     ExpressSettings.UpgradeURL = string.Empty;
                 }
-                if (flag)
+                if (upgradeAccepted)
                 {
                     StartUpgrade();
                 }
@@ -1784,19 +1784,19 @@ namespace PageOne.Forms
                 return;
             }
             FileInfo fileInfo = new FileInfo(localFile);
-            bool flag = false;
+            bool installStarted = false;
             if (proxyServer.Success && fileInfo.Exists && fileInfo.Length > 0)
             {
                 string fileName = Path.GetFileName(ExpressSettings.UpgradeURL);
                 MessageBox.Show(PageOne.Data.Strings.DownloadCompleteMsg + fileName, SharedStrings.AppName, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                 PageOne.Upgrades.UpgradeManager.StartInstallUpgrade(localFile);
-                flag = true;
+                installStarted = true;
             }
             else
             {
                 MessageBox.Show(PageOne.Data.Strings.DownladFailedMsg);
             }
-            if (flag)
+            if (installStarted)
             {
                 Close();
             }
@@ -1871,8 +1871,8 @@ namespace PageOne.Forms
 
         private void CheckExpiredNews()
         {
-            DateTime dateTime = NewsSettings.DateLastUpdated.AddHours(12.0);
-            if (DateTime.Now > dateTime && NewsSettings.DateLastUpdated != DateTime.MinValue)
+            DateTime staleAfter = NewsSettings.DateLastUpdated.AddHours(12.0);
+            if (DateTime.Now > staleAfter && NewsSettings.DateLastUpdated != DateTime.MinValue)
             {
                 Invoke(delegateCheckNews);
             }
@@ -1894,40 +1894,40 @@ namespace PageOne.Forms
             {
                 return;
             }
-            DateTime dateTime = DateTime.MinValue;
+            DateTime nextAutoUpdate = DateTime.MinValue;
             Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey val = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express");
-            if (val != null)
+            Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express");
+            if (expressKey != null)
             {
-                string str = (string)val.GetValue("NextAutoUpdate", (object)string.Empty);
-                val.Close();
+                string nextRunText = (string)expressKey.GetValue("NextAutoUpdate", (object)string.Empty);
+                expressKey.Close();
                 try
                 {
-                    if (str != string.Empty)
+                    if (nextRunText != string.Empty)
                     {
-                        dateTime = DateTime.Parse(str);
+                        nextAutoUpdate = DateTime.Parse(nextRunText);
                     }
-                    if (((DateTime)dateTime).ToString().Equals("1/1/01 12:00:00 AM"))
+                    if (((DateTime)nextAutoUpdate).ToString().Equals("1/1/01 12:00:00 AM"))
                     {
-                        dateTime = DateTime.MinValue;
+                        nextAutoUpdate = DateTime.MinValue;
                     }
                 }
                 catch
                 {
                 }
             }
-            if (!((DateTime)dateTime).Equals(DateTime.MinValue) && DateTime.Now > dateTime)
+            if (!((DateTime)nextAutoUpdate).Equals(DateTime.MinValue) && DateTime.Now > nextAutoUpdate)
             {
                 if (LogAutoUpdateCheck)
                 {
-                    Logging.Log($"Begin AutoUpdate... nxtrun={dateTime}, Now={DateTime.Now}");
+                    Logging.Log($"Begin AutoUpdate... nxtrun={nextAutoUpdate}, Now={DateTime.Now}");
                 }
                 Utility.CalcNextAutoUpdateTime(bSetNotifyHandler: false);
                 Invoke(delegateUpdateAll);
             }
             else if (LogAutoUpdateCheck)
             {
-                Logging.Log($"autoupdate check, nxtrun={dateTime}, Now={DateTime.Now}");
+                Logging.Log($"autoupdate check, nxtrun={nextAutoUpdate}, Now={DateTime.Now}");
             }
         }
 
