@@ -150,7 +150,7 @@ namespace PageOne.Forms
                         NewsItem item = null;
                         if (itemsForCategory != null && lParam < itemsForCategory.Count)
                         {
-                            item = (NewsItem)itemsForCategory[lParam];
+                            item = itemsForCategory[lParam];
                         }
                         Utility.FreeProgramMemory();
                         LoadNewsForm(item);
@@ -167,7 +167,7 @@ namespace PageOne.Forms
                             List<StockItem> items = MoneySettings.Instance.Items;
                             if (items != null && lParam < items.Count)
                             {
-                                stockItem = (StockItem)(object)items[lParam];
+                                stockItem = items[lParam];
                             }
                         }
                         Utility.FreeProgramMemory();
@@ -205,14 +205,14 @@ namespace PageOne.Forms
             delegateCheckNews = DoCheckExpiredNews;
 
             Grid.GridItemClicked += Grid_GridItemClicked;                // Grid Item Click Event
-            ((Control)Grid).Dock = DockStyle.Fill;
+            Grid.Dock = DockStyle.Fill;
 
             NewsTicker.EventTickerClicked += NewsTicker_EventTickerClicked;
-            ((Control)NewsTicker).Dock = DockStyle.Top;
-            ((Control)NewsTicker).Size = new Size(240, 26);
+            NewsTicker.Dock = DockStyle.Top;
+            NewsTicker.Size = new Size(240, 26);
 
             CommandBar.CommandBarItemClicked += CommandBar_CommandBarItemClicked;
-            ((Control)CommandBar).Dock = DockStyle.Bottom;
+            CommandBar.Dock = DockStyle.Bottom;
 
             TabControl.Items.Add(new PageOne.Controls.PageOneTabItem(SharedStrings.PageOne, "ExpressResources.Shared.PageOne_tab_sel.png", "ExpressResources.Shared.PageOne_tab.png", "ExpressResources.Shared.PageOne_tab_foc.png"));
             TabControl.Items.Add(new PageOne.Controls.PageOneTabItem("Extras", "ExpressResources.Shared.EXTRAS_tab_sel.png", "ExpressResources.Shared.EXTRAS_tab.png", "ExpressResources.Shared.EXTRAS_tab_foc.png"));
@@ -297,7 +297,7 @@ namespace PageOne.Forms
                 plugin = ExpressSettings.Instance.GetPlugin(gridItem.alias);
                 if (plugin != null)
                 {
-                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(plugin.Shortdesc, gridItem.cmd, this, plugin.Longdesc1, plugin.Longdesc2, Color.Black, useTxtColor: false, (Image)Utility.LoadImage(plugin.LargeImage), (Image)Utility.LoadImage(plugin.SmallImage)));
+                    Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(plugin.Shortdesc, gridItem.cmd, this, plugin.Longdesc1, plugin.Longdesc2, Color.Black, useTxtColor: false, Utility.LoadImage(plugin.LargeImage), Utility.LoadImage(plugin.SmallImage)));
                 }
             }
             List<CatalogItem> featuredItems = CatalogSettings.Instance.GetFeaturedItems();
@@ -308,11 +308,11 @@ namespace PageOne.Forms
                     break;
                 }
                 CatalogItem catalogItem = featuredItems[i];
-                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, 50 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, useTxtColor: false, (Image)catalogItem.Icon, (Image)catalogItem.Icon));
+                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, 50 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, useTxtColor: false, catalogItem.Icon, catalogItem.Icon));
             }
             Grid.SetSeletedIndex(selectedIndex);
             Grid.DrawBitmap = true;
-            ((Control)Grid).Invalidate();
+            Grid.Invalidate();
         }
 
         private void NewsTicker_EventTickerClicked(object sender, object key)
@@ -340,7 +340,7 @@ namespace PageOne.Forms
                         {
                             ProxyControl.ParentVisible = false;
                         }
-                        ((Control)ProxyControl).Dock = DockStyle.Bottom;
+                        ProxyControl.Dock = DockStyle.Bottom;
                         ProxyControl.ProxyRequestCompleted += ProxyControl_ProxyRequestCompleted;
                         Controls.Add(ProxyControl);
                         TabControl.Invalidate();
@@ -351,7 +351,7 @@ namespace PageOne.Forms
 
         private void TabControl_TabItemSelected(object sender, int tabID)
         {
-            ActiveControl = (ISupportTabbing)(object)TabControl;
+            ActiveControl = TabControl;
             Grid.Initialize();
             switch (tabID)
             {
@@ -369,7 +369,7 @@ namespace PageOne.Forms
                                 string smallImageReged = pageOnePlugin.SmallImage;
                                 bool flag = false;
                                 Color black = Color.Black;
-                                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(pageOnePlugin.Shortdesc, pageOneItem.cmd, this, pageOnePlugin.Longdesc1, pageOnePlugin.Longdesc2, black, flag, (Image)Utility.LoadImage(largeImageReged), (Image)Utility.LoadImage(smallImageReged)));
+                                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(pageOnePlugin.Shortdesc, pageOneItem.cmd, this, pageOnePlugin.Longdesc1, pageOnePlugin.Longdesc2, black, flag, Utility.LoadImage(largeImageReged), Utility.LoadImage(smallImageReged)));
                             }
                         }
                         break;
@@ -381,9 +381,9 @@ namespace PageOne.Forms
                     break;
             }
             Grid.DrawBitmap = true;
-            if (((Control)Grid).Visible)
+            if (Grid.Visible)
             {
-                ((Control)Grid).Invalidate();
+                Grid.Invalidate();
             }
         }
 
@@ -392,7 +392,7 @@ namespace PageOne.Forms
             if (ProxyControl == null)
             {
                 ActiveFormID = e.Item.ID;
-                ActiveControl = (ISupportTabbing)(object)Grid;
+                ActiveControl = Grid;
                 NewsTicker.Stop();
                 Utility.FreeProgramMemory();
                 switch (e.Item.ID)
@@ -445,9 +445,9 @@ namespace PageOne.Forms
                             break;
                         }
                 }
-                ((Control)CommandBar).Visible = ExpressSettings.ShowToolbar;
+                CommandBar.Visible = ExpressSettings.ShowToolbar;
                 ActiveFormID = 0;
-                if ((Control)(object)ActiveControl != (Control)NewsTicker)
+                if (ActiveControl != NewsTicker)
                 {
                     NewsTicker.Start();
                 }
@@ -456,9 +456,9 @@ namespace PageOne.Forms
 
         private void CommandBar_CommandBarItemClicked(object sender, RalleNix.Controls.TuxedoCommandBarEventArgs e)
         {
-            if ((Control)(object)ActiveControl != (Control)CommandBar)
+            if (ActiveControl != CommandBar)
             {
-                ActiveControl = (ISupportTabbing)(object)CommandBar;
+                ActiveControl = CommandBar;
             }
             switch (e.Item.ID)
             {
@@ -488,9 +488,9 @@ namespace PageOne.Forms
 
         private void ProxyControl_ProxyRequestUpgradeStatusCompleted(object sender)
         {
-            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = (RalleNix.Server.Supercall.SupercallProxyServer)(object)ProxyControl.ProxyServer;
+            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = (RalleNix.Server.Supercall.SupercallProxyServer)ProxyControl.ProxyServer;
             Controls.Remove(ProxyControl);
-            ((Component)(object)ProxyControl).Dispose();
+            ProxyControl.Dispose();
             ProxyControl = null;
             if (bShutDown)
             {
@@ -499,16 +499,16 @@ namespace PageOne.Forms
             }
             supercallProxyServer.ProcessResponse();
             TabControl.Invalidate();
-            ((Control)Grid).Invalidate();
+            Grid.Invalidate();
             ExpressSettings.SaveToCache();
             HandleUpgrade();
         }
 
         private void ProxyControl_ProxyRequestCompleted(object sender)
         {
-            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = (RalleNix.Server.Supercall.SupercallProxyServer)(object)ProxyControl.ProxyServer;
+            RalleNix.Server.Supercall.SupercallProxyServer supercallProxyServer = (RalleNix.Server.Supercall.SupercallProxyServer)ProxyControl.ProxyServer;
             Controls.Remove(ProxyControl);
-            ((Component)(object)ProxyControl).Dispose();
+            ProxyControl.Dispose();
             ProxyControl = null;
             if (bShutDown)
             {
@@ -524,7 +524,7 @@ namespace PageOne.Forms
             }
             Cursor.Current = Cursors.Default;
             TabControl.Invalidate();
-            ((Control)Grid).Invalidate();
+            Grid.Invalidate();
             UpdateNewsTicker();
             Thread thread = new Thread(SaveToCache);
             thread.Start();
@@ -599,43 +599,43 @@ namespace PageOne.Forms
                 {
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)CommandBar)
+                if (ActiveControl == CommandBar)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToEnd();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)Grid)
+                if (ActiveControl == Grid)
                 {
-                    if (((Control)NewsTicker).Visible)
+                    if (NewsTicker.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                        ActiveControl = NewsTicker;
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)CommandBar;
+                    ActiveControl = CommandBar;
                     CommandBar.SetSelectedIndexToStart();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)TabControl)
+                if (ActiveControl == TabControl)
                 {
-                    if (((Control)NewsTicker).Visible)
+                    if (NewsTicker.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                        ActiveControl = NewsTicker;
                         return;
                     }
-                    if (((Control)CommandBar).Visible)
+                    if (CommandBar.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)CommandBar;
+                        ActiveControl = CommandBar;
                         CommandBar.SetSelectedIndexToStart();
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToEnd();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)CommandBar;
+                    ActiveControl = CommandBar;
                     CommandBar.SetSelectedIndexToStart();
                 }
             }
@@ -645,43 +645,43 @@ namespace PageOne.Forms
                 {
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)TabControl)
+                if (ActiveControl == TabControl)
                 {
-                    ActiveControl = (ISupportTabbing)(object)CommandBar;
+                    ActiveControl = CommandBar;
                     CommandBar.SetSelectedIndexToStart();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)Grid)
+                if (ActiveControl == Grid)
                 {
-                    if (((Control)CommandBar).Visible)
+                    if (CommandBar.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)CommandBar;
+                        ActiveControl = CommandBar;
                         CommandBar.SetSelectedIndexToStart();
                         return;
                     }
-                    if (((Control)NewsTicker).Visible)
+                    if (NewsTicker.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                        ActiveControl = NewsTicker;
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)CommandBar)
+                if (ActiveControl == CommandBar)
                 {
-                    if (((Control)NewsTicker).Visible)
+                    if (NewsTicker.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                        ActiveControl = NewsTicker;
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                 }
             }
@@ -691,9 +691,9 @@ namespace PageOne.Forms
                 {
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)Grid)
+                if (ActiveControl == Grid)
                 {
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     if ((int)GridType == 0)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
@@ -703,25 +703,25 @@ namespace PageOne.Forms
                         TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
-                else if ((Control)(object)ActiveControl == (Control)TabControl)
+                else if (ActiveControl == TabControl)
                 {
-                    if (((Control)CommandBar).Visible)
+                    if (CommandBar.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)CommandBar;
+                        ActiveControl = CommandBar;
                         CommandBar.SetSelectedIndexToEnd();
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToEnd();
                 }
-                else if ((Control)(object)ActiveControl == (Control)CommandBar)
+                else if (ActiveControl == CommandBar)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToEnd();
                 }
-                else if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                else if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                 }
             }
             else if (KeyCode == Keys.Right)
@@ -730,20 +730,20 @@ namespace PageOne.Forms
                 {
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)TabControl)
+                if (ActiveControl == TabControl)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                 }
-                else if ((Control)(object)ActiveControl == (Control)Grid)
+                else if (ActiveControl == Grid)
                 {
-                    if (((Control)CommandBar).Visible)
+                    if (CommandBar.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)CommandBar;
+                        ActiveControl = CommandBar;
                         CommandBar.SetSelectedIndexToStart();
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     if ((int)GridType == 0)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
@@ -753,9 +753,9 @@ namespace PageOne.Forms
                         TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
-                else if ((Control)(object)ActiveControl == (Control)CommandBar)
+                else if (ActiveControl == CommandBar)
                 {
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     if ((int)GridType == 0)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
@@ -765,9 +765,9 @@ namespace PageOne.Forms
                         TabControl.SetSelectedIndexToEnd(bAction: false);
                     }
                 }
-                else if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                else if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                 }
             }
@@ -785,7 +785,7 @@ namespace PageOne.Forms
                 {
                     return;
                 }
-                if ((Control)(object)ActiveControl == (Control)TabControl)
+                if (ActiveControl == TabControl)
                 {
                     if (TabControl.IndexSelected == 0)
                     {
@@ -793,67 +793,67 @@ namespace PageOne.Forms
                     }
                     else if (TabControl.IndexSelected == 1)
                     {
-                        if (((Control)CommandBar).Visible)
+                        if (CommandBar.Visible)
                         {
-                            ActiveControl = (ISupportTabbing)(object)CommandBar;
+                            ActiveControl = CommandBar;
                             CommandBar.SetSelectedIndexToEnd();
                         }
                         else
                         {
-                            ActiveControl = (ISupportTabbing)(object)Grid;
+                            ActiveControl = Grid;
                             Grid.SetSelectedIndexToEnd();
                         }
                     }
                 }
-                else if ((Control)(object)ActiveControl == (Control)CommandBar)
+                else if (ActiveControl == CommandBar)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToEnd();
                 }
-                else if ((Control)(object)ActiveControl == (Control)Grid)
+                else if (ActiveControl == Grid)
                 {
-                    if (((Control)NewsTicker).Visible)
+                    if (NewsTicker.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                        ActiveControl = NewsTicker;
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     TabControl.SetSelectedIndexToStart(bAction: false);
                 }
-                else if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                else if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     TabControl.SetSelectedIndexToStart(bAction: false);
                 }
             }
             else if (KeyCode == Keys.Right && !ActiveControl.MoveRight(bRocker: true))
             {
-                if ((Control)(object)ActiveControl == (Control)Grid)
+                if (ActiveControl == Grid)
                 {
-                    if (((Control)CommandBar).Visible)
+                    if (CommandBar.Visible)
                     {
-                        ActiveControl = (ISupportTabbing)(object)CommandBar;
+                        ActiveControl = CommandBar;
                         CommandBar.SetSelectedIndexToStart();
                         return;
                     }
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     TabControl.SetSelectedIndexToEnd(bAction: false);
                 }
-                else if ((Control)(object)ActiveControl == (Control)CommandBar)
+                else if (ActiveControl == CommandBar)
                 {
-                    ActiveControl = (ISupportTabbing)(object)TabControl;
+                    ActiveControl = TabControl;
                     TabControl.SetSelectedIndexToEnd(bAction: false);
                 }
-                else if ((Control)(object)ActiveControl == (Control)TabControl)
+                else if (ActiveControl == TabControl)
                 {
                     if (TabControl.IndexSelected == 0)
                     {
-                        if (((Control)NewsTicker).Visible)
+                        if (NewsTicker.Visible)
                         {
-                            ActiveControl = (ISupportTabbing)(object)NewsTicker;
+                            ActiveControl = NewsTicker;
                             return;
                         }
-                        ActiveControl = (ISupportTabbing)(object)Grid;
+                        ActiveControl = Grid;
                         Grid.SetSelectedIndexToStart();
                     }
                     else if (TabControl.IndexSelected == 1)
@@ -861,9 +861,9 @@ namespace PageOne.Forms
                         TabControl.SetSelectedIndexToStart(bAction: false);
                     }
                 }
-                else if ((Control)(object)ActiveControl == (Control)NewsTicker)
+                else if (ActiveControl == NewsTicker)
                 {
-                    ActiveControl = (ISupportTabbing)(object)Grid;
+                    ActiveControl = Grid;
                     Grid.SetSelectedIndexToStart();
                 }
             }
@@ -872,8 +872,8 @@ namespace PageOne.Forms
         private void ShowControls()
         {
             TabControl.Visible = true;
-            ActiveControl = (ISupportTabbing)(object)Grid;
-            ((Control)Grid).Visible = true;
+            ActiveControl = Grid;
+            Grid.Visible = true;
             Menu = mainMenu1;
             CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(SharedStrings.Update, 9));
             CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Share, 11));
@@ -881,7 +881,7 @@ namespace PageOne.Forms
             CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Exit, 12));
             if (CommandBar.CmdBarItems.Count > 0)
             {
-                ((Control)CommandBar).Visible = ExpressSettings.ShowToolbar;
+                CommandBar.Visible = ExpressSettings.ShowToolbar;
             }
         }
 
@@ -910,7 +910,7 @@ namespace PageOne.Forms
                 Close();
                 return;
             }
-            TabControl_TabItemSelected((object)this, 0);
+            TabControl_TabItemSelected(this, 0);
             ShowControls();
             bool isNewerVersion = ExpressSettings.IsNewerVersion();
             if (isNewerVersion)
@@ -996,7 +996,7 @@ namespace PageOne.Forms
             string activeFormType = string.Empty;
             if (curForm != null)
             {
-                activeFormType = ((object)curForm).GetType().FullName;
+                activeFormType = curForm.GetType().FullName;
             }
             if (!activeFormType.Equals("PageOne.Forms.AlertsForm"))
             {
@@ -1044,7 +1044,7 @@ namespace PageOne.Forms
                 ProxyControl.ParentVisible = false;
             }
             curForm = form;
-            ((Form)(object)form).ShowDialog();
+            form.ShowDialog();
             if (ProxyControl != null)
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -1056,7 +1056,7 @@ namespace PageOne.Forms
             }
             if (curForm != null)
             {
-                ((Component)(object)curForm).Dispose();
+                curForm.Dispose();
             }
             curForm = null;
             Activate();
@@ -1064,8 +1064,8 @@ namespace PageOne.Forms
             {
                 object[] args = new object[2]
                 {
-                (object) WParam,
-                (object) LParam
+                WParam,
+                LParam
                 };
                 BeginInvoke(new ShellMessageDelegate(HandleShellMessage), args);
                 WParam = IntPtr.Zero;
@@ -1221,7 +1221,7 @@ namespace PageOne.Forms
             {
                 if (e == null)
                 {
-                    ((RalleNix.Server.ProxyServerBase)supercallProxyServer).AutoUpdate = true;
+                    supercallProxyServer.AutoUpdate = true;
                 }
                 Cursor.Current = Cursors.WaitCursor;
                 ScheduleUpdate_News(supercallProxyServer);
@@ -1239,7 +1239,7 @@ namespace PageOne.Forms
                     {
                         ProxyControl.ParentVisible = false;
                     }
-                    ((Control)ProxyControl).Dock = DockStyle.Bottom;
+                    ProxyControl.Dock = DockStyle.Bottom;
                     ProxyControl.ProxyRequestCompleted += ProxyControl_ProxyRequestCompleted;
                     Controls.Add(ProxyControl);
                     TabControl.Invalidate();
@@ -1278,7 +1278,7 @@ namespace PageOne.Forms
             DockStyle tabDockStyle = ExpressSettings.TabDockStyle;
             RalleNix.Forms.ExpressSettingsForm form = new RalleNix.Forms.ExpressSettingsForm();
             ShowDialog(form);
-            ((Control)CommandBar).Visible = ExpressSettings.ShowToolbar;
+            CommandBar.Visible = ExpressSettings.ShowToolbar;
             if (tabDockStyle != ExpressSettings.TabDockStyle)
             {
                 SetTabLocation();
@@ -1308,7 +1308,7 @@ namespace PageOne.Forms
                     {
                         ProxyControl.ParentVisible = false;
                     }
-                    ((Control)ProxyControl).Dock = DockStyle.Bottom;
+                    ProxyControl.Dock = DockStyle.Bottom;
                     ProxyControl.ProxyRequestCompleted += ProxyControl_ProxyRequestUpgradeStatusCompleted;
                     Controls.Add(ProxyControl);
                     TabControl.Invalidate();
@@ -1693,7 +1693,7 @@ namespace PageOne.Forms
                         tickerItems.Add(item);
                     }
                 }
-                if ((Control)(object)ActiveControl != (Control)NewsTicker)
+                if (ActiveControl != NewsTicker)
                 {
                     NewsTicker.LoadMessageList(tickerItems, bDeferLoad: true);
                     NewsTicker.Start();
@@ -1702,11 +1702,11 @@ namespace PageOne.Forms
                 {
                     NewsTicker.LoadMessageList(tickerItems, bDeferLoad: false);
                 }
-                ((Control)NewsTicker).Visible = true;
+                NewsTicker.Visible = true;
             }
             else
             {
-                ((Control)NewsTicker).Visible = false;
+                NewsTicker.Visible = false;
                 NewsTicker.Stop();
             }
         }
@@ -1776,7 +1776,7 @@ namespace PageOne.Forms
             RalleNix.Server.ProxyServerBase proxyServer = ProxyControl.ProxyServer;
             string localFile = ProxyControl.LocalFile;
             Controls.Remove(ProxyControl);
-            ((Component)(object)ProxyControl).Dispose();
+            ProxyControl.Dispose();
             ProxyControl = null;
             if (bShutDown)
             {
@@ -1857,7 +1857,7 @@ namespace PageOne.Forms
                 ProxyControl.LocalFile = PageOne.Upgrades.UpgradeManager.CalcUpgradeFilePathName(fileName);
                 ProxyControl.RemoteFile = ExpressSettings.UpgradeURL;
 
-                ((Control)ProxyControl).Dock = DockStyle.Bottom;
+                ProxyControl.Dock = DockStyle.Bottom;
                 ProxyControl.ProxyRequestCompleted += ProxyControl_UpgradeRequestCompleted;
                 ProxyControl.StartThread();
                 Controls.Add(ProxyControl);
@@ -1899,7 +1899,7 @@ namespace PageOne.Forms
             Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express");
             if (expressKey != null)
             {
-                string nextRunText = (string)expressKey.GetValue("NextAutoUpdate", (object)string.Empty);
+                string nextRunText = (string)expressKey.GetValue("NextAutoUpdate", string.Empty);
                 expressKey.Close();
                 try
                 {
@@ -1907,7 +1907,7 @@ namespace PageOne.Forms
                     {
                         nextAutoUpdate = DateTime.Parse(nextRunText);
                     }
-                    if (((DateTime)nextAutoUpdate).ToString().Equals("1/1/01 12:00:00 AM"))
+                    if (nextAutoUpdate.ToString().Equals("1/1/01 12:00:00 AM"))
                     {
                         nextAutoUpdate = DateTime.MinValue;
                     }
@@ -1916,7 +1916,7 @@ namespace PageOne.Forms
                 {
                 }
             }
-            if (!((DateTime)nextAutoUpdate).Equals(DateTime.MinValue) && DateTime.Now > nextAutoUpdate)
+            if (!nextAutoUpdate.Equals(DateTime.MinValue) && DateTime.Now > nextAutoUpdate)
             {
                 if (LogAutoUpdateCheck)
                 {
@@ -2241,7 +2241,7 @@ namespace PageOne.Forms
             {
                 switch (msg.Msg)
                 {
-                    case (int)MainForm.WM_CUSTOMMSG:
+                    case MainForm.WM_CUSTOMMSG:
                         if (PageOne.Forms.MainForm.Instance.curForm != null)
                         {
                             PageOne.Forms.MainForm.Instance.WParam = msg.WParam;
@@ -2255,8 +2255,8 @@ namespace PageOne.Forms
 
                             object[] args = new object[2]
                             {
-                                (object) msg.WParam,
-                                (object) msg.LParam
+                                msg.WParam,
+                                msg.LParam
                             };
 
                             PageOne.Forms.MainForm.Instance.BeginInvoke(new PageOne.Forms.MainForm.ShellMessageDelegate(PageOne.Forms.MainForm.Instance.HandleShellMessage), args);
