@@ -159,8 +159,7 @@ namespace PageOne.Forms
                 case PageOne.Forms.MainForm.LaunchChannel.Channel_Stocks:
                     {
                         StockItem stockItem = null;
-                        bool canUpdate = true;
-                        canUpdate = ChannelManagement.CanUpdate("MONEY");
+                        bool canUpdate = ChannelManagement.CanUpdate("MONEY");
                         if (canUpdate)
                         {
                             MoneySettings.Instance.LoadFromCache();
@@ -287,12 +286,10 @@ namespace PageOne.Forms
 
         public void UpdateExtrasGrid()
         {
-            PageOne.Forms.MainForm.GRIDITEM[] array = ExtrasGridItems();
             int selectedIndex = Grid.GetSelectedIndex();
             Grid.Initialize();
-            PageOne.Forms.MainForm.GRIDITEM[] array2 = array;
             RegisteredPlugin plugin;
-            foreach (PageOne.Forms.MainForm.GRIDITEM gridItem in array2)
+            foreach (PageOne.Forms.MainForm.GRIDITEM gridItem in ExtrasGridItems())
             {
                 plugin = ExpressSettings.Instance.GetPlugin(gridItem.alias);
                 if (plugin != null)
@@ -357,19 +354,15 @@ namespace PageOne.Forms
             {
                 case 0:
                     {
-                        PageOne.Forms.MainForm.GRIDITEM[] array = PageOneGridItems();
                         GridType = PageOne.Forms.MainForm.GridTypes.PageOneGrid;
-                        PageOne.Forms.MainForm.GRIDITEM[] array2 = array;
-                        foreach (PageOne.Forms.MainForm.GRIDITEM pageOneItem in array2)
+                        foreach (PageOne.Forms.MainForm.GRIDITEM pageOneItem in PageOneGridItems())
                         {
                             RegisteredPlugin pageOnePlugin = ExpressSettings.Instance.GetPlugin(pageOneItem.alias);
                             if (pageOnePlugin != null)
                             {
                                 string largeImageReged = pageOnePlugin.LargeImage;
                                 string smallImageReged = pageOnePlugin.SmallImage;
-                                bool flag = false;
-                                Color black = Color.Black;
-                                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(pageOnePlugin.Shortdesc, pageOneItem.cmd, this, pageOnePlugin.Longdesc1, pageOnePlugin.Longdesc2, black, flag, Utility.LoadImage(largeImageReged), Utility.LoadImage(smallImageReged)));
+                                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(pageOnePlugin.Shortdesc, pageOneItem.cmd, this, pageOnePlugin.Longdesc1, pageOnePlugin.Longdesc2, Color.Black, useTxtColor: false, Utility.LoadImage(largeImageReged), Utility.LoadImage(smallImageReged)));
                             }
                         }
                         break;
@@ -888,8 +881,7 @@ namespace PageOne.Forms
         private void MainForm_Load(object sender, EventArgs e)
         {
             Profiler.AddItem("begin MainForm_Load");
-            Rectangle bounds = Screen.PrimaryScreen.Bounds;
-            Utility.InitializeApplication(bounds.Width, Screen.PrimaryScreen.Bounds.Height);
+            Utility.InitializeApplication(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
             int initResult = Utility.InitializeExpress(false);
             if (HandleUpgrade())
             {
@@ -970,8 +962,7 @@ namespace PageOne.Forms
             Utility.CalcNextAutoUpdateTime(bSetNotifyHandler: false);
             msgHomeScreen = new PageOne.Forms.MainForm.HomeScreenMessage();
             msgHomeScreen.Text = "FENBENIXMsgWnd";
-            Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
+            Microsoft.Win32.RegistryKey expressKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
             if (expressKey != null)
             {
                 expressKey.SetValue("AppRunning", 1);
@@ -1114,8 +1105,7 @@ namespace PageOne.Forms
                 RalleNix.Controls.DataEntry.RenderedControl.SaveCache();
                 Profiler.DumpLog();
                 Logging.Close();
-                Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-                Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
+                Microsoft.Win32.RegistryKey expressKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express", true);
                 if (expressKey != null)
                 {
                     expressKey.SetValue("AppRunning", 0);
@@ -1330,8 +1320,7 @@ namespace PageOne.Forms
         {
             PageOne.Forms.MainForm.GridTypes gridTypes = PageOne.Forms.MainForm.GridTypes.INVALID;
             Utility.FreeProgramMemory();
-            string text = alias;
-            switch (text)
+            switch (alias)
             {
                 case "PAGEONE":
                     gridTypes = PageOne.Forms.MainForm.GridTypes.PageOneGrid;
@@ -1895,8 +1884,7 @@ namespace PageOne.Forms
                 return;
             }
             DateTime nextAutoUpdate = DateTime.MinValue;
-            Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
-            Microsoft.Win32.RegistryKey expressKey = localMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express");
+            Microsoft.Win32.RegistryKey expressKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Dranerel\\Express");
             if (expressKey != null)
             {
                 string nextRunText = (string)expressKey.GetValue("NextAutoUpdate", string.Empty);
