@@ -262,15 +262,15 @@ namespace PageOne.Forms
         {
             return new PageOne.Forms.MainForm.GRIDITEM[9]
             {
-            new PageOne.Forms.MainForm.GRIDITEM("NEWS", 1),
-            new PageOne.Forms.MainForm.GRIDITEM("SPORTS", 2),
-            new PageOne.Forms.MainForm.GRIDITEM("WEATHER", 3),
-            new PageOne.Forms.MainForm.GRIDITEM("STOCKS", 4),
-            new PageOne.Forms.MainForm.GRIDITEM("SHOWBIZ", 5),
-            new PageOne.Forms.MainForm.GRIDITEM("INFO", 6),
-            new PageOne.Forms.MainForm.GRIDITEM("TRAVEL", 29),
-            new PageOne.Forms.MainForm.GRIDITEM("MAPS", 7),
-            new PageOne.Forms.MainForm.GRIDITEM("CNOW", 27)
+            new PageOne.Forms.MainForm.GRIDITEM("NEWS", CMD_NEWS),
+            new PageOne.Forms.MainForm.GRIDITEM("SPORTS", CMD_SPORTS),
+            new PageOne.Forms.MainForm.GRIDITEM("WEATHER", CMD_WEATHER),
+            new PageOne.Forms.MainForm.GRIDITEM("STOCKS", CMD_MONEY),
+            new PageOne.Forms.MainForm.GRIDITEM("SHOWBIZ", CMD_SHOWBIZ),
+            new PageOne.Forms.MainForm.GRIDITEM("INFO", CMD_INFO),
+            new PageOne.Forms.MainForm.GRIDITEM("TRAVEL", CMD_TRAVEL),
+            new PageOne.Forms.MainForm.GRIDITEM("MAPS", CMD_MAPS),
+            new PageOne.Forms.MainForm.GRIDITEM("CNOW", CMD_CALLNOW)
             };
         }
 
@@ -278,9 +278,9 @@ namespace PageOne.Forms
         {
             return new PageOne.Forms.MainForm.GRIDITEM[3]
             {
-            new PageOne.Forms.MainForm.GRIDITEM("TILE1", 19),
-            new PageOne.Forms.MainForm.GRIDITEM("TILE2", 20),
-            new PageOne.Forms.MainForm.GRIDITEM("TILE3", 21)
+            new PageOne.Forms.MainForm.GRIDITEM("TILE1", CMD_TILE1),
+            new PageOne.Forms.MainForm.GRIDITEM("TILE2", CMD_TILE2),
+            new PageOne.Forms.MainForm.GRIDITEM("TILE3", CMD_TILE3)
             };
         }
 
@@ -305,7 +305,7 @@ namespace PageOne.Forms
                     break;
                 }
                 CatalogItem catalogItem = featuredItems[i];
-                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, 50 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, useTxtColor: false, catalogItem.Icon, catalogItem.Icon));
+                Grid.GridItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(catalogItem.ShortName, CMD_FEATUREITEM1 + i, this, "FEATURED", catalogItem.ShortName, Color.Black, useTxtColor: false, catalogItem.Icon, catalogItem.Icon));
             }
             Grid.SetSeletedIndex(selectedIndex);
             Grid.DrawBitmap = true;
@@ -390,46 +390,46 @@ namespace PageOne.Forms
                 Utility.FreeProgramMemory();
                 switch (e.Item.ID)
                 {
-                    case 1:
+                    case CMD_NEWS:
                         LoadNewsForm(null);
                         break;
-                    case 3:
+                    case CMD_WEATHER:
                         LoadWeatherForm(null);
                         break;
-                    case 4:
+                    case CMD_MONEY:
                         LoadMoneyForm(null);
                         break;
-                    case 2:
+                    case CMD_SPORTS:
                         LoadSportsForm();
                         break;
-                    case 7:
+                    case CMD_MAPS:
                         LoadMapsForm();
                         break;
-                    case 5:
+                    case CMD_SHOWBIZ:
                         LoadShowbizForm();
                         break;
-                    case 10:
+                    case CMD_ALERTS:
                         LoadAlertsForm();
                         break;
-                    case 27:
+                    case CMD_CALLNOW:
                         LoadCallNowForm();
                         break;
-                    case 29:
+                    case CMD_TRAVEL:
                         LoadTravelForm();
                         break;
-                    case 6:
-                    case 8:
-                    case 25:
+                    case CMD_INFO:
+                    case CMD_DICTIONARY:
+                    case CMD_411:
                         LoadAnswersForm(e.Item.ID);
                         break;
-                    case 19:
-                    case 20:
-                    case 21:
+                    case CMD_TILE1:
+                    case CMD_TILE2:
+                    case CMD_TILE3:
                         LoadCatalogForm(e.Item.ID);
                         break;
                     default:
                         {
-                            int index = e.Item.ID - 50;
+                            int index = e.Item.ID - CMD_FEATUREITEM1;
                             List<CatalogItem> featuredItems = CatalogSettings.Instance.GetFeaturedItems();
                             if (index < featuredItems.Count)
                             {
@@ -455,25 +455,25 @@ namespace PageOne.Forms
             }
             switch (e.Item.ID)
             {
-                case 9:
+                case CMD_UPDATE:
                     menuItemUpdate_Click(this, new EventArgs());
                     break;
-                case 23:
+                case CMD_ABOUT:
                     menuItemAbout_Click(this, new EventArgs());
                     break;
-                case 11:
+                case CMD_SHARE:
                     menuShare_Click(this, new EventArgs());
                     break;
-                case 12:
+                case CMD_EXIT:
                     menuExit_Click(this, new EventArgs());
                     break;
-                case 18:
+                case CMD_SETTINGS:
                     menuSettings_Click(this, new EventArgs());
                     break;
-                case 26:
+                case CMD_HELP:
                     menuItemHelp_Click(this, new EventArgs());
                     break;
-                case 10:
+                case CMD_ALERTS:
                     LoadAlertsForm();
                     break;
             }
@@ -868,10 +868,10 @@ namespace PageOne.Forms
             ActiveControl = Grid;
             Grid.Visible = true;
             Menu = mainMenu1;
-            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(SharedStrings.Update, 9));
-            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Share, 11));
-            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Inbox, 10));
-            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Exit, 12));
+            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(SharedStrings.Update, CMD_UPDATE));
+            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Share, CMD_SHARE));
+            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Inbox, CMD_ALERTS));
+            CommandBar.CmdBarItems.Add(new RalleNix.Controls.TuxedoCommandBarItem(PageOne.Data.Strings.Exit, CMD_EXIT));
             if (CommandBar.CmdBarItems.Count > 0)
             {
                 CommandBar.Visible = ExpressSettings.ShowToolbar;
@@ -1370,15 +1370,15 @@ namespace PageOne.Forms
                 case "DICTIONARY":
                 case "NOAD":
                     gridTypes = PageOne.Forms.MainForm.GridTypes.PageOneGrid;
-                    LoadAnswersForm(8);
+                    LoadAnswersForm(CMD_DICTIONARY);
                     break;
                 case "411":
                     gridTypes = PageOne.Forms.MainForm.GridTypes.PageOneGrid;
-                    LoadAnswersForm(25);
+                    LoadAnswersForm(CMD_411);
                     break;
                 case "INFO":
                     gridTypes = PageOne.Forms.MainForm.GridTypes.PageOneGrid;
-                    LoadAnswersForm(6);
+                    LoadAnswersForm(CMD_INFO);
                     break;
             }
             switch (gridTypes)
@@ -1515,7 +1515,7 @@ namespace PageOne.Forms
             bool canLaunch = false;
             switch (formID)
             {
-                case 25:
+                case CMD_411:
                     {
                         canLaunch = ChannelManagement.CanLaunch("411");
                         Activate();
@@ -1526,7 +1526,7 @@ namespace PageOne.Forms
                         }
                         break;
                     }
-                case 8:
+                case CMD_DICTIONARY:
                     {
                         canLaunch = ChannelManagement.CanLaunch("NOAD");
                         Activate();
@@ -1537,7 +1537,7 @@ namespace PageOne.Forms
                         }
                         break;
                     }
-                case 6:
+                case CMD_INFO:
                     Cursor.Current = Cursors.WaitCursor;
                     form = new Answers.Forms.MainForm(2);
                     break;
@@ -1612,13 +1612,13 @@ namespace PageOne.Forms
             RalleNix.Forms.BaseForm form = null;
             switch (formID)
             {
-                case 19:
+                case CMD_TILE1:
                     form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile1);
                     break;
-                case 20:
+                case CMD_TILE2:
                     form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile2);
                     break;
-                case 21:
+                case CMD_TILE3:
                     form = new RalleNix.Forms.CatalogForm(RalleNix.Forms.CatalogForm.ViewTypes.Tile3);
                     break;
             }
@@ -1795,7 +1795,7 @@ namespace PageOne.Forms
         {
             foreach (RalleNix.Controls.TuxedoCommandBarItem gridItem in Grid.GridItems)
             {
-                if (gridItem.ID == 10)
+                if (gridItem.ID == CMD_ALERTS)
                 {
                     if (bNewAlerts)
                     {
@@ -1813,7 +1813,7 @@ namespace PageOne.Forms
             }
             foreach (RalleNix.Controls.TuxedoCommandBarItem cmdBarItem in CommandBar.CmdBarItems)
             {
-                if (cmdBarItem.ID != 10)
+                if (cmdBarItem.ID != CMD_ALERTS)
                 {
                     continue;
                 }
