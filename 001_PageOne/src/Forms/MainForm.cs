@@ -687,7 +687,7 @@ namespace PageOne.Forms
                 if (ActiveControl == Grid)
                 {
                     ActiveControl = TabControl;
-                    if ((int)GridType == 0)
+                    if (GridType == PageOne.Forms.MainForm.GridTypes.PageOneGrid)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
                     }
@@ -737,7 +737,7 @@ namespace PageOne.Forms
                         return;
                     }
                     ActiveControl = TabControl;
-                    if ((int)GridType == 0)
+                    if (GridType == PageOne.Forms.MainForm.GridTypes.PageOneGrid)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
                     }
@@ -749,7 +749,7 @@ namespace PageOne.Forms
                 else if (ActiveControl == CommandBar)
                 {
                     ActiveControl = TabControl;
-                    if ((int)GridType == 0)
+                    if (GridType == PageOne.Forms.MainForm.GridTypes.PageOneGrid)
                     {
                         TabControl.SetSelectedIndexToStart(bAction: false);
                     }
