@@ -195,6 +195,12 @@ namespace Express.Tests
 
             // the entries are kept when the form closes: Clear, then Last entries brings them back
             CloseForm();
+            // also over PageOne's exits (RenderedControl.SaveCache), one of them in a run that never opens 411
+            FieldInfo entries = typeof(RenderedControl).Assembly.GetType("RalleNix.Controls.DataEntry.ControlCache").GetField("_SingleInstance", Any);
+            RenderedControl.SaveCache();
+            entries.SetValue(null, null);
+            RenderedControl.SaveCache();
+            entries.SetValue(null, null);
             Open411();
             Choose(0);
             Assert.Equal(string.Empty, Field("rfFindPersonLast").StrFieldValue);

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using RalleNix.Data;
 using RalleNix.Miscellaneous;
 using Xunit;
@@ -88,6 +90,41 @@ namespace Express.Tests
 
             AlertSettings.Unload();
             File.Delete(path);
+        }
+
+        /// <summary>Under French settings (decimal comma, space between thousands) the caches' version "4.20" still reads.</summary>
+        [Fact]
+        public void CachesSavedUnderADecimalCommaCultureLoadBack()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            string path = Path.GetTempFileName();
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+
+                AlertSettings alerts = new AlertSettings();
+                alerts.Items.Add(ServerAlert("Welcome", string.Empty));
+                Assert.True(new CacheFileTool(path).Save(alerts));
+                AlertSettings alertsLoaded = new AlertSettings();
+                Assert.True(new CacheFileTool(path).Load(alertsLoaded));
+                Assert.Equal("Welcome", alertsLoaded.Items[0].Title);
+
+                NCAABWPolls polls = new NCAABWPolls(SportsCache.NCAABTeamLookup_);
+                int offset = 0;
+                Assert.True(polls.LoadNCAABWPolls("start~polls-1~poll~11/20/2008~10:00 AM~AP Top 25~teams-1~rank-3~DUKE~5-0~1625~4".Split('~'), ref offset));
+                Assert.True(new CacheFileTool(path).Save(polls));
+                NCAABWPolls pollsLoaded = new NCAABWPolls(SportsCache.NCAABTeamLookup_);
+                Assert.True(new CacheFileTool(path).Load(pollsLoaded));
+                Assert.Equal("3", pollsLoaded.PollItems[0].PollItems[0].Rank);
+
+                Assert.True(new CacheFileTool(path).Save(ExpressSettings.Instance));
+                Assert.True(new CacheFileTool(path).Load(ExpressSettings.Instance));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                File.Delete(path);
+            }
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Express.Tests
             File.Delete(CacheFileTool.CalcPreferencesFileName("home"));
             ExpressSettings.ZIP = string.Empty;
 
-            dialogWatch.Answers["NewAccountForm"] = account =>
+            Action<Form> newAccount = account =>
             {
                 // the e-mail row is open for typing; then the postal code row
                 RenderedControl rc = (RenderedControl)account.GetType().GetField("rcNewAccount", Any).GetValue(account);
@@ -79,6 +79,7 @@ namespace Express.Tests
                 rc.control.Text = "02108";
                 Ui.Call(account, "menuOK_Click");
             };
+            dialogWatch.Answers["NewAccountForm"] = newAccount;
             dialogWatch.Answers["ShellPluginForm"] = home =>
             {
                 // Done on the home screen choice, and Yes to the daily update it may ask for next
@@ -102,6 +103,14 @@ namespace Express.Tests
             dialogWatch.Answers["ShellPluginForm"] = home => home.Close();
             Assert.Equal(0, Utility.InitializeExpress(false));
             Assert.Equal(2, dialogWatch.Answers.Count);
+
+            // settings saved on another device are reset and the account set up again, each channel registered once
+            int plugins = ExpressSettings.Plugins.Count;
+            typeof(ExpressSettings).GetField("CachedDeviceId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "another device");
+            new CacheFileTool(CacheFileTool.CalcPreferencesFileName("express")).Save(ExpressSettings.Instance);
+            dialogWatch.Answers["NewAccountForm"] = newAccount;
+            Assert.Equal(1, Utility.InitializeExpress(false));
+            Assert.Equal(plugins, ExpressSettings.Plugins.Count);
         }
 
         [Fact]

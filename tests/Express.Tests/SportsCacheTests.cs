@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using RalleNix.Data;
+using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 using RalleNix.Server.Supercall;
 using Xunit;
@@ -48,6 +50,51 @@ namespace Express.Tests
 
             SportsCache.Unload();
             File.Delete(path);
+        }
+
+        /// <summary>A team's schedule tells a home game against Atlanta ("ATL") from a game at Atlanta ("AT ATL").</summary>
+        [Fact]
+        public void ScheduleTellsAHomeGameAgainstAtlantaFromAnAwayOne()
+        {
+            SportsCache.NFLTeamList.Clear();
+            SportsCache.NFLTeamList.Add(new Team(SportsConstants.Sport.NFL, new[] { "nfl", "BUF", "Buffalo", "Bills", "AFC", "East" }, 0));
+            SportsCache.NFLTeamList.Add(new Team(SportsConstants.Sport.NFL, new[] { "nfl", "ATL", "Atlanta", "Falcons", "NFC", "South" }, 0));
+
+            Assert.True(new SupercallSportsNflFullSchedule().ProcessResponse(
+                "<SPO_bs_nfl>start~schedule~Sun, Sep 7, 2008~09:00:00 AM~teams-1~team-1~BUF~" +
+                "past-1~1~09/07~ATL~W~24-10~1-0~future-1~1~09/14~1:00 PM~AT ATL~N~~</SPO_bs_nfl>", new SupercallProxyServer()));
+
+            TeamSchedule bills = SportsCache.NFLTeamSchedules_.GetTeamSchedule("BUF");
+            Assert.True(bills.ScheduleItemsPast[0].HomeGame);
+            Assert.Equal("Falcons", bills.ScheduleItemsPast[0].Opponent.Name);
+            Assert.False(bills.ScheduleItemsFuture[0].HomeGame);
+            Assert.Equal("Falcons", bills.ScheduleItemsFuture[0].Opponent.Name);
+        }
+
+        /// <summary>The college basketball schedules are asked for with every team chosen, 300 of them, in one list.</summary>
+        [Fact]
+        public void CollegeBasketballSchedulesAskForThreeHundredTeams()
+        {
+            List<string> chosen = new List<string>();
+            for (int i = 0; i < 300; i++)
+                chosen.Add("T" + i);
+            SportsSettings.NCAABSelectedTeamList.AddRange(chosen);
+            SportsSettings.NCAAWSelectedTeamList.AddRange(chosen);
+            try
+            {
+                foreach (ISupportSupercall feed in new ISupportSupercall[] { new SupercallSportsNcaabFullSchedule(), new SupercallSportsNcaawFullSchedule() })
+                {
+                    // a list that never ends stops at 1 MB (ArgumentOutOfRangeException) instead of hanging the run
+                    StringBuilder url = new StringBuilder(16, 1 << 20);
+                    feed.ConstructURL(0, url);
+                    Assert.EndsWith("_p3_0=" + string.Join(",", chosen), url.ToString());
+                }
+            }
+            finally
+            {
+                SportsSettings.NCAABSelectedTeamList.Clear();
+                SportsSettings.NCAAWSelectedTeamList.Clear();
+            }
         }
 
         [Fact]
