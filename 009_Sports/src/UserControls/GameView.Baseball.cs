@@ -91,19 +91,19 @@ namespace Sports.UserControls
             // The three-letter abbreviation assumes a city name of at least three characters; a
             // shorter name makes Substring throw and stops the paint.
             g.DrawString(game.AwayTeam.City.Substring(0, 3).ToUpper(), Constants.FontNormal, Constants.BlackBrush, rect);
-            int jj = iStart;
+            int awayInning = iStart;
             int i = 0;
             // The away runs start from the same iStart as the inning headers so each value lines
             // up under its inning number. If the list has fewer entries than NumberofPeriods, the
             // missing trailing cells stay blank.
-            while (jj < (game.AwayScoreByPeriod.Count))
+            while (awayInning < (game.AwayScoreByPeriod.Count))
             {
-                g.DrawString(string.Format("{0,2}", (game.AwayScoreByPeriod[jj])), 
+                g.DrawString(string.Format("{0,2}", (game.AwayScoreByPeriod[awayInning])), 
                             Constants.FontNormal, 
                             Constants.BlackBrush, 
                             rect.X + 30 + i * 12,
                             rect.Y);
-                jj++;
+                awayInning++;
                 i++;
             }
             g.DrawString(game._AwayStats.RunsScored.ToString(), Constants.FontNormal, Constants.BlackBrush, rect.X + 145, rect.Y);
@@ -121,18 +121,18 @@ namespace Sports.UserControls
 
             //Home scoring
             g.DrawString(game.HomeTeam.City.Substring(0, 3).ToUpper(), Constants.FontNormal, Constants.BlackBrush, rect);
-            int jjj = iStart;
+            int homeInning = iStart;
             int k = 0;
             // The home line uses the same iStart and 12-pixel spacing as the away line, so columns
             // stay aligned even when the two lists differ in length.
-            while (jjj < (game.HomeScoreByPeriod.Count))
+            while (homeInning < (game.HomeScoreByPeriod.Count))
             {
-                g.DrawString(string.Format("{0,2}", (game.HomeScoreByPeriod[jjj])), 
+                g.DrawString(string.Format("{0,2}", (game.HomeScoreByPeriod[homeInning])), 
                             Constants.FontNormal, 
                             Constants.BlackBrush,
                             rect.X + 30 + k * 12, 
                             rect.Y);
-                jjj++;
+                homeInning++;
                 k++;
             }
 

@@ -72,8 +72,8 @@ namespace Sports.UserControls {
 
 				// The header, away and home rows all loop to NumberofPeriods, so both
 				// score-by-period arrays are read up to that count.
-				for (short larp = 0; larp < NBAGm.NumberofPeriods; larp++) {
-					g.DrawString((larp + 1).ToString(), Constants.FontNormal, Constants.BlackBrush, r);
+				for (short period = 0; period < NBAGm.NumberofPeriods; period++) {
+					g.DrawString((period + 1).ToString(), Constants.FontNormal, Constants.BlackBrush, r);
 					r.X += 20;
 				}
 				g.DrawString(Sports.Data.Strings.Total, Constants.FontNormal, Constants.BlackBrush, r);
@@ -88,8 +88,8 @@ namespace Sports.UserControls {
 				g.DrawString(awayTeam, Constants.FontNormal, Constants.BlackBrush, r);
 				r.X = 65;
 
-				for (short larp = 0; larp < NBAGm.NumberofPeriods; larp++) {
-					g.DrawString(NBAGm.AwayScoreByPeriod[larp].ToString(), Constants.FontNormal, Constants.BlackBrush, r);
+				for (short period = 0; period < NBAGm.NumberofPeriods; period++) {
+					g.DrawString(NBAGm.AwayScoreByPeriod[period].ToString(), Constants.FontNormal, Constants.BlackBrush, r);
 					r.X += 20;
 				}
 				g.DrawString(AwayScore.ToString(), Constants.FontNormal, Constants.BlackBrush, r);
@@ -101,8 +101,8 @@ namespace Sports.UserControls {
 				g.DrawString(homeTeam, Constants.FontNormal, Constants.BlackBrush, r);
 				r.X = 65;
 
-				for (short larp = 0; larp < NBAGm.NumberofPeriods; larp++) {
-					g.DrawString(NBAGm.HomeScoreByPeriod[larp].ToString(), Constants.FontNormal, Constants.BlackBrush, r);
+				for (short period = 0; period < NBAGm.NumberofPeriods; period++) {
+					g.DrawString(NBAGm.HomeScoreByPeriod[period].ToString(), Constants.FontNormal, Constants.BlackBrush, r);
 					r.X += 20;
 				}
 				g.DrawString(HomeScore.ToString(), Constants.FontNormal, Constants.BlackBrush, r);

@@ -33,10 +33,10 @@ namespace Sports.UserControls
                 // The totals add every entry in the period arrays, even those past
                 // NumberofPeriods, which the line score never shows. A short sum wraps without
                 // error in an unchecked context.
-                foreach (short aps in game.AwayScoreByPeriod) { awayTotal += aps; }
+                foreach (short score in game.AwayScoreByPeriod) { awayTotal += score; }
                 short homeTotal = 0;
-                foreach (short aps in game.HomeScoreByPeriod) { homeTotal += aps; }
-                Pen foreGroundBrush = new Pen(_HeaderColor);
+                foreach (short score in game.HomeScoreByPeriod) { homeTotal += score; }
+                Pen headerPen = new Pen(_HeaderColor);
                 SolidBrush bgBrush = new SolidBrush(_HeaderColor);
 
                 Rectangle bounds = ClientRectangle;
@@ -64,7 +64,7 @@ namespace Sports.UserControls
                 // The gap after the score block is 20 pixels, not the usual 15, which leaves room
                 // for the rule line drawn next.
                 bounds.Y += 20;
-                g.DrawLine(foreGroundBrush, 0, bounds.Y, bounds.Width, bounds.Y);
+                g.DrawLine(headerPen, 0, bounds.Y, bounds.Width, bounds.Y);
                 bounds.Y += 5;
                 // The strip is filled before the column numbers are drawn. Filling after them
                 // would paint over the text.
@@ -108,7 +108,7 @@ namespace Sports.UserControls
 
                 bounds.X = 5;
                 bounds.Y += 15;
-                g.DrawLine(foreGroundBrush, 0, bounds.Y, bounds.Width, bounds.Y);
+                g.DrawLine(headerPen, 0, bounds.Y, bounds.Width, bounds.Y);
                 bounds.Y += 5;
                 // A height of 30 covers two 15 pixel rows: the section title here and the team
                 // abbreviations drawn below it.
@@ -183,7 +183,7 @@ namespace Sports.UserControls
 
                 bounds.Y += 15;
                 bounds.X = 5;
-                g.DrawLine(foreGroundBrush, 0, bounds.Y, bounds.Width, bounds.Y);
+                g.DrawLine(headerPen, 0, bounds.Y, bounds.Width, bounds.Y);
                 bounds.Y += 5;
                 // This band holds the away team title and the column header row beneath it.
                 g.FillRectangle(bgBrush, 0, bounds.Y, bounds.Width, 30);
@@ -275,7 +275,7 @@ namespace Sports.UserControls
 
                 // The pen and brush are created on each paint call and released here.
                 bgBrush.Dispose();
-                foreGroundBrush.Dispose();
+                headerPen.Dispose();
             }
         }
 
@@ -290,10 +290,10 @@ namespace Sports.UserControls
                 NCAAWGame game = gm as NCAAWGame;
 
                 short awayTotal = 0;
-                foreach (short aps in game.AwayScoreByPeriod) { awayTotal += aps; }
+                foreach (short score in game.AwayScoreByPeriod) { awayTotal += score; }
                 short homeTotal = 0;
-                foreach (short aps in game.HomeScoreByPeriod) { homeTotal += aps; }
-                Pen foreGroundBrush = new Pen(_HeaderColor);
+                foreach (short score in game.HomeScoreByPeriod) { homeTotal += score; }
+                Pen headerPen = new Pen(_HeaderColor);
                 SolidBrush bgBrush = new SolidBrush(_HeaderColor);
 
                 Rectangle bounds = ClientRectangle;
@@ -314,7 +314,7 @@ namespace Sports.UserControls
                 text = string.Format("{0} {1}", game.HomeTeam.City, homeTotal.ToString());
                 g.DrawString(text, Constants.FontBold, Constants.BlackBrush, bounds, sf);
                 bounds.Y += 20;
-                g.DrawLine(foreGroundBrush, 0, bounds.Y, bounds.Width, bounds.Y);
+                g.DrawLine(headerPen, 0, bounds.Y, bounds.Width, bounds.Y);
                 bounds.Y += 5;
                 g.FillRectangle(bgBrush, 0, bounds.Y, bounds.Width, 15);
 
@@ -357,7 +357,7 @@ namespace Sports.UserControls
                 hiddenPanel.Height = bounds.Y - AutoScrollPosition.Y;
 
                 bgBrush.Dispose();
-                foreGroundBrush.Dispose();
+                headerPen.Dispose();
             }
         }
     }

@@ -33,8 +33,8 @@ namespace Sports.UserControls
             foreach (short t in nfl_gm.HomeScoreByPeriod)
                 homeScore += t;
 
-            Pen pn1 = new Pen(_HeaderColor);
-            SolidBrush sb1 = new SolidBrush(_HeaderColor);
+            Pen headerPen = new Pen(_HeaderColor);
+            SolidBrush headerBrush = new SolidBrush(_HeaderColor);
 
             // Drawing starts at AutoScrollPosition.Y, which is zero or negative once scrolled.
             // This shifts every row up by the scroll offset, so the content scrolls without a
@@ -64,9 +64,9 @@ namespace Sports.UserControls
             // Leaves 20 pixels below the home line for the divider. The next 5 pixels put the
             // header band just under the divider.
             rect.Y += 20;
-            g.DrawLine(pn1, 0, rect.Y, rect.Width, rect.Y);
+            g.DrawLine(headerPen, 0, rect.Y, rect.Width, rect.Y);
             rect.Y += 5;
-            g.FillRectangle(sb1, 0, rect.Y, rect.Width, 15);
+            g.FillRectangle(headerBrush, 0, rect.Y, rect.Width, 15);
 
             // Period headers start at X=65 and step 20 pixels. With 4 periods, the columns sit at
             // 65, 85, 105 and 125, and Total lands at 145.
@@ -110,12 +110,12 @@ namespace Sports.UserControls
 
             rect.X = 5;
             rect.Y += 15;
-            g.DrawLine(pn1, 0, rect.Y, rect.Width, rect.Y);
+            g.DrawLine(headerPen, 0, rect.Y, rect.Width, rect.Y);
             rect.Y += 5;
 
             // The 30-pixel band covers two 15-pixel rows: the title and the team abbreviation row
             // below it.
-            g.FillRectangle(sb1, 0, rect.Y, rect.Width, 30);
+            g.FillRectangle(headerBrush, 0, rect.Y, rect.Width, 30);
             g.DrawString(Sports.Data.Strings.TeamStatistics, Constants.FontBold, Constants.BlackBrush, rect, sf);
             rect.Y += 15;
 
@@ -348,8 +348,8 @@ namespace Sports.UserControls
 
             // The pen and brush are created on each paint and released here. The shared Constants
             // brushes and fonts are not disposed.
-            sb1.Dispose();
-            pn1.Dispose();
+            headerBrush.Dispose();
+            headerPen.Dispose();
         }
     }
 }
