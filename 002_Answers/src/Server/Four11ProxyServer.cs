@@ -662,18 +662,18 @@ namespace Answers.Server
                     data.Radius = Double.Parse(ParseToken(dataStream), System.Globalization.CultureInfo.InvariantCulture);
                     ParseToken(dataStream);        // maptype not used in Pocket Answers but in devs kit
                     ParseToken(dataStream);        // popout (not used)
-                    string lent = ParseToken(dataStream);
-                    int imageSize = Utility.ParseInteger(lent);
+                    string imageSizeText = ParseToken(dataStream);
+                    int imageSize = Utility.ParseInteger(imageSizeText);
 
                     // The image is read straight from the underlying buffer at the stream's
                     // current position without copying. This relies on buffer and dataStream
                     // sharing the same offsets.
-                    Stream ic = new MemoryStream(buffer, (int)dataStream.Position, imageSize);
+                    Stream imageStream = new MemoryStream(buffer, (int)dataStream.Position, imageSize);
 
-                    if (ic != null)
+                    if (imageStream != null)
                     {
-                        data.MapImage = new Bitmap(ic);
-                        ic.Close();
+                        data.MapImage = new Bitmap(imageStream);
+                        imageStream.Close();
                     }
 
                     // The stream is advanced past the image bytes and the trailing delimiter so

@@ -683,14 +683,14 @@ namespace RalleNix.Data
                     // Every saved plugin is read in full, even when its alias is no longer
                     // registered, so the stream stays aligned. Only Update and CacheLoc are copied
                     // onto the registered plugin, and GetPlugin maps legacy aliases first.
-                    RegisteredPlugin plugSave = new RegisteredPlugin();
-                    plugSave.Deserialize(reader, version);
+                    RegisteredPlugin saved = new RegisteredPlugin();
+                    saved.Deserialize(reader, version);
 
-                    RegisteredPlugin plugesave = GetPlugin(plugSave.Alias);
-                    if (plugesave != null)
+                    RegisteredPlugin registered = GetPlugin(saved.Alias);
+                    if (registered != null)
                     {
-                        plugesave.Update = plugSave.Update;
-                        plugesave.CacheLoc = plugSave.CacheLoc;
+                        registered.Update = saved.Update;
+                        registered.CacheLoc = saved.CacheLoc;
                     }
                 }
                 DefaultEMail = reader.ReadString();

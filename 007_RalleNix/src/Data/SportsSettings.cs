@@ -1043,10 +1043,10 @@ namespace RalleNix.Data
             }
 
             //read in incomplete check to allow us to force clear of old data
-            bool highever = false;
+            bool completeMarkerRead = false;
             try
             {
-                highever = reader.ReadBoolean();
+                completeMarkerRead = reader.ReadBoolean();
             }
             catch { }
             
@@ -1087,7 +1087,7 @@ namespace RalleNix.Data
 
             // Runs only when the completeness marker was not read, so the data cached under
             // "LEGACY" gets refreshed.
-            if (!highever) {
+            if (!completeMarkerRead) {
                 SportsCache sc = SportsCache.Instance;
                 sc.LoadFromCache("LEGACY");
                 sc.SetDirty("LEGACY");

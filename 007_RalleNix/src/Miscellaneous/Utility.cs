@@ -218,8 +218,8 @@ namespace RalleNix.Miscellaneous
         /// </summary>
         public static bool RockerSupported()
         {
-            RegistryKey lm = Registry.CurrentUser;
-            RegistryKey reg = lm.OpenSubKey("Software\\Microsoft\\Shell");
+            RegistryKey currentUser = Registry.CurrentUser;
+            RegistryKey reg = currentUser.OpenSubKey("Software\\Microsoft\\Shell");
             bool bSupported = false;
             if (reg != null)
             {

@@ -146,8 +146,8 @@ namespace Showbiz.Controls
 			{
 				if (sd.ID == ctrlHeader.Movie.ID)
 				{
-					DateTime depickledDate = Utility.ParseDateTime(sd.Date, @"M/d/yyyy");
-					if (depickledDate.Date == dt.Date)
+					DateTime showDate = Utility.ParseDateTime(sd.Date, @"M/d/yyyy");
+					if (showDate.Date == dt.Date)
 					{
 						times = sd.Time;
 						break;

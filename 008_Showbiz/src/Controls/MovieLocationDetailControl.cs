@@ -121,14 +121,14 @@ namespace Showbiz.Controls {
 		private void UpdateTheaterList(DateTime dt) {
 			// Stored show dates are fixed MM/dd/yyyy text, so they are parsed with en-US whatever
 			// the device culture is.
-			IFormatProvider ed = new System.Globalization.CultureInfo("en-US");
+			IFormatProvider usCulture = new System.Globalization.CultureInfo("en-US");
 
 			List<ShowbizTheater> theaters = new List<ShowbizTheater>();
 			foreach (ShowbizTheater theater in Theaters) {
 				foreach (ShowbizMovieShowdate mvShowdate in theater.ShowDates.Values) {
 					if (mvShowdate.ID == Movie.ID) {
 						try {
-							DateTime date = DateTime.ParseExact(mvShowdate.Date, "MM/dd/yyyy", ed);
+							DateTime date = DateTime.ParseExact(mvShowdate.Date, "MM/dd/yyyy", usCulture);
 
 							if (date.Date == dt.Date) {
 								theaters.Add(theater);
@@ -154,7 +154,7 @@ namespace Showbiz.Controls {
 				return;
 			}
 
-			IFormatProvider ed = new System.Globalization.CultureInfo("en-US");
+			IFormatProvider usCulture = new System.Globalization.CultureInfo("en-US");
 
 			List<DateTime> Dates = new List<DateTime>();
 
@@ -163,7 +163,7 @@ namespace Showbiz.Controls {
 				foreach (ShowbizMovieShowdate mvShowdate in theater.ShowDates.Values) {
 					if (mvShowdate.ID == Movie.ID) {
 						try {
-							DateTime date = DateTime.ParseExact(mvShowdate.Date, "MM/dd/yyyy", ed);
+							DateTime date = DateTime.ParseExact(mvShowdate.Date, "MM/dd/yyyy", usCulture);
 
 							// Past dates are dropped, and Contains keeps a day listed by several
 							// theaters to one entry.

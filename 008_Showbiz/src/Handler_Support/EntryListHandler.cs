@@ -338,11 +338,11 @@ namespace Showbiz.Handler_Support
         public bool Action()
         {
             bool shifted = false;
-            bool bTrue = false;
+            bool handled = false;
             if (ShowAd() == true && Index == 0)
-                bTrue = EntertainAd.Action(out shifted);
+                handled = EntertainAd.Action(out shifted);
 
-            return bTrue;
+            return handled;
         }
 
         public bool SetFocus()

@@ -168,9 +168,9 @@ namespace Sports.UserControls
 					StringFormat fmt = new StringFormat();
 					fmt.Alignment = StringAlignment.Center;
 
-					Font prof = new Font("Verdana", 12, FontStyle.Bold);
+					Font nameFont = new Font("Verdana", 12, FontStyle.Bold);
 
-					pe.DrawString(x.FirstName+" "+x.LastName+" #"+x.Number,prof,Constants.BlackBrush,rect, fmt);
+					pe.DrawString(x.FirstName+" "+x.LastName+" #"+x.Number,nameFont,Constants.BlackBrush,rect, fmt);
 					// Reserves 25 pixels for the centred 12 point name line, then a separator and
 					// a 5 pixel gap before the first row.
 					rect.Y += 25;
@@ -277,7 +277,7 @@ namespace Sports.UserControls
 					// Vertical divider between the label and value columns, from below the header
 					// down to the last row's Y.
 					pe.DrawLine(p,120,ClientRectangle.Y + 25, 120, rect.Y);
-					prof.Dispose();
+					nameFont.Dispose();
 
 				}
 				else
@@ -287,9 +287,9 @@ namespace Sports.UserControls
 					StringFormat fmt = new StringFormat();
 					fmt.Alignment = StringAlignment.Center;
 
-					Font prof = new Font("Verdana", 12, FontStyle.Bold);
+					Font nameFont = new Font("Verdana", 12, FontStyle.Bold);
 					
-					pe.DrawString(x.FirstName+" "+x.LastName+" #"+x.Number,prof,Constants.BlackBrush,rect, fmt);
+					pe.DrawString(x.FirstName+" "+x.LastName+" #"+x.Number,nameFont,Constants.BlackBrush,rect, fmt);
 					rect.Y += 25;
 					pe.DrawLine(p,0,rect.Y,rect.Width,rect.Y);
 					rect.Y += 5;
@@ -377,7 +377,7 @@ namespace Sports.UserControls
 
 					rect.X = 5; rect.Y += 15;
 					pe.DrawLine(p,120,ClientRectangle.Y + 25, 120, rect.Y);
-					prof.Dispose();
+					nameFont.Dispose();
 				}
 
 				rect.Y += 20;

@@ -272,8 +272,8 @@ namespace Sports.UserControls
         {
             // Dates are compared as strings, so the order is right only while every date string
             // uses the same fixed-width format.
-            int retance = item1.Date.CompareTo(item2.Date);
-            if (retance == 0)
+            int result = item1.Date.CompareTo(item2.Date);
+            if (result == 0)
             {
                 //sort by time also, if dates are equal
                 try
@@ -287,13 +287,13 @@ namespace Sports.UserControls
                         lhsDt = DateTime.Parse(item1.Time.Replace("ET", String.Empty));
                     if (item2.Time != string.Empty)
                         rhsDt = DateTime.Parse(item2.Time.Replace("ET", String.Empty));
-                    retance = lhsDt.CompareTo(rhsDt);
+                    result = lhsDt.CompareTo(rhsDt);
                 }
                 catch
                 {
                 }
             }
-            return retance;
+            return result;
         }
 
         protected bool GameItemExists(WeeklyLiteItemBase gm, List<WeeklyLiteItemBase> items)

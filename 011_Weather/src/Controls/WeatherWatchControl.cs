@@ -273,10 +273,10 @@ namespace Weather.Controls
                         theTitle += " FROM THE " + weaItem.IssuingOffice;
                     }
 
-                    List<string> T = Utility.SegmentStringAcrossLines(g, boldfont, theTitle, ClientRectangle.Right - 4);
-                    List<string> D = Utility.SegmentStringAcrossLines(g, regfont, weaItem.Description, ClientRectangle.Right - 4);
+                    List<string> titleLines = Utility.SegmentStringAcrossLines(g, boldfont, theTitle, ClientRectangle.Right - 4);
+                    List<string> descriptionLines = Utility.SegmentStringAcrossLines(g, regfont, weaItem.Description, ClientRectangle.Right - 4);
 
-                    foreach (string s in T)
+                    foreach (string s in titleLines)
                     {
                         allLines.Add(new LineItem(s, 0, hh));
                     }
@@ -285,7 +285,7 @@ namespace Weather.Controls
                     allLines.Add(new LineItem(string.Format(Data.Strings.ExpiresFormat, weaItem.ExpirationTime), 1, hn));
                     allLines.Add(new LineItem(" ", 1, hn));
 
-                    foreach (string s in D)
+                    foreach (string s in descriptionLines)
                     {
                         allLines.Add(new LineItem(s, 1, hn));
                     }

@@ -54,13 +54,13 @@ namespace RalleNix.Controls.DataEntry
             if (selected)
             {
                 SizeF sizeF = g.MeasureString(StrText, controlFont);
-                Rectangle rectF = rcBounds;
+                Rectangle focusRect = rcBounds;
                 // The focus box is centred in the bounds with 2 pixels of margin each side, so it
                 // fits only centred text; a 100 wide text in a 200 wide bound gives X + 48 and
                 // width 104.
-                rectF.X = rcBounds.X + ((rcBounds.Width / 2) - (((int)sizeF.Width) / 2)) - 2;
-                rectF.Width = ((int)sizeF.Width) + 4;
-                g.DrawRectangle(Constants.BlackPen, rectF);
+                focusRect.X = rcBounds.X + ((rcBounds.Width / 2) - (((int)sizeF.Width) / 2)) - 2;
+                focusRect.Width = ((int)sizeF.Width) + 4;
+                g.DrawRectangle(Constants.BlackPen, focusRect);
             }
 
             brushText.Dispose();
