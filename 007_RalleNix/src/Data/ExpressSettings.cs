@@ -676,7 +676,7 @@ namespace RalleNix.Data
                 Country = reader.ReadString();
                 DefaultUnits = reader.ReadString();
                 int i = 0;
-                int nCount = (int)reader.ReadInt32();
+                int nCount = reader.ReadInt32();
 
                 for (i = 0; i < nCount; ++i)
                 {

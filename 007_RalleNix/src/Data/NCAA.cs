@@ -48,25 +48,25 @@ namespace RalleNix.Data
             offset++;  //skip sid
             // The feed order is last name then first name, the reverse of the cache order used by
             // Serialize.
-            LastName = (string)data[offset++];
-            FirstName = (string)data[offset++];
+            LastName = data[offset++];
+            FirstName = data[offset++];
             // Each count is narrowed to short, so a value outside -32768..32767 wraps instead of
             // failing.
-            Assists = (short)Utility.ParseInteger((string)data[offset++]);
-            Blocks = (short)Utility.ParseInteger((string)data[offset++]);
-            FGA = (short)Utility.ParseInteger((string)data[offset++]);
-            FGM = (short)Utility.ParseInteger((string)data[offset++]);
-            FTA = (short)Utility.ParseInteger((string)data[offset++]);
-            FTM = (short)Utility.ParseInteger((string)data[offset++]);
-            PF = (short)Utility.ParseInteger((string)data[offset++]);
-            PointsScored = (short)Utility.ParseInteger((string)data[offset++]);
-            DefRebounds = (short)Utility.ParseInteger((string)data[offset++]);
-            OffRebounds = (short)Utility.ParseInteger((string)data[offset++]);
-            TotalRebounds = (short)Utility.ParseInteger((string)data[offset++]);
-            Steals = (short)Utility.ParseInteger((string)data[offset++]);
-            ThreePtAttempts = (short)Utility.ParseInteger((string)data[offset++]);
-            ThreePtMade = (short)Utility.ParseInteger((string)data[offset++]);
-            Turnovers = (short)Utility.ParseInteger((string)data[offset++]);
+            Assists = (short)Utility.ParseInteger(data[offset++]);
+            Blocks = (short)Utility.ParseInteger(data[offset++]);
+            FGA = (short)Utility.ParseInteger(data[offset++]);
+            FGM = (short)Utility.ParseInteger(data[offset++]);
+            FTA = (short)Utility.ParseInteger(data[offset++]);
+            FTM = (short)Utility.ParseInteger(data[offset++]);
+            PF = (short)Utility.ParseInteger(data[offset++]);
+            PointsScored = (short)Utility.ParseInteger(data[offset++]);
+            DefRebounds = (short)Utility.ParseInteger(data[offset++]);
+            OffRebounds = (short)Utility.ParseInteger(data[offset++]);
+            TotalRebounds = (short)Utility.ParseInteger(data[offset++]);
+            Steals = (short)Utility.ParseInteger(data[offset++]);
+            ThreePtAttempts = (short)Utility.ParseInteger(data[offset++]);
+            ThreePtMade = (short)Utility.ParseInteger(data[offset++]);
+            Turnovers = (short)Utility.ParseInteger(data[offset++]);
         }
         #endregion constructors
 
@@ -174,20 +174,20 @@ namespace RalleNix.Data
         /// </summary>
         public NCAAFGameTeamStats(string[] data, ref int offset)
         {
-            this.FirstDowns = (short)Utility.ParseInteger((string)data[offset++]);
-            this.FumblesCommitted = (short)Utility.ParseInteger((string)data[offset++]);
-            this.FumblesLost = (short)Utility.ParseInteger((string)data[offset++]);
-            this.PassAttempts = (short)Utility.ParseInteger((string)data[offset++]);
-            this.PassCompletions = (short)Utility.ParseInteger((string)data[offset++]);
-            this.PassInterceptions = (short)Utility.ParseInteger((string)data[offset++]);
-            this.GrossPassingYards = (short)Utility.ParseInteger((string)data[offset++]);
-            this.TotalPenalties = (short)Utility.ParseInteger((string)data[offset++]);
-            this.PenaltyYards = (string)data[offset++];
-            this.Punts = (short)Utility.ParseInteger((string)data[offset++]);
-            this.GrossPuntYards = (string)data[offset++];
-            this.ReturnYards = (short)Utility.ParseInteger((string)data[offset++]);
-            this.RushAttempts = (short)Utility.ParseInteger((string)data[offset++]);
-            this.RushYards = (short)Utility.ParseInteger((string)data[offset++]);
+            this.FirstDowns = (short)Utility.ParseInteger(data[offset++]);
+            this.FumblesCommitted = (short)Utility.ParseInteger(data[offset++]);
+            this.FumblesLost = (short)Utility.ParseInteger(data[offset++]);
+            this.PassAttempts = (short)Utility.ParseInteger(data[offset++]);
+            this.PassCompletions = (short)Utility.ParseInteger(data[offset++]);
+            this.PassInterceptions = (short)Utility.ParseInteger(data[offset++]);
+            this.GrossPassingYards = (short)Utility.ParseInteger(data[offset++]);
+            this.TotalPenalties = (short)Utility.ParseInteger(data[offset++]);
+            this.PenaltyYards = data[offset++];
+            this.Punts = (short)Utility.ParseInteger(data[offset++]);
+            this.GrossPuntYards = data[offset++];
+            this.ReturnYards = (short)Utility.ParseInteger(data[offset++]);
+            this.RushAttempts = (short)Utility.ParseInteger(data[offset++]);
+            this.RushYards = (short)Utility.ParseInteger(data[offset++]);
         }
         #endregion constructors
 

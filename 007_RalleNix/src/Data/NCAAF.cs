@@ -32,30 +32,30 @@ namespace RalleNix.Data
             : base(SportsCache.NCAAFTeamLookup_, data, ref offset)
         {
             this.SportType = "NCAAF";
-            if ((string)data[offset] == "scores")
+            if (data[offset] == "scores")
             {
                 offset++;
-                if ((string)data[offset] == "HSCORES")
+                if (data[offset] == "HSCORES")
                 {
                     offset++;
-                    string tmp = (string)data[offset++];
+                    string tmp = data[offset++];
                     // The count is taken from the text after the last dash of the count field, so
                     // a field like "X-4" yields 4 period scores; short.Parse throws if that text
                     // is not a number.
                     short num = short.Parse(tmp.Substring(tmp.LastIndexOf("-") + 1));
                     for (short i = 0; i < num; i++)
                     {
-                        this.HomeScoreByPeriod.Add((short)Utility.ParseInteger((string)data[offset++]));
+                        this.HomeScoreByPeriod.Add((short)Utility.ParseInteger(data[offset++]));
                     }
                 }
-                if ((string)data[offset] == "ASCORES")
+                if (data[offset] == "ASCORES")
                 {
                     offset++;
-                    string tmp = (string)data[offset++];
+                    string tmp = data[offset++];
                     short num = short.Parse(tmp.Substring(tmp.LastIndexOf("-") + 1));
                     for (short i = 0; i < num; i++)
                     {
-                        this.AwayScoreByPeriod.Add((short)Utility.ParseInteger((string)data[offset++]));
+                        this.AwayScoreByPeriod.Add((short)Utility.ParseInteger(data[offset++]));
                     }
                 }
                 // The period count is the longer of the two lists, so uneven lists (such as a
@@ -64,15 +64,15 @@ namespace RalleNix.Data
             }
             // This test reads data[offset] directly, so the array must hold at least one more
             // field after the scores section.
-            if ((string)data[offset] == "boxstats")
+            if (data[offset] == "boxstats")
             {
                 offset++;
-                if ((string)data[offset] == "HSTATS")
+                if (data[offset] == "HSTATS")
                 {
                     offset++;
                     this._HomeStats = new NCAAFGameTeamStats(data, ref offset);
                 }
-                if ((string)data[offset] == "ASTATS")
+                if (data[offset] == "ASTATS")
                 {
                     offset++;
                     this._AwayStats = new NCAAFGameTeamStats(data, ref offset);
@@ -168,8 +168,8 @@ namespace RalleNix.Data
         public Conference(string[] data, int offset)
         {
             offset++; //skip sport
-            this._ConferenceID = (string)data[offset++];
-            this._ConferenceName = (string)data[offset++];
+            this._ConferenceID = data[offset++];
+            this._ConferenceName = data[offset++];
         }
         #endregion Constructors
 

@@ -27,7 +27,7 @@ namespace RalleNix.Data
             offset++; //skip sid
             APPollItems.Clear();
             BCSPollItems.Clear();
-            string tmp = ((string)data[offset++]);
+            string tmp = data[offset++];
             // The poll count follows the first dash of the field, so "X-2" gives two polls.
             short num = Utility.ParseShort(tmp.Substring(tmp.IndexOf("-") + 1));
             string sport = string.Empty;
@@ -35,7 +35,7 @@ namespace RalleNix.Data
             {
                 // The poll type is read ahead at offset+3, which is the PollID field after the
                 // skipped field, date and time, without advancing offset.
-                sport = (string)data[offset + 3];
+                sport = data[offset + 3];
                 // Any poll whose id contains "BCS" goes to the BCS list; every other id is treated
                 // as an AP poll.
                 if (sport.IndexOf("BCS") >= 0)
@@ -121,9 +121,9 @@ namespace RalleNix.Data
         public NCAAFPollBase(string[] data, ref int offset)
         {
             offset++;
-            Date = (string)data[offset++];
-            Time = (string)data[offset++];
-            PollID = (string)data[offset++];
+            Date = data[offset++];
+            Time = data[offset++];
+            PollID = data[offset++];
             
         }
 
@@ -177,7 +177,7 @@ namespace RalleNix.Data
         public NCAAFAPUSPoll(string[] data, ref int offset)
             : base(data, ref offset)
         {
-            string tmp = (string)data[offset++];
+            string tmp = data[offset++];
             short num = Utility.ParseShort(tmp.Substring(tmp.IndexOf("-") + 1));
             NCAAFAPUSPollItem item;
             for (short i = 0; i < num; i++)
@@ -232,14 +232,14 @@ namespace RalleNix.Data
         /// </summary>
         public NCAAFAPUSPollItem(string[] data, ref int offset)
         {
-            string[] tmp = Regex.Split((string)data[offset++], "-");
+            string[] tmp = Regex.Split(data[offset++], "-");
             this.Rank = tmp[1];
             // The team is resolved through the shared football team lookup, so teams must be
             // loaded before polls are parsed.
-            this._Team = SportsCache.NCAAFTeamLookup_.GetTeam((string)data[offset++]);
-            this.Record = (string)data[offset++];
-            this.Points = (string)data[offset++];
-            this.PrevRank = (string)data[offset++];
+            this._Team = SportsCache.NCAAFTeamLookup_.GetTeam(data[offset++]);
+            this.Record = data[offset++];
+            this.Points = data[offset++];
+            this.PrevRank = data[offset++];
         }
 
         public NCAAFAPUSPollItem()
@@ -305,7 +305,7 @@ namespace RalleNix.Data
         public NCAAFBCSPoll(string[] data, ref int offset)
             : base(data, ref offset)
         {
-            string tmp = (string)data[offset++];
+            string tmp = data[offset++];
             short num = Utility.ParseShort(tmp.Substring(tmp.IndexOf("-") + 1));
             NCAAFBCSPollItem item;
             for (short i = 0; i < num; i++)

@@ -330,7 +330,7 @@ namespace RalleNix.Data
                     offset++;
                     scoreLine = data[offset++];
                     // The count text after the last '-' gives how many period scores follow.
-                    n = (short) Utility.ParseShort (scoreLine.Substring (scoreLine.LastIndexOf ("-") + 1));
+                    n = Utility.ParseShort (scoreLine.Substring (scoreLine.LastIndexOf ("-") + 1));
                     for (i = 0; i < n; i++) {
                         j = (short) Utility.ParseInteger (data[offset++]);
                         HomeScoreByPeriod.Add (j);
@@ -340,7 +340,7 @@ namespace RalleNix.Data
                 if (data[offset].Equals ("ASCORES")) {
                     offset++;
                     scoreLine = data[offset++];
-                    n = (short) Utility.ParseShort (scoreLine.Substring (scoreLine.LastIndexOf ("-") + 1));
+                    n = Utility.ParseShort (scoreLine.Substring (scoreLine.LastIndexOf ("-") + 1));
                     for (i = 0; i < n; i++) {
                         j = (short) Utility.ParseInteger (data[offset++]);
                         AwayScoreByPeriod.Add (j);

@@ -216,30 +216,30 @@ namespace RalleNix.Data
 
                 // Only three flags are written here; the other three come last. Deserialize must
                 // read them in this same split order.
-                writer.Write((bool)TVNews);
-                writer.Write((bool)MusicNews);
-                writer.Write((bool)FilmNews);
+                writer.Write(TVNews);
+                writer.Write(MusicNews);
+                writer.Write(FilmNews);
 
-                writer.Write((int)MyTheaters.Count);
+                writer.Write(MyTheaters.Count);
                 foreach(ShowbizTheater i in MyTheaters.Values)
                     i.Serialize(writer);
 
-                writer.Write((int)Movies.Count);
+                writer.Write(Movies.Count);
                 foreach (ShowbizMovie i in Movies.Values)
                     i.Serialize(writer);
 
-                writer.Write((int)BoxOfficeItems.Count);
+                writer.Write(BoxOfficeItems.Count);
                 for (int c = 0; c < BoxOfficeItems.Count; c++)
                     BoxOfficeItems[c].Serialize(writer);
 
-                writer.Write((int)HollywoodNewsItems.Count);
+                writer.Write(HollywoodNewsItems.Count);
                 for (int c = 0; c < HollywoodNewsItems.Count; c++)
                     HollywoodNewsItems[c].Serialize(writer);
 
-                writer.Write((long)DateLastUpdated.Ticks);
-                writer.Write((bool)DearAbby);
-                writer.Write((bool)WeirdNews);
-                writer.Write((bool)Astrology);
+                writer.Write(DateLastUpdated.Ticks);
+                writer.Write(DearAbby);
+                writer.Write(WeirdNews);
+                writer.Write(Astrology);
             }
             catch
             {

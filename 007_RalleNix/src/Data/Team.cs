@@ -55,12 +55,12 @@ namespace RalleNix.Data
             this._Sport = sport;
             offset++;  //skip sport
 
-            this._TeamID = (string)data[offset++];
+            this._TeamID = data[offset++];
 
-            this._City = (string)data[offset++];
-            this._Name = (string)data[offset++];
-            this._Conference = (string)data[offset++];
-            this._Division = (string)data[offset];
+            this._City = data[offset++];
+            this._Name = data[offset++];
+            this._Conference = data[offset++];
+            this._Division = data[offset];
         }
         #endregion constructors
 

@@ -192,29 +192,29 @@ namespace RalleNix.Data
             try
             {
                 // Airlines
-                writer.Write((int)Airlines.Count);
+                writer.Write(Airlines.Count);
                 foreach (AirlineItem i in Airlines)
                     i.Serialize(writer);
 
                 // Currencies
-                writer.Write((int)Currencies.Count);
+                writer.Write(Currencies.Count);
                 foreach (CurrencyItem i in Currencies)
                     i.Serialize(writer);
 
 
-                writer.Write((int)TravelLinkCatagories.Count);
+                writer.Write(TravelLinkCatagories.Count);
                 foreach (TravelLinkCatagoryItem i in TravelLinkCatagories)
                     i.Serialize(writer);
 
-                writer.Write((int)Countries.Count);
+                writer.Write(Countries.Count);
                 foreach (CountryItem i in Countries)
                     i.Serialize(writer);
 
-                writer.Write((int)LiveTravel.Count);
+                writer.Write(LiveTravel.Count);
                 foreach (CallNowItem i in LiveTravel)
                     i.Serialize(writer);
 
-                writer.Write((int)RecentHotels.Count);
+                writer.Write(RecentHotels.Count);
                 foreach (HotelItem i in RecentHotels)
                 {
                     // Details are cleared on the live objects, not just in the file, so after a
@@ -225,9 +225,9 @@ namespace RalleNix.Data
 
                 // The static DateLastUpdated is stored with the instance data, so reading the file
                 // also sets the shared value.
-                writer.Write((string)FeaturedNewsTitle);
-                writer.Write((long)DateLastUpdated.Ticks);
-                writer.Write((int)Stories.Count);
+                writer.Write(FeaturedNewsTitle);
+                writer.Write(DateLastUpdated.Ticks);
+                writer.Write(Stories.Count);
                 for (int c = 0; c < Stories.Count; c++)
                     Stories[c].Serialize(writer);
             }
@@ -346,8 +346,8 @@ namespace RalleNix.Data
         {
             try
             {
-                writer.Write((string)Code);
-                writer.Write((string)Name);
+                writer.Write(Code);
+                writer.Write(Name);
             }
             catch { return false; }
 
@@ -382,11 +382,11 @@ namespace RalleNix.Data
         {
             try
             {
-                writer.Write((string)Key);
-                writer.Write((string)Symbol);
-                writer.Write((string)Name);
-                writer.Write((float)Rate);
-                writer.Write((Int32)Priority);
+                writer.Write(Key);
+                writer.Write(Symbol);
+                writer.Write(Name);
+                writer.Write(Rate);
+                writer.Write(Priority);
             }
             catch { return false; }
 
@@ -418,8 +418,8 @@ namespace RalleNix.Data
         {
             try
             {
-                writer.Write((string)Catagory);
-                writer.Write((Int32)Items.Count);
+                writer.Write(Catagory);
+                writer.Write(Items.Count);
                 foreach (TravelLinkItem i in Items)
                     i.Serialize(writer);
             }
@@ -460,10 +460,10 @@ namespace RalleNix.Data
         {
             try
             {
-                writer.Write((string)CompanyID);
-                writer.Write((string)Company);
-                writer.Write((string)PhoneNumberID);
-                writer.Write((string)PhoneNumber);
+                writer.Write(CompanyID);
+                writer.Write(Company);
+                writer.Write(PhoneNumberID);
+                writer.Write(PhoneNumber);
             }
             catch { return false; }
 
@@ -494,8 +494,8 @@ namespace RalleNix.Data
         {
             try
             {
-                writer.Write((string)Name);
-                writer.Write((string)Code);
+                writer.Write(Name);
+                writer.Write(Code);
             }
             catch { return false; }
 
