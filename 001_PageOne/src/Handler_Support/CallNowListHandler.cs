@@ -152,7 +152,7 @@ namespace PageOne.Handler_Support {
             else if( oItem.Title != String.Empty ) {
                 g.DrawString( oItem.Title, Constants.FontBold, Constants.BlackBrush, rcItem, pFormat );
                 if( oItem.SubTitle != String.Empty ) {
-                    Rectangle rcSubTitle = new Rectangle( ( int ) rcItem.X, ( int ) rcItem.Y + ( rcItem.Height / 2 ), rcItem.Width, rcItem.Height / 2 );
+                    Rectangle rcSubTitle = new Rectangle( rcItem.X, rcItem.Y + ( rcItem.Height / 2 ), rcItem.Width, rcItem.Height / 2 );
                     pFormat.Alignment = StringAlignment.Far;
                     g.DrawString( oItem.SubTitle, Constants.FontBoldItalic, Constants.BlackBrush, rcSubTitle, pFormat );
                 }

@@ -596,7 +596,7 @@ namespace RalleNix.Controls
             // cap, which is drawn afterwards over it.
             for (int x = this.ClientRectangle.X + imgLeft.Width;
                 x < this.ClientRectangle.Width - imgRight.Width;
-                x += (int)imgMiddle.Width)
+                x += imgMiddle.Width)
             {
                 g.DrawImage(imgMiddle, x, this.ClientRectangle.Y);
             }

@@ -32,7 +32,7 @@ namespace RalleNix.Forms
 		private RalleNix.Controls.TitleBar titleBar1;
 		private RenderedControl rcForm;
         
-		public RenderedField rfTo = new RenderedField(RenderedField.FieldType.typeEdit, "email", ExpressSettings.DefaultEMail, (int)0, "To:");
+		public RenderedField rfTo = new RenderedField(RenderedField.FieldType.typeEdit, "email", ExpressSettings.DefaultEMail, 0, "To:");
 
 		protected ISupportTabbing ActiveControl
 		{

@@ -188,7 +188,7 @@ namespace RalleNix.Forms
 			rfCarrier = new RenderedField(RenderedField.FieldType.typeList, 
 				"carrier",
 				"", 
-				(int)-1, 
+				-1, 
 				SharedStrings.SelectCarrier + ":");
 			rcCarrier.AddField(rfCarrier);
 			rcCarrier.CustomFormActivateItem += new CustomFormActivateItem(rcCarrier_CustomFormActivateItem);

@@ -118,7 +118,7 @@ namespace RalleNix.Handler_Support
 
         public void DrawItem(Graphics g, Rectangle rc, int ndx, bool controlHasFocus)
         {
-            string s = (string)Items[ndx];
+            string s = Items[ndx];
             if (s == null)
                 return;
 

@@ -252,7 +252,7 @@ namespace RalleNix.Miscellaneous
                 // The size is passed in bytes, and each UTF-16 character takes 2 bytes, so a
                 // capacity of 128 characters becomes 256.
                 int ret = SystemParametersInfo(
-                    (uint)SPI_GETOEMINFO,
+                    SPI_GETOEMINFO,
                     (uint)(sb.Capacity * 2),
                     sb,
                     0
@@ -299,7 +299,7 @@ namespace RalleNix.Miscellaneous
                 StringBuilder sb = new StringBuilder(128);
 
                 SystemParametersInfo(
-                    (uint)SPI_GETPLATFORMTYPE,
+                    SPI_GETPLATFORMTYPE,
                     (uint)(sb.Capacity * 2),
                     sb,
                     0

@@ -207,7 +207,7 @@ namespace RalleNix.Server
                 Utility.ResetSleepTimer();
                 int bytesRead = responseStream.Read(byteBuffer, 0, bufferSize);
                 fileStream.Write(byteBuffer, 0, bytesRead);
-                int totalBytesRead = (int)bytesRead;
+                int totalBytesRead = bytesRead;
                 while (bytesRead > 0)
                 {
                     if (IsCancelled()) break;

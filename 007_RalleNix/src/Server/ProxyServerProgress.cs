@@ -87,7 +87,7 @@ namespace RalleNix.Server
 					if (size.Height < this.labelConnecting.Size.Height)
 						this.labelConnecting.Size = new Size(this.labelConnecting.Size.Width, (int)size.Height);
 
-    				int lblConnectingHeight = (int)((float)size.Height * (4f / 3));
+    				int lblConnectingHeight = (int)(size.Height * (4f / 3));
     				if (lblConnectingHeight > height)
     					height = lblConnectingHeight;
 
@@ -118,7 +118,7 @@ namespace RalleNix.Server
             this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_5.png"));
             // Shows frame 0 before the first timer tick and advances the index, so the first tick
             // shows frame 1.
-            imgHand = (Image)this.imageAnimatedHand.Images[ndxAnimation];
+            imgHand = this.imageAnimatedHand.Images[ndxAnimation];
             ndxAnimation++;
 
             // The delegates are created before the worker can start, so they exist for any Invoke
@@ -264,7 +264,7 @@ namespace RalleNix.Server
     	{
             if (imgHand != null)
                 imgHand.Dispose();
-            imgHand = (Image)imageAnimatedHand.Images[ndxAnimation];
+            imgHand = imageAnimatedHand.Images[ndxAnimation];
             ndxAnimation++;
             if (ndxAnimation >= imageAnimatedHand.Images.Count)
                 ndxAnimation = 0;

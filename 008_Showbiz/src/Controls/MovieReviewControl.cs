@@ -102,7 +102,7 @@ namespace Showbiz.Controls
             rcItem.Inflate(-2, 0);
             for (int i = 0; i < allLines.Count; i++)
             {
-                LineItem li = (LineItem)allLines[i];
+                LineItem li = allLines[i];
                 rcItem.Height = li.height;
                 // Lines are stacked in order, so once one starts below the view, every later one
                 // does too.
@@ -159,7 +159,7 @@ namespace Showbiz.Controls
 
             for (int i = 0; i < allLines.Count; i++)
             {
-                totalheight += ((LineItem)allLines[i]).height;
+                totalheight += allLines[i].height;
             }
             totalheight += 50;  //make it scroll past end of text
             return totalheight;

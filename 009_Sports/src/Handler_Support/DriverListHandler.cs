@@ -92,7 +92,7 @@ namespace Sports.Handler_Support
 				// separator.
 				if (ndx >= SportsCache.NASCARDriversRank_.Drivers.Count)
 					return;
-				Driver d = (Driver)SportsCache.NASCARDriversRank_.Drivers[ndx];
+				Driver d = SportsCache.NASCARDriversRank_.Drivers[ndx];
 				if (d == null)
 					return;
 
@@ -123,7 +123,7 @@ namespace Sports.Handler_Support
 			{
 				if (ndx >= SportsCache.FormulaDriversRank_.Drivers.Count)
 					return;
-				FormulaDriver d = (FormulaDriver)SportsCache.FormulaDriversRank_.Drivers[ndx];
+				FormulaDriver d = SportsCache.FormulaDriversRank_.Drivers[ndx];
 				if (d == null)
 					return;
 				

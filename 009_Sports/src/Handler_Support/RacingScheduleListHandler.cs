@@ -113,7 +113,7 @@ namespace Sports.Handler_Support
 				if(ndx >= SportsCache.NASCAREvents_.Events.Count)
 					return;
 
-				NASCAREvent race = (NASCAREvent)SportsCache.NASCAREvents_.Events[ndx];
+				NASCAREvent race = SportsCache.NASCAREvents_.Events[ndx];
 				if(race == null) return;
 
 				rc.X += 5;
@@ -188,7 +188,7 @@ namespace Sports.Handler_Support
 				if(ndx >= SportsCache.FormulaEvents_.Events.Count)
 					return;
 
-				FormulaEvent race = (FormulaEvent)SportsCache.FormulaEvents_.Events[ndx];
+				FormulaEvent race = SportsCache.FormulaEvents_.Events[ndx];
 				if(race == null) return;
 
 				rc.X += 5;

@@ -260,7 +260,7 @@ namespace Sports.UserControls
 			// needs result.Results to be non-null.
 			for (short n = 0; n < result.Results.Count; n++)
 			{
-				NASCARResult nascarResult = (NASCARResult)result.Results[n];
+				NASCARResult nascarResult = result.Results[n];
 				// Entries with an empty Place are skipped, but n still counts them, so banding
 				// follows the list index, not the visible row order.
 				if (nascarResult.Place != string.Empty)
@@ -352,7 +352,7 @@ namespace Sports.UserControls
 
 			for (short n = 0; n < result.Results.Count; n++)
 			{
-				FormulaResult formulaResult = (FormulaResult)result.Results[n];
+				FormulaResult formulaResult = result.Results[n];
 				if (formulaResult.Place != string.Empty)
 				{					
 					if ((n % 2) != 0)					

@@ -357,7 +357,7 @@ namespace Sports.UserControls
 				// from the last LoadChannels call.
 				for (short i = 0; i < items.Count; i++)
 				{
-					SportsItem item = (SportsItem)items[i];
+					SportsItem item = items[i];
 					item.Visible = handler.IsChecked(i);
 				}
 			}
@@ -371,7 +371,7 @@ namespace Sports.UserControls
 				for (short i = 0; i < handler.GetNumItems(); ++i)
 				{
 					if (handler.IsChecked(i))
-						SetConferenceSelected((Conference)Conferences[i]);
+						SetConferenceSelected(Conferences[i]);
 				}
 			}
 			else if (_PageNumber == 1)
@@ -384,7 +384,7 @@ namespace Sports.UserControls
 				for (short i = 0; i < handler.GetNumItems(); ++i)
 				{
 					if (handler.IsChecked(i))
-						SetTeamSelected((Team)VisibleTeams[i]);
+						SetTeamSelected(VisibleTeams[i]);
 				}
 
 				SportsSettings.WeeklyIncDetails[(int)_SportMode] = cb_WeeklyIncDetails.Checked;

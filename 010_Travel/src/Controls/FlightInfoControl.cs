@@ -424,7 +424,7 @@ namespace Travel.Controls
 				int iDiff;
 
 				Span = flight.ArrivalDateTime - flight.DepartureDateTime;
-				iDiff = (int) Span.Days;
+				iDiff = Span.Days;
 				if (Span.Ticks < 0)
 				{
 					iDiff--;

@@ -42,7 +42,7 @@ namespace Travel.Handler_Support
                     }
                     // For example, a font height of 13 and 2 lines gives 13 * 2 + 4 = 30 unscaled
                     // pixels. GetItemSize scales this value.
-                    ItemHeight = (int)(Constants.FontBoldHeight * MaxItemLines) + 4;
+                    ItemHeight = (Constants.FontBoldHeight * MaxItemLines) + 4;
                     g.Dispose();
                 }
             }
@@ -67,7 +67,7 @@ namespace Travel.Handler_Support
                         int lines = Utility.CalcLinesRequiredForString(g, Constants.FontBold, string.Format("{0} ({1})", item.Name, item.Code), Screen.PrimaryScreen.Bounds.Width - 8);
                         MaxItemLines = Math.Max(MaxItemLines, lines);
                     }
-                    ItemHeight = (int)(Constants.FontBoldHeight * MaxItemLines) + 4;
+                    ItemHeight = (Constants.FontBoldHeight * MaxItemLines) + 4;
                     g.Dispose();
                 }
             }

@@ -78,7 +78,7 @@ namespace Travel.Handler_Support
                 return;
 
             // Entries are cast to HotelItem, so the recent list must hold only that type.
-            HotelItem res = (HotelItem) TravelSettings.Instance.RecentHotels[ndx];
+            HotelItem res = TravelSettings.Instance.RecentHotels[ndx];
 
             StringFormat fmtRight = new StringFormat();
 

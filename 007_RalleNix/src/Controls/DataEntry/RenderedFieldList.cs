@@ -398,7 +398,7 @@ namespace RalleNix.Controls.DataEntry
                 g = null;
 
                 // Start off at the bottom-left corner of the control
-                int y = (int)rcDropArrow.Y;
+                int y = rcDropArrow.Y;
 
                 // Get our height
                 int height = mh.GetNumItems() * mh.GetItemSize();
@@ -423,7 +423,7 @@ namespace RalleNix.Controls.DataEntry
 
                 // rlHistory should only go as large as we want it
                 rlHistory.Location = new Point(x, y);
-                rlHistory.Size = new Size((int)width, (int)height);
+                rlHistory.Size = new Size(width, height);
                 // Scrolling stays off, so every item must fit in the computed height.
                 rlHistory.SupportScrolling = override_supportscrolling;
                 rlHistory.AutoScroll = override_supportscrolling;
