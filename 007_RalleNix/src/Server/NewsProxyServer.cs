@@ -286,10 +286,7 @@ namespace RalleNix.Server {
         // Process video data
         //----------------------------------------------------------------------
         public bool ProcessVideo() {
-            bool ret = false;
-
-
-            return ret;
+            return false;
         }
         //----------------------------------------------------------------------
         // Process the full story

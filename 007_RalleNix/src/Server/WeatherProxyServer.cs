@@ -141,9 +141,7 @@ namespace RalleNix.Server
 
         protected string ConstructP3()
         {
-            string p3 = string.Empty;
-
-            return p3;
+            return string.Empty;
         }
 
         protected string ConstructP4()

@@ -320,9 +320,7 @@ namespace RalleNix.Controls.DataEntry
 
         public override bool HandleKey(KeyEventArgs e)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
     }
 }
