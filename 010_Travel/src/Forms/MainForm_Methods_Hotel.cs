@@ -769,7 +769,7 @@ namespace Travel.Forms
 					menuFullStory.Enabled = true;
 					menuNewsImage.Enabled = true;
 
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Full, Travel.Forms.MainForm.CMDBAR_FULLSTORY));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Mail, Travel.Forms.MainForm.CMDBAR_MAILSTORY));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Image, Travel.Forms.MainForm.CMDBAR_IMAGE));
@@ -779,10 +779,10 @@ namespace Travel.Forms
 					menuFullStory.Enabled = true;
 					menuNewsImage.Enabled = false;
 
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Full, Travel.Forms.MainForm.CMDBAR_FULLSTORY));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Mail, Travel.Forms.MainForm.CMDBAR_MAILSTORY));
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
 				}
 			}
 			else
@@ -793,18 +793,18 @@ namespace Travel.Forms
 				{
 					menuNewsImage.Enabled = true;
 
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Mail, Travel.Forms.MainForm.CMDBAR_MAILSTORY));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Image, Travel.Forms.MainForm.CMDBAR_IMAGE));
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
 				}
 				else
 				{
 					menuNewsImage.Enabled = false;
 
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
 					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.Mail, Travel.Forms.MainForm.CMDBAR_MAILSTORY));
-					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+					CommandBar.CmdBarItems.Add(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
 				}
 			}
 
