@@ -146,7 +146,7 @@ namespace RalleNix.Forms
         /// copied back only when the form closes with OK, so Cancel leaves the stored schedules
         /// untouched.
         /// </summary>
-        private AutoUpdateCustom[] CustomAutoUpdates = new AutoUpdateCustom[7];
+        private AutoUpdateCustom[] CustomAutoUpdates = new AutoUpdateCustom[ExpressSettings.MAX_UPDATETIMES];
 
         /// <summary>
         /// For every Yes/No list on this form, index 0 means Yes and index 1 means No. Saving turns
@@ -287,7 +287,7 @@ namespace RalleNix.Forms
             // This deep-copies all seven schedules and each one's seven day flags, with index 0
             // for Sunday through index 6 for Saturday. Copying rather than sharing the references
             // keeps edits out of ExpressSettings until the form is saved.
-            for (i = 0; i < 7; i++)
+            for (i = 0; i < ExpressSettings.MAX_UPDATETIMES; i++)
             {
                 CustomAutoUpdates[i] = new AutoUpdateCustom();
                 if (CustomAutoUpdates[i] != null)
@@ -524,7 +524,7 @@ namespace RalleNix.Forms
                 ExpressSettings.BeginTime = ParseTimeToTimeSpan(rfBeginTime.StrFieldValue);
 
                 // Update Custom AutoUpdate Array
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < ExpressSettings.MAX_UPDATETIMES; i++)
                 {
                     if (CustomAutoUpdates[i] != null)
                     {
