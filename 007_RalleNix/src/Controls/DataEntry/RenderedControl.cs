@@ -1423,7 +1423,6 @@ namespace RalleNix.Controls.DataEntry
                     // other platforms focus goes to the parent form.
                     if (Configuration.IsSmartphone)
                     {
-                        //bug 10088 fix
                         parent.Activate();
                         this.Focus();
                     }
@@ -1755,7 +1754,7 @@ namespace RalleNix.Controls.DataEntry
 
                         // On WM6 Smartphone the first character is not buffered. The editor opens
                         // with its stored value selected.
-                        if (!Configuration.IsWM6 || !Configuration.IsSmartphone)  //BUG 10849
+                        if (!Configuration.IsWM6 || !Configuration.IsSmartphone)
                         {
                             TypedBeforeEdit = strKey;
                         }
