@@ -61,7 +61,7 @@ namespace Express.Tests
             server.Stop();
         }
 
-        /// <summary>Job 1: each white pages search, from the 411 list, finds its listings.</summary>
+        /// <summary>Each white pages search, from the 411 list, finds its listings.</summary>
         [Theory]
         [InlineData(0, "rfFindPersonLast=Smith|rfFindPersonCity=Boston|rfFindPersonState=Massachusetts", "Mary Smith|John Smith|Johnny Smith")]
         [InlineData(1, "rfFindBusinessName=Beacon|rfFindBusinessCity=Boston", "Beacon Florist|Beacon Hill Pizza")]
@@ -79,7 +79,7 @@ namespace Express.Tests
             Assert.Equal(expected.Split('|'), ResultsShown().ToArray());
         }
 
-        /// <summary>Job 1: the harmless mistake, a required field left empty, is asked for and nothing is sent.</summary>
+        /// <summary>The harmless mistake, a required field left empty, is asked for and nothing is sent.</summary>
         [Fact]
         public void EmptyRequiredFieldIsAskedForAndNotSent()
         {
@@ -93,7 +93,7 @@ namespace Express.Tests
             Assert.DoesNotContain("express30_411.php", requests.ToString());
         }
 
-        /// <summary>Job 1: a city known only by the start of its name is picked from CityMismatchForm.</summary>
+        /// <summary>A city known only by the start of its name is picked from CityMismatchForm.</summary>
         [Fact]
         public void CityMatchingSeveralIsPickedFromTheList()
         {
@@ -126,7 +126,7 @@ namespace Express.Tests
             Assert.Equal(new[] { "Karen Brown", "Michael Brown" }, ResultsShown().ToArray());
         }
 
-        /// <summary>Job 1: yellow pages (from the combined front page) show the recommended listings, then all.</summary>
+        /// <summary>Yellow pages (from the combined front page) show the recommended listings, then all.</summary>
         [Fact]
         public void YellowPagesShowRecommendedThenAll()
         {
@@ -146,7 +146,7 @@ namespace Express.Tests
         }
 
         /// <summary>
-        /// Job 2: a result is called, added to the contacts, mapped and routed (through PageOne's common
+        /// A result is called, added to the contacts, mapped and routed (through PageOne's common
         /// service); Back, the previous results, clear and last entries.
         /// </summary>
         [Fact]
@@ -209,7 +209,7 @@ namespace Express.Tests
             Assert.Equal("Boston", Field("rfFindPersonCity").StrFieldValue);
         }
 
-        /// <summary>Job 3: Search() (PageOne's search for the maps) returns the address of the listing chosen.</summary>
+        /// <summary>Search() (PageOne's search for the maps) returns the address of the listing chosen.</summary>
         [Fact]
         public void SearchReturnsTheChosenListingsAddress()
         {

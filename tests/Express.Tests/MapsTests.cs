@@ -85,7 +85,7 @@ namespace Express.Tests
             server.Stop();
         }
 
-        /// <summary>Job: map an address; an empty one is refused before any request.</summary>
+        /// <summary>Map an address; an empty one is refused before any request.</summary>
         [Fact]
         public void AnAddressIsMappedAtTheScreenSize()
         {
@@ -104,7 +104,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: an address that matches several places; one is picked from the location's list.</summary>
+        /// <summary>An address that matches several places; one is picked from the location's list.</summary>
         [Fact]
         public void OneOfSeveralMatchesIsPickedFromTheLocationList()
         {
@@ -142,7 +142,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: pan north, south, east and west by one radius, zoom in and out.</summary>
+        /// <summary>Pan north, south, east and west by one radius, zoom in and out.</summary>
         [Fact]
         public void TheMapPansAndZooms()
         {
@@ -172,7 +172,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: the map full screen, and back to the map's own menu.</summary>
+        /// <summary>The map full screen, and back to the map's own menu.</summary>
         [Fact]
         public void TheMapShowsFullScreen()
         {
@@ -195,7 +195,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: directions from one address to another, in the route view.</summary>
+        /// <summary>Directions from one address to another, in the route view.</summary>
         [Fact]
         public void DirectionsFromOneAddressToAnotherShowTheirLegs()
         {
@@ -224,7 +224,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: map the origin and the destination of a route.</summary>
+        /// <summary>Map the origin and the destination of a route.</summary>
         [Fact]
         public void TheRouteEndsAreMapped()
         {
@@ -245,7 +245,7 @@ namespace Express.Tests
         }
 
         /// <summary>
-        /// Job: last results (without a new request; a route again when the units changed), last
+        /// Last results (without a new request; a route again when the units changed), last
         /// entries, clear entries and clear history.
         /// </summary>
         [Fact]
@@ -283,7 +283,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: an address picked from the contacts (the ChooseContactDialog stand-in).</summary>
+        /// <summary>An address picked from the contacts (the ChooseContactDialog stand-in).</summary>
         [Fact]
         public void AnAddressFromTheContactsIsMapped()
         {
@@ -326,7 +326,7 @@ namespace Express.Tests
             });
         }
 
-        /// <summary>Job: e-mail the map image and the route (the device's mail stand-in, outbox.txt).</summary>
+        /// <summary>E-mail the map image and the route (the device's mail stand-in, outbox.txt).</summary>
         [Fact]
         public void TheMapAndTheRouteAreEMailed()
         {
@@ -359,7 +359,7 @@ namespace Express.Tests
         }
 
         /// <summary>
-        /// Job: what Answers and Travel open through Utility.CommonService: Map (MapLocation), Directions
+        /// What Answers and Travel open through Utility.CommonService: Map (MapLocation), Directions
         /// to and from (RouteAddress), Map all (MapAll: a map the 411 search brought, panned from there).
         /// </summary>
         [Fact]
