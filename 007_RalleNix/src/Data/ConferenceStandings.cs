@@ -109,8 +109,8 @@ namespace RalleNix.Data
 
 			for (short i = 0; i < numGroups; ++i)
 			{
-				// The constructor and Load both advance offset. Both calls are part of the
-				// wildcard row layout and must stay in this order.
+				// The constructor only sets the team lookup and reads nothing from data; Load
+				// parses the row and advances offset past it.
 				MLBWildCardStanding wildCardStanding = new MLBWildCardStanding(data, ref offset);
 
 				wildCardStanding.Load(data, ref offset);
