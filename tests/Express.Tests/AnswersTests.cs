@@ -209,6 +209,28 @@ namespace Express.Tests
             Assert.Equal("Boston", Field("rfFindPersonCity").StrFieldValue);
         }
 
+        /// <summary>A listing without a phone number has no Call in its row menu, whose first entry adds it to the contacts.</summary>
+        [Fact]
+        public void RowMenuOfAListingWithoutPhoneAddsItToTheContacts()
+        {
+            Open411();
+            Choose(0);
+            Fill("rfFindPersonLast=Smith|rfFindPersonCity=Boston|rfFindPersonState=Massachusetts");
+            Search();
+            Key(Keys.Down);
+            ISupportRenderedList list = (ISupportRenderedList)typeof(Answers.Controls.SearchResultsControl).GetField("handler", Any).GetValue(null);
+            ((Four11Result)list.GetSelectedItem()).Phone = string.Empty;
+
+            string outbox = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "outbox.txt");
+            string sent = File.Exists(outbox) ? File.ReadAllText(outbox) : string.Empty;
+            // Return on the row opens its menu, Return again picks the first entry
+            Key(Keys.Return);
+            Key(Keys.Return);
+
+            Assert.Equal(new[] { "John Smith added to Contacts." }, messages.ToArray());
+            Assert.Equal(sent, File.Exists(outbox) ? File.ReadAllText(outbox) : string.Empty);
+        }
+
         /// <summary>Search() (PageOne's search for the maps) returns the address of the listing chosen.</summary>
         [Fact]
         public void SearchReturnsTheChosenListingsAddress()

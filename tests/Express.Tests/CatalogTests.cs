@@ -68,6 +68,32 @@ namespace Express.Tests
             form.Dispose();
         }
 
+        /// <summary>Back on an item opened on its own, while its image is fetched, keeps the form open until the image shows.</summary>
+        [Fact]
+        public void BackWhileTheImageOfAnItemOpenedOnItsOwnIsFetchedWaitsForIt()
+        {
+            CatalogSettings.Instance.UpdateNow();
+            HeldRequestLog log = new HeldRequestLog("c=image");
+            server.Log = log;
+            CatalogForm form = new CatalogForm(CatalogForm.ViewTypes.Detail, CatalogSettings.Instance.GetItemByID("2001"));
+            form.Show();
+            Ui.Pump();
+            try
+            {
+                Ui.Call(form, "menuImage_Click");
+                Assert.True(log.Reached.WaitOne(10000));
+                Ui.Call(form, "menuBack_Click");
+                Assert.False(form.IsDisposed);
+            }
+            finally
+            {
+                log.Release();
+            }
+            Ui.WaitForServer(form);
+            Assert.Equal(CatalogForm.ViewTypes.Image, form.ViewType);
+            form.Dispose();
+        }
+
         [Fact]
         public void PurchaseWizardChecksTheFieldsAndEndsAtTheUnpaidAnswer()
         {

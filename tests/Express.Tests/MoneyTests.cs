@@ -102,6 +102,23 @@ namespace Express.Tests
             Assert.False(MoneySettings.Instance.Items[0].HasData());
         }
 
+        /// <summary>Without the Money channel, a stored stock that the quote reply carries is refreshed in place, its ask too.</summary>
+        [Fact]
+        public void WithoutTheMoneyChannelAStoredStockInTheQuotesIsRefreshedWhole()
+        {
+            money.PurchaseExpiration = 0;
+            StockItem ibm = MoneySettings.Instance.Items[1];
+            // the free quotes (STI_s_i) carrying IBM as money/quotes.txt has it
+            Assert.True(new SupercallMoneyStocks().ProcessResponse("<STI_s_i>start~indicies-1~IBM~IBM~84.10~12/11/2026~4:00pm~-1.20~" +
+                "83.90~85.42~85.30~7421900~84.08~84.12~71.85 - 99.10~85.25~International Business Machines~IBM.N~</STI_s_i>", new SupercallProxyServer()));
+            Open(ibm);
+
+            Assert.Equal(Money.Forms.MainForm.ViewTypes.STOCK_DETAIL, form.ViewType);
+            ISupportStoryViewer detail = Shown<StoryViewerControl>().SupportStoryViewer;
+            Assert.Contains("Bid: $84.08\r", detail.GetStoryText());
+            Assert.Contains("Ask: $84.12\r", detail.GetStoryText());
+        }
+
         [Fact]
         public void TileOpensAnEmptyPortfolioUpdatedWithTheIndexTicker()
         {

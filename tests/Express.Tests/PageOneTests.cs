@@ -278,6 +278,34 @@ namespace Express.Tests
             Assert.Equal(string.Empty, ExpressSettings.UpgradeURL);
         }
 
+        /// <summary>Exit during a check for upgrades, answered Yes to stop it: PageOne closes once the check has ended.</summary>
+        [Fact]
+        public void ExitDuringACheckForUpgradesClosesOnceTheCheckEnds()
+        {
+            CreateAccount();
+            HeldRequestLog log = new HeldRequestLog("UPG_check");
+            server.Log = log;
+            using (MainForm form = new MainForm())
+            {
+                IntPtr handle = form.Handle;
+                // Yes to "an update is running, stop it?"
+                dialogWatch.Answers["MessageBoxForm"] = box => box.DialogResult = DialogResult.Yes;
+                try
+                {
+                    Ui.Call(form, "menuItemUpgradeCheck_Click");
+                    Assert.True(log.Reached.WaitOne(10000));
+                    form.Close();
+                    Assert.False(dialogWatch.Answers.ContainsKey("MessageBoxForm"));
+                }
+                finally
+                {
+                    log.Release();
+                }
+                Ui.WaitForServer(form);
+                Assert.True(form.IsDisposed);
+            }
+        }
+
         /// <summary>An account made by the program's own account creation, as AutoUpdate's tests make it.</summary>
         static void CreateAccount()
         {

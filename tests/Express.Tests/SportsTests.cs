@@ -12,6 +12,7 @@ using RalleNix.Data;
 using RalleNix.Interfaces;
 using RalleNix.Miscellaneous;
 using RalleNix.Server;
+using RalleNix.Server.Supercall;
 using Sports.Forms;
 using Xunit;
 
@@ -126,6 +127,30 @@ namespace Express.Tests
             Assert.Equal(new short[] { 28, 30, 25, 29 }, game.AwayScoreByPeriod.ToArray());
             Assert.Equal("Tanner", game._AwayStats.PlayerStats[0].LastName);
             Assert.Equal(41, game._AwayStats.FGM);
+        }
+
+        /// <summary>A league's scoreboard that an update emptied, and the next one filled again, opens a game on Return.</summary>
+        [Fact]
+        public void ScoreboardEmptiedThenFilledAgainOpensAGame()
+        {
+            ExpressSettings.DailyLastUpdated = ExpressSettings.MonthlyLastUpdated = DateTime.MinValue;
+            Key(Keys.Return);
+            WaitForServer();
+            Key(Keys.Down);
+            Key(Keys.Return);
+            Assert.Equal(MainForm.ViewTypes.SCOREBOARDGAMES, form.ViewType);
+
+            // an update whose scoreboard has no games, shown as the update's reply is
+            Assert.True(new SupercallSportsScoreboard().ProcessResponse(
+                "<SPO_bs_scoreboard>start~15~sports-0~</SPO_bs_scoreboard>", new SupercallProxyServer()));
+            form.GetType().GetMethod("InvalidateAll", Any).Invoke(form, null);
+            // the next update brings the games again
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            Key(Keys.Return);
+            WaitForServer();
+
+            Assert.Equal(MainForm.ViewTypes.GAMEDETAILS, form.ViewType);
         }
 
         [Fact]

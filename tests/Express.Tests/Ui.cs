@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -114,6 +115,38 @@ namespace Express.Tests
         {
             timer.Stop();
             timer.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The content server's request log, which holds the server on the first request whose log line contains
+    /// the text given until Release: that request stays open for as long as the test needs it to.
+    /// </summary>
+    sealed class HeldRequestLog : StringWriter
+    {
+        readonly string held;
+        public readonly ManualResetEvent Reached = new ManualResetEvent(false);
+        readonly ManualResetEvent released = new ManualResetEvent(false);
+
+        public HeldRequestLog(string held)
+        {
+            this.held = held;
+        }
+
+        public override void WriteLine(string line)
+        {
+            lock (this)
+                base.WriteLine(line);
+            if (line != null && line.Contains(held) && !Reached.WaitOne(0))
+            {
+                Reached.Set();
+                released.WaitOne();
+            }
+        }
+
+        public void Release()
+        {
+            released.Set();
         }
     }
 }

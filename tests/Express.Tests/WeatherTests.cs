@@ -209,6 +209,18 @@ namespace Express.Tests
             Assert.Equal(3, Field<Weather.Handler_Support.AirportLocationHandler>("AirportHandler").GetNumItems());
         }
 
+        /// <summary>A tap off the banner and every day keeps the forecast and its selection: Return then opens the current conditions' stations.</summary>
+        [Fact]
+        public void TapOffTheBannerAndTheDaysKeepsTheForecastAndItsSelection()
+        {
+            OpenBostonForecast();
+            Ui.Tap(Field<Weather.Controls.ForecastControl>("Forecast"), 100, 100);
+            Assert.Equal(Weather.Forms.MainForm.ViewTypes.Forecast, form.ViewType);
+
+            Key(Keys.Return);
+            Assert.Equal(Weather.Forms.MainForm.ViewTypes.Airport, form.ViewType);
+        }
+
         [Fact]
         public void DeletedLocationStaysDeleted()
         {
