@@ -2064,6 +2064,7 @@ namespace RalleNix.Miscellaneous
         {
             Bitmap _img = new Bitmap(img);
             Color colorTransparent = _img.GetPixel(0, 0);
+            _img.Dispose();
             DrawImageTransparent(g, img, x, y, colorTransparent);
         }
 
