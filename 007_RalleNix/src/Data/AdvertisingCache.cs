@@ -286,7 +286,7 @@ namespace RalleNix.Data
                 ndx = 0;
             }
             else if (ndx >= Items.Count &&
-                ((int)type != (int)AdvertisingItem.AdType.BANNER))
+                (type != AdvertisingItem.AdType.BANNER))
             {
                 ndx = 0;
             }

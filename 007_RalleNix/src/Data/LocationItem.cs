@@ -394,17 +394,17 @@ namespace RalleNix.Data {
                     // so the last matching class wins.
                     WeaForecastItem item0 = CacheItems[i] as WeaForecastItem;
                     if (item0 != null) {
-                        s = (ISerializable)item0;
+                        s = item0;
                         iType = 0;  // standard
                     }
                     WeaMarineForecastItem item1 = CacheItems[i] as WeaMarineForecastItem;
                     if (item1 != null) {
-                        s = (ISerializable)item1;
+                        s = item1;
                         iType = 1;  // marine
                     }
                     WeaSkiReportItem item2 = CacheItems[i] as WeaSkiReportItem;
                     if (item2 != null) {
-                        s = (ISerializable)item2;
+                        s = item2;
                         iType = 2;  // ski report
                     }
 
@@ -463,7 +463,7 @@ namespace RalleNix.Data {
                 for (int i = 0; i < nCurLocCount; i++) {
                     WeaCurrentLocation item = new WeaCurrentLocation();
                     if (item != null) {
-                        ISerializable s = item as ISerializable;
+                        ISerializable s = item;
                         if (s != null) {
                             if (s.Deserialize(reader, version))
                                 CurLocItems.Add(item);
@@ -495,7 +495,7 @@ namespace RalleNix.Data {
                 for (int i = 0; i < nWatchCount; i++) {
                     WeaWatchItem item = new WeaWatchItem();
                     if (item != null) {
-                        ISerializable s = item as ISerializable;
+                        ISerializable s = item;
                         if (s != null) {
                             if (s.Deserialize(reader, version))
                                 WatchItems.Add(item);
@@ -507,7 +507,7 @@ namespace RalleNix.Data {
                 for (int i = 0; i < nDetailCount; i++) {
                     WeaForecastItem item = new WeaForecastItem();
                     if (item != null) {
-                        ISerializable s = item as ISerializable;
+                        ISerializable s = item;
                         if (s != null) {
                             if (s.Deserialize(reader, version))
                                 DetailItems.Add(item);
@@ -549,7 +549,7 @@ namespace RalleNix.Data {
                 for (int i = 0; i < nCurLocCount; i++) {
                     WeaCurrentLocation item = new WeaCurrentLocation();
                     if (item != null) {
-                        ISerializable s = item as ISerializable;
+                        ISerializable s = item;
                         if (s != null) {
                             if (s.Deserialize(reader, version))
                                 CurLocItems.Add(item);
@@ -581,7 +581,7 @@ namespace RalleNix.Data {
                 for (int i = 0; i < nWatchCount; i++) {
                     WeaWatchItem item = new WeaWatchItem();
                     if (item != null) {
-                        ISerializable s = item as ISerializable;
+                        ISerializable s = item;
                         if (s != null) {
                             if (s.Deserialize(reader, version))
                                 WatchItems.Add(item);

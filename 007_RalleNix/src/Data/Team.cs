@@ -13,7 +13,7 @@ namespace RalleNix.Data
     public class Team : IComparable, ISerializable
     {
         SportsConstants.Sport _Sport = default(SportsConstants.Sport);
-        public static short NumberDataFields = (short)6;
+        public static short NumberDataFields = 6;
 
         #region static members
         /// <summary>

@@ -32,7 +32,7 @@ namespace RalleNix.Debug
 			StringBuilder s = new StringBuilder();
 			// diff1 is in milliseconds; diff2 is in seconds, e.g. a 1500 ms gap prints as 1.5.
 			int diff1 = this.time - startTime;
-			float diff2 = (float)(this.time - lastTime) / 1000f;
+			float diff2 = (this.time - lastTime) / 1000f;
 
 			return s.Append(diff1).Append(" (").Append(diff2).Append(" secs) ").Append(this.Description).ToString();
 		}

@@ -330,12 +330,12 @@ namespace RalleNix.Miscellaneous
         {
             // The result is truncated toward zero. Example: at 192 DPI the scale is 2.0, so 13
             // becomes 26; at 131 DPI 10 becomes 13.
-            return (int)((float)val * _ScaleX);
+            return (int)(val * _ScaleX);
         }
 
         public static int ScaleY(int val)
         {
-            return (int)((float)val * _ScaleY);
+            return (int)(val * _ScaleY);
         }
 
         /// <summary>

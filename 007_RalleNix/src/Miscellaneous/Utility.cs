@@ -2371,8 +2371,8 @@ namespace RalleNix.Miscellaneous
             rc.bottom = 320;
 
             int h = GDIPlus.DrawText(pCompDC, text, text.Length, ref rc, 
-                                  (uint)GDIPlus.DT_CALCRECT |
-                                  (uint)GDIPlus.DT_WORDBREAK);
+                                  GDIPlus.DT_CALCRECT |
+                                  GDIPlus.DT_WORDBREAK);
 
             // Selecting the previous font back into the DC before deleting it is the usual GDI
             // order.

@@ -207,7 +207,7 @@ namespace RalleNix.Server
                 token = ParseToken(dataStream);
                 int min = Utility.ParseInteger(token);
                 // Durations arrive as whole minutes, so 95 becomes a 1 h 35 min span.
-                item.Duration = TimeSpan.FromMinutes((double)min);
+                item.Duration = TimeSpan.FromMinutes(min);
                 item.CarrierName = ParseToken(dataStream);
                 item.CarrierCode = ParseToken(dataStream);
                 item.FlightNumber = ParseToken(dataStream);

@@ -110,12 +110,12 @@ namespace RalleNix.Server
     		this.CheckDailyMonthly = checkDailyMonthly;
     		this.ProxyType = type;
 
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_0.png"));
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_1.png"));
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_2.png"));
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_3.png"));
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_4.png"));
-            this.imageAnimatedHand.Images.Add((Image)Utility.LoadImage("ExpressResources.Shared.aHand_5.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_0.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_1.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_2.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_3.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_4.png"));
+            this.imageAnimatedHand.Images.Add(Utility.LoadImage("ExpressResources.Shared.aHand_5.png"));
             // Shows frame 0 before the first timer tick and advances the index, so the first tick
             // shows frame 1.
             imgHand = this.imageAnimatedHand.Images[ndxAnimation];

@@ -310,7 +310,7 @@ namespace RalleNix.Controls.DataEntry
                     // Focus changes only when a different item is hit. The very first tap raises
                     // the change-focus event but does not set curControl, because that is
                     // SetFocus's job.
-                    if ((object)curControl != (object)rbCtrl)
+                    if (curControl != rbCtrl)
                     {
                         curControl.LoseFocus();
                         curControl = rbCtrl;
@@ -337,7 +337,7 @@ namespace RalleNix.Controls.DataEntry
                 {                    
                     // Mouse-up is forwarded only to the item that currently has focus, so a press
                     // that started elsewhere does not activate a different item.
-                    if ((object)rbCtrl == (object)curControl)
+                    if (rbCtrl == curControl)
                     {
                         rbCtrl.OnMouseUp(sender, e);                        
                     }
