@@ -335,7 +335,7 @@ namespace Express.Tests
             Assert.Equal("Long-running cooking show renewed for two more seasons", StoryTitles()[0]);
             Key(Keys.Return);
             Assert.Equal(MainForm.ViewTypes.Story, form.ViewType);
-            NewsItem story = ((StoryHandler)View<StoryHandler>("StoryViewerHandler")).Story;
+            NewsItem story = View<StoryHandler>("StoryViewerHandler").Story;
             Assert.True(story.Summary);
 
             Menu("menuFullStory_Click");
@@ -515,7 +515,7 @@ namespace Express.Tests
         List<string> EntriesShown()
         {
             List<string> entries = new List<string>();
-            foreach (string row in Rows((ISupportRenderedList)View<ISupportRenderedList>("EntryHandler")))
+            foreach (string row in Rows(View<ISupportRenderedList>("EntryHandler")))
             {
                 if (row != null)
                     entries.Add(row);
@@ -529,7 +529,7 @@ namespace Express.Tests
         /// </summary>
         static List<string> Rows(ISupportRenderedList list)
         {
-            ISupportTabbing rows = (ISupportTabbing)list;
+            ISupportTabbing rows = list;
             int selected = list.GetSelectedIndex();
             while (rows.MoveUp())
             {
