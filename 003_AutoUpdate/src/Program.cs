@@ -235,7 +235,7 @@ namespace AutoUpdate
 			// Saved preferences must be loaded here, before the plugin lookups in the update
 			// passes read them.
 			CacheFileTool tool = new CacheFileTool( CacheFileTool.CalcPreferencesFileName( "express" ) );
-            tool.Load((ISerializable)ExpressSettings.Instance);
+            tool.Load(ExpressSettings.Instance);
 		}
 
 		static private void SaveToCache()

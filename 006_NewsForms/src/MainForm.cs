@@ -772,7 +772,7 @@ namespace News.Forms
             this.CallStack.Push(ViewTypes.PageOne);
             this.SetViewType(startupView);
 
-            Utility.AddMenuHack((Form)this);
+            Utility.AddMenuHack(this);
         }
 
         public override void CloseEx()

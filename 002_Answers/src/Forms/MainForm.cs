@@ -436,21 +436,21 @@ namespace Answers.Forms
             // rlFrontPageHandler stays empty in this mode.
             if (ctrlSearchResults.ReturnSelection)
             {
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindPerson, (Image)Utility.LoadImage("ExpressResources.Answers.person.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindBusiness, (Image)Utility.LoadImage("ExpressResources.Answers.business.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.YellowPages411, (Image)Utility.LoadImage("ExpressResources.Answers.yellowpages.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindPerson, Utility.LoadImage("ExpressResources.Answers.person.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindBusiness, Utility.LoadImage("ExpressResources.Answers.business.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.YellowPages411, Utility.LoadImage("ExpressResources.Answers.yellowpages.png"), Constants.FontBold));
             }
             else
             {
-                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.WhitePages411, (Image)Utility.LoadImage("ExpressResources.Answers.whitepages.png"), Constants.FontBold));
-                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.YellowPages411, (Image)Utility.LoadImage("ExpressResources.Answers.yellowpages.png"), Constants.FontBold));
-                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.OxfordReference, (Image)Utility.LoadImage("ExpressResources.Answers.oxford.png"), Constants.FontBold));
+                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.WhitePages411, Utility.LoadImage("ExpressResources.Answers.whitepages.png"), Constants.FontBold));
+                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.YellowPages411, Utility.LoadImage("ExpressResources.Answers.yellowpages.png"), Constants.FontBold));
+                rlFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.OxfordReference, Utility.LoadImage("ExpressResources.Answers.oxford.png"), Constants.FontBold));
 
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindPerson, (Image)Utility.LoadImage("ExpressResources.Answers.person.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindBusiness, (Image)Utility.LoadImage("ExpressResources.Answers.business.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindNeighbor, (Image)Utility.LoadImage("ExpressResources.Answers.neighbor.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.ReverseAddress, (Image)Utility.LoadImage("ExpressResources.Answers.reverseaddress.png"), Constants.FontBold));
-                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.ReversePhone, (Image)Utility.LoadImage("ExpressResources.Answers.reversephone.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindPerson, Utility.LoadImage("ExpressResources.Answers.person.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindBusiness, Utility.LoadImage("ExpressResources.Answers.business.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.FindNeighbor, Utility.LoadImage("ExpressResources.Answers.neighbor.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.ReverseAddress, Utility.LoadImage("ExpressResources.Answers.reverseaddress.png"), Constants.FontBold));
+                rlDirectoriesFrontPageHandler.AddItem(new ImageListHandlerItem(Strings.ReversePhone, Utility.LoadImage("ExpressResources.Answers.reversephone.png"), Constants.FontBold));
             }
 
             UpdateAdBanner();

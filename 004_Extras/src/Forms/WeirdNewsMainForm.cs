@@ -97,7 +97,7 @@ namespace Extras.Forms
 			_ = WeirdNewsSettings.Instance; // loads the settings from the cache
 
 			rlStories.ListItemSelected += new ListItemSelected(rlStories_ListItemSelected);
-			rlStories.SupportRenderedListHandler = (RalleNix.Interfaces.ISupportRenderedList)handler;
+			rlStories.SupportRenderedListHandler = handler;
 			rlStories.Dock = DockStyle.Fill;
 			storyViewer.Dock = DockStyle.Fill;
 
@@ -156,7 +156,7 @@ namespace Extras.Forms
 			// The selected index is used directly into handler.Stories. The entry is cast with
 			// "as", so anything that is not a NewsItem becomes a null Story.
 			storyHandler.Category = handler.CategoryItem;
-			storyHandler.Story = handler.Stories[e.SelectedIndex] as NewsItem;
+			storyHandler.Story = handler.Stories[e.SelectedIndex];
 			SetViewType(ViewTypes.Story);
 		}
 		#endregion
@@ -520,7 +520,7 @@ namespace Extras.Forms
 				switch(ViewType)
 				{
 					case ViewTypes.Entry:
-						supercallServer.Items.Add((ISupportSupercall) new SupercallWeirdNews());
+						supercallServer.Items.Add(new SupercallWeirdNews());
 						break;
 				}
 						

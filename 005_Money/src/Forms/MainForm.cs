@@ -616,7 +616,7 @@ namespace Money.Forms
             this.CallStack.Push(ViewTypes.PageOne);
             this.SetViewType(startupView);
 
-            Utility.AddMenuHack((Form)this);
+            Utility.AddMenuHack(this);
         }
 
         public override void CloseEx()

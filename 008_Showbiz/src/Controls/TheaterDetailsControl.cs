@@ -100,7 +100,7 @@ namespace Showbiz.Controls {
 			InitializeComponent();
 
 			// Must come after InitializeComponent, which creates rlMovies.
-			rlMovies.SupportRenderedListHandler = (ISupportRenderedList)handler;
+			rlMovies.SupportRenderedListHandler = handler;
 			rlMovies.ListItemSelected += new ListItemSelected(rlMovies_ListItemSelected);
 		}
 

@@ -1055,7 +1055,7 @@ namespace Showbiz.Forms
             this.CallStack.Push(ViewTypes.PageOne);
             this.SetViewType(ViewTypes.Entry);
 
-            Utility.AddMenuHack((Form)this);
+            Utility.AddMenuHack(this);
         }
 
         public override void CloseEx()

@@ -110,7 +110,7 @@ namespace Showbiz.Handler_Support
                   break;
                 }
 
-                theaterHeight += (int)((float)Constants.FontNormalHeight * 1.25);
+                theaterHeight += (int)(Constants.FontNormalHeight * 1.25);
                 break;
               }
             }

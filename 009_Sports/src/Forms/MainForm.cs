@@ -1052,7 +1052,7 @@ namespace Sports.Forms
             this.CallStack.Push(ViewTypes.PageOne);
             this.SetViewType(ViewTypes.ENTRY);
 
-            Utility.AddMenuHack((Form)this);
+            Utility.AddMenuHack(this);
         }
 
         public override void CloseEx()

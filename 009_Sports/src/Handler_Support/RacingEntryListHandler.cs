@@ -27,7 +27,7 @@ namespace Sports.Handler_Support
         public object GetSelectedItem()
         {
             // Returns the index boxed as the item, since rows have no separate data objects.
-            return (object)Index;
+            return Index;
         }
 
         public int GetNumItems()

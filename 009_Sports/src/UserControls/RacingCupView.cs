@@ -336,7 +336,7 @@ namespace Sports.UserControls
 		{
 			// Any open dropdown edit is closed before hiding, so no editor stays active on a
 			// control that is not visible.
-			if((this.ActiveControl == (ISupportTabbing)this.rcSelectors))
+			if((this.ActiveControl == this.rcSelectors))
 				this.rcSelectors.EndEditMode();
 
 			this.Visible = false;
@@ -467,7 +467,7 @@ namespace Sports.UserControls
 				return true;
 
 			// Dropdown editing is closed before focus leaves, matching SafeHide.
-			if(this.ActiveControl == (ISupportTabbing)this.rcSelectors)
+			if(this.ActiveControl == this.rcSelectors)
 				this.rcSelectors.EndEditMode();
 
 			return this.ActiveControl.LoseFocus();

@@ -274,11 +274,11 @@ namespace Travel.Controls
             // heights from the layout.
             if (aspectRatio > srcAspectRatio)
             {
-                rc.Width = (int)(((float)rc.Height)*srcAspectRatio);
+                rc.Width = (int)(rc.Height*srcAspectRatio);
             }
             else
             {
-                rc.Height = (int)(((float)rc.Width)/srcAspectRatio);
+                rc.Height = (int)(rc.Width/srcAspectRatio);
             }
         }
 
@@ -353,7 +353,7 @@ namespace Travel.Controls
             RectangleF rcText = new RectangleF(ClientRectangle.Left + iBorderX + iArrowSize + iBorderX, 
                 iY, 
                 ClientRectangle.Width - 4*iBorderX - 2*iArrowSize, 
-                (float)iHeight);
+                iHeight);
                 
             // Make it fit
             if (sizeText.Width > rcText.Width)

@@ -249,7 +249,7 @@ namespace Travel.Forms {
                         Constants.FontBold, Color.Black, iHotel);
             rfHotelSearchAddress = new RenderedFieldList("hotel_near_location", string.Empty,
                         0, string.Empty);
-            ((RenderedBase)rfHotelSearchAddress).OverrideFieldStart = 4;
+            rfHotelSearchAddress.OverrideFieldStart = 4;
             rfHotelSearchAddress.RenderedListItemSelected += rfHotelSearchAddress_RenderedListItemSelected;
             rfHotelSearchAddress.RenderedListHistoryText += rfHotelSearchAddress_RenderedListHistoryText;
             rfHotelSearchCity = new RenderedField(RenderedBase.FieldType.typeEdit, "hotel_city",
@@ -285,7 +285,7 @@ namespace Travel.Forms {
             rcHotelSearch.AddStatic(rsHotelSearchHeader);
             // The cast is needed to set OverrideFieldStart through the RenderedBase type.
             RenderedStatic rsNearOr = new RenderedStatic(Strings.SearchForHotelsNear, null, false, true, Color.Black);
-            ((RenderedBase)rsNearOr).OverrideFieldStart = 20;
+            rsNearOr.OverrideFieldStart = 20;
             rcHotelSearch.AddStatic(rsNearOr);
             rcHotelSearch.BeginGroup(new RenderedGroupBox(SharedStrings.Near, "near_group", StringAlignment.Center, true));
             rcHotelSearch.AddField(rfHotelSearchAddress);

@@ -737,7 +737,7 @@ namespace Weather.Forms
             this.CallStack.Push(ViewTypes.PageOne);
             this.SetViewType(startupView);
 
-            Utility.AddMenuHack((Form)this);
+            Utility.AddMenuHack(this);
         }
 
         public override void CloseEx()
