@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -141,6 +142,10 @@ namespace Express.Tests
             WeaForecastItem day = Field<WeaForecastItem>("DetailItem");
             Assert.Equal(DateTime.Today.AddDays(2).DayOfWeek.ToString(), day.DayOfWeek);
             Assert.Equal("Wintry Mix", day.Description);
+            // the wind row reads speed, unit, direction, as every other wind row does
+            IList lines = (IList)typeof(Weather.Controls.WeaItemDetailControl).GetField("allLines", Any).GetValue(Field<Weather.Controls.WeaItemDetailControl>("ItemDetail"));
+            string wind = string.Format(Weather.Data.Strings.WindFormat, day.WindSpeed, "mph", day.WindDirection);
+            Assert.Contains(lines.Cast<object>(), l => (string)l.GetType().GetField("text").GetValue(l) == wind);
         }
 
         [Fact]

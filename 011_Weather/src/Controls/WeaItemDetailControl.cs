@@ -223,9 +223,7 @@ namespace Weather.Controls
                       if (moreLine != string.Empty)
                           moreLine += ", ";
 
-                      // The argument order here is speed, direction, unit, while the marine branch
-                      // passes speed, unit, direction to the same format string.
-                      moreLine += string.Format(Weather.Data.Strings.WindFormat, item.WindSpeed, item.WindDirection, speedUnit);
+                      moreLine += string.Format(Weather.Data.Strings.WindFormat, item.WindSpeed, speedUnit, item.WindDirection);
                   }
 
                   if (moreLine != string.Empty)
@@ -239,7 +237,7 @@ namespace Weather.Controls
 
                   if (item.WindSpeed != "*")
                      AddLineItem(string.Format(Weather.Data.Strings.WindFormat, item.WindSpeed,
-                        item.WindDirection, speedUnit), 1, normalHeight);
+                        speedUnit, item.WindDirection), 1, normalHeight);
                }
 
                if (item.UV_Index != "*")
