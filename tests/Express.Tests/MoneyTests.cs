@@ -78,6 +78,8 @@ namespace Express.Tests
             // change = last trade - previous close
             Assert.Equal(28.50, settings.Items[0].Trade);
             Assert.Equal(0.38, settings.Items[0].Change, 6);
+            // a gain's percent is of the previous close
+            Assert.Equal(0.38 / 28.12, settings.Items[0].PercentChange, 6);
             Assert.Equal(-1.20, settings.Items[1].Change, 6);
             Assert.Equal("International Business Machines", settings.Items[1].Company);
             Assert.Equal(10234.50, settings.DJ.Trade);

@@ -68,10 +68,9 @@ namespace RalleNix.Data
 			Open = open;
 			Company = cmpy;
 			RiCode = ric;
-			// Change as a share of the earlier price, taken here as Trade + |Change|. For example,
-			// Trade 105 and Change 5 give 5/110 ≈ 0.045. A Change that is effectively zero gives
-			// 0.
-			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade + Math.Abs( Change ) );
+			// Change as a share of the earlier price, Trade - Change. For example, Trade 105 and
+			// Change 5 give 5/100 = 0.05. A Change that is effectively zero gives 0.
+			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade - Change );
 		}
 
 		public void Copy( StockItem item )
@@ -129,7 +128,7 @@ namespace RalleNix.Data
 			Open = ParseDouble(parts, ref offset);
 			Company = parts[offset++];
 			RiCode = parts[offset++];
-			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade + Math.Abs( Change ) );			
+			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade - Change );			
 		}
 
 		private double ParseDouble( string[] parts, ref int offset )
@@ -187,7 +186,7 @@ namespace RalleNix.Data
 			Company = reader.ReadString();
 			RiCode = reader.ReadString();
 			// Computed again on load, because it is never written.
-			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade + Math.Abs( Change ) );			
+			PercentChange = Math.Abs( Change - 0.0 ) < double.Epsilon ? 0.0 : Change / ( Trade - Change );			
 			return true;
 		}
 
