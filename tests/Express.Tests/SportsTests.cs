@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -470,6 +471,58 @@ namespace Express.Tests
             WaitForServer();
             Assert.Empty(NHLConferenceStandings.ConferenceStandings_);
             Assert.False(SportsSettings.ConfAllTeams[(int)SportsConstants.Sport.NHL]);
+        }
+
+        [Fact]
+        public void TeamPageSavedUnderAConferenceKeepsTheTeamsOfTheOthers()
+        {
+            Menu("menuUpdate_Click");
+            WaitForServer();
+            SportsSettings.SelectNCAAFTeam("ALA");
+            SportsSettings.SelectNCAAFTeam("MICH");
+            OpenEntry("NCAAF");
+            Menu("menuSportsSettings_Click");
+
+            // the team page, filtered to the Big Ten, Michigan unticked
+            object settings = form.GetType().GetField("SettingsView", Any).GetValue(form);
+            ExpressComboBox page = new ExpressComboBox();
+            page.Items.Add(Sports.Data.Strings.ManageConferences);
+            page.Items.Add(Sports.Data.Strings.ManageTeams);
+            page.SelectedIndex = 1;
+            settings.GetType().GetMethod("rcSelectors_SelectedIndexChanged", Any).Invoke(settings, new object[] { page, EventArgs.Empty });
+            ExpressComboBox conference = new ExpressComboBox();
+            conference.Items.Add(SharedStrings.All);
+            conference.Items.Add(SportsCache.GetConferenceFromID(SportsConstants.Sport.NCAAF, "Big Ten"));
+            conference.SelectedIndex = 1;
+            settings.GetType().GetMethod("Conference_SelectedIndexChanged", Any).Invoke(settings, new object[] { conference, EventArgs.Empty });
+            List<Team> rows = (List<Team>)settings.GetType().GetField("VisibleTeams", Any).GetValue(settings);
+            RalleNix.Handler_Support.CheckBoxControlHandler ticks = (RalleNix.Handler_Support.CheckBoxControlHandler)settings.GetType().GetField("handler", Any).GetValue(settings);
+            ticks.SetItemChecked(rows.FindIndex(t => t.TeamID == "MICH"), false);
+            Command("CMDBAR_SAVE");
+
+            Assert.Equal(new[] { "ALA" }, SportsSettings.NCAAFSelectedTeamList.ToArray());
+        }
+
+        /// <summary>A settings file of an older version, which ends before the completeness marker: it loads, and the caches are refreshed.</summary>
+        [Fact]
+        public void OlderSettingsFileLoadsAndRefreshesTheCache()
+        {
+            Menu("menuPageOne_Click");
+            form.Dispose();
+            SportsSettings.Unload();
+            SportsCache.Unload();
+            string mlb = CacheFileTool.CalcCacheFileName("sports_mlb");
+            File.Delete(mlb);
+            // without the marker and the fields after it: ticks, scoreboard, standings flags, golf, red, red title
+            string file = CacheFileTool.CalcPreferencesFileName("sports");
+            byte[] saved = File.ReadAllBytes(file);
+            int newer = 1 + 8 + 1 + 4 + SportsSettings.ConfAllTeams.Length + 1 + 1 + 1 + SportsSettings.FeaturedRedsTitle.Length;
+            File.WriteAllBytes(file, saved.Take(saved.Length - newer).ToArray());
+
+            // a new process reads the settings
+            SportsSettings settings = SportsSettings.Instance;
+            SportsCache.Unload();
+            Assert.True(File.Exists(mlb));
         }
 
         /// <summary>An exception in an event of the form (a paint, a reply): noted like a dialog.</summary>

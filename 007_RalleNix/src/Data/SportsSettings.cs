@@ -1080,10 +1080,14 @@ namespace RalleNix.Data
                     SportsSettings.ConfAllTeams[i] = true;
                 }
             }
-            // Read outside any try, so a file that ends before this point makes Deserialize throw.
-            SportsSettings.GOLF = reader.ReadBoolean();
-            SportsSettings.ReadRed = reader.ReadBoolean();
-            SportsSettings.FeaturedRedsTitle = reader.ReadString();
+            // A file that ends before these keeps their current values.
+            try
+            {
+                SportsSettings.GOLF = reader.ReadBoolean();
+                SportsSettings.ReadRed = reader.ReadBoolean();
+                SportsSettings.FeaturedRedsTitle = reader.ReadString();
+            }
+            catch { }
 
             // Runs only when the completeness marker was not read, so the data cached under
             // "LEGACY" gets refreshed.

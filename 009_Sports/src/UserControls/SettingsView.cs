@@ -376,10 +376,10 @@ namespace Sports.UserControls
 			}
 			else if (_PageNumber == 1)
 			{
-				// The stored team list is emptied and rebuilt from the checked rows. Teams hidden
-				// by the conference filter are not rows, so a save made while filtered keeps only
-				// the visible teams that are checked.
-				SportsSettings.GetSelectedTeamList(_SportMode).Clear();
+				// The listed teams are removed from the stored team list and the checked rows added
+				// back. Teams hidden by the conference filter are not rows and stay as they were.
+				foreach (Team t in VisibleTeams)
+					SportsSettings.GetSelectedTeamList(_SportMode).Remove(t.TeamID);
 
 				for (short i = 0; i < handler.GetNumItems(); ++i)
 				{
