@@ -306,6 +306,26 @@ namespace Express.Tests
             }
         }
 
+        /// <summary>A progress bar closed with its screen before its request ends: the request's thread ends quietly.</summary>
+        [Fact]
+        public void ARequestWhoseProgressBarIsClosedEndsQuietly()
+        {
+            RalleNix.Server.ProxyServerProgressControl progress = new RalleNix.Server.ProxyServerProgressControl(
+                new SupercallProxyServer(), false, RalleNix.Server.ProxyServerProgressControl.ProxyTypes.DownloadFile);
+            IntPtr handle = progress.Handle;
+            progress.Dispose();
+
+            Exception thrown = null;
+            Thread worker = new Thread(() =>
+            {
+                try { progress.GetType().GetMethod("Process", Any).Invoke(progress, null); }
+                catch (TargetInvocationException e) { thrown = e.InnerException; }
+            });
+            worker.Start();
+            Assert.True(worker.Join(10000));
+            Assert.Null(thrown);
+        }
+
         /// <summary>An account made by the program's own account creation, as AutoUpdate's tests make it.</summary>
         static void CreateAccount()
         {

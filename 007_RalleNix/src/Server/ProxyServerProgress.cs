@@ -254,8 +254,17 @@ namespace RalleNix.Server
                 }
                 
 				// The completion is marshalled to the UI thread. Because it is in finally, it
-				// fires after cancel, abort or disposal too.
-				this.Invoke(this.delegateThreadFinished);
+				// fires after cancel or abort too. A control disposed meanwhile gets no completion.
+				try
+				{
+					this.Invoke(this.delegateThreadFinished);
+				}
+				catch (System.ObjectDisposedException)
+				{
+				}
+				catch (InvalidOperationException)
+				{
+				}
 				Utility.AllowDeviceSleep(true);
             }
         }
