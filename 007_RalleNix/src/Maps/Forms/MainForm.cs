@@ -1593,7 +1593,7 @@ namespace Maps.Forms
 			// shrinks with the zoom level.
 			if (ps.MapImage != null)
             {
-                ps.Longitude = ps.Longitude + ps.Radius;
+                ps.Latitude = ps.Latitude + ps.Radius;
                 SendPanImageRequest();
             }
         }
@@ -1604,7 +1604,7 @@ namespace Maps.Forms
 				return;
 			if (ps.MapImage != null)
             {
-                ps.Longitude = ps.Longitude - ps.Radius;
+                ps.Latitude = ps.Latitude - ps.Radius;
                 SendPanImageRequest();
             }
         }
@@ -1615,7 +1615,7 @@ namespace Maps.Forms
 				return;
 			if (ps.MapImage != null)
             {
-                ps.Latitude = ps.Latitude - ps.Radius;
+                ps.Longitude = ps.Longitude - ps.Radius;
                 SendPanImageRequest();
             }
         }
@@ -1626,7 +1626,7 @@ namespace Maps.Forms
 				return;
 			if (ps.MapImage != null)
             {
-                ps.Latitude = ps.Latitude + ps.Radius;
+                ps.Longitude = ps.Longitude + ps.Radius;
                 SendPanImageRequest();
             }
         }
